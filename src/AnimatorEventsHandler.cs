@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    /// <summary>
+    /// Placeholder StateMachineBehaviour with no callbacks.
+    /// </summary>
+    public class AnimatorEventsHandler : StateMachineBehaviour  {
+        
+   }
+}

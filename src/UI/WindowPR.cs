@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace CyreLor.UI
+{
+    /// <summary>
+    /// Window with no behaviour beyond Window.
+    /// </summary>
+    public class WindowPR : Window
+    {
+        
+    }
+}

@@ -1,0 +1,6 @@
+namespace CyreLor.UI
+{
+	public class WindowQuests : Window
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace CyreLor.UI
+{
+    public class WindowWorkers : Window
+    {
+        
+    }
+}
