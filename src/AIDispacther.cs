@@ -92,7 +92,7 @@ namespace CyreLor
                             // Bots fill the room only when at most 10 players are reported.
                             if (playersCount <= 10)
                             {
-                                var toMax = Extensions.Instance<IConnector>(StaticType.Connector).MaxPlayersCount - Extensions.Instance<IConnector>(StaticType.Connector).PlayersCount;
+                                var toMax = ExtensionsBase.Instance<IConnector>(StaticType.Connector).MaxPlayersCount - ExtensionsBase.Instance<IConnector>(StaticType.Connector).PlayersCount;
                                 if (playersCount > 1 && toMax > 3)
                                 {
                                     // With more than one player and over 3 free slots, only a
@@ -143,18 +143,18 @@ namespace CyreLor
         private void OnDestroy()
         {
             DeleteInstance();
-            Extensions.RemoveSubscriber(StaticType.UI, this);
-            Extensions.RemoveSubscriber(StaticType.Connector, this);
-            Extensions.RemoveSubscriber(StaticType.NetEventsDispatcher, this);
-            Extensions.RemoveSubscriber(StaticType.SceneManager, this);
+            ExtensionsBase.RemoveSubscriber(StaticType.UI, this);
+            ExtensionsBase.RemoveSubscriber(StaticType.Connector, this);
+            ExtensionsBase.RemoveSubscriber(StaticType.NetEventsDispatcher, this);
+            ExtensionsBase.RemoveSubscriber(StaticType.SceneManager, this);
         }
 
         private void Start()
         {
-            Extensions.AddSubscriber(StaticType.Connector, this);
-            Extensions.AddSubscriber(StaticType.NetEventsDispatcher, this);
-            Extensions.AddSubscriber(StaticType.UI, this);
-            Extensions.AddSubscriber(StaticType.SceneManager, this);
+            ExtensionsBase.AddSubscriber(StaticType.Connector, this);
+            ExtensionsBase.AddSubscriber(StaticType.NetEventsDispatcher, this);
+            ExtensionsBase.AddSubscriber(StaticType.UI, this);
+            ExtensionsBase.AddSubscriber(StaticType.SceneManager, this);
 
         }        
 
@@ -167,7 +167,7 @@ namespace CyreLor
             // Spawns one bot every 3 seconds, counting currentBots down to 0.
             while (currentBots > 0)
             {
-                Extensions.Instance<IConnector>(StaticType.Connector).SpawnWithTeam(true);                
+                ExtensionsBase.Instance<IConnector>(StaticType.Connector).SpawnWithTeam(true);                
 
                 currentBots--;
                 Debug.LogWarningFormat("Bot Instantiated: bot_{0}", currentBots);
@@ -179,9 +179,9 @@ namespace CyreLor
         {
             yield return new WaitForSeconds(timeToInstantiate);
             // Runs while bots stay under the lower of maxBots and room size.
-            while (currentBots < Mathf.Min(maxBots, Extensions.Instance<IConnector>(StaticType.Connector).MaxPlayersCount))
+            while (currentBots < Mathf.Min(maxBots, ExtensionsBase.Instance<IConnector>(StaticType.Connector).MaxPlayersCount))
             {
-                var toMax = Extensions.Instance<IConnector>(StaticType.Connector).MaxPlayersCount - Extensions.Instance<IConnector>(StaticType.Connector).PlayersCount;
+                var toMax = ExtensionsBase.Instance<IConnector>(StaticType.Connector).MaxPlayersCount - ExtensionsBase.Instance<IConnector>(StaticType.Connector).PlayersCount;
                 // A fifth of the free slots is added per step, rounded down; under 5 free slots
                 // adds none, and this loop does not end by itself.
                 toMax /= 5;
@@ -211,8 +211,8 @@ namespace CyreLor
             currentBots++;
 
             
-            Extensions.Reaction(StaticType.UI, Message.Connected, name, 8000+currentBots);
-            Extensions.Instance<IConnector>(StaticType.Connector).CheckOnStart();
+            ExtensionsBase.Reaction(StaticType.UI, Message.Connected, name, 8000+currentBots);
+            ExtensionsBase.Instance<IConnector>(StaticType.Connector).CheckOnStart();
         }
     }
 }

@@ -2,7 +2,6 @@ using AudienceNetwork;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Purchasing;
 
 namespace CyreLor
 {

@@ -1,5 +1,4 @@
 using CyreLor.UI;
-using CyreLor.UI.Menu;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -148,7 +148,7 @@ namespace CyreLor
                                 break;
                             case Page.Base:
                                 {
-                                    foreach (var item in dataUnits.Items)
+                                    foreach (DataUnitCrowd item in dataUnits.Items)
                                     {
                                         // Each newly available skin is announced once;
                                         // SetShow(true) stops a repeat on the next Base visit.

@@ -1,5 +1,4 @@
 using CyreLor.UI;
-using CyreLor.UI.Menu;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,5 @@
 using CyreLor.EDITOR;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace CyreLor {
     /// <summary>
@@ -51,7 +50,7 @@ namespace CyreLor {
 		}
     }
 
-	public interface IReferencesContainer {
+	public interface IReferencesContainer : IStatic {
 
 		T GetRefs<T>( ReferenceType type ) where T : ReferenceCollection;
 	}

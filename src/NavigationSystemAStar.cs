@@ -1,4 +1,3 @@
-using CyreLor.AI;
 using UnityEngine.AI;
 using UnityEngine;
 

@@ -279,7 +279,7 @@ namespace CyreLor
             if (value)
             {
 
-                SetSender(StaticType.Input.Instance<ISender>());
+                SetSender((ISender)StaticType.Input.Instance());
 
                 if (StaticType.GameManager.Exists())
                 {

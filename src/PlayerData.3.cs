@@ -48,7 +48,7 @@ namespace CyreLor
         /// Spending lowers Value but not Score. Score grows by positive deltas and is raised to at
         /// least Value. Example: Value 10, Score 10; +5 makes 15/15, then -8 makes 7/15.
         /// </summary>
-        public void Increment(double delta)
+        public void Increment(double delta = 1)
         {
             Value += delta;
             if (delta > 0.0d)

@@ -100,7 +100,7 @@ namespace CyreLor
             return string.Format(Reference.Description.Translate(), this.Value, this.Reference.MaxValue);
         }
 
-        public void Increment(long delta)
+        public void Increment(long delta = 1)
         {
             // Not clamped to MaxValue here.
             Value += delta;

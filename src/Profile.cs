@@ -80,7 +80,7 @@ namespace CyreLor
                 // An empty stack stores and saves -1.
                 case Message.ToBattle:
                     if (stack) {
-                        SetWeaponToSlot(WeaponSlot.Primary, Instance<IStackController>(StaticType.StackController).StackBase.Count > 0 ? Instance<IStackController>(StaticType.StackController).StackBase[0].WeaponID : -1);
+                        SetWeaponToSlot(WeaponSlot.Primary, ExtensionsBase.Instance<IStackController>(StaticType.StackController).StackBase.Count > 0 ? ExtensionsBase.Instance<IStackController>(StaticType.StackController).StackBase[0].WeaponID : -1);
                     }
                     break;
                 default:
@@ -128,7 +128,7 @@ namespace CyreLor
 
             if (!Weapons.TryGetValue(slot, out weaponId)) {
                 SaveParameter parameter = new SaveInt(SaveKey.Weapon, (int)slot);
-                int defaultValue = Exists(StaticType.Entities) ? Instance<IEntitiesContainer>(StaticType.Entities).GetDefaultWeaponInSlot(slot) : 0;
+                int defaultValue = ExtensionsBase.Exists(StaticType.Entities) ? ExtensionsBase.Instance<IEntitiesContainer>(StaticType.Entities).GetDefaultWeaponInSlot(slot) : 0;
                 parameter.SetDepth(new SaveInt(SaveKey.Weapon, defaultValue));
                 weaponId = parameter.Load(defaultValue);
                 SetWeaponToSlot(slot, weaponId);
@@ -206,9 +206,9 @@ namespace CyreLor
         private void Start() {
             ExtensionsBase.AddSubscriber(StaticType.Console, this);
             ExtensionsBase.AddSubscriber(StaticType.UI, this);
-            AddSubscriber(Instance(StaticType.UI));
+            AddSubscriber(ExtensionsBase.Instance(StaticType.UI));
             string version = SaveKey.Version.Get(string.Empty);
-            string currentVersion = Instance<IDevelopmentInfo>(StaticType.DevelopmentInfo).Version;
+            string currentVersion = ExtensionsBase.Instance<IDevelopmentInfo>(StaticType.DevelopmentInfo).Version;
             if (version.IsNullOrEmpty() || version != currentVersion) {
                 PlayerPrefs.DeleteAll();
                 Debug.LogErrorFormat(this, "New version '{0}' is not equal old '{1}'!", currentVersion, version);
@@ -224,8 +224,8 @@ namespace CyreLor
         IEnumerator SendAllSlots() {
             yield return null;
             int primaryId = -1;
-            if (Exists(StaticType.StackController)) {
-                primaryId = Instance<IStackController>(StaticType.StackController).StackBase.Count > 0 ? Instance<IStackController>(StaticType.StackController).StackBase[0].WeaponID : -1;
+            if (ExtensionsBase.Exists(StaticType.StackController)) {
+                primaryId = ExtensionsBase.Instance<IStackController>(StaticType.StackController).StackBase.Count > 0 ? ExtensionsBase.Instance<IStackController>(StaticType.StackController).StackBase[0].WeaponID : -1;
             }
             SendSlot(WeaponSlot.Primary, primaryId);
             SendSlot(WeaponSlot.Secondary);

@@ -1,5 +1,4 @@
 using CyreLor.UI;
-using CyreLor.User;
 using System.Linq;
 using UnityEngine;
 
@@ -29,7 +28,7 @@ namespace CyreLor
                 index = 0;
             if (index > ranks.Items.Count - 1)
                 index = ranks.Items.Count - 1;
-            return ranks.Items[index];
+            return (IRank)ranks.Items[index];
         }
 
         public override void Reaction(Message type, object[] parameters)
@@ -98,7 +97,7 @@ namespace CyreLor
             var index = (int)(result.Level - 1);
             var expStart = result.Cost;
             // At the last rank, the end of the experience bar equals that rank's own cost.
-            var expEnd = ranks.Items[index >= ranks.Items.Count - 1 ? index : index + 1].Cost;
+            var expEnd = ((IRank)ranks.Items[index >= ranks.Items.Count - 1 ? index : index + 1]).Cost;
             result.Expa = new Clamper((float)expStart, (float)exp, (float)expEnd);
             return result;
         }
@@ -112,7 +111,7 @@ namespace CyreLor
             var index = 0;
             for (int i = 1; i < ranks.Items.Count; i++)
             {
-                if (ranks.Items[i].Cost > current)
+                if (((IRank)ranks.Items[i]).Cost > current)
                 {
                     index = i - 1;
                     break;
@@ -133,7 +132,7 @@ namespace CyreLor
                     // jump pays each rank once.
                     for (long index = current.Level + 1; index <= newRank.Level; index++)
                     {
-                        var ra = ranks.Items[(int)index - 1];
+                        var ra = (ReferenceRank)ranks.Items[(int)index - 1];
                         ra.Reward(Payer);
                     }
 

@@ -1,4 +1,3 @@
-using CyreLor.Melreto;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

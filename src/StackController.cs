@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 

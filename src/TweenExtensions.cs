@@ -18,7 +18,7 @@ namespace CyreLor
             transform.TweenScale(onEndCallback, 0.95f, 0.04f, mode, cycles);
         }
 
-        public static void TweenScale(this Transform transform, Action onEndCallback, Vector3 startScale, Vector3 targetScale, float time, TweenMode mode, int cycles)
+        public static void TweenScale(this Transform transform, Action onEndCallback, Vector3 startScale, Vector3 targetScale, float time, TweenMode mode, int cycles = 1)
         {
             transform.Tween(onEndCallback, TweenParameter.Scale, startScale, targetScale, time, 0, mode, cycles);
         }
@@ -54,7 +54,7 @@ namespace CyreLor
         /// <summary>
         /// Starts from the current localPosition and runs one cycle with no delay.
         /// </summary>
-        public static void TweenPosition(this Transform transform, Action onEndCallback, Vector3 targetValue, float time, TweenMode mode = TweenMode.PingPong)
+        public static void TweenPosition(this Transform transform, Action onEndCallback, Vector3 targetValue, float time = 0.5f, TweenMode mode = TweenMode.PingPong)
         {
             transform.TweenPosition(onEndCallback, transform.localPosition, targetValue, time, mode, 1, 0);
         }
@@ -62,7 +62,7 @@ namespace CyreLor
         /// <summary>
         /// Requests made while the Transform is already tweening are dropped by TweenAnimation.
         /// </summary>
-        public static void Tween(this Transform transform, Action onEndCallback, TweenParameter parameter, Vector3 start, Vector3 target, float time, float delay, TweenMode mode, int cycles)
+        public static void Tween(this Transform transform, Action onEndCallback, TweenParameter parameter, Vector3 start, Vector3 target, float time, float delay, TweenMode mode = TweenMode.PingPong, int cycles = 1)
         {
             ExtensionsBase.Instance<ITweenAnimation>(StaticType.TweenAnimation).Tween(transform, onEndCallback, parameter, start, target, time, delay, mode, cycles);
         }

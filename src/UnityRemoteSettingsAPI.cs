@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Serialization;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace CyreLor

@@ -22,8 +22,8 @@ namespace CyreLor
         {
             // Runs once; InstantiateModel also calls this, because the base class may instantiate
             // before Start has built the point table.
-            if (points != null) return;
-            points = new Dictionary<WeaponClass, WeaponPoint>();
+            if (this.points != null) return;
+            this.points = new Dictionary<WeaponClass, WeaponPoint>();
             modelsBySlot = new Dictionary<WeaponSlot, Model>();
             WeaponPoint[] points = GetComponentsInChildren<WeaponPoint>();
             for (int i = 0; i < points.Length; i++)

@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using CyreLor.UI;
-using Facebook.Unity;
 
 namespace CyreLor
 {

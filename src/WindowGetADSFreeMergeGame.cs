@@ -3,7 +3,6 @@ namespace CyreLor
     using CyreLor.UI;
     using TMPro;
     using UnityEngine;
-    using UnityEngine.Advertisements;
     using UnityEngine.Events;
     using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 namespace CyreLor
 {
-    using CyreLor.Data;
     using CyreLor.UI;
     using TMPro;
     using UnityEngine;

@@ -47,7 +47,7 @@ namespace CyreLor
             {
                 dataResources = ExtensionsBase.GetDatas<DataResources>(ReferenceType.Resources);
             }
-            UI.PanelPlayer.Instance.Set(dataResources.Reference.FilterShops);
+            CyreLor.UI.PanelPlayer.Instance.Set(dataResources.Reference.FilterShops);
 
             UpdateBonuses();
 

@@ -2,7 +2,6 @@ using CyreLor.UI;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.U2D;
 using UnityEngine.UI;
 
 
@@ -160,7 +159,7 @@ namespace CyreLor
             unitsScroller.vertical = dataTutorial.IsCompleted;
             bonusesScroller.vertical = dataTutorial.IsCompleted;
 
-                if (Exists(StaticType.ProfileCommon))
+                if (ExtensionsBase.Exists(StaticType.ProfileCommon))
                 {
                     dataUnits = this.GetDatas<DataUnits>(ReferenceType.Units);
                     dataPermanentBonuses = this.GetDatas<DataPermanentBonuses>(ReferenceType.PermatentBonuses);
@@ -196,7 +195,7 @@ namespace CyreLor
         /// </summary>
         private void ResortBonuses()
         {
-            if (Exists(StaticType.ProfileCommon))
+            if (ExtensionsBase.Exists(StaticType.ProfileCommon))
             {
 
                 if (dataBonuses == null)
@@ -344,7 +343,7 @@ namespace CyreLor
 
             lastADSShowDate.Set(System.DateTime.Now.DayOfYear);
 
-            Reaction(StaticType.UI, Message.RequestPage, new object[]{Page.GetADSFree});
+            ExtensionsBase.Reaction(StaticType.UI, Message.RequestPage, new object[]{Page.GetADSFree});
         }
 
         private void UpdateUnits()
@@ -524,7 +523,7 @@ namespace CyreLor
             imgTabOthersDisabled.gameObject.SetActive(false);
             othersPlacer.gameObject.SetActive(true);
 
-            Reaction(StaticType.UI, Message.OthersClick);
+            ExtensionsBase.Reaction(StaticType.UI, Message.OthersClick);
 
             if (dataUnits != null)
             {

@@ -1,7 +1,6 @@
 using CyreLor.UI;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.U2D;
 using TMPro;
 using UnityEngine.UI;
 

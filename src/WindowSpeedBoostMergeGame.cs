@@ -108,7 +108,7 @@ namespace CyreLor
         {
             // A false result means the ad could not start; a warning is shown and AfterBuy is not
             // called.
-            if (!dataTimeBonus.Buy(Instance<IProfileCommon>(StaticType.ProfileCommon), true, AfterBuy))
+            if (!dataTimeBonus.Buy(ExtensionsBase.Instance<IProfileCommon>(StaticType.ProfileCommon), true, AfterBuy))
             {
                 Debug.LogErrorFormat("Can't ads bonus: {0}", dataTimeBonus.ReferenceId);
                 Event(Message.ShowWarning, new object[] { "c_ads_no_video".Translate(), 2 });
@@ -125,8 +125,8 @@ namespace CyreLor
 
             // An earlier pending bonus info page is removed first, so only one is queued and it
             // shows the latest remaining time.
-            Instance<IEventsQueue>(StaticType.EventsQueue).RemoveFromQueue(Page.BonusInfo);
-            Instance<IEventsQueue>(StaticType.EventsQueue).AddToQueue(
+            ExtensionsBase.Instance<IEventsQueue>(StaticType.EventsQueue).RemoveFromQueue(Page.BonusInfo);
+            ExtensionsBase.Instance<IEventsQueue>(StaticType.EventsQueue).AddToQueue(
                     StaticType.UI, Message.RequestPage, false, new object[] {
                                         Page.BonusInfo,
                                          new ReferenceRewardUniversal () {
@@ -146,13 +146,13 @@ namespace CyreLor
         {
             // The currency purchase completes at once and AfterBuy is called directly; a failed
             // purchase sends the player to the gem shop.
-            if (dataTimeBonus.Buy(Instance<IProfileCommon>(StaticType.ProfileCommon), false, null))
+            if (dataTimeBonus.Buy(ExtensionsBase.Instance<IProfileCommon>(StaticType.ProfileCommon), false, null))
             {
                 AfterBuy(true);
             }
             else
             {
-                Reaction(StaticType.UI, Message.RequestPage, Page.GemShop);
+                ExtensionsBase.Reaction(StaticType.UI, Message.RequestPage, Page.GemShop);
             }
         }
     }

@@ -1,4 +1,3 @@
-using DORLERA;
 using System.Collections;
 using System.Collections.Generic;
 using CyreLor.UI;

@@ -58,7 +58,7 @@ namespace CyreLor.BOTS
         {
             GameObject = gameObject;            
             Start();
-            aIDispacther = Extensions.Instance<IAIDispacther>(StaticType.AIDispatcher);
+            aIDispacther = ExtensionsBase.Instance<IAIDispacther>(StaticType.AIDispatcher);
         }
 
         public ColliderInfo ColliderInfo { get; set; }
@@ -258,7 +258,7 @@ namespace CyreLor.BOTS
 
         public void Start()
         {
-            navigation = Extensions.Instance<INavigation>(StaticType.Navigation);
+            navigation = ExtensionsBase.Instance<INavigation>(StaticType.Navigation);
             ColliderInfo = GetComponent<ColliderInfo>();
             Collider = GameObject.GetComponent<Collider>();
             settingsContainer = ColliderInfo.SettingsContainer;
@@ -377,7 +377,7 @@ namespace CyreLor.BOTS
             if (pathTimer.current < 0)
             {
                 // The start is raised by 0.1 so it does not sit exactly on the ground surface.
-                Extensions.Instance<INavigation>(StaticType.Navigation).GetWayNonAlloc(transform.position + Vector3.up*0.1f, point, this, way);
+                ExtensionsBase.Instance<INavigation>(StaticType.Navigation).GetWayNonAlloc(transform.position + Vector3.up*0.1f, point, this, way);
                 pathTimer.Refresh();
             }
             if (way != null)

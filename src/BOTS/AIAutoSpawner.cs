@@ -30,7 +30,7 @@ namespace CyreLor.BOTS
                 // Teams count up from 99 - (count - 1): with count 5 they are 95, 96, 97, 98, 99.
                 var team = 99 - count;
                 var args = new object[] { team };                
-                var way = Extensions.Instance<IWays>(StaticType.Ways).GetRandom();
+                var way = ExtensionsBase.Instance<IWays>(StaticType.Ways).GetRandom();
             }
         }
     }

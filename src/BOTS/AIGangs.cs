@@ -1,4 +1,3 @@
-using CyreLor.TD;
 using System;
 using UnityEngine;
 

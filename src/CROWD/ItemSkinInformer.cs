@@ -98,7 +98,7 @@ namespace CyreLor.CROWD
                 if (unawailableContainer.gameObject.activeSelf)
                 {
                     if (progressSlider != default)
-                        progressSlider.value = dataUnit.Reference.Requirement.Percent(Payer);
+                        progressSlider.value = (float)dataUnit.Reference.Requirement.Percent(Payer);
                     if (progressText != default)
                         progressText.text = dataUnit.Reference.Requirement.Text(Payer);
                     if (taskCaptionText != default)

@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using System.Collections;
 using TMPro;
 using CyreLor;

@@ -1,5 +1,4 @@
 #if UNITY_ADS
-using UnityEngine.Advertisements;
 #endif
 using TMPro;
 using UnityEngine;

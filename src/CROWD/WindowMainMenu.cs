@@ -1,5 +1,3 @@
-using CyreLor.Data;
-using CyreLor.Referencing;
 using CyreLor.UI;
 using System;
 using TMPro;
@@ -100,7 +98,7 @@ namespace CyreLor.CROWD
 
         private void OnTweenEditUsername()
         {
-            editUserNicknameButton.transform.TweenScale(OnEditUserNameClick, TweenMode.PingPong, 1U);
+            editUserNicknameButton.transform.TweenScale(OnEditUserNameClick, TweenMode.PingPong, 1);
         }
 
         private void OnEditUserNameClick()

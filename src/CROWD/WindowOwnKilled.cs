@@ -50,7 +50,7 @@ namespace CyreLor.CROWD
 
         private void OnOkClick()
         {
-            okButton.transform.TweenScale(OnGet, TweenMode.PingPong, 1U);
+            okButton.transform.TweenScale(OnGet, TweenMode.PingPong, 1);
         }
 
         private void OnGet()

@@ -1,4 +1,3 @@
-using CyreLor.Referencing;
 using CyreLor.UI;
 using TMPro;
 using UnityEngine;
@@ -58,7 +57,7 @@ namespace CyreLor.CROWD
                 {
                     // The amount gets a "+" prefix. For example, an amount string of "50" is shown
                     // as "+50".
-                    rewardAmountText.text = "+" + rank.Rewards.Items[0].GetAmountString(Payer);
+                    rewardAmountText.text = "+" + ((IPrice)rank.Rewards.Items[0]).GetAmountString(Payer);
                 }
             }
         }

@@ -1,5 +1,3 @@
-using CyreLor.Audio;
-using CyreLor.Referencing;
 using CyreLor.UI;
 using System.Collections.Generic;
 using TMPro;
@@ -85,12 +83,12 @@ namespace CyreLor.CROWD
 
         private void OnTweenSingleReward()
         {
-            buttonSingleReward.transform.TweenScale(OnSimpleAcceptResult, TweenMode.PingPong, 1U);
+            buttonSingleReward.transform.TweenScale(OnSimpleAcceptResult, TweenMode.PingPong, 1);
         }
 
         private void OnTweenDoubleReward()
         {
-            buttonDoubleReward.transform.TweenScale(OnDoubleRewardClick, TweenMode.PingPong, 1U);
+            buttonDoubleReward.transform.TweenScale(OnDoubleRewardClick, TweenMode.PingPong, 1);
         }
 
         /// <summary>

@@ -1,8 +1,5 @@
 using CyreLor.CROWD;
 using CyreLor.UI;
-using DORLERA.Common.Colliders;
-using DORLERA.Containers;
-using DORLERA.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using CyreLor.Referencing;
 using CyreLor.UI;
 using TMPro;
 using UnityEngine;
@@ -125,12 +124,12 @@ namespace CyreLor.CROWD
 
         private void OnSoundSwitchTween()
         {
-            soundSwitcherToggle.transform.TweenScale(OnSoundSwitch, TweenMode.PingPong, 1U);
+            soundSwitcherToggle.transform.TweenScale(OnSoundSwitch, TweenMode.PingPong, 1);
         }
 
         private void OnMusicSwitchTween()
         {
-            musicSwitcherToggle.transform.TweenScale(OnMusicSwitch, TweenMode.PingPong, 1U);
+            musicSwitcherToggle.transform.TweenScale(OnMusicSwitch, TweenMode.PingPong, 1);
         }
 
         private void UpdateData()

@@ -1,5 +1,3 @@
-using DORLERA;
-using QuaroFen.ResourcesLoading;
 using CyreLor.UI;
 using TMPro;
 using UnityEngine;

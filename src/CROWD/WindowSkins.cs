@@ -1,14 +1,10 @@
-using DORLERA;
 using DORLERA.UI;
 using System;
 using System.Collections.Generic;
-using Crowd;
-using QuaroFen.ResourcesLoading;
 using CyreLor.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static QuaroFen.GDE.Configuration;
 
 namespace CyreLor.CROWD
 {

@@ -1,4 +1,3 @@
-using DORLERA;
 using CyreLor.UI;
 using TMPro;
 using UnityEngine;

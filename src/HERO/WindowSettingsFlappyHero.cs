@@ -1,5 +1,4 @@
 using CyreLor.UI;
-using DORLERA.Common.Colliders;
 using UnityEngine;
 using UnityEngine.UI;
 

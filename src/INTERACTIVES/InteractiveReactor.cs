@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using CyreLor.UI;
 
 namespace CyreLor.INTERACTIVES

@@ -1,8 +1,6 @@
-using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using CyreLor.RandomWheel;
 
 namespace CyreLor.UI
 {

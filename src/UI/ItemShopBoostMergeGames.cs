@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 namespace CyreLor.UI
 {
@@ -100,11 +99,11 @@ namespace CyreLor.UI
 
             if (button)
             {
-                item = RectObjectsCreator.Create(UIItemType.ItemPriceViewBoostShop, parent, _price, payer);
+                item = ExtensionMethods.Create(UIItemType.ItemPriceViewBoostShop, parent, _price, payer);
             }
             else
             {
-                item = RectObjectsCreator.Create(UIItemType.ItemPriceViewGetBoost, parent, _price, payer);
+                item = ExtensionMethods.Create(UIItemType.ItemPriceViewGetBoost, parent, _price, payer);
             }
 
             return item;

@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DG.Tweening;
 
 namespace CyreLor.UI
 {
@@ -143,7 +142,7 @@ namespace CyreLor.UI
 
         IUIItem CreateRewardItem(IPrice _price, IPayer payer, RectTransform parent)
         {
-            var item = RectObjectsCreator.Create(UIItemType.ItemPriceView, parent, _price, payer);
+            var item = ExtensionMethods.Create(UIItemType.ItemPriceView, parent, _price, payer);
 
             return item;
         }

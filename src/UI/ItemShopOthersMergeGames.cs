@@ -194,7 +194,7 @@ namespace CyreLor.UI
 
         IUIItem CreateButtonBuy(IPrice _price, IPayer payer, RectTransform parent)
         {
-            IUIItem item = RectObjectsCreator.Create(UIItemType.ItemPriceOthersView, parent, _price, payer);
+            IUIItem item = ExtensionMethods.Create(UIItemType.ItemPriceOthersView, parent, _price, payer);
 
             return item;
         }

@@ -40,7 +40,7 @@ namespace CyreLor.UI
         [SerializeField]
         private RectTransform ownSelectionBG;
 
-        private CyreLor.CROWD.PlayerCrowd playerCrowd;
+        private PlayerCrowd playerCrowd;
 
         public int ID
         {
@@ -48,7 +48,7 @@ namespace CyreLor.UI
             set { }
         }
 
-        public void UpdateData(CyreLor.CROWD.PlayerCrowd newData)
+        public void UpdateData(PlayerCrowd newData)
         {
             playerCrowd = newData;
 
@@ -148,7 +148,7 @@ namespace CyreLor.UI
 
         public void Initialize(params object[] parameters)
         {
-            playerCrowd = parameters.Get<CyreLor.CROWD.PlayerCrowd>(0);
+            playerCrowd = parameters.Get<PlayerCrowd>(0);
             UpdateData();
         }
 

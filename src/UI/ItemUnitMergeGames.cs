@@ -64,7 +64,7 @@ namespace CyreLor.UI
             {
                 if (dataVip == null)
                 {
-                    dataVip = Extensions.GetData<DataPurchase>(ReferenceType.Purchases, dataVipId);
+                    dataVip = ExtensionsBase.GetData<DataPurchase>(ReferenceType.Purchases, dataVipId);
                 }
                 return dataVip;
             }
@@ -98,15 +98,15 @@ namespace CyreLor.UI
             icon1.transform.StopAllTweens();
             caseImage.transform.StopAllTweens();
 
-            if (Extensions.Exists(StaticType.DragAndDropController))
+            if (ExtensionsBase.Exists(StaticType.DragAndDropController))
             {
-                Extensions.Instance<IDragAndDropController>(StaticType.DragAndDropController).OnSetDraggable -= OnSetDraggable;
-                Extensions.Instance<IDragAndDropController>(StaticType.DragAndDropController).EndDragObject(this);
+                ExtensionsBase.Instance<IDragAndDropController>(StaticType.DragAndDropController).OnSetDraggable -= OnSetDraggable;
+                ExtensionsBase.Instance<IDragAndDropController>(StaticType.DragAndDropController).EndDragObject(this);
             }
 
-            if (Extensions.Exists(StaticType.Effects))
+            if (ExtensionsBase.Exists(StaticType.Effects))
             {
-                Extensions.Instance<IEffects>(StaticType.Effects).PutIntoPool(effectMergeHighlighter, highlighter);
+                ExtensionsBase.Instance<IEffects>(StaticType.Effects).PutIntoPool(effectMergeHighlighter, highlighter);
             }
         }
 
@@ -121,13 +121,13 @@ namespace CyreLor.UI
 
             // One highlighter per card, taken from the effect pool, parented under effectParent
             // and hidden until a drag starts; OnDestroy hands it back to the pool.
-            highlighter = Extensions.Instance<IEffects>(StaticType.Effects).Play(effectMergeHighlighter, effectParent.position, Quaternion.identity).GetComponent<ParticleSystem>();
+            highlighter = ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(effectMergeHighlighter, effectParent.position, Quaternion.identity).GetComponent<ParticleSystem>();
             highlighter.gameObject.SetActive(false);
             highlighter.transform.SetParent(effectParent, false);
             highlighter.transform.localPosition = new Vector3(0, 0, -5);
             UpdateInfo();
 
-            Extensions.Instance<IDragAndDropController>(StaticType.DragAndDropController).OnSetDraggable += OnSetDraggable;
+            ExtensionsBase.Instance<IDragAndDropController>(StaticType.DragAndDropController).OnSetDraggable += OnSetDraggable;
         }
 
         /// <summary>
@@ -167,8 +167,8 @@ namespace CyreLor.UI
         public void PutIntoWay()
         {
             DataSlot.SetState(UnitState.Busy);
-            Extensions.Instance<ISounds>(StaticType.Sounds).Play(soundPutUnitToWay);
-            Extensions.Reaction(StaticType.UI, Message.PutUnitToWay);
+            ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(soundPutUnitToWay);
+            ExtensionsBase.Reaction(StaticType.UI, Message.PutUnitToWay);
         }
 
         public void UpdateInfo()
@@ -258,7 +258,7 @@ namespace CyreLor.UI
                 StopCoroutine(timer);
             }
             OnLanding();
-            if (Extensions.GetData<DataTutorial>(ReferenceType.Tutorials, "tutorials.main").IsCompleted)
+            if (ExtensionsBase.GetData<DataTutorial>(ReferenceType.Tutorials, "tutorials.main").IsCompleted)
             {
                 timer = StartCoroutine(NormalTimer());
             }
@@ -274,9 +274,9 @@ namespace CyreLor.UI
         {
             if (dataSlot.State == UnitState.Busy)
             {
-                Extensions.Instance<ISounds>(StaticType.Sounds).Play(soundReturnUnit);
+                ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(soundReturnUnit);
                 dataSlot.SetState(UnitState.Normal);
-                Extensions.Reaction(StaticType.UI, Message.ReturnUnit);
+                ExtensionsBase.Reaction(StaticType.UI, Message.ReturnUnit);
             }
         }
 
@@ -299,19 +299,19 @@ namespace CyreLor.UI
             {
                 dataSlot.SetState(UnitState.Normal);
 
-                Extensions.Instance<ISounds>(StaticType.Sounds).Play(soundOpenCase);
-                Extensions.Instance<IEffects>(StaticType.Effects).Play(effectOpenCase, this.rectTransform.position, Quaternion.identity);
+                ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(soundOpenCase);
+                ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(effectOpenCase, this.rectTransform.position, Quaternion.identity);
 
-                Extensions.Reaction(StaticType.UI, Message.OpenBox);
+                ExtensionsBase.Reaction(StaticType.UI, Message.OpenBox);
             }
         }
         bool landed;
         private void OnLanding()
         {
             landed = true;
-            Extensions.Reaction(StaticType.UI, Message.LandingBox);
-            Extensions.Instance<ISounds>(StaticType.Sounds).Play(soundLandingCase);
-            Extensions.Instance<IEffects>(StaticType.Effects).Play(effectLandingCase, this.rectTransform.position, Quaternion.identity);
+            ExtensionsBase.Reaction(StaticType.UI, Message.LandingBox);
+            ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(soundLandingCase);
+            ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(effectLandingCase, this.rectTransform.position, Quaternion.identity);
         }
 
         public void OnPointerDown(int mouseButton)
@@ -337,7 +337,7 @@ namespace CyreLor.UI
 
         public void OnPointerUnitUp()
         {
-            Extensions.Reaction(StaticType.UI, Message.DragUnitEnd);
+            ExtensionsBase.Reaction(StaticType.UI, Message.DragUnitEnd);
         }
 
         public void OnEndDrag()
@@ -348,7 +348,7 @@ namespace CyreLor.UI
                 return;
             }
             canvasGroup.alpha = 1f;
-            Extensions.Instance<IDragAndDropController>(StaticType.DragAndDropController).EndDragObject(this);
+            ExtensionsBase.Instance<IDragAndDropController>(StaticType.DragAndDropController).EndDragObject(this);
         }
 
         public void OnDrop()
@@ -357,7 +357,7 @@ namespace CyreLor.UI
             {
                 return;
             }
-            Extensions.Instance<IDragAndDropController>(StaticType.DragAndDropController).DropObject(this);
+            ExtensionsBase.Instance<IDragAndDropController>(StaticType.DragAndDropController).DropObject(this);
 
         }
 
@@ -368,8 +368,8 @@ namespace CyreLor.UI
 
         public void OnStartDragObject()
         {
-            Extensions.Reaction(StaticType.UI, Message.DragUnitStart);
-            Extensions.Instance<IDragAndDropController>(StaticType.DragAndDropController).StartDragObject(this);
+            ExtensionsBase.Reaction(StaticType.UI, Message.DragUnitStart);
+            ExtensionsBase.Instance<IDragAndDropController>(StaticType.DragAndDropController).StartDragObject(this);
             canvasGroup.alpha = 0.5f;
         }
 
@@ -433,7 +433,7 @@ namespace CyreLor.UI
             // first-unlock pages and analytics are queued only then.
             if (dataSlot.DataUnit.OwnNumber == 1)
             {
-                Extensions.Instance<IEventsQueue>(StaticType.EventsQueue).AddToQueue(StaticType.UI, Message.RequestPage, true, Page.NewResearch, dataSlot.DataUnit.Reference);
+                ExtensionsBase.Instance<IEventsQueue>(StaticType.EventsQueue).AddToQueue(StaticType.UI, Message.RequestPage, true, Page.NewResearch, dataSlot.DataUnit.Reference);
                 // The rate-us prompt is only considered for first unlocks of rank 5 or higher.
                 if (DataSlot.DataUnit.Reference.Level >= 5)
                 {
@@ -442,21 +442,21 @@ namespace CyreLor.UI
 
                 if (levelsOffer.Contains(DataSlot.DataUnit.Reference.Level) && DataVip != null && DataVip.Count == 0)
                 {
-                    Extensions.Instance<IEventsQueue>(StaticType.EventsQueue).AddToQueue(StaticType.UI, Message.RequestPage, false, Page.VIP);
+                    ExtensionsBase.Instance<IEventsQueue>(StaticType.EventsQueue).AddToQueue(StaticType.UI, Message.RequestPage, false, Page.VIP);
                 }
 
                 var eventParameters = new Dictionary<string, object>();
                 string eventName = "ship_unlock";
                 eventParameters["ship_id"] = dataSlot.DataUnit.ReferenceId;
                 eventParameters["ship_rank"] = dataSlot.DataUnit.Reference.Level;
-                Extensions.Instance<IAnalitycs>(StaticType.Analitycs).SendEvent(eventName, eventParameters);
+                ExtensionsBase.Instance<IAnalitycs>(StaticType.Analitycs).SendEvent(eventName, eventParameters);
 
             }
 
 
-            Extensions.Instance<IEffects>(StaticType.Effects).Play(effectMerge, this.rectTransform.position, Quaternion.identity);
-            Extensions.Instance<ISounds>(StaticType.Sounds).Play(soundMerge);
-            Extensions.Reaction(StaticType.UI, Message.MergeUnit, rectTransform);
+            ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(effectMerge, this.rectTransform.position, Quaternion.identity);
+            ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(soundMerge);
+            ExtensionsBase.Reaction(StaticType.UI, Message.MergeUnit, rectTransform);
         }
     }
 }

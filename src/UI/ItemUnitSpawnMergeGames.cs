@@ -85,18 +85,18 @@ namespace CyreLor.UI
             // The put-on-track effect plays only when the bool parameter is false.
             if (!parameters.Get<bool>(0))
             {
-                Extensions.Instance<IEffects>(StaticType.Effects).Play(effectPutUnitToWay, rectTransform.position, Quaternion.identity);
+                ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(effectPutUnitToWay, rectTransform.position, Quaternion.identity);
             }
 
-            getCargoParticles = Extensions.Instance<IEffects>(StaticType.Effects).Play(effectGetCargo, rectTransform.position, Quaternion.identity).GetComponent<ParticleSystem>();
+            getCargoParticles = ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(effectGetCargo, rectTransform.position, Quaternion.identity).GetComponent<ParticleSystem>();
             getCargoParticles.transform.SetParent(rectTransform);
             getCargoParticles.Stop();
 
-            getEarningParticles = Extensions.Instance<IEffects>(StaticType.Effects).Play(effectGetEarningOnWay, rectTransform.position, Quaternion.identity).GetComponent<ParticleSystem>();
+            getEarningParticles = ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(effectGetEarningOnWay, rectTransform.position, Quaternion.identity).GetComponent<ParticleSystem>();
             getEarningParticles.transform.SetParent(rectTransform);
             getEarningParticles.Stop();
 
-            trail = Extensions.Instance<IEffects>(StaticType.Effects).Play(effectTrail, rectTransform.position, Quaternion.identity);
+            trail = ExtensionsBase.Instance<IEffects>(StaticType.Effects).Play(effectTrail, rectTransform.position, Quaternion.identity);
             if (trail != null)
             {
                 trail.SetParent(rectTransform);
@@ -134,7 +134,7 @@ namespace CyreLor.UI
             }
             if (soundAccelerate != -1)
             {
-                Extensions.Instance<ISounds>(StaticType.Sounds).Play(soundAccelerate);
+                ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(soundAccelerate);
             }
             base.transform.TweenScale(OnEndTween, TweenMode.PingPong);
         }
@@ -205,13 +205,13 @@ namespace CyreLor.UI
                         // Income is paid at both the Start and Finish waypoints and scaled by the
                         // current boost k.
                         dataSlot.Earning(k);
-                        Extensions.Instance<ISounds>(StaticType.Sounds).Play(soundGetEarningOnWay);
+                        ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(soundGetEarningOnWay);
                         // Unparented so the burst stays where it was earned instead of travelling
                         // with the unit.
                         getEarningParticles.transform.SetParent(null);
                         getEarningParticles.transform.position = rectTransform.position;
                         getEarningParticles.Play();
-                        Extensions.Reaction(StaticType.UI, Message.Earnings);
+                        ExtensionsBase.Reaction(StaticType.UI, Message.Earnings);
                         break;
                     default:
                         break;
@@ -227,10 +227,10 @@ namespace CyreLor.UI
 
         private void OnDestroy()
         {
-            if (Extensions.Exists(StaticType.Effects))
+            if (ExtensionsBase.Exists(StaticType.Effects))
             {
-                Extensions.Instance<IEffects>(StaticType.Effects).PutIntoPool(effectGetCargo, getCargoParticles);
-                Extensions.Instance<IEffects>(StaticType.Effects).PutIntoPool(effectGetEarningOnWay, getEarningParticles);
+                ExtensionsBase.Instance<IEffects>(StaticType.Effects).PutIntoPool(effectGetCargo, getCargoParticles);
+                ExtensionsBase.Instance<IEffects>(StaticType.Effects).PutIntoPool(effectGetEarningOnWay, getEarningParticles);
             }
         }
 
@@ -299,7 +299,7 @@ namespace CyreLor.UI
 
         public void OnDrop()
         {
-            Extensions.Instance<IDragAndDropController>(StaticType.DragAndDropController).DropObject(this);
+            ExtensionsBase.Instance<IDragAndDropController>(StaticType.DragAndDropController).DropObject(this);
         }
 
         public void OnDropObject(IDraggableObject draggableObject)

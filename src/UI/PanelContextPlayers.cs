@@ -21,7 +21,7 @@ namespace CyreLor.UI
             switch (type)
             {
                 case Message.Connected:
-                    var player = parameters.Get<CROWD.PlayerCrowd>(0);
+                    var player = parameters.Get<PlayerCrowd>(0);
                     if(player != default)
                     {
                         // If a team connects again, its row is replaced in the dictionary but the

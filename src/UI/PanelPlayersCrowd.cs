@@ -19,7 +19,7 @@ namespace CyreLor.UI
 
         private Dictionary<int, ItemTopPlayer> topItems;
 
-        private List<CROWD.PlayerCrowd> players;
+        private List<PlayerCrowd> players;
 
         private ItemTopPlayer ownMemberItem;
 
@@ -30,10 +30,10 @@ namespace CyreLor.UI
             switch (type)
             {
                 case Message.Connected:
-                    var player = parameters.Get<CROWD.PlayerCrowd>(0);
+                    var player = parameters.Get<PlayerCrowd>(0);
                     if(players == default)
                     {
-                        players = new List<CROWD.PlayerCrowd>();
+                        players = new List<PlayerCrowd>();
                     }
                     // The first UpdateTop runs on a collection change, so no rows exist before
                     // then.

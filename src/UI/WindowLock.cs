@@ -16,7 +16,7 @@ namespace CyreLor.UI
 				return;
 			}
 			IResearchEntity entity = parameters.Get<IResearchEntity>(0);
-			if (entity.State != ResearchState.Locked)
+			if (entity.State != ItemShopState.Locked)
 			{
 				return;
 			}

@@ -1,4 +1,3 @@
-using CyreLor.UI.Item;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

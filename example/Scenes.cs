@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+
+namespace Example
+{
+    /// <summary>
+    /// The scene builder of each game, by the name given on the command line.
+    /// </summary>
+    public static class Scenes
+    {
+        private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+        {
+            ["mergegames"] = () => CommonScene.Build(),
+            ["crowd"] = () => CommonScene.Build(),
+            ["hero"] = () => CommonScene.Build(),
+            ["shooter"] = () => CommonScene.Build(),
+            ["craft"] = () => CommonScene.Build(),
+            ["panzers"] = () => CommonScene.Build(),
+            ["sniperduel"] = () => CommonScene.Build(),
+        };
+
+        public static IEnumerable<string> Names => builders.Keys;
+
+        public static bool Build(string game)
+        {
+            if (game == null || !builders.TryGetValue(game.ToLowerInvariant(), out Action build))
+            {
+                return false;
+            }
+            build();
+            return true;
+        }
+    }
+}

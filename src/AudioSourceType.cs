@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// The role of an AudioSourceContainer.
+    /// </summary>
+    public enum AudioSourceType
+    {
+        None
+    }
+}

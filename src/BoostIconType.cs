@@ -1,0 +1,6 @@
+namespace CyreLor
+{
+    public enum BoostIconType
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// What reported a Destroy message.
+    /// </summary>
+    public enum DestroyType
+    {
+        HPSystem,
+        CrashableObject,
+        Animator
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public enum DraggableObjectType
+    {
+        Unit
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// A turret aiming system.
+    /// </summary>
+    public interface IAimingSystem : ISender, ISubscriber
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Fades renderers while zoomed.
+    /// </summary>
+    public interface IAlphaTweener : ISubscriber
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// An entity that takes part in battle.
+    /// </summary>
+    public interface IBattleEntity
+    {
+    }
+}

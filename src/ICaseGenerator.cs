@@ -1,0 +1,8 @@
+namespace CyreLor
+{
+    public interface ICaseGenerator : IStatic
+    {
+        void Generate();
+        void AddToQueue(int unitType);
+    }
+}

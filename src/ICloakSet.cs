@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// A set of customization items worn together.
+    /// </summary>
+    public interface ICloakSet
+    {
+    }
+}

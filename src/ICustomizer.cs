@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Changes a character's look on customization messages.
+    /// </summary>
+    public interface ICustomizer : ISubscriber
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Description of one damage.
+    /// </summary>
+    public interface IDamageInfo
+    {
+    }
+}

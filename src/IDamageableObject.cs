@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// An object that hurts players who touch it.
+    /// </summary>
+    public interface IDamageableObject : ISubscriber
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// An item of player data.
+    /// </summary>
+    public interface IData
+    {
+    }
+}

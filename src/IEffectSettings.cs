@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Plays an object's effects on EffectRequest.
+    /// </summary>
+    public interface IEffectSettings : ISubscriber
+    {
+    }
+}

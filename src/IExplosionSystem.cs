@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Area damage around a point.
+    /// </summary>
+    public interface IExplosionSystem : IStatic
+    {
+        void Explosion(params object[] parameters);
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Applies IK to the hands that hold a model.
+    /// </summary>
+    public interface IIKController : ISubscriber
+    {
+    }
+}

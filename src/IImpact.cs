@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// A change of settings brought by a bonus.
+    /// </summary>
+    public interface IImpact
+    {
+        void Begin(params object[] parameters);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface IInAppListener : IStatic
+    {
+        void BuyPurchase(string id);
+    }
+}

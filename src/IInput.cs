@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// The input service.
+    /// </summary>
+    public interface IInput
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// An item asset.
+    /// </summary>
+    public interface IItemEntity
+    {
+    }
+}

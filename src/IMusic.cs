@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// The background music player.
+    /// </summary>
+    public interface IMusic : IStatic
+    {
+    }
+}

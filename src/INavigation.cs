@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace CyreLor
+{
+    /// <summary>
+    /// Path finding for bots.
+    /// </summary>
+    public interface INavigation : IStatic
+    {
+        int GetWayNonAlloc(Vector3 origin, Vector3 point, IAI ai, Vector3[] way);
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Loads and instantiates resources by id.
+    /// </summary>
+    public interface IResourcesContainer
+    {
+    }
+}

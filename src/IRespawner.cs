@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Respawns its unit.
+    /// </summary>
+    public interface IRespawner : ISender, ISubscriber
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// The service that holds the cloak sets.
+    /// </summary>
+    public interface ISetsContainer : IStatic
+    {
+    }
+}

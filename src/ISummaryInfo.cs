@@ -1,0 +1,7 @@
+namespace CyreLor
+{
+    public interface ISummaryInfo : IStatic
+    {
+        DataBonusSummary GetSummary(SettingName settingName);
+    }
+}

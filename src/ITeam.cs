@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Something that belongs to a team.
+    /// </summary>
+    public interface ITeam
+    {
+        int Team { get; set; }
+    }
+}

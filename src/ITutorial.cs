@@ -1,0 +1,6 @@
+namespace CyreLor
+{
+    public interface ITutorial : IStatic
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// The logic of a weapon.
+    /// </summary>
+    public interface IWeapon : ISender
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// A step a weapon runs on use.
+    /// </summary>
+    public interface IWeaponAction
+    {
+        void Execute();
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Shows a remote player's weapon.
+    /// </summary>
+    public interface IWeaponSync : ISender, ISubscriber
+    {
+    }
+}

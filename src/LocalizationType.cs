@@ -1,0 +1,9 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// The kind of a localized entry.
+    /// </summary>
+    public enum LocalizationType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CyreLor.QUESTS
+{
+    public interface IQuestsController : IStatic
+    {
+    }
+}

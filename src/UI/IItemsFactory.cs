@@ -1,0 +1,9 @@
+namespace CyreLor.UI
+{
+    /// <summary>
+    /// Builds UI items from their prefabs.
+    /// </summary>
+    public interface IItemsFactory
+    {
+    }
+}

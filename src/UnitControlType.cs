@@ -1,0 +1,12 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// Who controls a spawned unit.
+    /// </summary>
+    public enum UnitControlType
+    {
+        Local,
+        Remote,
+        AI
+    }
+}

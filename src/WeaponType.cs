@@ -1,0 +1,14 @@
+namespace CyreLor
+{
+    /// <summary>
+    /// The weapon logic WeaponLogic.Create builds.
+    /// </summary>
+    public enum WeaponType
+    {
+        Melee,
+        Ray,
+        Shell,
+        Grenader,
+        Spawner
+    }
+}

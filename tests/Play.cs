@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts a game's scene as the program does, in a fresh world with its own data folder, and
+    /// drives it with the player's commands.
+    /// </summary>
+    public static class Play
+    {
+        public static string DataPath { get; private set; }
+
+        public static void Start(string game, string dataPath = null)
+        {
+            DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataPath);
+            Host.Reset(DataPath);
+            Assert.True(Scenes.Build(game));
+            Host.Frame();
+        }
+
+        /// <summary>
+        /// Starts the same game again on the data that the last run saved.
+        /// </summary>
+        public static void Restart(string game) => Start(game, DataPath);
+
+        public static string Do(string command) => Host.Execute(command);
+    }
+}
