@@ -4,23 +4,52 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// The services that every game's first scene holds, as the scene would: one object each,
-    /// with the project's own components. Each game's builder calls Build first.
+    /// The services that every game's first scene holds, as the scene would: objects with the
+    /// project's own components. A game's builder calls Build with its own profile and reference
+    /// container classes, then adds what only its scene holds. Each part of the common scene is
+    /// added by one part of this class (CommonScene.*.cs).
     /// </summary>
-    public static class CommonScene
+    public static partial class CommonScene
     {
-        public static GameObject Build()
+        public static GameObject Build() => Build<ProfileCommon, ReferencesContainer, GameManager>("Common");
+
+        /// <summary>
+        /// game names the game's folder of data files and views under src/Resources.
+        /// </summary>
+        public static GameObject Build<TProfile, TReferences, TGameManager>(string game)
+            where TProfile : ProfileBase
+            where TReferences : ReferencesContainerBase
+            where TGameManager : GameManager
         {
             StaticContainerReset();
             GameObject services = new GameObject("Services");
+            AddCore(services);
+            services.AddComponent<TGameManager>();
+            AddServices(services);
+            AddData<TProfile, TReferences>(services, game);
+            AddUI(services, game);
+            return services;
+        }
+
+        private static void AddCore(GameObject services)
+        {
             services.AddComponent<EventsQueue>();
             services.AddComponent<Coroutines>();
             services.AddComponent<CursorController>();
             services.AddComponent<GameStateHandler>();
             services.AddComponent<GameOrderLogic>();
-            services.AddComponent<GameManager>();
-            return services;
         }
+
+        /// <summary>Ads, analytics, remote settings, vibration, loaders, console (CommonScene.Services.cs).</summary>
+        static partial void AddServices(GameObject services);
+
+        /// <summary>Files, the profile and the reference tables read from data files (CommonScene.Data.cs).</summary>
+        static partial void AddData<TProfile, TReferences>(GameObject services, string game)
+            where TProfile : ProfileBase
+            where TReferences : ReferencesContainerBase;
+
+        /// <summary>UIMain, its pages and window views, tweens, options, music (CommonScene.UI.cs).</summary>
+        static partial void AddUI(GameObject services, string game);
 
         /// <summary>
         /// The registry is static and outlives a scene; a new run starts with it empty.
