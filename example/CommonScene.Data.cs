@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using CyreLor;
 using UnityEngine;
@@ -8,9 +9,9 @@ namespace Example
     {
         /// <summary>
         /// Files, the game's reference container and its profile. Each serialized table of the
-        /// container (a ReferenceCollection field) is read, as the scene would hold it, from
-        /// Resources/Data/&lt;game&gt;/&lt;field&gt;.json, else Resources/Data/Common/&lt;field&gt;.json,
-        /// through the table class's own Dictionary constructor.
+        /// container (a ReferenceCollection field) is read, as the scene would hold it, from the
+        /// rows of Resources/Data/Common/&lt;field&gt;.json and then of
+        /// Resources/Data/&lt;game&gt;/&lt;field&gt;.json (a game row with a shared id updates it).
         /// </summary>
         static partial void AddData<TProfile, TReferences>(GameObject services, string game)
             where TProfile : ProfileBase
@@ -22,9 +23,10 @@ namespace Example
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if (typeof(ReferenceCollection).IsAssignableFrom(field.FieldType))
+                    ReferenceCollection table = typeof(ReferenceCollection).IsAssignableFrom(field.FieldType) ? Table(field.FieldType, field.Name, game) : null;
+                    if (table != null)
                     {
-                        field.SetValue(references, Table(field.FieldType, field.Name, game));
+                        field.SetValue(references, table);
                     }
                 }
             }
@@ -32,16 +34,37 @@ namespace Example
         }
 
         /// <summary>
-        /// A table with no data file is left empty.
+        /// The table built by its class's Deserealize (as the editor builds it), then
+        /// stored and read back by the serializer (as the scene holds it). Null when there is no
+        /// data file: the field keeps the empty table that the serializer gave it.
         /// </summary>
         public static ReferenceCollection Table(System.Type type, string name, string game)
         {
-            TextAsset data = Resources.Load<TextAsset>("Data/" + game + "/" + name) ?? Resources.Load<TextAsset>("Data/Common/" + name);
+            Dictionary<string, object> data = Read("Common", name);
+            Dictionary<string, object> own = game == "Common" ? null : Read(game, name);
+            if (data == null || own == null)
+            {
+                data = data ?? own;
+            }
+            else
+            {
+                ((List<object>)data["items"]).AddRange((List<object>)own["items"]);
+            }
             if (data == null)
             {
-                return (ReferenceCollection)System.Activator.CreateInstance(type);
+                return null;
             }
-            return (ReferenceCollection)System.Activator.CreateInstance(type, JsonHelper.FromJSON(data.text));
+            ReferenceCollection table = (ReferenceCollection)System.Activator.CreateInstance(type);
+            table.Deserealize(data);
+            object scene = System.Activator.CreateInstance(type);
+            JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(table), scene);
+            return (ReferenceCollection)scene;
+        }
+
+        private static Dictionary<string, object> Read(string folder, string name)
+        {
+            TextAsset data = Resources.Load<TextAsset>("Data/" + folder + "/" + name);
+            return data == null ? null : JsonHelper.FromJSON(data.text);
         }
     }
 }

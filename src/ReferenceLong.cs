@@ -59,5 +59,9 @@ namespace CyreLor {
         public override IReference CreateItem(Dictionary<string, object> dictionary) {
             return new ReferenceLong(dictionary);
         }
+
+        public override void Save(List<IReference> list) {
+            items = list.Convert<ReferenceLong>();
+        }
     }
 }

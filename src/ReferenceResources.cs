@@ -88,5 +88,9 @@ namespace CyreLor {
         public override IReference CreateItem(Dictionary<string, object> dictionary) {
             return new ReferenceResource(dictionary);
         }
+
+        public override void Save(List<IReference> list) {
+            items = list.Convert<ReferenceResource>();
+        }
     }
 }

@@ -48,5 +48,9 @@ namespace CyreLor {
         public override IReference CreateItem(Dictionary<string, object> dictionary) {
             return new ReferenceString(dictionary);
         }
+
+        public override void Save(List<IReference> list) {
+            items = list.Convert<ReferenceString>();
+        }
     }
 }

@@ -4,15 +4,18 @@ using Xunit;
 
 namespace Tests
 {
+    /// <summary>Records the messages that a service sends it.</summary>
+    internal class Listener : ISubscriber
+    {
+        public readonly List<Message> Heard = new List<Message>();
+        public readonly List<object[]> Parameters = new List<object[]>();
+        public string Description => "listener";
+        public void Reaction(Message message, params object[] parameters) { Heard.Add(message); Parameters.Add(parameters); }
+        public static Listener On(StaticType type) { var l = new Listener(); type.AddSubscriber(l); return l; }
+    }
+
     public class CoreTests
     {
-        private class Listener : ISubscriber
-        {
-            public readonly List<Message> Heard = new List<Message>();
-            public string Description => "listener";
-            public void Reaction(Message message, params object[] parameters) => Heard.Add(message);
-        }
-
         [Fact]
         public void ServicesRegisterAndTheBusReachesSubscribers()
         {
