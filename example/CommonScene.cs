@@ -36,8 +36,16 @@ namespace Example
             services.AddComponent<EventsQueue>();
             services.AddComponent<Coroutines>();
             services.AddComponent<CursorController>();
-            services.AddComponent<GameStateHandler>();
+            Prefabs.Fill(services.AddComponent<GameStateHandler>(), "{\"pageRelations\": [{\"currentPage\": \"Settings\", \"previousPage\": \"Base\"}, {\"currentPage\": \"Shop\", \"previousPage\": \"Base\"}, {\"currentPage\": \"ExitMenu\", \"previousPage\": \"Battle\", \"isBattleRelation\": true}]}");
             services.AddComponent<GameOrderLogic>();
+            services.AddComponent<JsonParcer>();
+            DevelopmentInfo info = new GameObject("DevelopmentInfo").AddComponent<DevelopmentInfo>();
+            foreach (string text in new[] { "Version", "FPS", "CPU", "GPU", "RAM" })
+            {
+                GameObject child = new GameObject(text);
+                child.transform.SetParent(info.transform);
+                Prefabs.Set(info, "text" + text, child.AddComponent<TMPro.TextMeshProUGUI>());
+            }
         }
 
         /// <summary>Ads, analytics, remote settings, vibration, loaders, console (CommonScene.Services.cs).</summary>

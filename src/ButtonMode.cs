@@ -8,7 +8,8 @@ namespace CyreLor
         Down,
         Press,
         Up,
-        Pressed,
-        Hold
+        // Same values as Down and Press: InputController sends those, some readers use these names.
+        Pressed = Down,
+        Hold = Press
     }
 }

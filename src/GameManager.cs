@@ -45,6 +45,7 @@ namespace CyreLor
 			// A stored time of 0 starts the streak at 1.
 			if (dataTimeDaily.Value == 0)
 			{
+				dataTimeDaily.Set(ExtensionsBase.CurrentTime());
 				dataDaily.Set(1);
 			}
 			else

@@ -27,7 +27,8 @@ namespace CyreLor
         BattleTime,
         BulletOff,
         Button,
-        ButtonPressed,
+        // Same value as Button: InputController sends Button, the cursor and overlay read ButtonPressed.
+        ButtonPressed = Button,
         BuyDetailedEntity,
         CancelPage,
         Cheat,
