@@ -31,6 +31,11 @@ namespace Example
                 }
             }
             services.AddComponent<TProfile>();
+            // A game whose tables hold ranks holds the rank system that reads them.
+            if (references.GetRefs<ReferenceRanks>(ReferenceType.Ranks)?.Items.Count > 0)
+            {
+                services.AddComponent<RankSystem>();
+            }
         }
 
         /// <summary>
@@ -54,11 +59,20 @@ namespace Example
             {
                 return null;
             }
-            ReferenceCollection table = (ReferenceCollection)System.Activator.CreateInstance(type);
+            ReferenceCollection table = Stored(type, null);
             table.Deserealize(data);
-            object scene = System.Activator.CreateInstance(type);
-            JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(table), scene);
-            return (ReferenceCollection)scene;
+            return Stored(type, table);
+        }
+
+        /// <summary>
+        /// A new table as the serializer reads it back from the stored form of source (of a new
+        /// table when null): no null lists, strings or serializable objects, no caches.
+        /// </summary>
+        private static ReferenceCollection Stored(System.Type type, object source)
+        {
+            object table = System.Activator.CreateInstance(type, true);
+            JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(source ?? table), table);
+            return (ReferenceCollection)table;
         }
 
         private static Dictionary<string, object> Read(string folder, string name)

@@ -78,6 +78,9 @@ namespace CyreLor
                 case "reward.resource":
                     result = new ReferenceRewardResource(dictionary);
                     break;
+                case "reward.universal":
+                    result = new ReferenceRewardUniversal(dictionary);
+                    break;
             }
 
             if (result == null)

@@ -1,5 +1,8 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using CyreLor;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -14,17 +17,191 @@ namespace Tests
         public static Listener On(StaticType type) { var l = new Listener(); type.AddSubscriber(l); return l; }
     }
 
+    /// <summary>Keeps the game's log lines.</summary>
+    internal class Log : ILogHandler
+    {
+        public readonly List<string> Lines = new List<string>();
+        public static Log Catch() { var log = new Log(); Debug.unityLogger.logHandler = log; return log; }
+        public void LogFormat(LogType logType, UnityEngine.Object context, string format, params object[] args) => Lines.Add(logType + ": " + string.Format(format, args));
+        public void LogException(Exception exception, UnityEngine.Object context) => Lines.Add("Exception: " + exception.Message);
+    }
+
     public class CoreTests
     {
+        private static T Service<T>() where T : Component => Host.Find("Services").GetComponent<T>();
+
         [Fact]
-        public void ServicesRegisterAndTheBusReachesSubscribers()
+        public void ServiceLookupAndMessageBus()
         {
             Play.Start("mergegames");
             Assert.True(StaticType.GameManager.Exists());
-            var listener = new Listener();
-            StaticType.GameManager.AddSubscriber(listener);
+            Assert.False(StaticType.Exploder.Exists());
+            var listener = Listener.On(StaticType.GameManager);
             StaticType.GameManager.Instance<IGameManager>().SetCurrent(null);
-            Assert.Contains(Message.Choose, listener.Heard);
+            Assert.Equal(Message.Choose, listener.Heard[0]);
+            Assert.Equal(2, listener.Parameters[0].Length);
+        }
+
+        [Fact]
+        public void TypedArgumentRead()
+        {
+            object[] parameters = { null, ButtonKey.Cancel, "a", ButtonMode.Up, "b" };
+            Assert.Equal(ButtonKey.Cancel, parameters.Get<ButtonKey>(0));
+            Assert.Equal(ButtonMode.Up, parameters.Get<ButtonMode>(0));
+            Assert.Equal("b", parameters.Get<string>(1));
+            Assert.False(parameters.Get<bool>());
+        }
+
+        [Fact]
+        public void ProfileAndConfigLookup()
+        {
+            Play.Start("mergegames");
+            Play.Do("wait 1");
+            Assert.Equal(100, ReferenceType.Resources.GetData<DataResource>("resources.gold").Value);
+            Assert.Equal(4, ReferenceType.Resources.GetDatas<DataResources>().Items.Count);
+            Assert.Equal(10, ReferenceType.Resources.GetRef<ReferenceResource>("resources.gems").DefaultValue);
+            Assert.Null(ReferenceType.Resources.GetRefs<ReferenceLongs>());
+        }
+
+        [Fact]
+        public void ClockLanguageCodesAndDictionaryReads()
+        {
+            Play.Start("mergegames");
+            double now = ExtensionsBase.CurrentTime();
+            Assert.InRange(now - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -2, 2);
+            Assert.Equal(now, ExtensionsBase.CurrentTime());
+            Assert.Equal("ES-EU", SystemLanguage.Spanish.ToSmall());
+            Assert.Equal(SystemLanguage.Portuguese, "PT-EU".ToLanguage());
+            Assert.Equal(SystemLanguage.Swedish, SystemLanguage.Swedish.ToSmall().ToLanguage());
+            Assert.Equal(SystemLanguage.Afrikaans, "xx".ToLanguage());
+            var log = Log.Catch();
+            var data = new Dictionary<string, object> { ["page"] = "gemshop", ["count"] = 3L };
+            Assert.Equal(Page.GemShop, data.Extract<Page>("page"));
+            Assert.Equal(0, data.Extract<int>("count"));
+            Assert.Contains(log.Lines, l => l.StartsWith("Error: Can't convert 'count'"));
+        }
+
+        [Fact]
+        public void NumberAndTimeFormatting()
+        {
+            Assert.Equal("1,000k", 1000000d.ToFormatNumber());
+            Assert.Equal("1,234k", 1234567d.ToFormatNumber());
+            Assert.Equal("12,345m", 12345678901L.ToFormatNumber());
+            Assert.Equal("1 005 000", 1005000L.FormatNumber());
+            Assert.Equal("01:02:05", 3725.ToTime());
+            Assert.Equal("02:05", 125.5f.ToTime());
+            Assert.Equal(1200, 1234.Round(2));
+            Assert.Equal(1.23f, 1.2345f.Round(2));
+            Assert.Equal("#FF7F00", new Color(1f, 0.5f, 0f).ToHex());
+            Assert.Equal("07:05:09", new DateTime(2020, 1, 1, 7, 5, 9).GetTimeString());
+        }
+
+        [Fact]
+        public void TextRandomPickAndTransforms()
+        {
+            Play.Start("mergegames");
+            Assert.Equal("<i><b><size=20><color=red>x</color></size></b></i>", "x".FormatString("color:red;size:20;style:b,i"));
+            Assert.Equal("label_level", "label_level".Translate());
+            var weights = new List<int> { 0, 0 };
+            Assert.Equal("c", new List<string> { "a", "b", "c" }.RandomWeightElement(weights));
+            Assert.Equal(new List<int> { 0, 0, 10 }, weights);
+            var root = new GameObject("Root");
+            var deep = new GameObject("Deep");
+            deep.transform.SetParent(new GameObject("Middle").transform);
+            deep.transform.parent.SetParent(root.transform);
+            Assert.Same(deep.transform, root.transform.FindRecursively("Deep"));
+            root.SetLayer(5);
+            Assert.Equal(5, deep.layer);
+            Assert.Same(root.GetOrAdd<AudioSource>(), root.GetOrAdd<AudioSource>());
+            root.transform.localScale = Vector3.one * 2;
+            var item = new GameObject("Item").transform;
+            item.SetParent(root.transform, new Vector3(1, 0, 0), new Vector3(0, 90, 0));
+            Assert.Equal(Vector3.one, item.localScale);
+            Assert.Equal(new Vector3(2, 0, 0), item.position);
+        }
+
+        [Fact]
+        public void SlotFolderMappingAndItemCreation()
+        {
+            Play.Start("mergegames");
+            Assert.Equal(WeaponSlot.Helmet, CustomizeType.Head.ToSlot());
+            Assert.Equal(CustomizeType.Pants, CustomizeType.Legs.ToSlot().ToType());
+            Assert.Equal("Body/", ItemShopType.ItemVest.GetTypeName());
+            Assert.Equal("Hat/", ItemShopType.ItemHelmet.GetTypeName());
+            SaveKey.Version.Set(7);
+            Assert.Equal(7, PlayerPrefs.GetInt("Version"));
+            Assert.Equal(7, SaveKey.Version.Get(0));
+        }
+
+        private class Payered : MonoBehaviourBase
+        {
+            public IPayer Current => Payer;
+        }
+
+        [Fact]
+        public void LazyServicesForMonoBehaviours()
+        {
+            Play.Start("mergegames");
+            var item = new GameObject("Item").AddComponent<Payered>();
+            Assert.Same(StaticType.ProfileCommon.Instance(), item.Current);
+        }
+
+        [Fact]
+        public void PlainClassSingletonBase()
+        {
+            Play.Start("mergegames");
+            var pattern = new StaticPattern();
+            Assert.False(StaticType.StaticPattern.Exists());
+            pattern.SaveInstance();
+            var listener = Listener.On(StaticType.StaticPattern);
+            pattern.Event(Message.Exit);
+            Assert.Equal(new[] { Message.Exit }, listener.Heard);
+        }
+
+        [Fact]
+        public void DeferredPageQueue()
+        {
+            Play.Start("mergegames");
+            var queue = StaticType.EventsQueue.Instance<IEventsQueue>();
+            var handler = Service<GameStateHandler>();
+            queue.AddToQueue(StaticType.GameStateHandler, Message.SetPage, false, Page.Shop);
+            queue.AddToQueue(StaticType.GameStateHandler, Message.SetPage, false, Page.Settings);
+            queue.AddToQueue(StaticType.GameStateHandler, Message.SetPage, true, Page.Shop);
+            Assert.NotEqual(Page.Shop, handler.CurrentPage);
+            Play.Do("wait 0.1");
+            Assert.Equal(Page.Shop, handler.CurrentPage);
+            queue.RemoveFromQueue(Page.Shop);
+            queue.SendFromQueue();
+            Play.Do("wait 0.1");
+            Assert.Equal(Page.Settings, handler.CurrentPage);
+        }
+
+        private static IEnumerator Count(List<int> counts, int index)
+        {
+            while (true)
+            {
+                counts[index]++;
+                yield return null;
+            }
+        }
+
+        [Fact]
+        public void SharedCoroutineRunner()
+        {
+            Play.Start("mergegames");
+            var coroutines = StaticType.Coroutines.Instance<ICoroutines>();
+            var counts = new List<int> { 0, 0 };
+            var sender = new object();
+            coroutines.StartStaticCoroutine(sender, Count(counts, 0));
+            Play.Do("wait 0.1");
+            coroutines.StartStaticCoroutine(sender, Count(counts, 1));
+            int first = counts[0];
+            Play.Do("wait 0.1");
+            Assert.Equal(first, counts[0]);
+            coroutines.StopStaticCoroutine(sender);
+            int second = counts[1];
+            Play.Do("wait 0.1");
+            Assert.Equal(second, counts[1]);
         }
     }
 }
