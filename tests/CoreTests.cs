@@ -203,5 +203,78 @@ namespace Tests
             Play.Do("wait 0.1");
             Assert.Equal(second, counts[1]);
         }
+
+        [Fact]
+        public void DeviceKeyValueSaves()
+        {
+            Play.Start("mergegames");
+            Assert.Equal(3, Saves.Get(SaveKey.Slot, 3));
+            PlayerPrefs.SetInt("Slot", 8);
+            Assert.Equal(8, Saves.Get(SaveKey.Slot, 3));
+            var item = new SaveInt(SaveKey.ItemShop, 5);
+            item.SetDepth(new SaveInt(SaveKey.Status, 2));
+            item.Save();
+            Play.Restart("mergegames");
+            Assert.Equal(2, PlayerPrefs.GetInt("ItemShop_5_Status"));
+            Assert.Equal(8, Saves.Get(SaveKey.Slot, 3));
+        }
+
+        [Fact]
+        public void JsonDataFiles()
+        {
+            Play.Start("mergegames");
+            var parcer = StaticType.JsonParcer.Instance<IJsonParcer>();
+            var relation = new PageRelationship { CurrentPage = Page.Shop, PreviousPage = Page.Base };
+            parcer.SaveData(relation, AssetBundleType.PickUps, "shop");
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Play.DataPath, "assetbundles", "PickUps", "json", "pickups", "shop.json")));
+            Assert.Equal(Page.Base, parcer.GetData<PageRelationship>(AssetBundleType.PickUps, "shop").PreviousPage);
+            var log = Log.Catch();
+            parcer.GetData<PageRelationship>(AssetBundleType.PickUps, "none");
+            Assert.Contains(log.Lines, l => l.Contains("none.json' - DOES NOT EXIST!"));
+        }
+
+        [Fact]
+        public void DeveloperOverlay()
+        {
+            Play.Start("mergegames");
+            Play.Do("wait 1");
+            string shown = Play.Do("show DevelopmentInfo");
+            Assert.Contains("Version \"0.01.00221\"", shown);
+            Assert.Contains("FPS \"50.00\"", shown);
+            Assert.Contains("GHz", shown);
+            Assert.Equal(60, Application.targetFrameRate);
+            var info = Host.Find("DevelopmentInfo").GetComponent<DevelopmentInfo>();
+            Assert.Equal(PlatformType.Standalone, info.PlatformType);
+            info.Reaction(Message.ButtonPressed, ButtonKey.F8, ButtonMode.Up);
+            Assert.DoesNotContain(DevelopmentInfoType.Version, Prefabs.Get<List<DevelopmentInfoType>>(info, "infos"));
+        }
+
+        [Fact]
+        public void LifetimePlatformFilterLogColourVolume()
+        {
+            Play.Start("mergegames");
+            new GameObject("Kept").AddComponent<DontDestroyScript>();
+            new GameObject("Dropped");
+            var mobile = new GameObject("Mobile").AddComponent<PlatformEnabler>();
+            Prefabs.Set(mobile, "platforms", new List<PlatformType> { PlatformType.Mobile });
+            var desktop = new GameObject("Desktop").AddComponent<PlatformEnabler>();
+            Prefabs.Set(desktop, "platforms", new List<PlatformType> { PlatformType.Standalone });
+            Play.Do("wait 0.1");
+            Assert.False(mobile.gameObject.activeSelf);
+            Assert.True(desktop.gameObject.activeSelf);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
+            Play.Do("wait 0.1");
+            Assert.NotNull(Host.Find("Kept"));
+            Assert.Null(Host.Find("Dropped"));
+            var log = Log.Catch();
+            ColoredDebug.Log("a [b] c [d]", null, "red", "blue");
+            ColoredDebug.Log("[x] [y]", null, "red");
+            Assert.Equal("Log: a <color=red>b</color> c <color=blue>d</color>", log.Lines[0]);
+            Assert.Equal("Log: [x] [y]", log.Lines[2]);
+            var container = new GameObject("Audio").AddComponent<AudioSourceContainer>();
+            container.AudioSources.Add(container.gameObject.AddComponent<AudioSource>());
+            container.SetVolume(0.3f);
+            Assert.Equal(0.3f, container.AudioSources[0].volume);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,9 @@ namespace Tests
             DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Host.Reset(DataPath);
+            // A new run of the program starts the project's static state afresh.
+            typeof(CyreLor.Saves).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            CyreLor.ExtensionsBase.lastTimeGet = -1;
             Assert.True(Scenes.Build(game));
             Host.Frame();
         }
