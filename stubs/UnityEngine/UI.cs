@@ -294,7 +294,8 @@ namespace UnityEngine.UI
         public bool AnyTogglesOn() => m_Toggles.Exists(t => t.isOn);
     }
 
-    public class Slider : Selectable
+    // A player sets a slider by clicking it and typing the value.
+    public class Slider : Selectable, ITextInput
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
@@ -310,6 +311,11 @@ namespace UnityEngine.UI
         public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public virtual float value { get => m_Value; set => Set(value); }
+
+        void ITextInput.TypeText(string text)
+        {
+            if (float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v)) Set(v);
+        }
 
         // Clamped to the range (rounded with whole numbers); onValueChanged when it changes.
         private void Set(float input)
