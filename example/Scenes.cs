@@ -10,6 +10,7 @@ namespace Example
     {
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
+            ["common"] = () => CommonScene.Build(),
             ["mergegames"] = () => CommonScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
             ["hero"] = () => CommonScene.Build(),

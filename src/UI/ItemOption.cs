@@ -109,6 +109,7 @@ namespace CyreLor.UI
       AddSubscriber(StaticType.UI.Instance());
       Move(index);
       this.id = id;
+      Name = name;
       this.title.text = title;
 
       // An empty sprite name keeps the prefab's icon.
@@ -122,6 +123,8 @@ namespace CyreLor.UI
 
       optionType = option.Type;
       groupType = option.GroupType;
+      uiElement = GetComponentInChildren<IItemOptionElement>(true);
+      uiElement.Initialize(transform, option.Value.min, option.Value.Max, option.Value.current, option.Type, option.Value.current != 0);
     }
 
     void OnDestroy()
@@ -131,8 +134,6 @@ namespace CyreLor.UI
 
     public float GetOptionValue()
     {
-      // uiElement is never assigned in this class, so these calls depend on it being set
-      // elsewhere.
       return uiElement.GetValue();
     }
 

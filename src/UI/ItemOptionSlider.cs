@@ -58,7 +58,7 @@ namespace CyreLor.UI
     public void SliderValue()
     {
       // A child Text is required when the slider exists, and a value of 3.7 shows as "3".
-      if (slider != null) slider.GetComponentInChildren<Text>().text = ((int)slider.value).ToString();
+      if (slider != null) slider.GetComponentInChildren<Text>(true).text = ((int)slider.value).ToString();
     }
 
     public void OnValueChange()

@@ -179,6 +179,8 @@ namespace CyreLor.UI
                     // Position counts only entities that have no item yet, so existing items keep
                     // their place.
                     if (itemsDictionary.ContainsKey(entity.Type)) continue;
+                    var option = (OptionEntity)entity;
+                    itemsDictionary[entity.Type] = option.ItemType.Create<IItemOption>(itemContainer.transform, position, option.ID, option.Name, option.Icon, option.Title, option);
                     position++;
                 }
                 itemsInited = true;
