@@ -5,6 +5,7 @@
 //                                                   default logger, persistentDataPath (and PlayerPrefs) from GAME_PERSISTENT_DATA or the given folder.
 //   Host.Frame() / Host.Frames(n) / Host.Wait(s)    run one frame, n frames, or frames until s seconds (unscaled) have passed.
 //   Host.Execute(command) -> text                   one player command (click, drag, key, hold, release, axis, type, wait, show, quit); returns what it prints.
+//                                                   `type` goes to the IMGUI text field that holds keyboard focus, else to the focused input field.
 //   Host.Run(input, output)                         the prompt loop: "> ", a command per line, until quit, end of input or Application.Quit().
 //   Host.Find(path)                                 an object by its path from a root ("UIMain/Canvas/Window"), inactive ones included.
 //   Host.OpenedUrls                                 the URLs passed to Application.OpenURL.
@@ -51,6 +52,7 @@ namespace UnityEngine
             Physics.Reset();
             EventSystem.Reset();
             GUIStyle.Reset();
+            GUI.Reset();
             s_Focused = null;
             s_Quit = false;
         }
@@ -84,6 +86,7 @@ namespace UnityEngine
             Scheduler.Resume(Coroutine.Wait.NextFrame);
             Scheduler.RunTimers();
             World.Broadcast("LateUpdate");
+            GUI.Pass(Input.FirstDown());
             Scheduler.Resume(Coroutine.Wait.EndOfFrame);
             World.FlushDestroyQueue();
             World.Compact();
@@ -284,6 +287,12 @@ namespace UnityEngine
 
         private static string TypeText(string text)
         {
+            if (GUI.s_Focused)
+            {
+                GUI.s_Typed += text;
+                Frame();
+                return string.Empty;
+            }
             if (s_Focused == null || !s_Focused.isActiveAndEnabled || !(s_Focused is ITextInput input)) return "no input field is focused (click one first)";
             input.TypeText(text);
             Frame();
@@ -333,7 +342,7 @@ namespace UnityEngine
                 case Dropdown d: return "Dropdown(" + d.value + (d.value < d.options.Count ? ": " + Quote(d.options[d.value].text) : "") + ")";
                 case TMPro.TMP_Dropdown d: return "Dropdown(" + d.value + (d.value < d.options.Count ? ": " + Quote(d.options[d.value].text) : "") + ")";
                 case Image i: return "Image(" + (i.sprite != null ? i.sprite.name : "no sprite") + (i.fillAmount < 1f ? ", fill " + F(i.fillAmount) : "") + ")";
-                default: return null;
+                default: return GUI.s_Drawn.TryGetValue(c, out List<string> drawn) ? "GUI(" + string.Join(", ", drawn.ConvertAll(Quote)) + ")" : null;
             }
         }
     }

@@ -110,6 +110,11 @@ namespace UnityEngine
         }
 
         // ---- keys ----
+        internal static KeyCode FirstDown()
+        {
+            foreach (var k in down) return k;
+            return KeyCode.None;
+        }
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);

@@ -304,13 +304,14 @@ namespace UnityEngine
             }
         }
 
-        // Calls `message` on every started, active and enabled MonoBehaviour.
-        internal static void Broadcast(string message)
+        // Calls `message` on every started, active and enabled MonoBehaviour (`before` is told each one first).
+        internal static void Broadcast(string message, Action<MonoBehaviour> before = null)
         {
             foreach (var mb in behaviours.ToArray())
             {
                 if (!mb.m_Started || mb.m_Destroyed || !mb.m_Enabled || !mb.m_GameObject.activeInHierarchy) continue;
                 if (Messages.Find(mb.GetType(), message, 0) == null) continue;
+                before?.Invoke(mb);
                 Messages.Call(mb, message);
             }
         }
