@@ -1,21 +1,39 @@
-// Stand-in for UnityEngine's AssetBundle, the Android Java bridge (inert off Android), UnityEngine.Networking (no bundles, no network: loads fail as offline), and Unity.Jobs/Unity.Collections.
+// Stand-in for UnityEngine's AssetBundle (a bundle file is JSON listing its scene paths and asset names), the Android Java bridge (inert off Android), UnityEngine.Networking (no network: loads fail as offline), and Unity.Jobs/Unity.Collections.
 using System;
+using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
+    // A bundle file: {"scenes": ["Assets/.../Map.unity"], "assets": ["assets/.../icon.png"]}. An asset loads as the
+    // Resources asset at its name without the extension (art as a placeholder named after it).
     public class AssetBundle : Object
     {
+        [SerializeField] private string[] scenes = new string[0];
+        [SerializeField] private string[] assets = new string[0];
+
         internal AssetBundle() { }
 
-        // No bundles are built here: null and an error, as Unity gives for a missing file.
+        // A missing file gives null and an error, as in Unity.
         public static AssetBundle LoadFromFile(string path)
         {
-            Debug.LogError($"Unable to open archive file: {path}");
-            return null;
+            if (!File.Exists(path))
+            {
+                Debug.LogError($"Unable to open archive file: {path}");
+                return null;
+            }
+            var bundle = new AssetBundle { name = Path.GetFileName(path) };
+            JsonUtility.FromJsonOverwrite(File.ReadAllText(path), bundle);
+            return bundle;
         }
-        public string[] GetAllScenePaths() => new string[0];
-        public T LoadAsset<T>(string name) where T : Object => null;
-        public T[] LoadAllAssets<T>() where T : Object => new T[0];
+        public string[] GetAllScenePaths() => (string[])scenes.Clone();
+        public T LoadAsset<T>(string name) where T : Object => Array.IndexOf(assets, name) < 0 ? null : Resources.Load<T>(Path.ChangeExtension(name, null));
+        public T[] LoadAllAssets<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (var asset in assets) if (LoadAsset<T>(asset) is T t) list.Add(t);
+            return list.ToArray();
+        }
     }
 
     // Java objects exist only on Android; off it, calls do nothing and return defaults.
