@@ -26,7 +26,7 @@ namespace CyreLor
 		{
 			get
 			{
-				return StaticType.AdsUnity;
+				return StaticType.AdsManager;
 			}
 		}
 

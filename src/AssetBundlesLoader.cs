@@ -310,8 +310,8 @@ namespace CyreLor
             }
 
             // The short name is expanded to the bundle's scene path under Assets/CyreLor/_Scenes,
-            // with the bundle's extension appended after a dot.
-            scene = "Assets/CyreLor/_Scenes/" + scene + "." + data.Extension;
+            // with the bundle's extension (which carries its own dot) appended.
+            scene = "Assets/CyreLor/_Scenes/" + scene + data.Extension;
             if (list.Contains(scene) == false)
             {
                 Debug.LogErrorFormat("Bundle '{0}' does not contain scene '{1}'!", type, scene);
