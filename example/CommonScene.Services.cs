@@ -29,8 +29,10 @@ namespace Example
             services.AddComponent<ScreenshotMaker>();
             services.AddComponent<ResourcesLoader>();
             InstallBundles();
-            Prefabs.Fill(services.AddComponent<AssetBundlesLoader>(), "{\"bundles\": [{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
-                + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"extension\": \".png\", \"additionalPath\": \"weapons/\"}]}");
+            AssetBundlesLoader bundles = services.AddComponent<AssetBundlesLoader>();
+            Prefabs.Fill(bundles, "{\"debug\": false, \"bundles\": ["
+                + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
+                + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}]}");
             GameObject console = new GameObject("Console");
             console.transform.SetParent(services.transform);
             console.AddComponent<RealtimeConsole>();
