@@ -14,7 +14,7 @@ namespace Example
             ["mergegames"] = () => CommonScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
             ["hero"] = () => CommonScene.Build(),
-            ["shooter"] = () => CommonScene.Build(),
+            ["shooter"] = ShooterScene.Build,
             ["craft"] = () => CommonScene.Build(),
             ["panzers"] = () => CommonScene.Build(),
             ["sniperduel"] = () => CommonScene.Build(),

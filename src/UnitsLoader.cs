@@ -182,10 +182,16 @@ namespace CyreLor
         #region Methods
         /// <summary>
         /// The controller is set up as not mine during preparation and is then switched to the
-        /// player here.
+        /// player here. ToBattle comes from the UI and from the scene manager (directly and through
+        /// the UI), so only the first one, while the hangar point is shown, selects the unit.
         /// </summary>
         private void Select()
         {
+            if (!this.unitPointBase.gameObject.activeSelf)
+            {
+                return;
+            }
+
             ExtensionsBase.RemoveSubscriber(StaticType.Input, this);
             this.unitPointBase.gameObject.SetActive(false);
 

@@ -53,6 +53,8 @@ namespace CyreLor
             weapon.transform.localRotation = Quaternion.identity;
 
             CurrentWeapon = weapon.GetComponentInChildren<IWeaponBehaviour>(true);
+            // The weapon in the hands takes the buttons that reach the unit's controller.
+            GetComponent<IUnitController>()?.AddSubscriber(CurrentWeapon);
             return true;
         }
     }

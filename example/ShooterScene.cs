@@ -1,0 +1,23 @@
+using CyreLor;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The shooter's first scene: the common services with the shooter's profile and tables, then
+    /// the battle services, the hangar and a small battle map (Resources/Scenes/Shooter); the
+    /// bundle loader also reads the soldiers and skins (SkinsUnits) and the weapons (PickUps).
+    /// </summary>
+    public static class ShooterScene
+    {
+        public static void Build()
+        {
+            GameObject services = CommonScene.Build<ProfileSniperDuel, ReferencesContainerSniperDuel, GameManager>("Shooter");
+            Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": ["
+                + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
+                + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
+                + "{\"type\": \"SkinsUnits\", \"path\": \"skinsunits\"}, {\"type\": \"PickUps\", \"path\": \"pickups\"}]}");
+            Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+namespace CyreLor
+{
+    /// <summary>
+    /// Net events of a game played on this client alone: there are no other clients, so RaiseEvent
+    /// reaches nobody, and RaiseEventAll comes straight back to the subscribers as
+    /// NetMessageReceive(netEvent, parameters...).
+    /// </summary>
+    public class NetEventsDispatcher : StaticBehaviour, INetEventsDispatcher
+    {
+        public override StaticType StaticType => StaticType.NetEventsDispatcher;
+
+        public void RaiseEvent(NetEvent netEvent, params object[] parameters)
+        {
+        }
+
+        public void RaiseEventAll(NetEvent netEvent, params object[] parameters)
+        {
+            var message = new List<object>(parameters.Length + 1) { netEvent };
+            message.AddRange(parameters);
+            Event(Message.NetMessageReceive, message.ToArray());
+        }
+    }
+}
