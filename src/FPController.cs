@@ -73,6 +73,8 @@ namespace CyreLor
         /// </summary>
         protected override void Update()
         {
+            // The position that the AI reads, as the base Update keeps it.
+            position = transform.position;
             if (character == null)
             {
                 return;
@@ -111,9 +113,7 @@ namespace CyreLor
         protected override void Move(float deltaTime)
         {
             CalculateMovement();// //направление движения
-            // SimpleMove expects a speed per second, so scaling by deltaTime makes the actual
-            // speed much lower than speed.current.
-            character.SimpleMove(movement * deltaTime);
+            character.SimpleMove(movement);
         }
         /// <summary>
         /// States go Start, Air, Land. The upward push keeps going while airborne and stops on the

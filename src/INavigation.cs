@@ -7,6 +7,7 @@ namespace CyreLor
     /// </summary>
     public interface INavigation : IStatic
     {
+        Vector3[] GetWay(Vector3 origin, Vector3 point, IAI ai);
         int GetWayNonAlloc(Vector3 origin, Vector3 point, IAI ai, Vector3[] way);
     }
 }

@@ -274,6 +274,8 @@ namespace CyreLor
         {
             unitModel.SetLayer(LayerMask.NameToLayer("Unit_Enemy"));
 
+            // The AI reads its controller and settings through the collider info when it starts.
+            unitModel.GetOrAdd<ColliderInfo>().Init();
             AI ai = new AI(unitModel);
             unitModel.GetComponent<IUnitController>().AI = ai;
             AISettings aISettings = unitModel.GetOrAdd<AISettings>();

@@ -376,8 +376,10 @@ namespace CyreLor.BOTS
             pathTimer.current -= Time.deltaTime;
             if (pathTimer.current < 0)
             {
-                // The start is raised by 0.1 so it does not sit exactly on the ground surface.
-                ExtensionsBase.Instance<INavigation>(StaticType.Navigation).GetWayNonAlloc(transform.position + Vector3.up*0.1f, point, this, way);
+                // The start is raised by 0.1 so it does not sit exactly on the ground surface. The
+                // new way is walked from its first corner.
+                way = ExtensionsBase.Instance<INavigation>(StaticType.Navigation).GetWay(transform.position + Vector3.up*0.1f, point, this);
+                index = 0;
                 pathTimer.Refresh();
             }
             if (way != null)

@@ -11,9 +11,10 @@ namespace CyreLor.BOTS
         [SerializeField] private Transform target;
         [SerializeField] private int wayIndex  = -1;
         /// <summary>
-        /// Caches the AI component on first access if none was assigned.
+        /// Caches the unit controller's AI on first access unless one with a unit was assigned
+        /// (the serializer's own instance has none).
         /// </summary>
-        private AI AI => ai = ai == null ? GetComponent<AI>() : ai;
+        private AI AI => ai = ai == null || ai.GameObject == null ? (AI)GetComponent<IUnitController>().AI : ai;
 
         private void Start()
         {

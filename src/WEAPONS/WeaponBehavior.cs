@@ -221,6 +221,7 @@ namespace CyreLor.WEAPONS
             Weapon = WeaponLogic.Create(PerformerId, type, points,
                 SettingsContainer.GetSettings(), mask, hit, shellId, null);
             Weapon.Subscribe();
+            Weapon.AddSubscriber(this);
 
             AddSubscriber(GetComponentInChildren<IAnimatorSubscriber>());
             AddSubscriber(GetComponentInChildren<IEffectSettings>());

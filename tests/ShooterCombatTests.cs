@@ -1,0 +1,217 @@
+using System.Linq;
+using CyreLor;
+using CyreLor.BOTS;
+using CyreLor.WEAPONS;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class ShooterCombatTests
+    {
+        /// <summary>
+        /// The shooter started, its loading screen passed, and the player gone to battle from the
+        /// base page: the soldier at the start point with the default pistol, facing the target.
+        /// </summary>
+        private static IUnitController Battle()
+        {
+            Play.Start("shooter");
+            Play.Do("wait 1");
+            Play.Do("click UIMain/PanelMain(Clone)/ToBattle");
+            Play.Do("wait 1");
+            return StaticType.GameManager.Instance<IGameManager>().Current;
+        }
+
+        private static HitPointsSystem Target(IUnitController player) =>
+            Object.FindObjectsOfType<HitPointsSystem>().First(hp => hp.transform != player.Transform);
+
+        /// <summary>
+        /// A bot as the units loader builds one (soldier 1, AI on, a random patrol way) at a point.
+        /// </summary>
+        private static AI Bot(Vector3 position)
+        {
+            GameObject bot = StaticType.UnitsLoader.Instance<UnitsLoader>().Create(1, true, true);
+            bot.transform.position = position;
+            Host.Frame();
+            return (AI)bot.GetComponent<IUnitController>().AI;
+        }
+
+        private static string Hud(string row) => Play.Do("show UIMain/PanelBattle(Clone)/" + row);
+
+        [Fact]
+        public void SoldierLoadAndBattleEntry()
+        {
+            IUnitController player = Battle();
+            GameObject unit = player.Transform.gameObject;
+            Assert.Equal(new Vector3(0, 0, -20), unit.transform.position);
+            Assert.Equal("Player", LayerMask.LayerToName(unit.layer));
+            Assert.Equal(75, unit.GetComponent<Rigidbody>().mass);
+            Assert.Equal(1.9f, unit.GetComponent<CapsuleCollider>().height);
+            Assert.True(unit.transform.Find("Head").GetComponent<SphereCollider>().isTrigger);
+            Clamper speed = player.SettingsContainer.GetSetting(SettingName.Speed);
+            Assert.Equal((1f, 4.2f, 6f), (speed.min, speed.current, speed.Max));
+            Assert.Equal(100, player.SettingsContainer.GetSetting(SettingName.HP).current);
+            Assert.Equal("Weapon_DesertEagle_Name", ((Component)player.WeaponSwitcher.CurrentWeapon).name);
+            Assert.IsType<ThirdPersonCamera>(StaticType.MainCamera.Instance<IMainCamera>());
+            Assert.Contains("Cage", Hud(""));
+        }
+
+        [Fact]
+        public void FireAndAmmo()
+        {
+            IUnitController player = Battle();
+            Settings weapon = player.WeaponSwitcher.CurrentWeapon.SettingsContainer.GetSettings();
+            Play.Do("key Fire1");
+            Play.Do("key Fire1");
+            Assert.Equal(6, weapon[SettingName.Cage].current);
+            Play.Do("wait 0.5");
+            Play.Do("key Fire1");
+            Assert.Equal(5, weapon[SettingName.Cage].current);
+            Play.Do("key Reload");
+            Play.Do("wait 1.1");
+            Assert.Equal((7f, 40f), (weapon[SettingName.Cage].current, weapon[SettingName.Ammunition].current));
+            Assert.Contains("\"40\"", Hud("Cage"));
+        }
+
+        [Fact]
+        public void HitPoints()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            Play.Do("key Fire1");
+            Assert.InRange(target.HitPoints.current, 85, 90);
+        }
+
+        [Fact]
+        public void DeathAndRespawn()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            for (int i = 0; i < 12 && !target.HitPoints.Minimum; i++)
+            {
+                Play.Do("key Fire1");
+                Play.Do("wait 0.5");
+            }
+            Assert.Equal("ParallelWorld", LayerMask.LayerToName(target.gameObject.layer));
+            Play.Do("wait 7");
+            Assert.Equal(100, target.HitPoints.current);
+            Assert.Equal("RemotePlayer", LayerMask.LayerToName(target.gameObject.layer));
+        }
+    
+        [Fact]
+        public void BotActionFramework()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            var behaviour = new AIBehaviour(AIStatus.Aggression);
+            AIActionBase[] rests = { new RestAction(1, ai), new RestAction(1, ai), new RestAction(1, ai) };
+            (rests[0].priority, rests[1].priority, rests[2].priority) = (2, 3, 2);
+            foreach (AIActionBase rest in rests) behaviour.AddAction(rest);
+            Assert.Equal(4, rests[2].priority);
+            Assert.Same(rests[0], behaviour.PriorityAction);
+            Assert.IsType<PatrolAction>(ActionsFactory.CreateAction(AIAction.Patrol, StaticType.Ways.Instance<IWays>().GetByIndex(0), ai, 0, false));
+            Assert.IsType<SearchAction>(ActionsFactory.CreateAction(AIAction.Search, 1f, ai, true));
+            var attack = new Attack();
+            for (int i = 0; i < 50; i++) { attack.Process(); Host.Frame(); }
+            Assert.False(attack.Ended);
+        }
+
+        [Fact]
+        public void BotThinking()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            ai.Neutral = true;
+            ai.ClearActions();
+            ai.AddAction(AIStatus.Calmness, ActionsFactory.CreateFollow(ai.Transform, ai, 0.5f));
+            Play.Do("wait 1");
+            Assert.IsType<SearchAction>(Prefabs.Get<AIActionBase>(ai, "currentAction"));
+        }
+
+        [Fact]
+        public void BotMovement()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            Assert.False(ai.Follow(new Vector3(-8, 0, 38)));
+            Assert.False(ai.Collider.enabled);
+            Assert.False(ai.Follow(new Vector3(-8, 0, 13)));
+            Assert.Equal(Vector3.zero, Prefabs.Get<Vector3>(ai.PController, "axis"));
+            ai.Main = true;
+            Assert.True(ai.Follow(new Vector3(-8, 0, 18)));
+            ai.ClearActions();
+            ai.AddAction(AIStatus.Calmness, ActionsFactory.CreateAction(AIAction.Movement, new Vector3(0, 0, 8), 0.25f, ai));
+            Play.Do("wait 12");
+            Assert.InRange(Vector3.Distance(ai.Transform.position, new Vector3(0, 0, 8)), 0, 0.25f);
+        }
+
+        [Fact]
+        public void OwnerChange()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 3, 8));
+            AI owner = Bot(new Vector3(8, 0, 8));
+            ai.Owner = owner.PController;
+            Assert.Equal((0f, false, 1f), (ai.Transform.position.y, ai.Neutral, owner.PController.SettingsContainer.GetSetting(SettingName.Speed).current));
+            ai.Owner = null;
+            Assert.Equal((true, 0.25f), (ai.Neutral, ai.PController.SettingsContainer.GetSetting(SettingName.Speed).current));
+        }
+
+        [Fact]
+        public void Actions()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            var rest = new RestAction(3f, ai);
+            ai.Neutral = true;
+            ai.ClearActions();
+            ai.AddAction(AIStatus.Calmness, rest);
+            Play.Do("wait 2.8");
+            Assert.False(rest.Ended);
+            Play.Do("wait 0.4");
+            Assert.True(rest.Ended);
+            var follow = new FollowAction(ai.Transform, ai, 25f);
+            ai.AddAction(AIStatus.Calmness, follow);
+            Play.Do("wait 24.5");
+            Assert.False(follow.Ended);
+            Play.Do("wait 1");
+            Assert.True(follow.Ended);
+        }
+
+        [Fact]
+        public void InspectorAISetup()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            Play.Do("wait 9");
+            Way way = StaticType.Ways.Instance<IWays>().GetByIndex(0);
+            Assert.Contains(way.Waypoints, point => Vector3.Distance(point.Position, ai.Transform.position) <= 0.25f);
+            IAI empty = new EmptyAI();
+            empty.Update();
+            Assert.False(empty.Main);
+        }
+
+        [Fact]
+        public void Navigation()
+        {
+            Battle();
+            var navigation = StaticType.Navigation.Instance<NavigationSystemUNavMesh>();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            Assert.Equal(new[] { Vector3.zero, Vector3.one }, navigation.GetWay(Vector3.zero, Vector3.one, ai));
+            Assert.Equal(1, navigation.GetWayNonAlloc(Vector3.zero, Vector3.one, ai, new Vector3[1]));
+            Assert.Equal(Vector3.one, navigation.GetPoint(Vector3.one));
+        }
+
+        [Fact]
+        public void Ways()
+        {
+            Battle();
+            IWays ways = StaticType.Ways.Instance<IWays>();
+            Way way = ways.GetRandom();
+            Assert.Same(way, ways.GetByIndex(0));
+            Assert.Null(ways.GetByIndex(1));
+            Assert.Equal(new[] { 0, 1 }, way.Waypoints.Select(point => point.Index));
+            Assert.Equal(1, way.GetNearIndex(new Vector3(9, 0, 9)));
+        }
+    }
+}
