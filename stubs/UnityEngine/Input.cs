@@ -162,7 +162,8 @@ namespace UnityEngine
                 case "Jump": return new[] { KeyCode.Space };
                 case "Submit": return new[] { KeyCode.Return, KeyCode.KeypadEnter };
                 case "Cancel": return new[] { KeyCode.Escape };
-                default: return Array.Empty<KeyCode>();
+                // The project's own buttons named after a key ("Tab", "F8", "LeftArrow") read that key.
+                default: return TryKey(name, out KeyCode key) ? new[] { key } : Array.Empty<KeyCode>();
             }
         }
         public static bool GetButton(string buttonName)
