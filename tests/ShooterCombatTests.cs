@@ -213,5 +213,136 @@ namespace Tests
             Assert.Equal(new[] { 0, 1 }, way.Waypoints.Select(point => point.Index));
             Assert.Equal(1, way.GetNearIndex(new Vector3(9, 0, 9)));
         }
+    
+        private static Animator Animator(IUnitController unit) => unit.Transform.GetComponent<Animator>();
+
+        [Fact]
+        public void AnimationRouting()
+        {
+            IUnitController player = Battle();
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 0.1");
+            Assert.Equal((2f, 1f), (Animator(player).GetFloat("Speed"), Animator(player).GetFloat("Vertical")));
+            player.Transform.GetComponent<HitPointsSystem>().Die(-1, (int)ColliderType.Body);
+            Assert.InRange(Animator(player).GetFloat("Death"), 0, 4);
+            player.Transform.GetComponent<AnimatorSystemBase>().Reaction(Message.Respawn);
+            Assert.Equal(-1, Animator(player).GetFloat("Death"));
+        }
+
+        [Fact]
+        public void RigParameters()
+        {
+            Battle();
+            AnimatorSystemBase Rig(AnimatorLogicType type, Vector3 direction, float speed)
+            {
+                var go = new GameObject(type.ToString());
+                go.AddComponent<SkinnedMeshRenderer>();
+                var animation = go.AddComponent<Animation>();
+                Prefabs.Fill(animation, "{\"m_Animations\": [\"walk\", \"run\", \"idle\"]}");
+                go.AddComponent<Animator>();
+                var system = go.AddComponent<AnimatorSystemBase>();
+                Prefabs.Set(system, "animation", animation);
+                system.LogicType = type;
+                Host.Frame();
+                system.Move(direction, speed);
+                return system;
+            }
+            Animator pro = Rig(AnimatorLogicType.RifleAnimsetPro, Vector3.right, 0.05f).Animator;
+            Assert.Equal((0.05f, 1f, true), (pro.GetFloat("InputMagnitude"), pro.GetFloat("Horizontal"), pro.GetBool("IsStopRU")));
+            Assert.True(Rig(AnimatorLogicType.ToonSoldiers, new Vector3(1, 0, -1), 2).Animator.GetFloat("Horizontal") < 0);
+            Assert.Equal(3, Rig(AnimatorLogicType.SimplePack, Vector3.forward, 3).Animator.GetFloat("Speed_f"));
+            Assert.True(Rig(AnimatorLogicType.Animation, Vector3.forward, 0.3f).GetComponent<Animation>()["walk"].enabled);
+        }
+
+        [Fact]
+        public void HitPointAnimator()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            Animator animator = target.GetComponent<Animator>();
+            var system = target.gameObject.AddComponent<AnimatorSystem>();
+            system.Init();
+            target.gameObject.AddComponent<AnimatorSystemSimple>().Init();
+            Host.Frame();
+            system.Reaction(Message.Hit);
+            Assert.True(animator.GetBool("IsHit1"));
+            Play.Do("wait 0.25");
+            Assert.False(animator.GetBool("IsHit1"));
+            target.Die(-1, (int)ColliderType.Body);
+            Assert.True(animator.GetBool("IsDead") && animator.GetBool("Dead"));
+        }
+
+        [Fact]
+        public void WeaponClassAndHandsAnimator()
+        {
+            IUnitController player = Battle();
+            var model = new GameObject("Model");
+            model.transform.SetParent(player.Transform);
+            Animator modelAnimator = model.AddComponent<Animator>();
+            var switcher = model.AddComponent<AnimatorSwitcher>();
+            switcher.Init(Message.WeaponChase, "WeaponClass");
+            switcher.Reaction(Message.WeaponChase, WeaponClass.Melee);
+            Host.Frames(2);
+            Assert.Equal((int)WeaponClass.Melee, modelAnimator.GetInteger("WeaponClass"));
+            var hands = new GameObject("Hands");
+            var handsAnimator = hands.AddComponent<Animator>();
+            var animatorHands = hands.AddComponent<CyreLor.ANIMATOR.AnimatorHands>();
+            Prefabs.Set(animatorHands, "animator", handsAnimator);
+            Host.Frame();
+            animatorHands.Reaction(Message.WeaponPrepared);
+            Assert.Equal((true, 1), (hands.activeSelf, handsAnimator.GetInteger("State")));
+            animatorHands.Reaction(Message.WeaponUsed);
+            Assert.Equal(2, handsAnimator.GetInteger("State"));
+            Play.Do("wait 0.55");
+            Assert.Equal(0, handsAnimator.GetInteger("State"));
+            Play.Do("wait 0.5");
+            Assert.False(hands.activeSelf);
+        }
+
+        [Fact]
+        public void InputToAnimation()
+        {
+            IUnitController player = Battle();
+            Play.Do("key Tab");
+            Play.Do("key Sit");
+            Assert.Equal((1, true), (Animator(player).GetInteger("State"), Animator(player).GetBool("Crouch")));
+            Play.Do("key Tab");
+            Assert.Equal(0, Animator(player).GetInteger("State"));
+            var direct = player.Transform.gameObject.AddComponent<AnimatorDirectInputHandler>();
+            direct.AddSubscriber(player.Transform.GetComponent<AnimatorSystemBase>());
+            Host.Frame();
+            Play.Do("hold Sit");
+            Assert.True(Animator(player).GetBool("Crouch"));
+            Play.Do("release Sit");
+            Assert.False(Animator(player).GetBool("Crouch"));
+            Play.Do("key Use");
+            Assert.True(Animator(player).GetBool("Climb"));
+        }
+
+        [Fact]
+        public void MovementOutputAndJump()
+        {
+            Battle();
+            var body = new GameObject("Body");
+            body.AddComponent<Rigidbody>();
+            var handler = body.AddComponent<AnimatorHandler>();
+            var states = new System.Collections.Generic.List<int>();
+            handler.AddSubscriber(new Listener((message, parameters) =>
+            {
+                if (message == Message.AnimationRequest && parameters.Get<AnimationType>(0) == AnimationType.Jump) states.Add(parameters.Get<int>(0));
+            }));
+            Host.Frame();
+            handler.Reaction(Message.Button, ButtonKey.Jump, ButtonMode.Down);
+            Play.Do("wait 3");
+            Assert.Equal(new[] { 0, 1, 2, -1 }, states);
+        }
+
+        private class Listener : ISubscriber
+        {
+            private readonly System.Action<Message, object[]> heard;
+            public Listener(System.Action<Message, object[]> heard) { this.heard = heard; }
+            public string Description { get; set; }
+            public void Reaction(Message message, params object[] parameters) => heard(message, parameters);
+        }
     }
 }
