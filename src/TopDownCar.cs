@@ -22,6 +22,16 @@ namespace CyreLor
         #endregion
         #region TopDownCar
 
+        /// <summary>
+        /// Each physics step: ground tilt, then steering with it, then the drive.
+        /// </summary>
+        private void FixedUpdate()
+        {
+            Gravity(Time.fixedDeltaTime);
+            Rotate(Time.fixedDeltaTime);
+            Move(Time.fixedDeltaTime);
+        }
+
         public override void Init(bool tank)
         {
             base.Init(tank);

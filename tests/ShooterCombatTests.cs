@@ -337,6 +337,109 @@ namespace Tests
             Assert.Equal(new[] { 0, 1, 2, -1 }, states);
         }
 
+        [Fact]
+        public void InputService()
+        {
+            Battle();
+            var heard = new System.Collections.Generic.List<string>();
+            StaticType.Input.AddSubscriber(new Listener((message, parameters) =>
+            {
+                if (message == Message.Button) heard.Add(parameters.Get<ButtonKey>(0) + " " + parameters.Get<ButtonMode>(0));
+                if (message == Message.Axis && parameters.Get<Axis>(0) == Axis.Mouse_X) heard.Add("look " + parameters.Get<float>(0));
+                if (message == Message.Aiming) heard.Add("aim");
+            }));
+            Play.Do("hold Reload");
+            Play.Do("release Reload");
+            Assert.Equal(new[] { "Reload Down", "Reload Press", "Reload Up" }, heard.Where(h => h.StartsWith("Reload")));
+            StaticType.Input.Instance<InputController>().ButtonDown(2);
+            Assert.Equal("Reload Down", heard.Last(h => h.StartsWith("Reload")));
+            heard.Clear();
+            Play.Do("axis Mouse_X 1");
+            Play.Do("wait 1");
+            float[] look = heard.Where(h => h.StartsWith("look")).Select(h => float.Parse(h.Substring(5), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            Assert.InRange(look[0], 0.01f, 0.9f);
+            Assert.Equal(1, look.Last(), 3);
+            Assert.Contains("aim", heard);
+        }
+
+        [Fact]
+        public void PlayerController()
+        {
+            Battle();
+            var unit = new GameObject("Unit");
+            unit.AddComponent<Rigidbody>();
+            unit.AddComponent<SingleSync>();
+            unit.AddComponent<SimpleNetPlayer>();
+            var controller = unit.AddComponent<PController>();
+            Host.Frame();
+            controller.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float> { [0] = 0.5f, [1] = 1 });
+            Assert.Equal(new Vector3(0.5f, 0, 1), Prefabs.Get<Vector3>(controller, "axis"));
+            controller.CanStop = false;
+            controller.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float>());
+            Assert.Equal(new Vector3(0.5f, 0, 1), Prefabs.Get<Vector3>(controller, "axis"));
+            controller.Reaction(Message.Aiming, new Vector3(10, 0, 8));
+            Assert.InRange(controller.Transform.eulerAngles.y, 1, 10);
+            controller.SetControlled(true);
+            Assert.Same(controller, StaticType.GameManager.Instance<IGameManager>().Current);
+            Assert.Contains(controller, StaticType.Input.Instance().Subscribers);
+            controller.Reaction(Message.Destroy);
+            Assert.DoesNotContain(controller, StaticType.Input.Instance().Subscribers);
+        }
+
+        [Fact]
+        public void WalkerFirstPersonAndCarControllers()
+        {
+            IUnitController player = Battle();
+            Play.Do("key Walk");
+            Play.Do("axis Vertical -1");
+            Play.Do("wait 1");
+            Assert.InRange(player.Transform.position.z, -20.9f, -20.7f);
+            Play.Do("key Walk");
+            Play.Do("axis Vertical 1");
+            Play.Do("hold Sprint");
+            Vector3 start = player.Transform.position;
+            Play.Do("wait 1");
+            Assert.InRange(player.Transform.position.z - start.z, 5.8f, 6.1f);
+            var bot = (FPController)Bot(new Vector3(0, 0, 8)).PController;
+            bot.Reaction(Message.Button, ButtonKey.Sit, ButtonMode.Down);
+            Assert.Equal(1, bot.GetComponent<CharacterController>().height);
+            TopDownCar Car(bool tank)
+            {
+                var car = new GameObject("Car");
+                car.AddComponent<Rigidbody>();
+                Prefabs.Fill(car.AddComponent<SettingsContainer>(), "{\"settings\": {\"list\": [{\"settingName\": \"Speed\", \"value\": {\"max\": 10, \"current\": 10}}, {\"settingName\": \"AngularSpeed\", \"value\": {\"max\": 60, \"current\": 60}}]}}");
+                var drive = car.AddComponent<TopDownCar>();
+                drive.Init(tank);
+                drive.SetAxis(1, 1);
+                Play.Do("wait 0.02");
+                return drive;
+            }
+            Assert.InRange(Car(false).Rigidbody.velocity.magnitude, 0.12f, 0.14f);
+            TopDownCar tank = Car(true);
+            Play.Do("wait 0.5");
+            Assert.Equal((0f, true), (tank.Rigidbody.velocity.magnitude, tank.transform.eulerAngles.y > 10));
+        }
+
+        [Fact]
+        public void CrouchHitboxAndFootsteps()
+        {
+            IUnitController player = Battle();
+            var capsule = player.Transform.GetComponent<CapsuleCollider>();
+            var crouch = player.Transform.gameObject.AddComponent<CapsuleController>();
+            Prefabs.Set(crouch, "collider", capsule);
+            player.Transform.GetComponent<AnimatorHandler>().AddSubscriber(crouch);
+            Play.Do("key Sit");
+            Assert.Equal((0.9f, 0.45f), (capsule.height, capsule.center.y));
+            Play.Do("key Sit");
+            Assert.Equal((1.8f, 0.9f), (capsule.height, capsule.center.y));
+            var steps = player.Transform.gameObject.AddComponent<StepController>();
+            Prefabs.Set(steps, "byMovement", true);
+            Host.Frame();
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 0.5");
+            Assert.InRange(Prefabs.Get<Clamper>(steps, "stepDistance").current, 0, 0.75f);
+        }
+
         private class Listener : ISubscriber
         {
             private readonly System.Action<Message, object[]> heard;
