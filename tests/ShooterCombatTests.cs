@@ -440,6 +440,114 @@ namespace Tests
             Assert.InRange(Prefabs.Get<Clamper>(steps, "stepDistance").current, 0, 0.75f);
         }
 
+        [Fact]
+        public void GameplayAndMenuCameras()
+        {
+            Play.Start("shooter");
+            Play.Do("wait 1");
+            var menu = Host.Find("Battle/MenuCamera").GetComponent<CameraInBase>();
+            Assert.Same(menu, StaticType.MainCamera.Instance<IMainCamera>());
+            float yaw = menu.transform.eulerAngles.y;
+            Play.Do("wait 1");
+            Assert.Equal(3, menu.transform.eulerAngles.y - yaw, 1);
+            Play.Do("hold Mouse0");
+            Play.Do("axis Mouse_X 0.5");
+            yaw = menu.transform.eulerAngles.y;
+            Play.Do("wait 0.5");
+            Assert.Equal(26.5f, menu.transform.eulerAngles.y - yaw, 0);
+            Play.Do("axis Mouse_Scroll 1");
+            Play.Do("wait 1");
+            Assert.InRange(menu.Camera.fieldOfView, 62.5f, 63.5f);
+            StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
+            Assert.False(menu.gameObject.activeSelf);
+            var gameplay = new GameObject("Gameplay").AddComponent<CameraBehaviour>();
+            new GameObject("Lens").AddComponent<Camera>().transform.SetParent(gameplay.transform);
+            gameplay.InitComponents();
+            gameplay.transform.position = new Vector3(0, 1, 0);
+            gameplay.transform.eulerAngles = new Vector3(0, 90, 0);
+            Assert.Equal(0, Vector3.Distance(new Vector3(9.5f, 1, 0), gameplay.PointFromCamera), 3);
+            gameplay.transform.eulerAngles = new Vector3(-90, 0, 0);
+            Assert.Equal(Vector3.zero, gameplay.PointFromCamera);
+        }
+
+        [Fact]
+        public void SpectatorCameras()
+        {
+            Battle();
+            var switcher = Host.Find("Battle/CameraSwitcher").GetComponent<CameraSwitcher>();
+            var tower = Host.Find("Battle/Tower").GetComponent<SimpleCamera>();
+            Assert.False(tower.GetComponent<Camera>().enabled);
+            Play.Do("key SwitchCamera");
+            Assert.True(tower.GetComponent<Camera>().enabled);
+            switcher.Reaction(Message.Respawn);
+            Assert.False(switcher.gameObject.activeSelf);
+            Assert.True(((Component)StaticType.MainCamera.Instance<IMainCamera>()).gameObject.activeSelf);
+            switcher.Reaction(Message.Destroy);
+            Assert.True(switcher.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ThirdPersonCamera()
+        {
+            IUnitController player = Battle();
+            var camera = (ThirdPersonCamera)StaticType.MainCamera.Instance<IMainCamera>();
+            Assert.Equal(player.Transform.Find("CameraPoint").position, camera.transform.position);
+            HitPointsSystem target = Target(player);
+            Assert.Equal(-0.5f, camera.PointFromCamera.z, 1);
+            Play.Do("axis Mouse_X 1");
+            Play.Do("wait 0.5");
+            Play.Do("axis Mouse_X 0");
+            Assert.InRange(camera.transform.Find("Yaw").localEulerAngles.y, 10, 40);
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 1");
+            Assert.Equal(player.Transform.Find("CameraPoint").position, camera.transform.position);
+        }
+
+        [Fact]
+        public void TopDownCamera()
+        {
+            IUnitController player = Battle();
+            var rig = new GameObject("TopDown");
+            var pitch = new GameObject("Pitch");
+            pitch.transform.SetParent(rig.transform);
+            new GameObject("Lens").AddComponent<Camera>().transform.SetParent(pitch.transform);
+            var camera = rig.AddComponent<TopDownCamera>();
+            camera.InitComponents();
+            Host.Frame();
+            Assert.True(camera.Camera.orthographic);
+            Assert.Equal(135, rig.transform.eulerAngles.y, 1);
+            camera.Reaction(Message.SwitchCamera);
+            Assert.Equal(0, rig.transform.eulerAngles.y, 1);
+            camera.Reaction(Message.SwitchCamera);
+            Assert.Equal(135, rig.transform.eulerAngles.y, 1);
+            camera.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float> { [1] = 1 });
+            Play.Do("wait 3");
+            Vector3 lead = player.Transform.position + Quaternion.Euler(0, 135, 0) * Vector3.forward * 2.5f;
+            Assert.Equal(0, Vector3.Distance(lead, rig.transform.position), 1);
+            var percent = new System.Collections.Generic.List<bool>();
+            camera.AddSubscriber(new Listener((message, parameters) => { if (message == Message.ZoomPercent) percent.Add(parameters.Get<bool>(0)); }));
+            camera.Reaction(Message.Zoom, 0.8f);
+            camera.Reaction(Message.Zoom, 0.9f);
+            camera.Reaction(Message.Zoom, 0.2f);
+            Play.Do("wait 5");
+            Assert.Equal(new[] { true, false }, percent);
+            Assert.Equal(14, camera.Camera.orthographicSize, 1);
+        }
+
+        [Fact]
+        public void RecoilCurve()
+        {
+            IUnitController player = Battle();
+            var recoil = new Recoil();
+            recoil.Start((MonoBehaviour)player.Transform.GetComponent<SimpleController>(), 5);
+            Play.Do("wait 0.18");
+            Assert.InRange(recoil.Value, 4.5f, 5);
+            Play.Do("wait 0.3");
+            Assert.InRange(recoil.Value, 1, 3);
+            Play.Do("wait 0.3");
+            Assert.Equal(0, recoil.Value);
+        }
+
         private class Listener : ISubscriber
         {
             private readonly System.Action<Message, object[]> heard;
