@@ -71,6 +71,14 @@ namespace Tests
             Play.Do("wait 1.1");
             Assert.Equal((7f, 40f), (weapon[SettingName.Cage].current, weapon[SettingName.Ammunition].current));
             Assert.Contains("\"40\"", Hud("Cage"));
+            for (int i = 0; i < 7; i++)
+            {
+                Play.Do("key Fire1");
+                Play.Do("wait 0.5");
+            }
+            Assert.Equal(0, weapon[SettingName.Cage].current);
+            Play.Do("wait 0.6");
+            Assert.Equal((7f, 33f), (weapon[SettingName.Cage].current, weapon[SettingName.Ammunition].current));
         }
 
         [Fact]
@@ -546,6 +554,183 @@ namespace Tests
             Assert.InRange(recoil.Value, 1, 3);
             Play.Do("wait 0.3");
             Assert.Equal(0, recoil.Value);
+        }
+
+        private static WeaponBehavior Weapon(WeaponType type, Vector3 position, Transform point = null)
+        {
+            var go = new GameObject(type + "Weapon");
+            go.transform.position = position;
+            new GameObject("use_point").transform.SetParent(go.transform, false);
+            go.AddComponent<WeaponInitializer>().Init(type, HitType.None);
+            Host.Frame();
+            return go.GetComponent<WeaponBehavior>();
+        }
+
+        [Fact]
+        public void BuildAWeapon()
+        {
+            IUnitController player = Battle();
+            Assert.Equal(80, player.WeaponSwitcher.CurrentWeapon.SettingsContainer.GetSetting(SettingName.Scope).current);
+            WeaponBehavior weapon = Weapon(WeaponType.Melee, Vector3.zero);
+            Settings settings = weapon.SettingsContainer.GetSettings();
+            Assert.Equal(new[] { 100f, 120f, 15f, 1f, 7f, 42f },
+                new[] { SettingName.Scope, SettingName.RPM, SettingName.Damage, SettingName.Cooldown, SettingName.Cage, SettingName.Ammunition }.Select(name => settings[name].Max));
+            Assert.Equal(10, settings[SettingName.Damage].min);
+            Assert.Equal(BuffInteractorType.Weapon, weapon.GetComponent<BuffInteractor>().Type);
+            Assert.NotNull(weapon.GetComponent<EffectSettings>());
+        }
+
+        [Fact]
+        public void SpreadAndShotFeedback()
+        {
+            IUnitController player = Battle();
+            var heard = new System.Collections.Generic.List<object>();
+            var weapon = (WeaponBehavior)player.WeaponSwitcher.CurrentWeapon;
+            weapon.AddSubscriber(new Listener((message, parameters) => heard.Add(message)));
+            weapon.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.Hit) heard.Add(parameters.Get<Vector3>(0)); }));
+            StaticType.UI.AddSubscriber(new Listener((message, parameters) => { if (message == Message.ParameterChanged) heard.Add(parameters.Get<float>(0)); }));
+            weapon.SettingsContainer.GetSetting(SettingName.RPM).current = 600;
+            player.Transform.position = new Vector3(0, 0, -3);
+            Play.Do("wait 0.1");
+            Play.Do("key Fire1");
+            Play.Do("wait 0.12");
+            Play.Do("key Fire1");
+            Assert.Equal(new[] { Message.EffectRequest, Message.WeaponUsed }, heard.OfType<Message>().Take(2));
+            Assert.Contains(6f, heard);
+            Vector3[] hits = heard.OfType<Vector3>().ToArray();
+            Assert.Equal(StaticType.MainCamera.Instance<IMainCamera>().PointFromCamera, hits[0]);
+            Assert.InRange(Vector3.Distance(hits[0], hits[1]), 0.001f, 0.1f);
+        }
+
+        [Fact]
+        public void AutoShot()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            target.gameObject.SetLayer(LayerMask.NameToLayer("RemotePlayer"));
+            var weapon = (WeaponBehavior)player.WeaponSwitcher.CurrentWeapon;
+            Prefabs.Set(weapon, "autoShotEnabled", true);
+            weapon.Reaction(Message.Zoom, true);
+            Play.Do("wait 0.9");
+            Assert.Equal(7, weapon.SettingsContainer.GetSetting(SettingName.Cage).current);
+            Play.Do("wait 0.2");
+            Assert.Equal(6, weapon.SettingsContainer.GetSetting(SettingName.Cage).current);
+            Assert.True(target.HitPoints.current < 100);
+        }
+
+        [Fact]
+        public void HitDelivery()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            WeaponBehavior melee = Weapon(WeaponType.Melee, new Vector3(0, 1, -1));
+            melee.SettingsContainer.GetSetting(SettingName.Scope).current = 0.7f;
+            melee.Use();
+            Assert.InRange(target.HitPoints.current, 85, 90);
+            var requests = new System.Collections.Generic.List<object[]>();
+            WeaponBehavior shells = Weapon(WeaponType.Shell, new Vector3(0, 1, -5));
+            shells.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.ShellRequest || message == Message.WeaponPrepared) requests.Add(parameters); }));
+            shells.Use();
+            Assert.Equal(new Vector3(0, 1, -5), requests[0].Get<Vector3>(0));
+            WeaponBehavior launcher = Weapon(WeaponType.Grenader, new Vector3(0, 1, -5));
+            launcher.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.WeaponPrepared) requests.Add(parameters); }));
+            launcher.Reaction(Message.Button, ButtonKey.Fire1, ButtonMode.Up);
+            Assert.Equal(12, requests[1].Get<Vector3[]>(0).Length);
+        }
+
+        [Fact]
+        public void TurretPlacementAndBeam()
+        {
+            Battle();
+            WeaponBehavior spawner = Weapon(WeaponType.Spawner, new Vector3(0, 1, -10));
+            spawner.transform.eulerAngles = new Vector3(20, 30, 0);
+            spawner.transform.eulerAngles = new Vector3(0, 0, 0);
+            spawner.Reaction(Message.Button, ButtonKey.Fire1, ButtonMode.Up);
+            Host.Frame();
+            Transform hologram = Host.Find("TurretHologram(Clone)").transform;
+            Assert.Equal(new Vector3(0, 1, -0.5f), hologram.position);
+            spawner.Use();
+            Assert.Equal(hologram.position, Host.Find("TurretWeapon(Clone)").transform.position);
+            var beamObject = new GameObject("Beam");
+            var beam = beamObject.AddComponent<Beam>();
+            var line = beamObject.AddComponent<LineRenderer>();
+            line.positionCount = 2;
+            line.material = Resources.Load<Material>("Materials/Beam");
+            Prefabs.Fill(beam, "{\"line\": \".\", \"transform\": \".\", \"mask\": [\"Default\"]}");
+            beamObject.transform.position = new Vector3(0, 1, -10);
+            Host.Frame();
+            Assert.False(beamObject.activeSelf);
+            beam.Reaction(Message.Key, ButtonKey.Fire, ButtonMode.Press);
+            Host.Frame();
+            Assert.Equal(new Vector3(0, 0, 9.5f), Prefabs.Get<Vector3[]>(line, "m_Positions")[1]);
+            var activator = new GameObject("Fire").AddComponent<CyreLor.EFFECTS.ObjectActivator>();
+            Host.Frame();
+            activator.Reaction(Message.Input, ButtonKey.RightHandFire, ButtonMode.Hold);
+            Assert.True(activator.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void Projectiles()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            var settings = new Settings();
+            settings[SettingName.Speed] = new Clamper(10);
+            settings[SettingName.AngularSpeed] = new Clamper(10);
+            settings[SettingName.LifeTime] = new Clamper(5);
+            settings[SettingName.Radius] = new Clamper(3);
+            settings[SettingName.Damage] = new Clamper(20, 20);
+            Assert.Null(Shells.Instance.Create(7, 0, Vector3.zero, Quaternion.identity, null, Vector3.zero, null, settings, 1));
+            ShellBehavior rocket = Shells.Instance.Create(0, 0, new Vector3(0, 1, -10), Quaternion.identity, target.transform, Vector3.zero, null, settings, 1);
+            Play.Do("wait 3");
+            Assert.True(rocket == null);
+            Assert.NotNull(Object.FindObjectOfType<ParticleSystem>());
+            Play.Do("wait 0.1");
+            Assert.Equal(80, target.HitPoints.current);
+        }
+
+        [Fact]
+        public void BallisticAim()
+        {
+            Battle();
+            Vector3[] points = BallisticAiming.GetBallisticTarget(Vector3.zero, Vector3.forward, Vector3.zero, new Vector3(0, 0, 100), 40, 1.2f, 0.1f, 12, new Vector3[12]);
+            Assert.Equal(40, points[11].z, 1);
+            Assert.Equal(0, points[11].y, 1);
+            float speed = Mathf.Sqrt(9.8f * 40);
+            Assert.Equal(19.8f, speed, 1);
+            Assert.Equal(Mathf.PI / 4, BallisticAiming.GetAngle(40, 0, speed, 0.1f, 1.2f), 2);
+            Assert.Equal(75 * Mathf.Deg2Rad, BallisticAiming.GetAngle(20, 0, speed, 0.1f, 1.4f), 2);
+            Assert.Equal(15 * Mathf.Deg2Rad, BallisticAiming.GetAngle(20, 0, speed, 0.1f, 1.2f), 2);
+            Assert.Equal(0.6f, BallisticAiming.GetAngle(1, 0, speed, 0.6f, 0.7f), 3);
+        }
+
+        [Fact]
+        public void TurretAiming()
+        {
+            IUnitController player = Battle();
+            var turret = new GameObject("Turret");
+            var aim = turret.AddComponent<AimingSystemAuto>();
+            aim.Init(turret.transform);
+            turret.transform.position = new Vector3(0, 0, -10);
+            var announced = new System.Collections.Generic.List<Transform>();
+            aim.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Targetting) announced.Add(parameters.Get<Transform>(0)); }));
+            Transform target = Target(player).transform;
+            target.position = new Vector3(3, 0, 0);
+            aim.Reaction(Message.Targetting, target);
+            Play.Do("wait 2");
+            Assert.Equal(16.7f, turret.transform.eulerAngles.y, 0);
+            target.position = new Vector3(-10, 0, -10);
+            Play.Do("wait 2");
+            Assert.Equal(0, turret.transform.eulerAngles.y, 0);
+            Assert.Equal(new[] { target, null }, announced);
+            aim.Reaction(Message.Destroy);
+            Assert.False(aim.enabled);
+            var manual = new GameObject("Manual").AddComponent<AimingSystemManual>();
+            Prefabs.Set(manual, "obj", manual.transform);
+            Host.Frame();
+            Play.Do("axis Vertical -1");
+            Play.Do("wait 1");
+            Assert.Equal(0, Vector3.Distance(Vector3.forward, manual.transform.forward), 1);
         }
 
         private class Listener : ISubscriber
