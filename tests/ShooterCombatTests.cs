@@ -88,6 +88,24 @@ namespace Tests
             HitPointsSystem target = Target(player);
             Play.Do("key Fire1");
             Assert.InRange(target.HitPoints.current, 85, 90);
+            Assert.Equal(10, target.Dependencies[target.transform.Find("Head").GetComponent<Collider>()].GetMultiplier(target.transform.Find("Head").GetComponent<Collider>()));
+            var hp = player.Transform.GetComponent<HitPointsSystem>();
+            var settings = new Settings();
+            settings[SettingName.Damage] = new Clamper(30, 30);
+            hp.Process(-1, player.Transform.GetComponent<CapsuleCollider>(), settings, Vector3.zero, 1);
+            Assert.Contains("\"70\"", Hud("HP"));
+            hp.HitPoints.current = 0;
+            Assert.False(hp.DamageReceive(-1, (int)ColliderType.Body, 10));
+            var limbs = new GameObject("Limbs");
+            foreach (string part in new[] { "Hand", "Rear", "Left" })
+            {
+                var child = new GameObject(part);
+                child.AddComponent<BoxCollider>();
+                child.transform.SetParent(limbs.transform);
+            }
+            var limbsHp = limbs.AddComponent<HitPointsSystem>();
+            limbsHp.Init();
+            Assert.Equal(new[] { 0.5f, 2f, 1.5f }, limbsHp.Dependencies.Select(d => d.Value.GetMultiplier(d.Key)));
         }
 
         [Fact]
@@ -731,6 +749,76 @@ namespace Tests
             Play.Do("axis Vertical -1");
             Play.Do("wait 1");
             Assert.Equal(0, Vector3.Distance(Vector3.forward, manual.transform.forward), 1);
+        }
+
+        [Fact]
+        public void WeaponModelsAndSync()
+        {
+            IUnitController player = Battle();
+            IWeaponEntity pistol = StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1);
+            var hands = new GameObject("Hands");
+            var point = new GameObject("RiflePoint").AddComponent<WeaponPoint>();
+            point.WeaponClass = WeaponClass.AssaultRifle;
+            point.transform.SetParent(hands.transform);
+            var switcher = hands.AddComponent<WeaponModelSwitcher>();
+            switcher.Message = Message.WeaponChase;
+            switcher.Path = "Models/Weapons";
+            Host.Frame();
+            switcher.Reaction(Message.WeaponChase, pistol);
+            switcher.Reaction(Message.WeaponChase, pistol);
+            Assert.Single(point.GetComponentsInChildren<ModelWeapon>());
+            var sync = Target(player).gameObject.AddComponent<WeaponSync>();
+            Prefabs.Set(sync, "weaponPoint", Target(player).GetComponentInChildren<WeaponPoint>());
+            var heard = new System.Collections.Generic.List<Message>();
+            sync.AddSubscriber(new Listener((message, parameters) => heard.Add(message)));
+            sync.SetWeaponId(1);
+            sync.SetWeaponId(1);
+            sync.Attack();
+            Assert.Equal(new[] { Message.ModelInstantiated, Message.EffectRequest, Message.SoundRequest }, heard);
+            var settings = new WeaponSettings("Weapon_DesertEagle_Name");
+            settings.Load(new System.Collections.Generic.Dictionary<string, object> { ["id"] = 3, ["weaponClass"] = "Melee",
+                ["settings"] = new object[] { new System.Collections.Generic.Dictionary<string, object> { ["settingName"] = 7L, ["value"] = new System.Collections.Generic.Dictionary<string, object> { ["min"] = 5.0, ["current"] = 5.0, ["max"] = 5.0 } } } });
+            Assert.Equal((3, WeaponClass.Melee, 5f), (settings.Id, settings.WeaponClass, settings.Settings[SettingName.Damage].current));
+        }
+
+        [Fact]
+        public void DamageProcessors()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            Collider head = target.transform.Find("Head").GetComponent<Collider>();
+            var settings = new Settings();
+            settings[SettingName.Damage] = new Clamper(30, 30);
+            target.Process(-1, head, settings, Vector3.zero, 1);
+            Assert.Equal(-200, target.HitPoints.current);
+            target.HitPoints.current = 20;
+            var local = new LocalHPSystemProcessor();
+            local.Init(target);
+            var hits = new System.Collections.Generic.List<float>();
+            target.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Hit) hits.Add(parameters.Get<float>(0)); }));
+            local.Process(-1, target.GetComponent<CapsuleCollider>(), settings, target.Team);
+            local.Process(-1, target.GetComponent<CapsuleCollider>(), settings, 1);
+            Assert.Equal(new[] { 20f }, hits);
+            target.HitPoints.current = 100;
+            var my = new MyHPSystemProcessor();
+            my.Init(target);
+            my.Process(-1, head, settings, 1);
+            Assert.Equal(70, target.HitPoints.current);
+        }
+
+        [Fact]
+        public void HitPointRegistry()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            var net = StaticType.NetEventsDispatcher.Instance<INetEventsDispatcher>();
+            net.RaiseEventAll(NetEvent.Damage, target.ViewID, 30f, -1, (int)ColliderType.Body);
+            Assert.Equal(70, target.HitPoints.current);
+            net.RaiseEventAll(NetEvent.Respawn, target.ViewID, new Vector3(0, 0, 20), Quaternion.identity);
+            Assert.Equal((100f, new Vector3(0, 0, 20)), (target.HitPoints.current, target.transform.position));
+            net.RaiseEventAll(NetEvent.PlayerDead, target.ViewID, -1);
+            var handler = target.gameObject.AddComponent<HitPointsSystemHandler>();
+            Assert.Equal((target.ViewID, 0, false), (handler.OwnerID, handler.Team, handler.IsMine));
         }
 
         private class Listener : ISubscriber
