@@ -139,7 +139,7 @@ namespace CyreLor
 		/// <summary>
 		/// Children that listen or send are wired here, so children added later are not wired.
 		/// </summary>
-		private void Start()
+		protected virtual void Start()
 		{
 			var subscribers = GetComponentsInChildren<IPickUpSubscriber>();
 

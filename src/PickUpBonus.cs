@@ -32,8 +32,9 @@ namespace CyreLor
 		}
 
 
-		private void Start()
+		protected override void Start()
 		{
+			base.Start();
 			SetActiveAfterInteract = true;
 
 			// With no type set in the inspector, type and settings come from storage under this

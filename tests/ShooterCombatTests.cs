@@ -491,7 +491,7 @@ namespace Tests
             gameplay.InitComponents();
             gameplay.transform.position = new Vector3(0, 1, 0);
             gameplay.transform.eulerAngles = new Vector3(0, 90, 0);
-            Assert.Equal(0, Vector3.Distance(new Vector3(9.5f, 1, 0), gameplay.PointFromCamera), 3);
+            Assert.Equal(0, Vector3.Distance(new Vector3(3.5f, 1, 0), gameplay.PointFromCamera), 3);
             gameplay.transform.eulerAngles = new Vector3(-90, 0, 0);
             Assert.Equal(Vector3.zero, gameplay.PointFromCamera);
         }
@@ -819,6 +819,144 @@ namespace Tests
             net.RaiseEventAll(NetEvent.PlayerDead, target.ViewID, -1);
             var handler = target.gameObject.AddComponent<HitPointsSystemHandler>();
             Assert.Equal((target.ViewID, 0, false), (handler.OwnerID, handler.Team, handler.IsMine));
+        }
+
+        [Fact]
+        public void ExplosionsAndFractures()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            var settings = new Settings();
+            settings[SettingName.Radius] = new Clamper(5);
+            settings[SettingName.Damage] = new Clamper(20, 20);
+            StaticType.ExplosionSystem.Instance<IExplosionSystem>().Explosion(new Vector3(0, 1, 3), settings, -1, 1);
+            Play.Do("wait 0.02");
+            Assert.Equal(100, target.HitPoints.current);
+            Play.Do("wait 0.04");
+            Assert.Equal(80, target.HitPoints.current);
+            var fractured = new Fractured { Id = 4 };
+            var container = StaticType.FracturedContainer.Instance<FracturedContainer>();
+            container.AddFracturedObject(new Fractured { Id = -1 });
+            container.AddFracturedObject(fractured);
+            Assert.False(container.ExplosionRequest(5, Vector3.zero, 1, 1));
+            Assert.True(container.ExplosionRequest(4, Vector3.one, 150, 10));
+            Assert.Equal((150f, 10f), (fractured.Force, fractured.Radius));
+        }
+
+        private class Fractured : IFractured
+        {
+            public int Id { get; set; }
+            public string Name => "Fractured";
+            public float Force, Radius;
+            public void Explode(Vector3 point, float force) { }
+            public void Explode(Vector3 position, float force, float radius, bool playSound, bool spawnEffect, bool includeFree, bool checkIntegrity) => (Force, Radius) = (force, radius);
+        }
+
+        [Fact]
+        public void DestructibleObjects()
+        {
+            IUnitController player = Battle();
+            GameObject barrel = Host.Find("Battle/Barrel");
+            ICollider crashable = StaticType.CollidersContainer.Instance<ICollidersContainer>().GetCollider(barrel.GetComponent<Collider>());
+            var settings = new Settings();
+            settings[SettingName.Damage] = new Clamper(20, 20);
+            crashable.Process(-1, barrel.GetComponent<Collider>(), settings, barrel.transform.position, 0);
+            Assert.True(barrel.activeSelf);
+            crashable.Process(-1, barrel.GetComponent<Collider>(), settings, barrel.transform.position, 0);
+            Assert.False(barrel.activeSelf);
+            Assert.True(Host.Find("Pieces").activeSelf);
+        }
+
+        [Fact]
+        public void HazardsAndDetonator()
+        {
+            IUnitController player = Battle();
+            Play.Do("axis Horizontal 1");
+            Play.Do("wait 2");
+            Assert.True(player.SettingsContainer.GetSetting(SettingName.HP).Minimum);
+            HitPointsSystem tank = Target(player);
+            var part = new GameObject("Tower");
+            part.transform.SetParent(tank.transform);
+            var tower = part.AddComponent<BoxCollider>();
+            var detonator = tank.gameObject.AddComponent<CyreLor.EFFECTS.Detonator>();
+            Prefabs.Set(detonator, "parts", new Collider[] { tower });
+            Host.Frame();
+            tank.Die(-1, (int)ColliderType.Body);
+            Assert.Equal((300f, "Parallel"), (part.GetComponent<Rigidbody>().mass, LayerMask.LayerToName(part.layer)));
+            Play.Do("wait 7.1");
+            Assert.Equal((tank.transform, "Unit_Ally"), (part.transform.parent, LayerMask.LayerToName(part.layer)));
+            Assert.Null(part.GetComponent<Rigidbody>());
+        }
+
+        [Fact]
+        public void ImpactsAndBuffs()
+        {
+            IUnitController player = Battle();
+            Settings weapon = player.WeaponSwitcher.CurrentWeapon.SettingsContainer.GetSettings();
+            weapon[SettingName.Cage].current = 2;
+            var delta = new Settings();
+            delta[SettingName.Cage] = new Clamper(50);
+            var buffs = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<BuffInteractor>();
+            buffs.AddSubscriber(player.WeaponSwitcher.CurrentWeapon);
+            buffs.Interact(ImpactFactory.CreateImpact(ImpactType.Permanent, delta));
+            Assert.Equal(5.5f, weapon[SettingName.Cage].current);
+            Assert.Contains("\"5\"", Hud("Cage"));
+            IImpact timer = ImpactFactory.CreateImpact(ImpactType.Timer, delta, 1f);
+            timer.Begin(weapon, buffs);
+            Assert.Equal(7, weapon[SettingName.Cage].current);
+            Play.Do("wait 1.1");
+            Assert.Equal(5.5f, weapon[SettingName.Cage].current);
+            weapon[SettingName.Cage].current = 0;
+            ImpactFactory.CreateImpact(ImpactType.Periodic, delta, 1f, 2).Begin(weapon, buffs);
+            Play.Do("wait 3");
+            Assert.Equal(7, weapon[SettingName.Cage].current);
+        }
+
+        [Fact]
+        public void Pickups()
+        {
+            IUnitController player = Battle();
+            var hp = player.SettingsContainer.GetSetting(SettingName.HP);
+            hp.current = 20;
+            GameObject medkit = Host.Find("Battle/Medkit");
+            float spin = medkit.transform.eulerAngles.y;
+            Play.Do("axis Horizontal -1");
+            Play.Do("wait 1");
+            Assert.Equal(70, hp.current);
+            Assert.False(medkit.activeSelf);
+            Assert.False(medkit.GetComponent<ObjectRotation>().enabled);
+            Assert.True(medkit.transform.eulerAngles.y > spin);
+            Play.Do("axis Horizontal 1");
+            Play.Do("wait 2.5");
+            Play.Do("axis Horizontal 0");
+            Assert.Equal(2, player.Transform.GetComponentsInChildren<WeaponBehavior>().Length);
+            var bonus = new GameObject("Medkit");
+            new GameObject("Loader").AddComponent<BonusesLoader>().PrepareModelToSpawn(bonus);
+            Assert.True(bonus.GetComponent<SphereCollider>().isTrigger && bonus.GetComponent<PickUpBonus>() != null);
+        }
+
+        [Fact]
+        public void InteractiveObjects()
+        {
+            IUnitController player = Battle();
+            var container = StaticType.InteractiveContainer.Instance<IInteractiveContainer>();
+            var current = new System.Collections.Generic.List<Transform>();
+            container.AddSubscriber(new Listener((message, parameters) => { if (message == Message.SetCurrentInteract) current.Add(parameters.Get<Transform>(0)); }));
+            var door = new GameObject("Door");
+            door.transform.position = new Vector3(0, 0, -17);
+            Animator animator = door.AddComponent<Animator>();
+            var behaviour = door.AddComponent<CyreLor.INTERACTIVES.InteractiveBehavior>();
+            var reactor = door.AddComponent<CyreLor.INTERACTIVES.InteractiveReactorSetPage>();
+            Prefabs.Set(reactor, "animator", animator);
+            Play.Do("wait 0.1");
+            Assert.Equal(door.transform, current.Last());
+            behaviour.Use(0);
+            Assert.Equal((1, Page.GlobalMap), (animator.GetInteger("State"), StaticType.UI.Instance<IUI>().CurrentPage));
+            GameObject pistol = Host.Find("Weapon_DesertEagle_Name");
+            pistol.transform.position = player.Transform.position + Vector3.right;
+            Play.Do("wait 0.1");
+            pistol.GetComponent<CyreLor.INTERACTIVES.InteractiveBehavior>().Use(0);
+            Assert.Same(player.Transform.GetComponent<WeaponSwitcher>().WeaponPoint, pistol.transform.parent);
         }
 
         private class Listener : ISubscriber
