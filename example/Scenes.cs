@@ -10,6 +10,8 @@ namespace Example
     {
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
+            // The shared services alone, with the common profile and tables.
+            ["common"] = () => CommonScene.Build(),
             ["mergegames"] = () => CommonScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
             ["hero"] = () => CommonScene.Build(),

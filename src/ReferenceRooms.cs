@@ -38,6 +38,10 @@ namespace CyreLor {
             return new ReferenceRoom(dictionary);
         }
 
+        public override void Save(List<IReference> list) {
+            items = list.Convert<ReferenceRoom>();
+        }
+
     }
 
     /// <summary>
@@ -54,6 +58,10 @@ namespace CyreLor {
 
         public override IReference CreateItem(Dictionary<string, object> dictionary) {
             return new ReferenceDepartment(dictionary);
+        }
+
+        public override void Save(List<IReference> list) {
+            items = list.Convert<ReferenceDepartment>();
         }
 
     }

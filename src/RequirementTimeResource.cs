@@ -83,10 +83,10 @@ namespace CyreLor {
                 return 0;
             }
             if ( DataResource != null ) {
-                // Number of whole-or-partial cooldown periods since the stamp. Both operands are
+                // Number of whole cooldown periods since the stamp. Both operands are
                 // long, so this is integer division before the widening to double. For example, 40
                 // elapsed with Seconds 15 gives 2. A Seconds of 0 throws DivideByZeroException.
-                return (ExtensionMethods.CurrentTime() - DataResource.Value) / seconds;
+                return (long)(ExtensionMethods.CurrentTime() - DataResource.Value) / seconds;
             }
             else {
                 return 0;

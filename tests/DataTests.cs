@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
 using CyreLor;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -7,19 +10,239 @@ namespace Tests
     {
         private static DataResource Resource(string id) => ReferenceType.Resources.GetData<DataResource>(id);
 
-        [Fact]
-        public void ProfileLoadAndAutosave()
+        private static IPayer Payer => StaticType.ProfileCommon.Instance<ProfileBase>();
+
+        private static ReferencePriceResource Price(string resource, double amount, string category = "") =>
+            new ReferencePriceResource(new Dictionary<string, object> { ["id"] = "p", ["resourceType"] = 1L, ["resourceId"] = resource, ["amount"] = amount, ["category"] = category, ["discountId"] = "" });
+
+        /// <summary>The common scene, its profile loaded.</summary>
+        private static void Loaded(string game = "common")
         {
-            Play.Start("mergegames");
+            Play.Start(game);
+            Play.Do("wait 1");
+        }
+
+        [Fact]
+        public void ConfigEntriesRoundTrip()
+        {
+            Loaded();
+            var entry = new Dictionary<string, object> { ["id"] = "resources.gold", ["order"] = 3L, ["type"] = 1L, ["icon"] = "gem", ["name"] = "gold",
+                ["prefab"] = "Gold", ["defaultValue"] = 5L, ["isVisible"] = false, ["pageOnClick"] = 20L, ["itemType"] = 43L };
+            var reference = new ReferenceResource(entry);
+            Assert.Equal(entry, reference.Serialize());
+            Assert.Equal("gem_big_gold", reference.GetIcon("big", "gold"));
+            Assert.Same(Resource("resources.gold"), reference.Data);
+        }
+
+        [Fact]
+        public void ConfigCollections()
+        {
+            Loaded();
+            var table = ReferenceType.Resources.GetRefs<ReferenceResources>();
+            var log = Log.Catch();
+            Assert.Null(table.GetRef<ReferenceResource>("resources.none"));
+            Assert.Contains("Error: Can't find resource: 'resources.none'", log.Lines);
+            Assert.Equal("resources.time.daily", table.ItemsSorted[3].Id);
+            var gold = table.GetRef<ReferenceResource>("resources.gold").Serialize();
+            gold["defaultValue"] = 7L;
+            table.Update(gold);
+            Assert.Equal(7, table.GetRef<ReferenceResource>("resources.gold").DefaultValue);
+            Dictionary<string, object> copy = table.NewItem();
+            Assert.Equal("resources.time.daily", copy["id"]);
+            copy["id"] = "resources.wood";
+            table.Update(copy);
+            Assert.Equal(5, table.Items.Count);
+            table.Remove("resources.wood");
+            Assert.Equal(4, table.Items.Count);
+        }
+
+        [Fact]
+        public void SharedTables()
+        {
+            Loaded();
+            var container = StaticType.ReferencesContainer.Instance<IReferencesContainer>();
+            Assert.Equal(Page.GemShop, container.GetRefs<ReferenceResources>(ReferenceType.Resources).GetRef<ReferenceResource>("resources.gems").PageOnClick);
+            Assert.False(container.GetRefs<ReferenceResources>(ReferenceType.Resources).GetRef<ReferenceResource>("resources.experience").IsVisible);
+            Assert.Equal("Player", container.GetRefs<ReferenceStrings>(ReferenceType.Strings).GetRef<ReferenceString>("strings.name").DefaultValue);
+            Assert.True(container.GetRefs<ReferenceBools>(ReferenceType.Bools).GetRef<ReferenceBool>("bools.settings.sound").DefaultValue);
+            Assert.Single(container.GetRefs<ReferencePurchases>(ReferenceType.Purchases).Items);
+            Assert.Single(container.GetRefs<ReferenceLongs>(ReferenceType.Longs).Items);
+            Assert.Single(container.GetRefs<ReferenceDepartments>(ReferenceType.Department).Items);
+            Assert.Single(container.GetRefs<ReferenceRooms>(ReferenceType.Room).Items);
+            Assert.Null(container.GetRefs<ReferenceLongs>(ReferenceType.Bools));
+            Assert.Null(container.GetRefs<ReferenceCollection>(ReferenceType.Units));
+        }
+
+        private const string ProfileFile = @"{""resources"": {""items"": [{""id"": ""0"", ""referenceId"": ""resources.gold"", ""type"": 1, ""value"": 42.0}]},
+            ""departments"": {""items"": [{""id"": ""0"", ""referenceId"": ""departments.office"", ""type"": 11, ""rooms"": {""items"": [{""id"": ""0"", ""referenceId"": ""rooms.desk"",
+            ""type"": 21, ""bought"": true, ""workplaces"": {""items"": [{""id"": ""0"", ""referenceId"": ""workplaces.chair"", ""type"": 35, ""grade"": 3}]}}]}}]}}";
+
+        [Fact]
+        public void ProfileLoad()
+        {
+            Play.Start("common");
             var profile = Listener.On(StaticType.ProfileCommon);
             Play.Do("wait 1");
-            Assert.Contains(Message.ProfileLoaded, profile.Heard);
-            Assert.Equal(100, Resource("resources.gold").Value);
-            Resource("resources.gold").Increment(5);
-            Play.Do("wait 10");
-            Play.Restart("mergegames");
+            Assert.Equal(new[] { Message.ProfileLoaded }, profile.Heard);
+            File.WriteAllText(Path.Combine(Play.DataPath, "Profile.json"), ProfileFile);
+            File.Delete(Path.Combine(Play.DataPath, "Resources.json"));
+            Play.Restart("common");
+            Assert.Equal(42, Resource("resources.gold").Value);
+            Assert.Equal(10, Resource("resources.gems").Value);
+            Assert.NotNull(ReferenceType.Department.GetDatas<DataDepartments>());
+        }
+
+        [Fact]
+        public void CollectionsPerProfile()
+        {
+            Play.Start("common");
+            File.WriteAllText(Path.Combine(Play.DataPath, "Profile.json"), ProfileFile);
+            Play.Restart("common");
             Play.Do("wait 1");
-            Assert.Equal(105, Resource("resources.gold").Value);
+            Assert.Equal(4, ReferenceType.Resources.GetDatas<DataResources>().Items.Count);
+            Assert.NotNull(ReferenceType.Purchases.GetDatas<DataPurchases>());
+            var room = ReferenceType.Department.GetData<DataDepartment>("departments.office").Rooms.GetItem<DataRoom>("rooms.desk");
+            Assert.True(room.Bought);
+            Assert.Equal(3, ((DataWorkplace)room.Workplaces.Items[0]).Grade);
+            Assert.Null(ReferenceType.Units.GetDatas<DataCollection>());
+        }
+
+        [Fact]
+        public void DataCollectionLoadAndSave()
+        {
+            Loaded();
+            var resources = new DataResources();
+            resources.Load(new Dictionary<string, object> { ["items"] = new List<object> {
+                new Dictionary<string, object> { ["id"] = "9", ["referenceId"] = "resources.gems", ["type"] = 1L, ["value"] = 3.0 } } });
+            Assert.Equal(new[] { "9", "1", "2", "3" }, resources.Items.ConvertAll(d => d.Id));
+            Assert.Equal(100, resources.GetItem<DataResource>("resources.gold").Value);
+            string file = Path.Combine(Play.DataPath, "Resources.json");
+            resources.Save();
+            Assert.Contains("\"9\"", File.ReadAllText(file));
+            File.Delete(file);
+            resources.Save();
+            Assert.False(File.Exists(file));
+            resources.GetItem<DataResource>("resources.gold").Send();
+            resources.Save();
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
+        public void PriceDependenceAndExport()
+        {
+            Play.Start("common");
+            File.WriteAllText(Path.Combine(Play.DataPath, "Profile.json"), ProfileFile);
+            Play.Restart("common");
+            Play.Do("wait 1");
+            var profile = StaticType.ProfileCommon.Instance<ProfileBase>();
+            Assert.Equal(0, profile.GetDependence(ReferenceType.Resources, "resources.gold"));
+            Assert.StartsWith("{\"resources\":{\"items\":[{\"id\":\"0\",\"referenceId\":\"resources.gold\"", profile.GetJSON());
+            Assert.Equal(new[] { "resources", "strings", "purchases", "departments" }, profile.GetJSONValues().Keys);
+        }
+
+        [Fact]
+        public void Wallet()
+        {
+            Loaded();
+            var gold = Resource("resources.gold");
+            gold.Increment(5);
+            gold.Increment(-8);
+            Assert.Equal((97d, 105d), (gold.Value, gold.Score));
+            Assert.True(gold.CheckPay(Price("resources.gold", 97), Payer));
+            Assert.False(gold.CheckPay(Price("resources.gold", 98), Payer));
+            gold.Pay(Price("resources.gold", 90), Payer);
+            gold.Reward(Price("resources.gold", 3), Payer);
+            Assert.Equal(10, gold.Value);
+        }
+
+        [Fact]
+        public void PlainValues()
+        {
+            Loaded();
+            var daily = ReferenceType.Longs.GetData<DataLong>("longs.daily");
+            daily.Reward(Price("longs.daily", 2.9), Payer);
+            Assert.Equal(2, daily.Value);
+            Assert.StartsWith("Player_", ReferenceType.Strings.GetData<DataString>("strings.name").Value);
+            var sound = ReferenceType.Bools.GetData<DataBool>("bools.settings.sound");
+            var bools = ReferenceType.Bools.GetDatas<DataBools>();
+            bools.Changed = false;
+            sound.Set(false);
+            Assert.False(sound.Value);
+            Assert.True(bools.Changed);
+        }
+
+        [Fact]
+        public void PayAPrice()
+        {
+            Loaded();
+            var log = Log.Catch();
+            Assert.True(Price("resources.gold", 30).Pay(Payer));
+            Assert.Equal(70, Resource("resources.gold").Value);
+            Assert.Contains(log.Lines, l => l.Contains("Fix category! p"));
+            Assert.False(Price("resources.gems", 11).Pay(Payer));
+            Assert.Equal(10, Resource("resources.gems").Value);
+            var prices = new ReferencePrices();
+            prices.SetList(new List<ReferencePrice> { Price("resources.gold", 50), Price("resources.gems", 11), Price("resources.gold", 10) });
+            Assert.False(prices.Pay(Payer));
+            Assert.Equal(20, Resource("resources.gold").Value);
+        }
+
+        [Fact]
+        public void Rewards()
+        {
+            Loaded();
+            var universal = new ReferenceRewardUniversal(new Dictionary<string, object> { ["resourceType"] = 1L, ["resourceId"] = "resources.gems", ["amount"] = 4.0 });
+            universal.Do(Payer);
+            new ReferenceRewardResource(new Dictionary<string, object> { ["resourceType"] = 1L, ["resourceId"] = "resources.gems", ["amount"] = 6.0 }).Do(Payer);
+            Assert.Equal(20, Resource("resources.gems").Value);
+            var weights = new ReferenceRewardsWeight();
+            var first = new ReferenceRewardWeight();
+            var second = new ReferenceRewardWeight();
+            Prefabs.Set(first, "weight", 0L);
+            Prefabs.Set(second, "weight", 3L);
+            Prefabs.Set(weights, "items", new List<ReferenceRewardWeight> { first, second });
+            Assert.Same(second, weights.GetOne());
+            Prefabs.Set(weights, "items", new List<ReferenceRewardWeight> { second, first });
+            Assert.Same(second, weights.GetOne());
+        }
+
+        [Fact]
+        public void PriceFactory()
+        {
+            var prices = new ReferencePrices();
+            foreach (string type in new[] { "price.resource", "price.ads", "reward.slot", "reward.spawn", "reward.resource", "price.none" })
+            {
+                Assert.Equal(type == "price.none", prices.CreateItem(new Dictionary<string, object> { ["priceType"] = type }) == null);
+            }
+            Assert.IsType<ReferencePriceAds>(prices.CreateItem(new Dictionary<string, object> { ["priceType"] = "price.ads" }));
+        }
+
+        [Fact]
+        public void CooldownRequirement()
+        {
+            Loaded();
+            var requirement = new RequirementTimeResource(new Dictionary<string, object> { ["timeResource"] = "resources.time.daily", ["seconds"] = 15L, ["label"] = "wait {0}" });
+            var stamp = Resource("resources.time.daily");
+            double now = ExtensionsBase.CurrentTime();
+            stamp.Set(now - 10);
+            Assert.Equal(5, requirement.Left, 3);
+            Assert.False(requirement.Check(Payer));
+            Assert.Equal("wait 00:05", requirement.Text(Payer));
+            stamp.Set(now - 40);
+            Assert.True(requirement.Check(Payer));
+            Assert.Equal(2, requirement.Count(Payer));
+            requirement.Update(Payer);
+            Assert.Equal(now, stamp.Value);
+        }
+
+        [Fact]
+        public void MultiCurrencyCost()
+        {
+            Cost cost = 250;
+            int credits = cost;
+            Assert.Equal(250, credits);
+            Assert.Equal(-1, new Cost(ValutaName.Point, 5).GetCost(ValutaName.Credits));
+            Assert.Equal(ValutaName.Credits, new Valuta(3).Name);
         }
     }
 }
