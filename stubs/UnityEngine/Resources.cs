@@ -233,6 +233,8 @@ namespace UnityEngine
                 w.WriteEndArray();
                 return;
             }
+            // Unity keeps no null serializable objects: a null one is written as a new one with its defaults.
+            if (v == null && depth <= 10) { v = Serial.New(type); Serial.Normalize(v); }
             if (depth > 10 || v == null) { w.WriteStartObject(); w.WriteEndObject(); return; }
             if (type.IsValueType && (type.Namespace ?? "").StartsWith("UnityEngine") && type.Assembly == typeof(Object).Assembly)
             {
