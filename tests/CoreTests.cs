@@ -33,7 +33,7 @@ namespace Tests
         [Fact]
         public void ServiceLookupAndMessageBus()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             Assert.True(StaticType.GameManager.Exists());
             Assert.False(StaticType.Exploder.Exists());
             var listener = Listener.On(StaticType.GameManager);
@@ -55,7 +55,7 @@ namespace Tests
         [Fact]
         public void ProfileAndConfigLookup()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             Play.Do("wait 1");
             Assert.Equal(100, ReferenceType.Resources.GetData<DataResource>("resources.gold").Value);
             Assert.Equal(4, ReferenceType.Resources.GetDatas<DataResources>().Items.Count);
@@ -66,7 +66,7 @@ namespace Tests
         [Fact]
         public void ClockLanguageCodesAndDictionaryReads()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             double now = ExtensionsBase.CurrentTime();
             Assert.InRange(now - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -2, 2);
             Assert.Equal(now, ExtensionsBase.CurrentTime());
@@ -99,7 +99,7 @@ namespace Tests
         [Fact]
         public void TextRandomPickAndTransforms()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             Assert.Equal("<i><b><size=20><color=red>x</color></size></b></i>", "x".FormatString("color:red;size:20;style:b,i"));
             Assert.Equal("label_level", "label_level".Translate());
             var weights = new List<int> { 0, 0 };
@@ -123,7 +123,7 @@ namespace Tests
         [Fact]
         public void SlotFolderMappingAndItemCreation()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             Assert.Equal(WeaponSlot.Helmet, CustomizeType.Head.ToSlot());
             Assert.Equal(CustomizeType.Pants, CustomizeType.Legs.ToSlot().ToType());
             Assert.Equal("Body/", ItemShopType.ItemVest.GetTypeName());
@@ -141,7 +141,7 @@ namespace Tests
         [Fact]
         public void LazyServicesForMonoBehaviours()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             var item = new GameObject("Item").AddComponent<Payered>();
             Assert.Same(StaticType.ProfileCommon.Instance(), item.Current);
         }
@@ -149,7 +149,7 @@ namespace Tests
         [Fact]
         public void PlainClassSingletonBase()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             var pattern = new StaticPattern();
             Assert.False(StaticType.StaticPattern.Exists());
             pattern.SaveInstance();
@@ -161,7 +161,7 @@ namespace Tests
         [Fact]
         public void DeferredPageQueue()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             Play.Do("wait 1");
             var queue = StaticType.EventsQueue.Instance<IEventsQueue>();
             var handler = Service<GameStateHandler>();
@@ -189,7 +189,7 @@ namespace Tests
         [Fact]
         public void SharedCoroutineRunner()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             var coroutines = StaticType.Coroutines.Instance<ICoroutines>();
             var counts = new List<int> { 0, 0 };
             var sender = new object();
@@ -208,7 +208,7 @@ namespace Tests
         [Fact]
         public void DeviceKeyValueSaves()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             Assert.Equal(3, Saves.Get(SaveKey.Slot, 3));
             PlayerPrefs.SetInt("Slot", 8);
             Assert.Equal(8, Saves.Get(SaveKey.Slot, 3));
@@ -223,7 +223,7 @@ namespace Tests
         [Fact]
         public void JsonDataFiles()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             var parcer = StaticType.JsonParcer.Instance<IJsonParcer>();
             var relation = new PageRelationship { CurrentPage = Page.Shop, PreviousPage = Page.Base };
             parcer.SaveData(relation, AssetBundleType.PickUps, "shop");
@@ -237,7 +237,7 @@ namespace Tests
         [Fact]
         public void DeveloperOverlay()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             Play.Do("wait 1");
             string shown = Play.Do("show DevelopmentInfo");
             Assert.Contains("Version \"0.01.00221\"", shown);
@@ -253,7 +253,7 @@ namespace Tests
         [Fact]
         public void LifetimePlatformFilterLogColourVolume()
         {
-            Play.Start("mergegames");
+            Play.Start("common");
             new GameObject("Kept").AddComponent<DontDestroyScript>();
             new GameObject("Dropped");
             var mobile = new GameObject("Mobile").AddComponent<PlatformEnabler>();

@@ -160,8 +160,9 @@ namespace Tests
         {
             Loaded();
             var daily = ReferenceType.Longs.GetData<DataLong>("longs.daily");
+            long streak = daily.Value;
             daily.Reward(Price("longs.daily", 2.9), Payer);
-            Assert.Equal(2, daily.Value);
+            Assert.Equal(streak + 2, daily.Value);
             Assert.StartsWith("Player_", ReferenceType.Strings.GetData<DataString>("strings.name").Value);
             var sound = ReferenceType.Bools.GetData<DataBool>("bools.settings.sound");
             var bools = ReferenceType.Bools.GetDatas<DataBools>();
@@ -243,6 +244,106 @@ namespace Tests
             Assert.Equal(250, credits);
             Assert.Equal(-1, new Cost(ValutaName.Point, 5).GetCost(ValutaName.Credits));
             Assert.Equal(ValutaName.Credits, new Valuta(3).Name);
+        }
+
+        [Fact]
+        public void Autosave()
+        {
+            Loaded();
+            ReferenceType.Purchases.GetData<DataPurchase>("purchases.gems.small").Final(Payer, "t1");
+            Assert.Contains("\"t1\"", File.ReadAllText(Path.Combine(Play.DataPath, "Purchases.json")));
+            Resource("resources.gold").Increment(5);
+            Assert.DoesNotContain("105", File.ReadAllText(Path.Combine(Play.DataPath, "Resources.json")));
+            Play.Do("wait 10");
+            Play.Restart("common");
+            Play.Do("wait 1");
+            Assert.Equal(105, Resource("resources.gold").Value);
+            Assert.Equal(60, Resource("resources.gems").Value);
+        }
+
+        [Fact]
+        public void PurchaseRecord()
+        {
+            Loaded();
+            var purchase = ReferenceType.Purchases.GetData<DataPurchase>("purchases.gems.small");
+            purchase.SetInfo(new InAppItem("purchases.gems.small", "Gems", "1,99 €", "EUR", 1.99m, null, true));
+            Assert.Equal(("1,99 €", "1,99 €", "EUR", 1.99m), (purchase.Price, purchase.FullPrice, purchase.ISO, purchase.LocalizedPrice));
+            purchase.Final(Payer, "t1");
+            purchase.Final(Payer, "t2");
+            Assert.Equal(2, purchase.Count);
+            Assert.Equal(new List<string> { "t1", "t2" }, purchase.Transactions);
+            Assert.Equal(110, Resource("resources.gems").Value);
+            purchase.Return(Payer);
+            Assert.Equal(0, purchase.Count);
+        }
+
+        [Fact]
+        public void PeriodicRewardAndSaleCountdown()
+        {
+            Loaded();
+            var purchase = ReferenceType.Purchases.GetData<DataPurchase>("purchases.gems.small");
+            Assert.Same(purchase.Reference.Rewards, purchase.GetPeriodic(Payer));
+            Assert.Equal(60, Resource("resources.gems").Value);
+            Assert.Equal(-1, purchase.SaleLeftTime(Payer));
+        }
+
+        private class Analytics : AnalitycsBase
+        {
+            public readonly List<(string, Dictionary<string, object>)> Events = new List<(string, Dictionary<string, object>)>();
+            public override void SendEvent(string eventName, Dictionary<string, object> data) => Events.Add((eventName, data));
+        }
+
+        [Fact]
+        public void CurrencyAnalytics()
+        {
+            Loaded();
+            var analytics = new GameObject("Analytics").AddComponent<Analytics>();
+            Price("resources.gems", 4, "shop_units").Pay(Payer);
+            Price("resources.experience", 0, "shop_units").Pay(Payer);
+            var log = Log.Catch();
+            Price("resources.gold", 1).Pay(Payer);
+            var (name, data) = Assert.Single(analytics.Events);
+            Assert.Equal("hard_currency", name);
+            Assert.Equal(new Dictionary<string, object> { ["category"] = "shop_units", ["item_id"] = "p", ["value"] = 4.0 }, data);
+            Assert.Contains(log.Lines, l => l.Contains("Fix category! p"));
+            Assert.Equal(99, Resource("resources.gold").Value);
+        }
+
+        [Fact]
+        public void AdPrice()
+        {
+            Loaded();
+            var price = new ReferencePriceAds(new Dictionary<string, object> { ["id"] = "ads", ["resourceType"] = 1L, ["resourceId"] = "resources.gems", ["amount"] = 0.0,
+                ["placementId"] = "rewardedVideo", ["amountText"] = "label_free", ["requirement"] = new Dictionary<string, object> { ["timeResource"] = "resources.time.daily", ["seconds"] = 60L } });
+            Resource("resources.time.daily").Set(0);
+            bool? shown = null;
+            Assert.True(price.Pay(Payer, result => shown = result));
+            Play.Do("wait 1");
+            Assert.True(shown);
+            Assert.False(price.Pay(Payer));
+            Assert.Equal("label_free".Translate(), price.GetAmountString(Payer));
+        }
+
+        [Fact]
+        public void DailyLoginStreak()
+        {
+            Loaded();
+            var daily = ReferenceType.Longs.GetData<DataLong>("longs.daily");
+            var time = Resource("resources.time.daily");
+            double now = ExtensionsBase.CurrentTime();
+            Assert.Equal(1, daily.Value);
+            Assert.InRange(time.Value, now - 5, now);
+            foreach ((double hours, long streak) in new[] { (20.0, 1L), (30.0, 2L), (50.0, 1L) })
+            {
+                time.Set(ExtensionsBase.CurrentTime() - hours * 3600);
+                Play.Do("wait 10");
+                Play.Restart("common");
+                Play.Do("wait 1");
+                daily = ReferenceType.Longs.GetData<DataLong>("longs.daily");
+                time = Resource("resources.time.daily");
+                Assert.Equal(streak, daily.Value);
+            }
+            Assert.InRange(time.Value, ExtensionsBase.CurrentTime() - 5, ExtensionsBase.CurrentTime());
         }
     }
 }
