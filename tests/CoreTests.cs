@@ -277,5 +277,44 @@ namespace Tests
             container.SetVolume(0.3f);
             Assert.Equal(0.3f, container.AudioSources[0].volume);
         }
+
+        [Fact]
+        public void PageStateAndCursorLock()
+        {
+            Play.Start("common");
+            Play.Do("wait 1");
+            var heard = Listener.On(StaticType.GameStateHandler);
+            StaticType.UI.Reaction(Message.RequestPage, Page.Battle);
+            StaticType.UI.Reaction(Message.RequestPage, Page.ExitMenu);
+            StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+            Service<GameStateHandler>().Reaction(Message.Respawn, true);
+            Assert.Equal(new[] { Message.LockCursor, Message.LockCursor, Message.LockCursor, Message.Annoncement }, heard.Heard);
+            Assert.Equal(new object[] { true, false, true, "iSpawn".Translate() }, heard.Parameters.ConvertAll(p => p[0]));
+            Assert.Equal((Page.Base, Page.ExitMenu), (Service<GameStateHandler>().CurrentPage, Service<GameStateHandler>().LastPage));
+        }
+
+        [Fact]
+        public void BackTabTableAndQuit()
+        {
+            Play.Start("common");
+            Play.Do("wait 1");
+            var handler = Service<GameStateHandler>();
+            StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+            StaticType.UI.Reaction(Message.RequestPage, Page.Settings);
+            var heard = Listener.On(StaticType.GameStateHandler);
+            handler.Reaction(Message.Button, ButtonKey.Cancel, ButtonMode.Down);
+            Assert.Equal((Message.CancelPage, Page.Settings), (heard.Heard[0], heard.Parameters[0][0]));
+            Assert.Equal(Page.Base, handler.CurrentPage);
+            handler.Reaction(Message.Button, ButtonKey.LightItems, ButtonMode.Down);
+            handler.Reaction(Message.Button, ButtonKey.Tab, ButtonMode.Down);
+            Assert.Equal(Message.ShowDropedItem, heard.Heard[^1]);
+            StaticType.UI.Reaction(Message.RequestPage, Page.Battle);
+            heard.Heard.Clear();
+            handler.Reaction(Message.Button, ButtonKey.Tab, ButtonMode.Down);
+            handler.Reaction(Message.Button, ButtonKey.Tab, ButtonMode.Up);
+            handler.Reaction(Message.ApplyWindowApply, true, Page.Base);
+            handler.Reaction(Message.ApplyWindowApply, true, Page.None);
+            Assert.Equal(new[] { Message.Result, Message.Result, Message.LockCursor, Message.Disconnect, Message.Disconnect, Message.Exit }, heard.Heard);
+        }
     }
 }

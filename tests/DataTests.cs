@@ -82,8 +82,12 @@ namespace Tests
         {
             Play.Start("common");
             var profile = Listener.On(StaticType.ProfileCommon);
+            var ui = Listener.On(StaticType.UI);
             Play.Do("wait 1");
             Assert.Equal(new[] { Message.ProfileLoaded }, profile.Heard);
+            var progress = ui.Parameters.FindAll(p => p.Length == 1 && p[0] is float);
+            Assert.Equal(new object[] { 0.4f, 0.6f, 0.8f, 1f, 1f }, progress.ConvertAll(p => p[0]));
+            Assert.Contains(Message.ProfileLoaded, ui.Heard);
             File.WriteAllText(Path.Combine(Play.DataPath, "Profile.json"), ProfileFile);
             File.Delete(Path.Combine(Play.DataPath, "Resources.json"));
             Play.Restart("common");
