@@ -82,6 +82,7 @@ namespace CyreLor {
                                 break;
                             }
                             rewardResources.Add((ReferenceRewardUniversal)item);
+                            ((ReferenceRewardUniversal)item).Category = "level_up";
                         }
                         break;
                     case "reward.slot":

@@ -349,5 +349,32 @@ namespace Tests
             }
             Assert.InRange(time.Value, ExtensionsBase.CurrentTime() - 5, ExtensionsBase.CurrentTime());
         }
+
+        private static Dictionary<string, object> Reward(string type, string resource, double amount) =>
+            new Dictionary<string, object> { ["id"] = resource, ["priceType"] = type, ["resourceType"] = 1L, ["resourceId"] = resource, ["amount"] = amount };
+
+        [Fact]
+        public void RankCostAndRewards()
+        {
+            var rank = new ReferenceRank(new Dictionary<string, object> { ["id"] = "ranks.003", ["level"] = 3L, ["cost"] = 5.0, ["rewards"] = new Dictionary<string, object> {
+                ["items"] = new List<object> { Reward("reward.universal", "resources.gold", 10), Reward("reward.universal", "resources.gems", 0), Reward("reward.slot", "slots", 1) } } });
+            Assert.Equal(4000, rank.Cost);
+            Assert.Equal(1200, new ReferenceRank(new Dictionary<string, object> { ["level"] = 2L, ["rewards"] = new Dictionary<string, object>() }).Cost);
+            var rewards = rank.Rewards.Items.ConvertAll(r => (ReferencePrice)r);
+            Assert.Equal(new[] { "reward.universal", "reward.slot" }, rewards.ConvertAll(r => r.PriceType));
+            Assert.All(rewards, r => Assert.Equal("level_up", r.Category));
+        }
+
+        [Fact]
+        public void QuestNaming()
+        {
+            var quests = (ReferenceQuests)Example.CommonScene.Table(typeof(ReferenceQuests), "quests", "MergeGames");
+            var quest = (ReferenceQuest)quests.Items[0];
+            Assert.Equal("quests.daily.name", quest.Name);
+            var grade = quest.Grades.ItemsByLevel[1];
+            Assert.Equal(("quests.daily.grades.1", "quest.long.description", "quests.daily.grades.1.reward"), (grade.Id, grade.Name, ((ReferencePrice)grade.Reward).Id));
+            Dictionary<string, object> added = quests.NewItem();
+            Assert.Equal(("quests.unit004", "units.ship004", "quests.unit004.name"), (added["id"], added["unitId"], added["name"]));
+        }
     }
 }
