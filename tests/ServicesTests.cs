@@ -98,6 +98,19 @@ namespace Tests
         }
 
         [Fact]
+        public void RemoteSettingsWriteEachListedLong()
+        {
+            Play.Start("mergegames");
+            Play.Do("wait 1");
+            var remote = (UnityRemoteSettingsAPI)StaticType.RemoteSettings.Instance<IRemoteSettings>();
+            Prefabs.Set(remote, "longKeys", new[] { "longs.none", "longs.daily" });
+            DataLong daily = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, "longs.daily");
+            daily.Set(5);
+            remote.Reaction(Message.ProfileLoaded);
+            Assert.Equal(0, daily.Value);
+        }
+
+        [Fact]
         public void VibrationDoesNothingOffAndroid()
         {
             Play.Start("mergegames");
