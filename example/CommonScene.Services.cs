@@ -33,9 +33,8 @@ namespace Example
             Prefabs.Fill(bundles, "{\"debug\": false, \"bundles\": ["
                 + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
                 + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}]}");
-            GameObject console = new GameObject("Console");
-            console.transform.SetParent(services.transform);
-            console.AddComponent<RealtimeConsole>();
+            Prefabs.Build("{\"name\": \"Console\", \"components\": [{\"type\": \"RealtimeConsole\", "
+                + "\"fields\": {\"hints\": [{\"cheat\": \"Slomo\", \"values\": [\"0.5\", \"1\"]}]}}]}", services.transform);
         }
 
         /// <summary>

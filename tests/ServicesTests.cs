@@ -209,12 +209,13 @@ namespace Tests
             Assert.Equal("no input field is focused (click one first)", Play.Do("key BackQuote") + Play.Do("type slo"));
             Play.Do("key BackQuote");
             Play.Do("type slo");
-            Assert.Contains("\"HINTS\", \"slomo\\n\"", Console);
+            Assert.Contains("\"HINTS\", \"slomo\\nslomo 0.5\\nslomo 1\\n\"", Console);
             Play.Do("key Tab");
-            Assert.Contains("\"[slomo]\"", Console);
+            Play.Do("key Tab");
+            Assert.Contains("\"[slomo 0.5]\"", Console);
             Play.Do("key Return");
             Play.Do("key UpArrow");
-            Assert.Contains("\"[slomo]\"", Console);
+            Assert.Contains("\"[slomo 0.5]\"", Console);
             for (int i = 0; i < 20; i++)
             {
                 Debug.Log("ping");
