@@ -10,7 +10,7 @@ namespace Example
     {
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
-            ["mergegames"] = () => CommonScene.Build(),
+            ["mergegames"] = () => MergeGamesScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
             ["hero"] = () => CommonScene.Build(),
             ["shooter"] = () => CommonScene.Build(),

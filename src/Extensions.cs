@@ -52,14 +52,18 @@ namespace CyreLor
         }
 
         /// <summary>
-        /// Casts every element to T, e.g. a List&lt;ReferencePrice&gt; to a List&lt;IReference&gt;.
+        /// Casts every element to T, e.g. a List&lt;ReferencePrice&gt; to a List&lt;IReference&gt;;
+        /// a null list gives an empty one.
         /// </summary>
         public static List<T> Convert<T>(this IEnumerable<object> references)
         {
             List<T> items = new List<T>();
-            foreach (var item in references)
+            if (references != null)
             {
-                items.Add((T)item);
+                foreach (var item in references)
+                {
+                    items.Add((T)item);
+                }
             }
 
             return items;

@@ -162,6 +162,7 @@ namespace CyreLor
                 List<IReference> list = Items;
                 list.Add(newReference);
                 Save(list);
+                itemsDict = null;
             }
             else
             {

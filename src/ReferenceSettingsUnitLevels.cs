@@ -79,15 +79,17 @@ namespace CyreLor {
             usualTimer = dictionary.Extract<long>("usualTimer");
             fastBuyLevel = dictionary.Extract<long>("fastBuyLevel");
 
-            var goldCases = dictionary.Extract<object[]>("casesGold");
+            var goldCases = dictionary.Extract<List<object>>("casesGold");
             // Fills the existing array entries in place. The incoming array must be no longer than
-            // the stored one, or indexing runs past its end.
-            for (int i = 0; i < goldCases.Length; i++) {
+            // the stored one, or indexing runs past its end. A new entry builds its arrays.
+            if (casesGold == null) casesGold = goldCases.ConvertAll(c => new CaseItemGenerationSettings((Dictionary<string, object>)c)).ToArray();
+            for (int i = 0; i < goldCases.Count; i++) {
                 casesGold[i].Deserealize((Dictionary<string, object>)goldCases[i]);
             }
 
-            var usualCases = dictionary.Extract<object[]>("casesUsual");
-            for (int i = 0; i < usualCases.Length; i++) {
+            var usualCases = dictionary.Extract<List<object>>("casesUsual");
+            if (casesUsual == null) casesUsual = usualCases.ConvertAll(c => new CaseItemGenerationSettings((Dictionary<string, object>)c)).ToArray();
+            for (int i = 0; i < usualCases.Count; i++) {
                 casesUsual[i].Deserealize((Dictionary<string, object>)usualCases[i]);
             }
         }
@@ -128,6 +130,8 @@ namespace CyreLor {
 
         public ReferenceSettingsUnitLevels() { }
 
+        public ReferenceSettingsUnitLevels(Dictionary<string, object> dictionary) : base(dictionary) { }
+
         public override List<IReference> Items { get { return items.Convert<ReferenceSettingsUnitLevel>(); } }
 
         private Dictionary<long, ReferenceSettingsUnitLevel> itemsByLevel;
@@ -144,6 +148,10 @@ namespace CyreLor {
                 }
                 return itemsByLevel;
             } }
+
+        public override void Save(List<IReference> list) {
+            items = list.Convert<ReferenceSettingsUnitLevel>();
+        }
 
         public override IReference CreateItem(Dictionary<string, object> dictionary) {
             return new ReferenceSettingsUnitLevel(dictionary);

@@ -28,6 +28,8 @@ namespace CyreLor {
 
 		public ReferenceSlots() {}
 
+		public ReferenceSlots(Dictionary<string, object> dictionary) : base(dictionary) {}
+
 		public IPrice OffLineEarningAdsPrice { get { return offLineEarningAdsPrice ; } }
 		public IPrice OffLineEarningGemsPrice { get { return offLineEarningGemsPrice; } }
 		public long MaxSlots { get { return maxSlots; } }
@@ -37,6 +39,10 @@ namespace CyreLor {
 		/// not change the stored items.
 		/// </summary>
 		public override List<IReference> Items { get { return items.Convert<ReferenceSlot>() ; } }
+
+		public override void Save(List<IReference> list) {
+			items = list.Convert<ReferenceSlot>();
+		}
 
 		public override IReference CreateItem(Dictionary<string, object> dictionary) {
 			return new ReferenceSlot(dictionary);

@@ -29,5 +29,11 @@ namespace CyreLor
                 return this.steps;
             }
         }
+
+        public override void Deserealize(Dictionary<string, object> dictionary)
+        {
+            base.Deserealize(dictionary);
+            this.steps = new ReferenceTutorialSteps(dictionary.Extract<Dictionary<string, object>>("steps"));
+        }
     }
 }

@@ -12,6 +12,14 @@ namespace CyreLor
 
         private Dictionary<long, ReferenceTutorialStep> itemsByLevel;
 
+        public ReferenceTutorialSteps()
+        {
+        }
+
+        public ReferenceTutorialSteps(Dictionary<string, object> dictionary) : base(dictionary)
+        {
+        }
+
         public override List<IReference> Items
         {
             get

@@ -9,6 +9,14 @@ namespace CyreLor
         [SerializeField]
         private List<ReferenceTutorial> items;
 
+        public ReferenceTutorials()
+        {
+        }
+
+        public ReferenceTutorials(Dictionary<string, object> dictionary) : base(dictionary)
+        {
+        }
+
         public override List<IReference> Items
         {
             get

@@ -169,6 +169,7 @@ namespace CyreLor
 			base.Deserealize(dictionary);
 
 			Name = Id + ".name";
+			level = dictionary.Extract<long>("level");
 			iconSlot = dictionary.Extract<string>("iconSlot");
 			iconAction = dictionary.Extract<string>("iconAction");
 			iconHidden = dictionary.Extract<string>("iconHidden");
@@ -211,16 +212,11 @@ namespace CyreLor
 			else
 			{
 				// Existing settings only get caps: Speed max 6 and Earning max current * 50 /
-				// Level. A Level of 0 at this point makes the float division yield infinity or
-				// NaN.
+				// Level. A Level of 0 makes the float division yield infinity or NaN.
 				settings[SettingName.Speed].Max = 6;
 				settings[SettingName.Earning].Max = settings[SettingName.Earning].current*50f / Level;
 			}
 
-			// Level is read only after the icons and settings above, so those steps use the value
-			// left from an earlier Deserealize or the serialized field, not the one in this
-			// dictionary.
-			level = dictionary.Extract<long>("level");
 			levelOnUpgrade = dictionary.Extract<long>("levelOnUpgrade");
 			// Levels above 1 with no upgrade target step up by one; level 1 keeps 0.
 			if (level > 1 && levelOnUpgrade == 0)
@@ -241,7 +237,7 @@ namespace CyreLor
 
 			// Built only when no id was set yet, and from the same "priceAds" entry, with its own
 			// time resource and a 300-second requirement.
-			if (priceLevelUpAds.Id.IsNullOrEmpty())
+			if (priceLevelUpAds == null || priceLevelUpAds.Id.IsNullOrEmpty())
 			{
 				priceLevelUpAds = new ReferencePriceAds(dictionary.Extract<Dictionary<string, object>>("priceAds"));
 				priceLevelUpAds.Requirement.TimeResource = "resources.timeUnitLevelUpAds";
@@ -314,6 +310,9 @@ namespace CyreLor
 		}
 
 		public ReferenceUnits()
+		{ }
+
+		public ReferenceUnits(Dictionary<string, object> dictionary) : base(dictionary)
 		{ }
 
 		/// <summary>

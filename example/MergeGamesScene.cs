@@ -1,0 +1,36 @@
+using System.Linq;
+using CyreLor;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The merge game's first scene: the common services with its profile and reference tables,
+    /// then the drop generator, drag and drop, the bonus summaries and the board's effects. The
+    /// board and its windows are UIMain's parts, Resources/UI/MergeGames/Parts.
+    /// </summary>
+    public static class MergeGamesScene
+    {
+        public static GameObject Build()
+        {
+            GameObject services = CommonScene.Build<ProfileMergeGames, ReferencesContainerMergeGames, GameManager>("MergeGames");
+            // The slot table's inspector fields, which its dictionary form leaves out.
+            Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), SlotPrices);
+            services.AddComponent<CaseGenerator>();
+            services.AddComponent<DragAndDropController>();
+            Prefabs.Fill(services.AddComponent<SummaryInfoMergeGames>(), Summaries);
+            // Effect ids index the list: every id the board plays gets the same pooled particles.
+            Prefabs.Fill(new GameObject("Effects").AddComponent<Effects>(),
+                "{\"effects\": [" + string.Join(", ", Enumerable.Range(0, 17).Select(i => "{\"id\": " + i + ", \"resource\": \"MergeEffect\"}")) + "]}");
+            return services;
+        }
+
+        private const string SlotPrices = @"{""slots"": {
+            ""offLineEarningAdsPrice"": {""id"": ""slots.offlineEarning.ads"", ""category"": ""offline_earning"", ""placementId"": ""rewarded"", ""amountText"": ""label_free"", ""requirement"": {}},
+            ""offLineEarningGemsPrice"": {""id"": ""slots.offlineEarning.gems"", ""category"": ""offline_earning"", ""resourceType"": ""Resources"", ""resourceId"": ""resources.gems"", ""amount"": 10}}}";
+
+        // The bonus sources of each summary come with the bonus tables (merge-bonuses).
+        private const string Summaries = @"{""summary"": [{""settingName"": ""Earning"", ""bonuses"": []}, {""settingName"": ""Speed"", ""bonuses"": []},
+            {""settingName"": ""OfflineEarning"", ""bonuses"": []}]}";
+    }
+}
