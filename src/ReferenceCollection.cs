@@ -162,7 +162,6 @@ namespace CyreLor
                 List<IReference> list = Items;
                 list.Add(newReference);
                 Save(list);
-                itemsDict = null;
             }
             else
             {

@@ -130,8 +130,6 @@ namespace CyreLor {
 
         public ReferenceSettingsUnitLevels() { }
 
-        public ReferenceSettingsUnitLevels(Dictionary<string, object> dictionary) : base(dictionary) { }
-
         public override List<IReference> Items { get { return items.Convert<ReferenceSettingsUnitLevel>(); } }
 
         private Dictionary<long, ReferenceSettingsUnitLevel> itemsByLevel;

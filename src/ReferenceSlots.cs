@@ -28,8 +28,6 @@ namespace CyreLor {
 
 		public ReferenceSlots() {}
 
-		public ReferenceSlots(Dictionary<string, object> dictionary) : base(dictionary) {}
-
 		public IPrice OffLineEarningAdsPrice { get { return offLineEarningAdsPrice ; } }
 		public IPrice OffLineEarningGemsPrice { get { return offLineEarningGemsPrice; } }
 		public long MaxSlots { get { return maxSlots; } }

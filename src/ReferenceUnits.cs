@@ -312,9 +312,6 @@ namespace CyreLor
 		public ReferenceUnits()
 		{ }
 
-		public ReferenceUnits(Dictionary<string, object> dictionary) : base(dictionary)
-		{ }
-
 		/// <summary>
 		/// Takes the previous item's level plus one. The level is padded to two digits after
 		/// "units.ship0", so 7 gives "units.ship007" and 12 gives "units.ship012".
