@@ -38,6 +38,10 @@ namespace CyreLor {
 		/// </summary>
 		public override List<IReference> Items { get { return items.Convert<ReferenceSlot>() ; } }
 
+		public override void Save(List<IReference> list) {
+			items = list.Convert<ReferenceSlot>();
+		}
+
 		public override IReference CreateItem(Dictionary<string, object> dictionary) {
 			return new ReferenceSlot(dictionary);
 		}
