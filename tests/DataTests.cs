@@ -195,11 +195,15 @@ namespace Tests
         [Fact]
         public void Rewards()
         {
-            Loaded();
+            Loaded("mergegames");
             var universal = new ReferenceRewardUniversal(new Dictionary<string, object> { ["resourceType"] = 1L, ["resourceId"] = "resources.gems", ["amount"] = 4.0 });
             universal.Do(Payer);
             new ReferenceRewardResource(new Dictionary<string, object> { ["resourceType"] = 1L, ["resourceId"] = "resources.gems", ["amount"] = 6.0 }).Do(Payer);
             Assert.Equal(20, Resource("resources.gems").Value);
+            Own("units.ship003");
+            double earning = ReferenceType.Slots.GetDatas<DataSlots>().EarningFullInSecond;
+            Assert.True(earning > 0);
+            Assert.Equal(earning * 14400, new ReferenceRewardEarning().GetAmount(Payer));
             var weights = new ReferenceRewardsWeight();
             var first = new ReferenceRewardWeight();
             var second = new ReferenceRewardWeight();
@@ -375,6 +379,126 @@ namespace Tests
             Assert.Equal(("quests.daily.grades.1", "quest.long.description", "quests.daily.grades.1.reward"), (grade.Id, grade.Name, ((ReferencePrice)grade.Reward).Id));
             Dictionary<string, object> added = quests.NewItem();
             Assert.Equal(("quests.unit004", "units.ship004", "quests.unit004.name"), (added["id"], added["unitId"], added["name"]));
+        }
+
+        private static DataUnit Unit(string id) => ReferenceType.Units.GetData<DataUnit>(id);
+
+        private static void Own(string unitId) => ReferenceType.Slots.GetDatas<DataSlots>().GetFree().SetUnit(unitId, UnitAction.Bought);
+
+        [Fact]
+        public void Discount()
+        {
+            Loaded("mergegames");
+            var price = Price("resources.gold", 100);
+            price.DiscountId = "permanentBonuses.unitsDiscount";
+            Assert.Equal(100, price.GetAmount(Payer));
+            ReferenceType.PermatentBonuses.GetData<DataPermanentBonus>(price.DiscountId).CurrentGrade.Settings[SettingName.Discount].current = 0.2f;
+            Assert.Equal(80, price.GetAmount(Payer));
+        }
+
+        [Fact]
+        public void DependentAndTablePrices()
+        {
+            Loaded("mergegames");
+            var depends = new Dictionary<string, object> { ["resourceType"] = 1L, ["resourceId"] = "resources.gold", ["amount"] = 100.0, ["q"] = 1.5,
+                ["dependenceReferenceType"] = 33L, ["dependenceReferenceId"] = "units.ship001" };
+            var table = new ReferencePriceTable(depends);
+            Prefabs.Set(table, "amounts", new long[0]);
+            Assert.Equal(0, table.GetAmount(Payer));
+            Prefabs.Set(table, "amounts", new long[] { 5, 10, 20 });
+            Unit("units.ship001").IncrementBuyNumber();
+            Unit("units.ship001").IncrementBuyNumber();
+            Assert.Equal(225, new ReferencePriceGeometryProgression(depends).GetAmount(Payer));
+            Assert.Equal(20, table.GetAmount(Payer));
+            Unit("units.ship001").IncrementBuyNumber();
+            Assert.Equal(20, table.GetAmount(Payer));
+            var units = new ReferencePriceResource(new Dictionary<string, object> { ["resourceType"] = 33L, ["resourceId"] = "units.ship002", ["amount"] = 5.0, ["icon"] = "" });
+            Own("units.ship002");
+            Own("units.ship002");
+            Assert.Equal("2/5", units.GetAmountString(Payer));
+            Assert.Equal(units.ReferenceResource.Icon, units.Icon);
+        }
+
+        [Fact]
+        public void UnlockRequirements()
+        {
+            Loaded("mergegames");
+            var requirement = new RequirementQuestComplete(new Dictionary<string, object> { ["questId"] = "quests.daily", ["level"] = 0L, ["label"] = "" });
+            var free = new RequirementQuestComplete(new Dictionary<string, object> { ["questId"] = "", ["level"] = 0L, ["label"] = "" });
+            Assert.Equal((true, 1d, 0d), (free.Check(Payer), free.Percent(Payer), free.Count(Payer)));
+            Assert.False(requirement.Check(Payer));
+            Assert.Equal(("1/2", 0.5), (requirement.Text(Payer), requirement.Percent(Payer)));
+            ReferenceType.Quests.GetData<DataQuest>("quests.daily").Level = 1;
+            Assert.True(requirement.Check(Payer));
+        }
+
+        [Fact]
+        public void UnitRequirements()
+        {
+            Loaded("mergegames");
+            RequirementUnitLevel Level(long level, bool equal = false)
+            {
+                var data = new Dictionary<string, object> { ["unitLevel"] = level };
+                return equal ? new RequirementUnitLevelEqual(data) : new RequirementUnitLevel(data);
+            }
+            Assert.True(Level(1).Check(Payer));
+            Assert.False(Level(2).Check(Payer));
+            Assert.Equal("UI/Icons/Icon_lock", Level(99).Icon);
+            Assert.Equal(Level(2).ReferenceUnit.IconHidden, Level(2).Icon);
+            Own("units.ship002");
+            Assert.True(Level(2).Check(Payer));
+            Assert.True(Level(2, true).Check(Payer));
+            Own("units.ship003");
+            Assert.False(Level(2, true).Check(Payer));
+        }
+
+        [Fact]
+        public void RankTable()
+        {
+            Loaded("mergegames");
+            var ranks = ReferenceType.Ranks.GetRefs<ReferenceRanks>().Items.ConvertAll(r => (ReferenceRank)r);
+            Assert.Equal(100, ranks.Count);
+            Assert.Equal(("ranks.003", 3L, 1740d), (ranks[2].Id, ranks[2].Level, ranks[2].Cost));
+            Assert.Equal(("ranks.0012", 2523d), (ranks[11].Id, ranks[3].Cost));
+        }
+
+        [Fact]
+        public void ExperienceAndLevelUp()
+        {
+            Loaded("mergegames");
+            var ranks = StaticType.RankSystem.Instance<IRankSystem>();
+            Assert.Equal(1, ranks.Current.Level);
+            var analytics = new GameObject("Analytics").AddComponent<Analytics>();
+            var heard = Listener.On(StaticType.RankSystem);
+            var ui = Listener.On(StaticType.UI);
+            Resource("resources.experience").Increment(1800);
+            Assert.Equal(3, ranks.Current.Level);
+            Assert.Equal((1740f, 1800f, 2523f), (ranks.Current.Expa.min, ranks.Current.Expa.current, ranks.Current.Expa.Max));
+            Assert.Equal(15, Resource("resources.gems").Value);
+            Assert.Equal(new[] { Message.RankUp }, heard.Heard);
+            Assert.Equal(("level_unlock", 3L), (analytics.Events[^1].Item1, analytics.Events[^1].Item2["level_id"]));
+            Play.Do("wait 0.1");
+            Assert.Contains(ui.Parameters, p => p.Length == 2 && Page.LevelUp.Equals(p[0]));
+            ranks.Reaction(Message.ServerClick);
+            Resource("resources.experience").Increment(1000);
+            Assert.Equal(new[] { Message.RankUp }, heard.Heard);
+            Assert.Equal(4, ranks.Current.Level);
+        }
+
+        [Fact]
+        public void QuestProgressCompletionAndCollect()
+        {
+            Loaded("mergegames");
+            var quest = ReferenceType.Quests.GetData<DataQuest>("quests.daily");
+            var daily = ReferenceType.Longs.GetData<DataLong>("longs.daily");
+            Assert.Equal((1d, QuestState.Started), (quest.Amount, quest.State));
+            daily.Set(2);
+            Assert.Equal(QuestState.Completed, quest.State);
+            quest.Collect(Payer);
+            Assert.Equal((13d, 1L, QuestState.Started), (Resource("resources.gems").Value, quest.Level, quest.State));
+            daily.Set(6);
+            quest.Collect(Payer);
+            Assert.Equal((23d, 5d, QuestState.Collected), (Resource("resources.gems").Value, quest.Amount, quest.State));
         }
     }
 }
