@@ -38,5 +38,9 @@ namespace CyreLor {
         public override IReference CreateItem(Dictionary<string, object> dictionary) {
             return new ReferenceMember(dictionary);
         }
+
+        public override void Save(List<IReference> list) {
+            items = list.Convert<ReferenceMember>();
+        }
     }
 }
