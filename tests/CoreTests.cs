@@ -316,5 +316,32 @@ namespace Tests
             handler.Reaction(Message.ApplyWindowApply, true, Page.None);
             Assert.Equal(new[] { Message.Result, Message.Result, Message.LockCursor, Message.Disconnect, Message.Disconnect, Message.Exit }, heard.Heard);
         }
+
+        [Fact]
+        public void LevelLoadRequest()
+        {
+            Play.Start("common");
+            Play.Do("wait 1");
+            var logic = Service<GameOrderLogic>();
+            // This scene holds no scene manager: its place among the subscribers is empty.
+            Assert.Equal(new ISubscriber[] { null }, logic.Subscribers);
+            var sceneManager = new Listener();
+            logic.Subscribers[0] = sceneManager;
+            logic.Reaction(Message.ToBattle, "Arena", GameMode.Deathmatch, true);
+            Assert.Empty(sceneManager.Heard);
+            StaticType.UI.Reaction(Message.ToBattle, GameMode.Deathmatch, true);
+            Assert.Equal(new[] { Message.LoadLevelRequest }, sceneManager.Heard);
+        }
+
+        [Fact]
+        public void CursorShowAndLock()
+        {
+            Play.Start("common");
+            Play.Do("wait 1");
+            StaticType.UI.Reaction(Message.RequestPage, Page.Battle);
+            Assert.Equal((false, CursorLockMode.Locked), (Cursor.visible, Cursor.lockState));
+            StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+            Assert.Equal((true, CursorLockMode.Confined), (Cursor.visible, Cursor.lockState));
+        }
     }
 }
