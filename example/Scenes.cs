@@ -12,7 +12,7 @@ namespace Example
         {
             ["mergegames"] = () => CommonScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
-            ["hero"] = () => CommonScene.Build(),
+            ["hero"] = () => HeroScene.Build(),
             ["shooter"] = () => CommonScene.Build(),
             ["craft"] = () => CommonScene.Build(),
             ["panzers"] = () => CommonScene.Build(),

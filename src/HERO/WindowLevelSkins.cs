@@ -175,7 +175,7 @@ namespace CyreLor.HERO
             else
             {
                 skinInformer = ExtensionMethods.Create
-                    <CyreLor.UI.ItemLevelSkinInfo>(UIItemType.ItemSkinInformer, skinInformerPlacer, dataToPurchase);
+                    <CyreLor.UI.ItemLevelSkinInfo>(UIItemType.ItemLevelSkinInfo, skinInformerPlacer, dataToPurchase);
             }
         }
 

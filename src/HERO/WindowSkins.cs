@@ -1,4 +1,3 @@
-using CyreLor.CROWD;
 using CyreLor.UI;
 using DORLERA.UI;
 using System;
@@ -36,7 +35,7 @@ namespace CyreLor.HERO
         [SerializeField] string dataPurchaseOfferId = "zalrarel.citygangs.offers.ironman";
         DataPurchase dataPurchaseOffer;
 
-        Dictionary<string, ItemSkin> skins;
+        Dictionary<string, ItemLevelSkin> skins;
 
         ItemSkinInformer skinInformer;
         DataUnitsHero dataUnits;
@@ -93,16 +92,16 @@ namespace CyreLor.HERO
             if (dataUnits == null)
             { dataUnits = ReferenceType.Units.GetDatas<DataUnitsHero>(); }
 
-            ItemSkin skinSelected = null;
+            ItemLevelSkin skinSelected = null;
             // Skin items are created only on the first show; later shows reuse them and only
             // reorder and reselect.
             if (skins == null)
             {
-                skins = new Dictionary<string, ItemSkin>();
+                skins = new Dictionary<string, ItemLevelSkin>();
 
                 foreach (DataUnitHero value in dataUnits.Items)
                 {
-                    var skin = UIItemType.ItemSkin.Create<ItemSkin>(root, value, skinsToggleGroup);
+                    var skin = UIItemType.ItemLevelSkin.Create<ItemLevelSkin>(root, value, skinsToggleGroup);
                     // The skin marked Current becomes the selected one and its name fills the
                     // label.
                     if (value.Current)
