@@ -54,6 +54,8 @@ namespace CyreLor.HERO
             // Holds the day of the year when the ad offer was last shown.
             lastADSShowDate = ReferenceType.Longs.GetData<DataLong>(getFreeADSDateTimeId);
             dataPurchaseOffer = ReferenceType.Purchases.GetData<DataPurchase>(dataPurchaseOfferId);
+            // Clicks in the other skin window reach this one before its first show.
+            dataUnits = ReferenceType.Units.GetDatas<DataUnitsHero>();
 
         }
 
