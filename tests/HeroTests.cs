@@ -73,15 +73,14 @@ namespace Tests
         public void TowerUpgrade()
         {
             Start();
-            Assert.Equal("150", Text(Menu + "BuildIn/Amount"));
-            Assert.False(Shown(Menu + "Build"));
-            Gold.Increment(200);
             Assert.Equal("250", Text(Menu + "Build/Cost"));
+            Assert.False(Shown(Menu + "BuildIn"));
             Play.Do("click " + Menu + "Build");
             Play.Do("wait 0.2");
             var tower = ReferenceType.Towers.GetData<DataTowerHero>("towers.main");
             Assert.Equal(1, tower.Level);
             Assert.Equal(50, Gold.Value);
+            Assert.False(Shown(Menu + "Build"));
             Assert.Equal("450", Text(Menu + "BuildIn/Amount"));
             tower.Level = 2;
             tower.Send();
@@ -97,12 +96,12 @@ namespace Tests
         {
             Start();
             const string panel = UI + "PanelStates(Clone)/";
-            Assert.Equal(new[] { "0", "0", "100" }, new[] { Text(panel + "Score"), Text(panel + "Best"), Text(panel + "Gold") });
+            Assert.Equal(new[] { "0", "0", "300" }, new[] { Text(panel + "Score"), Text(panel + "Best"), Text(panel + "Gold") });
             Long("longs.score").Set(7);
             Long("longs.score.best").Set(9);
             Gold.Increment(5);
             Play.Do("wait 0.02");
-            Assert.Equal(new[] { "7", "9", "105" }, new[] { Text(panel + "Score"), Text(panel + "Best"), Text(panel + "Gold") });
+            Assert.Equal(new[] { "7", "9", "305" }, new[] { Text(panel + "Score"), Text(panel + "Best"), Text(panel + "Gold") });
             Assert.InRange(Host.Find(panel + "Score").transform.localScale.x, 1.01f, 1.29f);
             Play.Do("wait 0.1");
             Assert.Equal(Vector3.one * 1.3f, Host.Find(panel + "Gold").transform.localScale);
@@ -345,8 +344,8 @@ namespace Tests
             Start();
             var ui = Listener.On(StaticType.UI);
             Open(Page.Result);
-            Assert.Equal("400", Text(Death + "PrizeIn/Amount/Value"));
-            Gold.Increment(220);
+            Assert.Equal("200", Text(Death + "PrizeIn/Amount/Value"));
+            Gold.Increment(20);
             Assert.Equal("180", Text(Death + "PrizeIn/Amount/Value"));
             Assert.False(Shown(Death + "Roulette"));
             Gold.Increment(180);
