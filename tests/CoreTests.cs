@@ -162,6 +162,7 @@ namespace Tests
         public void DeferredPageQueue()
         {
             Play.Start("mergegames");
+            Play.Do("wait 1");
             var queue = StaticType.EventsQueue.Instance<IEventsQueue>();
             var handler = Service<GameStateHandler>();
             queue.AddToQueue(StaticType.GameStateHandler, Message.SetPage, false, Page.Shop);
