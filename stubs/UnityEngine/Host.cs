@@ -333,6 +333,7 @@ namespace UnityEngine
                 case Dropdown d: return "Dropdown(" + d.value + (d.value < d.options.Count ? ": " + Quote(d.options[d.value].text) : "") + ")";
                 case TMPro.TMP_Dropdown d: return "Dropdown(" + d.value + (d.value < d.options.Count ? ": " + Quote(d.options[d.value].text) : "") + ")";
                 case Image i: return "Image(" + (i.sprite != null ? i.sprite.name : "no sprite") + (i.fillAmount < 1f ? ", fill " + F(i.fillAmount) : "") + ")";
+                case AudioSource a: return "AudioSource(" + (a.clip != null ? a.clip.name : "no clip") + (a.isPlaying ? ", playing" : "") + ", volume " + F(a.volume) + ")";
                 default: return null;
             }
         }
