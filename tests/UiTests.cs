@@ -93,6 +93,13 @@ namespace Tests
             Assert.Equal(0, Count("WindowLoadingScreen(Clone)"));
             Assert.Equal(1, Count("PanelMain(Clone)"));
             Assert.Equal(1, Count("PanelPlayer(Clone)"));
+            Send(Message.RequestPage, Page.Battle);
+            Send(Message.RequestPage, Page.Base);
+            Send(Message.RequestPage, Page.Base);
+            Host.Frame();
+            Assert.Equal(0, Count("PanelBattle(Clone)"));
+            Assert.Equal(1, Count("PanelMain(Clone)"));
+            Assert.Equal(1, Count("PanelPlayer(Clone)"));
             Prefabs.Set(Ui, "mode", UIInstantiateMode.SceneLoading);
             Send(Message.LevelLoaded, true);
             Host.Frame();
