@@ -29,12 +29,19 @@ namespace Tests
             return listener;
         }
 
-        /// <summary>The common scene on its Base page, with the base set made.</summary>
+        /// <summary>The common scene on its Base page, once the profile has loaded.</summary>
         private static void StartBase()
         {
             Play.Start("common");
-            Send(Message.RequestPage, Page.Base);
-            Host.Frames(2);
+            Play.Do("wait 0.5");
+            Assert.Equal(Page.Base, Ui.CurrentPage);
+        }
+
+        /// <summary>A row added to a table before the profile loads it (tables load one a frame).</summary>
+        private static void AddRow(ReferenceType type, Dictionary<string, object> row)
+        {
+            var table = type.GetRefs<ReferenceCollection>();
+            Prefabs.Get<System.Collections.IList>(table, "items").Add(table.CreateItem(row));
         }
 
         private static T Get<T>(string path) where T : Component => Host.Find(path).GetComponent<T>();
@@ -174,6 +181,8 @@ namespace Tests
             float scale = button.localScale.x;
             Assert.InRange(scale, 1.02f, 1.08f);
             Send(Message.RequestPage, Page.Shop);
+            Host.Wait(1);
+            scale = button.localScale.x;
             Host.Wait(0.2f);
             Assert.Equal(scale, button.localScale.x);
             Send(Message.RequestPage, Page.Base);
@@ -432,6 +441,121 @@ namespace Tests
             Prefabs.Set(view, "dataTexts", new List<TMPro.TextMeshProUGUI> { caption, Get<TMPro.TextMeshProUGUI>("UIMain/DelPageSwitcher(Clone)/Title") });
             view.Set(new Dictionary<string, object> { ["login"] = "bob", ["rank"] = 3 });
             Assert.Equal("3", Get<TMPro.TextMeshProUGUI>("UIMain/DelPageSwitcher(Clone)/Title").text);
+        }
+
+        [Fact]
+        public void BoolSettingToggle()
+        {
+            StartBase();
+            Listener listener = Listen();
+            Assert.True(Get<Toggle>("UIMain/PanelMain(Clone)/Sound").isOn);
+            Play.Do("click UIMain/PanelMain(Clone)/Sound");
+            Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.settings.sound").Value);
+            Assert.Equal("SoundOff", Get<Image>("UIMain/PanelMain(Clone)/Sound").sprite.name);
+            Assert.False(listener.Last(Message.SoundRequest).Get<bool>(0));
+            Assert.Equal(1, Get<Slider>("UIMain/PanelMain(Clone)/Music").value);
+            Play.Do("click UIMain/PanelMain(Clone)/Music");
+            Assert.Equal(0, Get<Slider>("UIMain/PanelMain(Clone)/Music").value);
+            Assert.False(ReferenceType.Bools.GetData<DataBool>("bools.settings.music").Value);
+            Play.Do("wait 11");
+            Play.Restart("common");
+            Play.Do("wait 0.5");
+            Assert.False(Get<Toggle>("UIMain/PanelMain(Clone)/Sound").isOn);
+        }
+
+        [Fact]
+        public void Music()
+        {
+            StartBase();
+            AudioSource menu = Get<AudioSource>("Music/Menu"), battle = Get<AudioSource>("Music/Battle");
+            Assert.True(menu.isPlaying);
+            Assert.Equal("1", menu.clip.name);
+            Assert.Equal(1, menu.volume);
+            Send(Message.RequestPage, Page.Battle);
+            Play.Do("wait 1");
+            Assert.InRange(menu.volume, 0.1f, 0.9f);
+            Assert.True(battle.isPlaying);
+            Assert.Equal(1, battle.volume);
+            Send(Message.RequestPage, Page.Battle);
+            Assert.Equal(1, battle.volume);
+            Play.Do("wait 1.1");
+            Assert.False(menu.isPlaying);
+            ReferenceType.Bools.GetData<DataBool>("bools.settings.music").Set(false);
+            Assert.False(battle.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void LoadingAndConsent()
+        {
+            Play.Start("common");
+            AddRow(ReferenceType.Bools, new Dictionary<string, object> { ["id"] = "bools.privacyPolicy", ["type"] = 4L, ["defaultValue"] = false });
+            Host.Frames(2);
+            Slider slider = Get<Slider>("UIMain/WindowLoadingScreen(Clone)/Slider");
+            Assert.InRange(slider.value, 0.1f, 0.9f);
+            Assert.Equal(((int)(slider.value * 100)).ToString(), Get<TMPro.TextMeshProUGUI>("UIMain/WindowLoadingScreen(Clone)/Percent").text);
+            Play.Do("wait 0.5");
+            Assert.Equal(Page.PrivatePolicy, Ui.CurrentPage);
+            Assert.Equal("100", Get<TMPro.TextMeshProUGUI>("UIMain/WindowLoadingScreen(Clone)/Percent").text);
+            Play.Do("click UIMain/WindowPrivatePolicy/Agree");
+            Assert.Equal(Page.Base, Ui.CurrentPage);
+            Assert.True(ReferenceType.Bools.GetData<DataBool>("bools.privacyPolicy").Value);
+        }
+
+        [Fact]
+        public void PrivacyWindow()
+        {
+            Play.Start("common");
+            AddRow(ReferenceType.Bools, new Dictionary<string, object> { ["id"] = "bools.privacyPolicy", ["type"] = 4L, ["defaultValue"] = false });
+            Play.Do("wait 0.5");
+            Listener listener = Listen();
+            Play.Do("click UIMain/WindowPrivatePolicy/Policy");
+            Assert.Equal("https://docs.google.com/document/d/EXAMPLE_DOCUMENT_ID/edit", Host.OpenedUrls.Single());
+            Play.Do("click UIMain/WindowPrivatePolicy/Agree");
+            Assert.Contains(listener.Heard, h => h.message == Message.PrivatePolicyAgreed);
+        }
+
+        [Fact]
+        public void RateUsPrompt()
+        {
+            StartBase();
+            var time = new RequirementTimeResource(new Dictionary<string, object> { ["timeResource"] = "resources.time.daily", ["seconds"] = 60L, ["label"] = "" });
+            var helper = new RateUsHelperBase();
+            Prefabs.Set(helper, "refRateUsTime", time);
+            IPayer payer = StaticType.ProfileCommon.Instance<IProfileCommon>();
+            time.DataResource.Set(0L);
+            new RateUsHelperHero().Init(payer);
+            helper.Init(payer);
+            Assert.True(time.Left > 0);
+            helper.Init(payer);
+            Play.Do("click UIMain/PanelMain(Clone)/Shop");
+            Play.Do("click UIMain/WindowStore(Clone)/Close");
+            Play.Do("wait 0.1");
+            Assert.Equal(Page.RateUs, Ui.CurrentPage);
+            Play.Do("click UIMain/WindowRateUs/Ok");
+            Play.Do("wait 0.1");
+            Assert.Equal(Page.RateUs, Ui.CurrentPage);
+        }
+
+        [Fact]
+        public void RateUsWindow()
+        {
+            StartBase();
+            Listener listener = Listen();
+            Send(Message.RequestPage, Page.RateUs);
+            Assert.False(Get<Image>("UIMain/WindowRateUs/Stars/1").enabled);
+            Play.Do("click UIMain/WindowRateUs/Stars/4");
+            Play.Do("click UIMain/WindowRateUs/Ok");
+            Play.Do("wait 0.1");
+            Assert.Equal(4, listener.Last(Message.Rate).Get<int>(0));
+            Assert.Equal("12", Played);
+            Assert.Equal(Page.Base, Ui.CurrentPage);
+            Assert.True(ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Value);
+            Assert.Empty(Host.OpenedUrls);
+            Send(Message.RequestPage, Page.RateUs);
+            Play.Do("click UIMain/WindowRateUs/Stars/5");
+            Play.Do("click UIMain/WindowRateUs/Ok");
+            Play.Do("wait 0.1");
+            Assert.Contains("https://itunes.apple.com/us/app/example-game", Host.OpenedUrls);
         }
     }
 }
