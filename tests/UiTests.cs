@@ -420,6 +420,12 @@ namespace Tests
             Assert.Equal("Lower", warning.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
             Host.Wait(0.6f);
             Assert.False(warning.activeSelf);
+            Send(Message.Warning, new WarningMsg("Oops", "No coins", "coin"));
+            Assert.Equal("No coins", Get<Text>("UIMain/WindowWarning/Text").text);
+            Assert.Equal(30, Get<Text>("UIMain/WindowWarning/Text").fontSize);
+            Assert.Equal("coin", Get<Image>("UIMain/WindowWarning/Icon").sprite.name);
+            Play.Do("click UIMain/WindowWarning/Cancel");
+            Assert.False(Host.Find("UIMain/WindowWarning").activeSelf);
         }
 
         [Fact]
@@ -556,6 +562,25 @@ namespace Tests
             Play.Do("click UIMain/WindowRateUs/Ok");
             Play.Do("wait 0.1");
             Assert.Contains("https://itunes.apple.com/us/app/example-game", Host.OpenedUrls);
+        }
+
+        [Fact]
+        public void CurrencyCounterAndResourceBar()
+        {
+            StartBase();
+            Transform bar = Host.Find("UIMain/PanelPlayer(Clone)").transform;
+            PanelPlayer.Instance.Set(null);
+            Host.Frame();
+            Assert.Equal("100", Get<TMPro.TextMeshProUGUI>("UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]/Value").text);
+            Assert.False(Host.Find("UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]/Plus").activeSelf);
+            ReferenceType.Resources.GetData<DataResource>("resources.gold").Set(2500000L);
+            Assert.Equal("2,500k", Get<TMPro.TextMeshProUGUI>("UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]/Value").text);
+            Play.Do("click UIMain/PanelPlayer(Clone)/ItemResource [resources.gems]/Plus");
+            Assert.Equal(Page.GemShop, Ui.CurrentPage);
+            Assert.Equal("11", Played);
+            PanelPlayer.Instance.Set(new List<string> { "resources.gems" });
+            Assert.Equal(2, bar.childCount);
+            Assert.False(Host.Find("UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]").activeSelf);
         }
     }
 }
