@@ -30,6 +30,11 @@ namespace Example
             services.AddComponent<Sounds>();
             services.AddComponent<Options>();
             Prefabs.Build(Music);
+            if (game == "Common")
+            {
+                // The resource bar's filter, an inspector field of the resources table.
+                Prefabs.Fill(services.GetComponent<ReferencesContainerBase>(), "{\"resources\": {\"defaultFilter\": [\"resources.gold\", \"resources.gems\"]}}");
+            }
             GameObject ui = Prefabs.Build(UIMain.Replace("<game>", game));
             string shared = Path.Combine(AppContext.BaseDirectory, "Resources", "UI", "Common");
             string[] files = Directory.GetFiles(shared, "*.prefab.json");

@@ -568,19 +568,34 @@ namespace Tests
         public void CurrencyCounterAndResourceBar()
         {
             StartBase();
-            Transform bar = Host.Find("UIMain/PanelPlayer(Clone)").transform;
-            PanelPlayer.Instance.Set(null);
-            Host.Frame();
-            Assert.Equal("100", Get<TMPro.TextMeshProUGUI>("UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]/Value").text);
-            Assert.False(Host.Find("UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]/Plus").activeSelf);
+            const string gold = "UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]";
+            Assert.Equal("100", Get<TMPro.TextMeshProUGUI>(gold + "/Value").text);
+            Assert.False(Host.Find(gold + "/Plus").activeSelf);
             ReferenceType.Resources.GetData<DataResource>("resources.gold").Set(2500000L);
-            Assert.Equal("2,500k", Get<TMPro.TextMeshProUGUI>("UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]/Value").text);
+            Assert.Equal("2,500k", Get<TMPro.TextMeshProUGUI>(gold + "/Value").text);
             Play.Do("click UIMain/PanelPlayer(Clone)/ItemResource [resources.gems]/Plus");
             Assert.Equal(Page.GemShop, Ui.CurrentPage);
             Assert.Equal("11", Played);
             PanelPlayer.Instance.Set(new List<string> { "resources.gems" });
-            Assert.Equal(2, bar.childCount);
-            Assert.False(Host.Find("UIMain/PanelPlayer(Clone)/ItemResource [resources.gold]").activeSelf);
+            Assert.False(Host.Find(gold).activeSelf);
+            Send(Message.RequestPage, Page.Base);
+            Assert.True(Host.Find(gold).activeSelf);
+            PanelPlayer.Instance.Set(null);
+            Assert.Equal(2, Host.Find("UIMain/PanelPlayer(Clone)").transform.childCount);
+        }
+
+        [Fact]
+        public void BootFlowUI()
+        {
+            Play.Start("mergegames");
+            AddRow(ReferenceType.Strings, new Dictionary<string, object> { ["id"] = "strings.privatePolicy", ["type"] = 2L, ["defaultValue"] = "" });
+            Host.Frames(2);
+            Assert.InRange(Get<Slider>("UIMain/WindowLoadingScreen(Clone)/Slider").value, 0.01f, 0.99f);
+            Play.Do("wait 1");
+            Assert.Equal(Page.PrivatePolicy, Ui.CurrentPage);
+            Play.Do("click UIMain/WindowPrivatePolicy/Agree");
+            Assert.Equal(Page.Base, Ui.CurrentPage);
+            Assert.Equal("yes", ReferenceType.Strings.GetData<DataString>("strings.privatePolicy").Value);
         }
     }
 }
