@@ -60,7 +60,6 @@ namespace Tests
             StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, ui);
             Play.Do("click " + Menu + "Start");
             Assert.Contains(Message.ToBattle, ui.Heard);
-            Open(Page.Base);
             Long("longs.daily.days").Set(DateTime.Now.DayOfYear);
             StaticType.UI.Reaction(Message.UpdateDaily);
             Assert.Equal(Page.Base, Page);
