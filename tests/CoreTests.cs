@@ -131,6 +131,9 @@ namespace Tests
             SaveKey.Version.Set(7);
             Assert.Equal(7, PlayerPrefs.GetInt("Version"));
             Assert.Equal(7, SaveKey.Version.Get(0));
+            var root = new GameObject("Root").transform;
+            var header = UIItemType.ItemHeader.Create<CyreLor.UI.ItemHeader>(root, "window_shop_title", Page.Main);
+            Assert.Same(root, header.transform.parent);
         }
 
         private class Payered : MonoBehaviourBase

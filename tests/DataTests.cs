@@ -486,7 +486,23 @@ namespace Tests
         }
 
         [Fact]
-        public void QuestProgressCompletionAndCollect()
+        public void QuestProgress()
+        {
+            Loaded("mergegames");
+            var quest = ReferenceType.Quests.GetData<DataQuest>("quests.daily");
+            Assert.Equal(1, quest.Amount);
+            ReferenceType.Longs.GetData<DataLong>("longs.daily").Set(4);
+            Assert.Equal(4, quest.Amount);
+            var requirement = Prefabs.Get<RequirementTimeResource>(quest.Reference, "requirement");
+            requirement.TimeResource = "resources.time.daily";
+            requirement.Seconds = 3600;
+            quest.Init(Payer);
+            Assert.Equal(0, quest.Amount);
+            Assert.Equal(ExtensionsBase.CurrentTime(), Resource("resources.time.daily").Value);
+        }
+
+        [Fact]
+        public void QuestCompletionAndCollect()
         {
             Loaded("mergegames");
             var quest = ReferenceType.Quests.GetData<DataQuest>("quests.daily");
