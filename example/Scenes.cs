@@ -11,10 +11,10 @@ namespace Example
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
             ["common"] = () => CommonScene.Build(),
-            ["mergegames"] = () => CommonScene.Build(),
+            ["mergegames"] = () => MergeGamesScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
-            ["hero"] = () => CommonScene.Build(),
-            ["shooter"] = ShooterScene.Build,
+            ["hero"] = () => HeroScene.Build(),
+            ["shooter"] = () => ShooterScene.Build(),
             ["craft"] = () => CommonScene.Build(),
             ["panzers"] = () => CommonScene.Build(),
             ["sniperduel"] = () => CommonScene.Build(),
