@@ -5,6 +5,7 @@ namespace CyreLor
     /// </summary>
     public enum HitType
     {
-        None
+        None,
+        Bullet
     }
 }

@@ -959,6 +959,178 @@ namespace Tests
             Assert.Same(player.Transform.GetComponent<WeaponSwitcher>().WeaponPoint, pistol.transform.parent);
         }
 
+        [Fact]
+        public void OtherUnitSetup()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            Assert.Equal("Unit_Enemy", LayerMask.LayerToName(ai.GameObject.layer));
+            GameObject pickUp = Host.Find("Weapon_DesertEagle_Name");
+            Assert.Equal((1.5f, true), (pickUp.GetComponent<SphereCollider>().radius, pickUp.GetComponent<SphereCollider>().isTrigger));
+            Assert.Equal((10, 1), (pickUp.GetComponent<IInventoryItem>().Weight, pickUp.GetComponent<IInventoryItem>().Id));
+            Assert.InRange(pickUp.GetComponent<Rigidbody>().angularVelocity.magnitude, 0.001f, 500);
+            GameObject Unit(ControllerType type)
+            {
+                var unit = new GameObject(type.ToString());
+                unit.AddComponent<SingleSync>();
+                unit.AddComponent<SimpleNetPlayer>();
+                new GameObject("Main Turret").transform.SetParent(unit.transform);
+                var initializer = unit.AddComponent<UnitInitializer>();
+                initializer.type = type;
+                initializer.Init();
+                Host.Frame();
+                return unit;
+            }
+            GameObject tank = Unit(ControllerType.Tank);
+            Assert.Equal((750f, 20f, 60f), (tank.GetComponent<Rigidbody>().mass, tank.GetComponent<SettingsContainer>().GetSetting(SettingName.Speed).Max, tank.GetComponent<SettingsContainer>().GetSetting(SettingName.AngularSpeed).Max));
+            Assert.NotNull(tank.transform.Find("Main Turret").GetComponent<AimingSystemAuto>());
+            Assert.Equal(250, Unit(ControllerType.Human).GetComponent<SettingsContainer>().GetSetting(SettingName.Speed).current);
+            Assert.Equal(Page.Battle, StaticType.UI.Instance<IUI>().CurrentPage);
+        }
+
+        [Fact]
+        public void SpawnPoints()
+        {
+            IUnitController player = Battle();
+            var respawn = StaticType.RespawnController.Instance<RespawnController>();
+            Assert.Equal("Spawn1", respawn.GetPoint(0, 2).name);
+            Assert.Equal(new[] { "Spawn0" }, respawn.GetNear(0, player.Transform.position, 6, 1).Select(point => point.name));
+            Assert.Null(respawn.GetNear(5, Vector3.zero, 1, 1));
+            var start = new GameObject("StartCorner");
+            start.transform.position = new Vector3(-40, 0, 30);
+            var end = new GameObject("EndCorner");
+            end.transform.position = new Vector3(-21, 0, 45);
+            Prefabs.Set(respawn, "startCorner", start.transform);
+            Prefabs.Set(respawn, "endCorner", end.transform);
+            respawn.Init();
+            Host.Frame();
+            Assert.Equal(new[] { -40f, -40f, -30f, -30f }, Host.Find("Battle/Spawns").GetComponentsInChildren<Spawn>().Select(spawn => spawn.transform.position.x));
+            Assert.Equal(0.1f, respawn.GetPoint(-1).position.y, 3);
+        }
+
+        [Fact]
+        public void MapProps()
+        {
+            Battle();
+            Assert.Equal(Host.Find("Battle/WeaponSpawns/Pistol").transform.position, Host.Find("Weapon_DesertEagle_Name").transform.position);
+            var cover = Host.Find("Battle/Hideouts/Cover").GetComponent<CyreLor.SCENE.HideoutSpawner>();
+            for (int i = 0; i < 30; i++) cover.Reaction(Message.Spawn);
+            Assert.Equal(3, Host.Find("Battle/Hideouts").GetComponentsInChildren<BoxCollider>().Length);
+        }
+
+        [Fact]
+        public void StatBag()
+        {
+            Battle();
+            var bag = new Settings();
+            Assert.Equal(0, bag[SettingName.Scope].Max);
+            bag[SettingName.Scope].current = 5;
+            Assert.False(bag.Contains(SettingName.Scope));
+            bag[SettingName.Cage] = new Clamper(0, 2, 10);
+            bag[SettingName.Damage] = new Clamper(100);
+            Settings copy = bag.Clone();
+            var other = new Settings();
+            other[SettingName.Cage] = new Clamper(0, 0.17f, 1);
+            other[SettingName.Radius] = new Clamper(3);
+            bag.Koef(other);
+            Assert.Equal((3f, 2f), (bag[SettingName.Cage].current, copy[SettingName.Cage].current));
+            bag.Contact(other);
+            Assert.Equal(3, bag[SettingName.Radius].current);
+            copy.Replace(other);
+            Assert.Equal((0.17f, false), (copy[SettingName.Cage].current, copy.Contains(SettingName.Radius)));
+            Settings sum = copy + other;
+            Assert.Same(copy, sum);
+            Assert.Equal("12.3", new Setting(SettingName.Cage, new Clamper(0, 0.1234f, 1)).ToPercent());
+        }
+
+        [Fact]
+        public void ModelsAndSkins()
+        {
+            Battle();
+            IWeaponEntity pistol = StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1);
+            var hangar = new GameObject("Hangar");
+            var switcher = hangar.AddComponent<ModelSwitcher>();
+            switcher.Message = Message.WeaponChase;
+            switcher.Path = "Models/Weapons";
+            var made = new System.Collections.Generic.List<object>();
+            switcher.AddSubscriber(new Listener((message, parameters) => made.Add(parameters[0])));
+            Host.Frame();
+            switcher.Reaction(Message.WeaponChase, pistol);
+            var model = (Model)made.Single();
+            Assert.Equal(hangar.transform, model.transform.parent);
+            var point = new GameObject("FirstPersonPoint").AddComponent<ModelPoint>();
+            var mounted = (Model)point.InstantiateModel(pistol);
+            Assert.Equal((point.transform, "LocalPlayer"), (mounted.transform.parent, LayerMask.LayerToName(mounted.gameObject.layer)));
+            var body = new GameObject("Body");
+            body.AddComponent<MeshRenderer>();
+            new GameObject("Shadow").AddComponent<MeshRenderer>().transform.SetParent(body.transform);
+            new GameObject("Sparks").AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>().transform.SetParent(body.transform);
+            Assert.Single(body.AddComponent<MaterialsContainer>().Renderers);
+        }
+
+        [Fact]
+        public void CharacterCustomization()
+        {
+            IUnitController player = Battle();
+            var skins = player.Transform.GetComponent<CustomizationToon>();
+            Material skin = player.Transform.GetComponentInChildren<SkinnedMeshRenderer>().materials[0];
+            skins.Reaction(Message.NextSkin, 1);
+            skins.Reaction(Message.NextSkin, 1);
+            Assert.Equal(1, SaveKey.Skin.Get(0));
+            Assert.Equal("forest", skin.mainTexture.name);
+            var slot = new CustomizationSlot(CustomizeType.Head, true);
+            GameObject[] heads = { new GameObject("HeadA"), new GameObject("HeadB") };
+            foreach (GameObject head in heads) slot.Add(new CustomizationItem(head.name, head.transform), false);
+            slot.Set(0);
+            slot.Next(1);
+            Assert.Equal((false, true, 1), (heads[0].activeSelf, heads[1].activeSelf, StaticType.Profile.Instance<IProfile>().GetItemIdInSlot(CustomizeType.Head)));
+            slot.Next(1);
+            Assert.True(heads[0].activeSelf);
+            var changer = player.Transform.gameObject.AddComponent<DiffuseChanger>();
+            Prefabs.Set(changer, "renderers", new Renderer[] { player.Transform.GetComponentInChildren<SkinnedMeshRenderer>() });
+            Prefabs.Set(changer, "textures", new Texture[] { Resources.Load<Texture>("Units/Skins/blue"), Resources.Load<Texture>("Units/Skins/red") });
+            changer.Reaction(Message.SetTeam, 1);
+            Assert.Equal("red", player.Transform.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture.name);
+        }
+
+        [Fact]
+        public void Effects()
+        {
+            IUnitController player = Battle();
+            Play.Do("key Fire1");
+            ParticleSystem impact = Object.FindObjectOfType<ParticleSystem>();
+            Assert.Equal(0, Vector3.Distance(new Vector3(0, 1.6f, -0.5f), impact.transform.position), 3);
+            Play.Do("wait 1.6");
+            Assert.False(impact.gameObject.activeInHierarchy);
+            Play.Do("key Fire1");
+            Assert.True(impact.gameObject.activeInHierarchy);
+            var effects = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<EffectSettings>();
+            effects.SetEffect(EffectTarget.Shot, 0, new[] { player.Transform });
+            effects.Reaction(Message.EffectRequest, EffectTarget.Shot);
+            Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), particles => particles.transform.position == player.Transform.position);
+            var decal = new GameObject("Blood");
+            decal.AddComponent<DestroyByTimer>();
+            Play.Do("wait 1.6");
+            Assert.True(decal == null);
+        }
+
+        [Fact]
+        public void PhysicsCleanUp()
+        {
+            IUnitController player = Battle();
+            var wreck = new GameObject("Wreck");
+            wreck.AddComponent<BoxCollider>().isTrigger = true;
+            var part = new GameObject("Part");
+            var cleaner = wreck.AddComponent<PhysicsLayerDestroyer>();
+            Prefabs.Fill(cleaner, "{\"layer\": \"Player\", \"time\": 0.5}");
+            Prefabs.Set(cleaner, "gameObjects", new[] { part });
+            wreck.transform.position = player.Transform.position + Vector3.up;
+            Play.Do("wait 0.2");
+            Assert.True(part != null);
+            Play.Do("wait 0.5");
+            Assert.True(part == null);
+        }
+
         private class Listener : ISubscriber
         {
             private readonly System.Action<Message, object[]> heard;
