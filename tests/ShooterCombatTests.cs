@@ -1131,6 +1131,69 @@ namespace Tests
             Assert.True(part == null);
         }
 
+        private static FirstPersonCamera FirstPerson(Vector3 position)
+        {
+            GameObject rig = Prefabs.Spawn("Cameras/FirstPersonCamera");
+            rig.transform.position = position;
+            Host.Frame();
+            return rig.GetComponentInChildren<FirstPersonCamera>();
+        }
+
+        [Fact]
+        public void FirstPersonCamera()
+        {
+            Battle();
+            FirstPersonCamera camera = FirstPerson(new Vector3(0, 0, -10));
+            float sensitivity = StaticType.Options.Instance<IOptions>().GetValue(OptionType.MouseSensitivity) * 0.01f;
+            camera.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float> { [2] = 1, [3] = 10 });
+            Play.Do("wait 1");
+            Assert.Equal(100 * sensitivity * 1.02f, camera.transform.parent.eulerAngles.y, 0);
+            Assert.Equal(Mathf.Min(85, 500 * sensitivity * 1.02f), 360 - camera.transform.localEulerAngles.x, 0);
+            camera.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float>());
+            camera.Reaction(Message.Button, ButtonKey.Fire2, ButtonMode.Down);
+            Assert.True(camera.Effecter.InZoom);
+            camera.Reaction(Message.Crouch, true);
+            Play.Do("wait 2");
+            Assert.InRange(camera.transform.localPosition.y, 1, 1.4f);
+            var aims = new System.Collections.Generic.List<Vector3>();
+            camera.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Aiming) aims.Add(parameters.Get<Vector3>(0)); }));
+            Play.Do("wait 0.02");
+            Assert.Equal(500, Vector3.Distance(camera.transform.position, aims.Last()), 0);
+            camera.Reaction(Message.Recoil, 3f);
+            Play.Do("wait 0.02");
+            Assert.True(Prefabs.Get<Recoil>(camera, "recoil").Value > 0);
+        }
+
+        [Fact]
+        public void AimAssistAndScopeFade()
+        {
+            IUnitController player = Battle();
+            FirstPersonCamera camera = FirstPerson(new Vector3(0, 0, -30));
+            var target = new GameObject("Target");
+            target.transform.position = new Vector3(1, 1.6f, 0);
+            target.AddComponent<AimingTarget>();
+            var near = new GameObject("Near");
+            near.transform.position = new Vector3(0, 1.6f, -25);
+            near.AddComponent<AimingTarget>();
+            Host.Frame();
+            Assert.Equal(2, StaticType.AutoAimerContainer.Instance<IAimer>().Targets.Count);
+            camera.Reaction(Message.Button, ButtonKey.Fire2, ButtonMode.Down);
+            Play.Do("wait 1");
+            Vector3 toTarget = target.transform.position - camera.transform.position;
+            Assert.InRange(Vector3.Angle(camera.transform.forward, toTarget), 0, 1f);
+            Object.Destroy(target);
+            Play.Do("wait 0.1");
+            Assert.False(Prefabs.Get<AutoAimer>(camera, "autoAimer").Active);
+            var scope = new GameObject("Scope");
+            var lens = scope.AddComponent<MeshRenderer>();
+            lens.material = Resources.Load<Material>("Materials/Scope");
+            Prefabs.Set(scope.AddComponent<AlphaTweener>(), "renderers", new Renderer[] { lens });
+            scope.GetComponent<AlphaTweener>().Reaction(Message.Zoom, true);
+            Assert.Equal(0.1f, lens.material.color.a);
+            scope.GetComponent<AlphaTweener>().Reaction(Message.Zoom, false);
+            Assert.Equal(1, lens.material.color.a);
+        }
+
         private class Listener : ISubscriber
         {
             private readonly System.Action<Message, object[]> heard;
