@@ -1194,6 +1194,43 @@ namespace Tests
             Assert.Equal(1, lens.material.color.a);
         }
 
+        private class Highlight : MonoBehaviour, IHighlightable
+        {
+            public Color Color;
+            public int Team => 1;
+            public void On(Color color) => Color = color;
+            public void Off() => Color = Color.clear;
+        }
+
+        [Fact]
+        public void SeeThroughHighlightAndAimLine()
+        {
+            IUnitController player = Battle();
+            var wall = new GameObject("Glass");
+            wall.transform.position = new Vector3(0, 1.6f, -15);
+            wall.AddComponent<BoxCollider>();
+            var glass = wall.AddComponent<MeshRenderer>();
+            var eye = new GameObject("Eye");
+            eye.transform.position = new Vector3(0, 1.6f, -18);
+            eye.AddComponent<Camera>();
+            var see = eye.AddComponent<Transparenter>();
+            Prefabs.Fill(see, "{\"transparentMaterial\": \"Materials/Transparent\", \"normalMaterial\": \"Materials/Glass\", \"mask\": [\"Default\"]}");
+            var highlighter = eye.AddComponent<CyreLor.HIGHLIGHTING.RaycastHighlighter>();
+            Prefabs.Fill(highlighter, "{\"camera\": \".\", \"mask\": [\"Default\"]}");
+            Highlight mark = wall.AddComponent<Highlight>();
+            Play.Do("wait 0.1");
+            Assert.Equal(("Transparent", Color.red), (glass.sharedMaterial.name, mark.Color));
+            wall.transform.position = new Vector3(5, 1.6f, -15);
+            Play.Do("wait 0.1");
+            Assert.Equal(("Glass", Color.clear), (glass.sharedMaterial.name, mark.Color));
+            var line = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<LocalLine>();
+            line.Reaction(Message.WeaponPrepared, (object)new[] { Vector3.zero, Vector3.one, Vector3.up });
+            LineRenderer drawn = line.GetComponentInChildren<LineRenderer>();
+            Assert.Equal((3, true), (drawn.positionCount, drawn.enabled));
+            line.Reaction(Message.WeaponUsed);
+            Assert.False(drawn.enabled);
+        }
+
         private class Listener : ISubscriber
         {
             private readonly System.Action<Message, object[]> heard;
