@@ -1231,6 +1231,48 @@ namespace Tests
             Assert.False(drawn.enabled);
         }
 
+        [Fact]
+        public void HandsAndIK()
+        {
+            Battle();
+            var view = new GameObject("View");
+            Prefabs.Set(view.AddComponent<HandsController>(), "point", view.transform);
+            Host.Frame();
+            GameObject hands = view.transform.Find("HandsMilitary(Clone)").gameObject;
+            var animator = hands.GetComponent<HandsAnimator>();
+            var pistol = (ModelWeapon)new GameObject("Point").AddComponent<ModelPoint>().InstantiateModel(StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1));
+            var heard = new System.Collections.Generic.List<Message>();
+            animator.AddSubscriber(new Listener((message, parameters) => heard.Add(message)));
+            foreach (ISubscriber hand in new ISubscriber[] { animator, hands.GetComponent<IKController>() })
+            {
+                hand.Reaction(Message.ModelInstantiated, pistol);
+                hand.Reaction(Message.AnimationRequest, HandsAnimationType.Reload);
+            }
+            Assert.True(hands.GetComponent<Animator>().GetBool("Reload"));
+            IIKElement leftHand = pistol.IKElements[0];
+            Assert.False(leftHand.Active);
+            var events = hands.GetComponent<HandsAnimatorEvents>();
+            Transform magazine = pistol.transform.Find("MagMount/Magazine");
+            events.GetCage();
+            Assert.Equal(hands.transform.Find("Model/CagePoint"), magazine.parent);
+            events.EndReload();
+            Assert.Equal((Message.AnimationResponse, "Right", 1), (heard.Single(), pistol.transform.parent.name, pistol.transform.Find("MagMount").childCount));
+            Play.Do("wait 3.1");
+            Assert.True(leftHand.Active);
+            var clips = new GameObject("Clips");
+            var animation = clips.AddComponent<Animation>();
+            Prefabs.Fill(animation, "{\"m_Animations\": [\"idle\", \"reload_a\", \"reload_b\"]}");
+            var handsAnimation = clips.AddComponent<CyreLor.WEAPONS.HandsAnimation>();
+            Prefabs.Fill(handsAnimation, "{\"animation\": \".\", \"clips\": [{\"type\": \"Idle\", \"clips\": [\"idle\"]}, {\"type\": \"Reload\", \"layer\": 1, \"clips\": [\"reload_a\", \"reload_b\"]}]}");
+            Host.Frame();
+            Assert.True(animation["idle"].enabled);
+            handsAnimation.Reaction(Message.AnimationRequest, HandsAnimationType.Reload);
+            Play.Do("wait 0.2");
+            Assert.False(animation["reload_a"].enabled || animation["reload_b"].enabled);
+            Play.Do("wait 0.1");
+            Assert.True(animation["reload_a"].enabled || animation["reload_b"].enabled);
+        }
+
         private class Listener : ISubscriber
         {
             private readonly System.Action<Message, object[]> heard;
