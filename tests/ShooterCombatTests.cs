@@ -1273,6 +1273,51 @@ namespace Tests
             Assert.True(animation["reload_a"].enabled || animation["reload_b"].enabled);
         }
 
+        private class Room : MonoBehaviour, IConnector
+        {
+            public int Spawned, Checks;
+            public int MaxPlayersCount => 10;
+            public int PlayersCount { get; set; } = 1;
+            public bool IsMaster => true;
+            public GameObject SpawnWithTeam(bool bot, string weaponId = null) { Spawned++; return null; }
+            public void CheckOnStart() => Checks++;
+            public bool IsEmpty => false;
+            public StaticType StaticType => StaticType.Connector;
+            public void SaveInstance() => StaticContainer.Set(StaticType, this);
+            public void DeleteInstance() { }
+            public string Description { get; set; }
+            public System.Collections.Generic.List<ISubscriber> Subscribers { get; } = new System.Collections.Generic.List<ISubscriber>();
+            public void AddSubscriber(ISubscriber subscriber) { }
+            public void RemoveSubscriber(ISubscriber subscriber) { }
+            public void Event(Message message, params object[] parameters) { }
+            public void Reaction(Message message, params object[] parameters) { }
+        }
+
+        [Fact]
+        public void RoomBots()
+        {
+            Battle();
+            Room room = new GameObject("Room").AddComponent<Room>();
+            room.SaveInstance();
+            var bots = StaticType.AIDispatcher.Instance<AIDispacther>();
+            var connected = new System.Collections.Generic.List<string>();
+            StaticType.UI.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Connected) connected.Add(parameters.Get<string>(0) + " " + parameters.Get<int>(0)); }));
+            bots.Reaction(Message.JoinRoom);
+            Play.Do("wait 9.9");
+            Assert.Empty(connected);
+            Play.Do("wait 0.2");
+            Assert.Equal(new[] { "bot_0 8001" }, connected);
+            room.PlayersCount = 2;
+            StaticType.NetEventsDispatcher.Instance<INetEventsDispatcher>().RaiseEventAll(NetEvent.PrepareToStartBattle, 2);
+            Assert.Equal(new[] { "bot_0 8001", "bot_1 8002", "bot_2 8003" }, connected);
+            Assert.Equal((3, 3), (bots.CurrentBots, room.Checks));
+            Play.Do("wait 20");
+            Assert.Equal(3, connected.Count);
+            bots.Reaction(Message.LevelLoaded);
+            Play.Do("wait 5.9");
+            Assert.Equal((2, 1), (room.Spawned, bots.CurrentBots));
+        }
+
         private class Listener : ISubscriber
         {
             private readonly System.Action<Message, object[]> heard;
