@@ -122,6 +122,12 @@ namespace Tests
             Play.Do("wait 7");
             Assert.Equal(100, target.HitPoints.current);
             Assert.Equal("RemotePlayer", LayerMask.LayerToName(target.gameObject.layer));
+            var respawned = new System.Collections.Generic.List<bool>();
+            var respawner = target.gameObject.AddComponent<UnitRespawner>();
+            respawner.AddSubscriber(new Listener((message, parameters) => respawned.Add(parameters.Get<bool>(0))));
+            target.gameObject.SetActive(false);
+            respawner.Reaction(Message.Respawn);
+            Assert.Equal((true, true), (target.gameObject.activeSelf, respawned.Single()));
         }
     
         [Fact]
@@ -1108,10 +1114,24 @@ namespace Tests
             effects.SetEffect(EffectTarget.Shot, 0, new[] { player.Transform });
             effects.Reaction(Message.EffectRequest, EffectTarget.Shot);
             Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), particles => particles.transform.position == player.Transform.position);
-            var decal = new GameObject("Blood");
-            decal.AddComponent<DestroyByTimer>();
+            GameObject Decal(float x)
+            {
+                var decal = new GameObject("Blood");
+                decal.SetActive(false);
+                decal.transform.position = new Vector3(x, 0.5f, 0);
+                var filter = decal.AddComponent<MeshFilter>();
+                filter.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right } };
+                Prefabs.Fill(decal.AddComponent<Blood>(), "{\"meshFilter\": \".\", \"mask\": [\"Default\"]}");
+                decal.AddComponent<DestroyByTimer>();
+                decal.SetActive(true);
+                return decal;
+            }
+            GameObject onGround = Decal(-20), inAir = Decal(60);
+            Assert.Equal(-0.47f, onGround.GetComponent<MeshFilter>().mesh.vertices[1].y, 3);
+            Host.Frame();
+            Assert.True(inAir == null);
             Play.Do("wait 1.6");
-            Assert.True(decal == null);
+            Assert.True(onGround == null);
         }
 
         [Fact]
