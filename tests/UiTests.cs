@@ -341,6 +341,12 @@ namespace Tests
             Assert.Equal(Page.Shop, Ui.CurrentPage);
             Host.Wait(0.6f);
             Assert.Equal(Page.Base, Ui.CurrentPage);
+            Play.Start("mergegames");
+            Play.Do("wait 1");
+            Assert.False(ReferenceType.Tutorials.GetData<DataTutorial>("tutorials.main").IsCompleted);
+            Send(Message.RequestPage, Page.Settings);
+            Play.Do("key Escape");
+            Assert.Equal(Page.Settings, Ui.CurrentPage);
         }
 
         [Fact]
