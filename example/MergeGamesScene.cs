@@ -6,7 +6,7 @@ namespace Example
 {
     /// <summary>
     /// The merge game's first scene: the common services with its profile and reference tables,
-    /// then the drop generator, drag and drop, the bonus summaries and the board's effects. The
+    /// then the drop generator, drag and drop, the shop's buy dispatcher, the bonus summaries and the board's effects. The
     /// board and its windows are UIMain's parts, Resources/UI/MergeGames/Parts.
     /// </summary>
     public static class MergeGamesScene
@@ -18,6 +18,7 @@ namespace Example
             Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), SlotPrices);
             services.AddComponent<CaseGenerator>();
             services.AddComponent<DragAndDropController>();
+            services.AddComponent<InGameShopMergeGames>();
             Prefabs.Fill(services.AddComponent<SummaryInfoMergeGames>(), Summaries);
             // Effect ids index the list: every id the board plays gets the same pooled particles.
             Prefabs.Fill(new GameObject("Effects").AddComponent<Effects>(),
@@ -26,7 +27,7 @@ namespace Example
         }
 
         private const string SlotPrices = @"{""slots"": {
-            ""offLineEarningAdsPrice"": {""id"": ""slots.offlineEarning.ads"", ""category"": ""offline_earning"", ""placementId"": ""rewarded"", ""amountText"": ""label_free"", ""requirement"": {}},
+            ""offLineEarningAdsPrice"": {""id"": ""slots.offlineEarning.ads"", ""category"": ""offline_earning"", ""placementId"": ""rewardedVideo"", ""amountText"": ""label_free"", ""requirement"": {}},
             ""offLineEarningGemsPrice"": {""id"": ""slots.offlineEarning.gems"", ""category"": ""offline_earning"", ""resourceType"": ""Resources"", ""resourceId"": ""resources.gems"", ""amount"": 10}}}";
 
         // The bonus sources of each summary come with the bonus tables (merge-bonuses).

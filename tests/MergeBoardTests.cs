@@ -13,13 +13,19 @@ namespace Tests
         private static DataSlot Slot(int i) => (DataSlot)Slots.Items[i];
         private static DataTutorial Tutorial => ReferenceType.Tutorials.GetData<DataTutorial>("tutorials.main");
         private static IPayer Payer => (IPayer)StaticType.ProfileCommon.Instance();
+        private static DataResource Gold => ReferenceType.Resources.GetData<DataResource>("resources.gold");
+        private static DataResource Gems => ReferenceType.Resources.GetData<DataResource>("resources.gems");
 
         // The board once the profile has loaded.
         private static void Board(bool tutorialDone = true)
         {
             Play.Start("mergegames");
             Play.Do("wait 1");
-            if (tutorialDone) Tutorial.IsCompleted = true;
+            if (tutorialDone)
+            {
+                Tutorial.StepToSave = 7;
+                Tutorial.IsCompleted = true;
+            }
         }
 
         private static string[] Units() => Slots.Items.Select(s => ((DataSlot)s).UnitId).ToArray();
@@ -159,6 +165,100 @@ namespace Tests
             var summary = StaticType.SummaryInfo.Instance<ISummaryInfo>();
             Assert.Equal(1f, summary.GetSummary(SettingName.Earning).Bonus);
             Assert.Null(summary.GetSummary(SettingName.Damage));
+        }
+
+        [Fact]
+        public void BuyAUnit()
+        {
+            Board();
+            Gold.Set(250);
+            Assert.True(Unit(1).Buy(Payer, Slot(0), false));
+            Assert.True(Unit(1).Buy(Payer, Slot(1), true));
+            Assert.Equal((43d, 2L, UnitState.Hidden, UnitState.Normal), (Gold.Value, Unit(1).BuyNumber, Slot(0).State, Slot(1).State));
+            Assert.Equal(114d, Ref(1).GetPrice(Payer).GetAmount(Payer));
+            Assert.False(Unit(1).Buy(Payer, Slot(2), false));
+            Assert.Equal((43d, null), (Gold.Value, Slot(2).UnitId));
+        }
+
+        [Fact]
+        public void UnitPriceChoice()
+        {
+            Board();
+            Assert.Equal("units.ship002.priceInGems", Ref(2).GetPrice(Payer).Id);
+            Assert.Equal("units.ship001.price", Ref(1).GetPrice(Payer).Id);
+            Slot(0).SetUnit("units.ship004", UnitAction.Moved);
+            Slot(1).SetUnit("units.ship004", UnitAction.FastBought);
+            Assert.Equal("units.ship002.price", Ref(2).GetPrice(Payer).Id);
+            Assert.Equal("units.ship001.priceAds", Ref(1).GetPrice(Payer).Id);
+        }
+
+        [Fact]
+        public void LevelUpAUnit()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship002", UnitAction.FastBought);
+            Gems.Set(4);
+            Assert.True(Unit(2).LevelUp(Payer, Slot(0), false));
+            Assert.Equal((1d, "units.ship003", UnitState.Hidden), (Gems.Value, Slot(0).UnitId, Slot(0).State));
+            Assert.False(Unit(3).LevelUp(Payer, Slot(0), false));
+            Assert.True(Unit(3).LevelUp(Payer, Slot(0), true));
+            Assert.Equal(("units.ship004", 1d), (Slot(0).UnitId, ReferenceType.Resources.GetData<DataResource>("resources.ads").Value));
+        }
+
+        [Fact]
+        public void UnitsAsACurrency()
+        {
+            Board();
+            Slot(1).SetUnit("units.ship002", UnitAction.Moved);
+            Slot(3).SetUnit("units.ship002", UnitAction.Moved);
+            IPrice price(double n) => new ReferencePriceResource { ResourceType = ReferenceType.Units, ResourceId = "units.ship002", Amount = n };
+            Assert.False(price(3).Pay(Payer));
+            Assert.True(price(2).Pay(Payer));
+            Assert.All(Units(), Assert.Null);
+        }
+
+        [Fact]
+        public void IncomeRate()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship001", UnitAction.Moved);
+            Slot(1).SetUnit("units.ship003", UnitAction.Moved);
+            Slot(1).SetState(UnitState.Busy);
+            Assert.Equal(19, Slots.EarningInSecond, 4);
+            Assert.Equal(23, Slots.EarningFullInSecond, 4);
+        }
+
+        [Fact]
+        public void OnlinePayout()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship003", UnitAction.Moved);
+            Assert.Equal(0, Slot(0).Earning(2));
+            Slot(0).LastEarnedTS -= 100;
+            Assert.Equal(19f / 1.3f * 100 * 2, Slot(0).Earning(2), 2);
+            Assert.Equal(100 + 19f / 1.3f * 100, Gold.Value, 2);
+            Assert.Equal(0, Slot(0).Earning(1));
+        }
+
+        [Fact]
+        public void OfflineEarnings()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship003", UnitAction.Moved);
+            Slot(0).SetState(UnitState.Busy);
+            Slot(0).LastEarnedTS -= 100;
+            double value = Slots.GetOfflineEarningValue();
+            Assert.Equal(19f / 1.3f * 100, value, 2);
+            Assert.True(Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Gems));
+            Assert.Equal((100 + 3 * value, 0d), (Gold.Value, Gems.Value));
+            Slots.OfflineEarned = 10;
+            Assert.True(Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Gems));
+            Assert.Equal(10, Slots.OfflineEarned);
+            Assert.True(Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Ads));
+            Assert.Equal((100 + 3 * value + 20, 0d), (Gold.Value, Slots.OfflineEarned));
+            Slots.OfflineEarned = 10;
+            Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Usual);
+            Assert.Equal(100 + 3 * value + 30, Gold.Value, 2);
         }
 
         [Fact]
