@@ -28,6 +28,12 @@ namespace Tests
             }
         }
 
+        private const string B = "UIMain/Board(Clone)/";
+        private static string View(int slot) => $"{B}Slots/Row[{slot / 2}]/Slot[{slot}]/Unit/ItemUnitMergeGames";
+        private static T Find<T>(string path) => UnityEngine.Host.Find(path).GetComponent<T>();
+        private static string Text(string path) => Find<TMPro.TMP_Text>(path).text;
+        private static bool Active(string path) => UnityEngine.Host.Find(path).activeSelf;
+
         private static string[] Units() => Slots.Items.Select(s => ((DataSlot)s).UnitId).ToArray();
 
         [Fact]
@@ -259,6 +265,296 @@ namespace Tests
             Slots.OfflineEarned = 10;
             Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Usual);
             Assert.Equal(100 + 3 * value + 30, Gold.Value, 2);
+        }
+
+        [Fact]
+        public void DragSwapAndMerge()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
+            Slot(1).SetUnit("units.ship001", UnitAction.FastBought);
+            Slot(2).SetUnit("units.ship003", UnitAction.FastBought);
+            Play.Do($"drag {View(0)} {View(1)}");
+            Play.Do("wait 1");
+            Assert.Equal(new[] { null, "units.ship002", "units.ship003", null }, Units());
+            Assert.Equal((11d, 1L), (Gems.Value, Unit(2).OwnNumber));
+            Play.Do($"drag {View(1)} {View(2)}");
+            Assert.Equal(new[] { null, "units.ship003", "units.ship002", null }, Units());
+            Slot(0).SetUnit("units.ship006", UnitAction.Moved);
+            Slot(3).SetUnit("units.ship006", UnitAction.Moved);
+            Play.Do($"drag {View(0)} {View(3)}");
+            Play.Do("wait 1");
+            Assert.Equal(new[] { "units.ship006", "units.ship003", "units.ship002", "units.ship006" }, Units());
+        }
+
+        [Fact]
+        public void BoardSlot()
+        {
+            Board(false);
+            Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
+            string empty = $"{B}Slots/Row[1]/Slot[2]";
+            Play.Do($"drag {View(0)} {empty}");
+            Assert.Equal("units.ship001", Slot(0).UnitId);
+            Tutorial.IsCompleted = true;
+            Play.Do($"drag {View(0)} {empty}");
+            Assert.Equal(new[] { null, null, "units.ship001", null }, Units());
+            Slots.IncrementSlots(1);
+            Play.Do($"click {B}Slots/Row[2]/Slot[+]/Add");
+            Assert.Equal(Page.VIP, StaticType.UI.Instance<IUI>().CurrentPage);
+        }
+
+        private static UnityEngine.Transform Way(int i) => UnityEngine.Host.Find(B + "Track/Ways").transform.GetChild(i);
+
+        [Fact]
+        public void SendToTrackAndReturn()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
+            Play.Do($"drag {View(0)} {B}Track");
+            Assert.Equal(UnitState.Busy, Slot(0).State);
+            Assert.Equal((0.3f, true), (Find<UnityEngine.CanvasGroup>(View(0)).alpha, Active(View(0) + "/Return")));
+            Play.Do($"click {View(0)}/Return");
+            Assert.Equal((UnitState.Normal, false), (Slot(0).State, Active(View(0) + "/Return")));
+        }
+
+        [Fact]
+        public void TrackRowsAndRunners()
+        {
+            Board();
+            Assert.Equal((true, false), (Way(0).Find("Back").gameObject.activeSelf, Way(1).Find("Back").gameObject.activeSelf));
+            Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
+            Slot(0).SetState(UnitState.Busy);
+            Assert.Equal((0, 1), (Way(0).Find("Way").childCount - 2, Way(1).Find("Way").childCount - 2));
+            Assert.Equal((0.5f, 1f), (Way(0).GetComponent<UnityEngine.CanvasGroup>().alpha, Way(1).GetComponent<UnityEngine.CanvasGroup>().alpha));
+            Slots.IncrementSpawns(1);
+            Assert.Equal(3, UnityEngine.Host.Find(B + "Track/Ways").transform.childCount);
+            Slot(0).SetState(UnitState.Normal);
+            Play.Do("wait 0.1");
+            Assert.Equal(2, Way(1).Find("Way").childCount);
+        }
+
+        [Fact]
+        public void DropOnATrack()
+        {
+            Board();
+            for (int i = 0; i < 3; i++) Slot(i).SetUnit("units.ship001", UnitAction.FastBought);
+            Play.Do($"drag {View(0)} {B}Track/Ways/ItemWay(Clone)");
+            Play.Do($"drag {View(1)} {B}Spawns/Items/ItemSpawn(Clone)");
+            Assert.Equal((UnitState.Busy, UnitState.Busy), (Slot(0).State, Slot(1).State));
+            Play.Do($"drag {View(2)} {B}Track");
+            Play.Do($"drag {View(2)} {B}Spawns/Items/ItemSpawn(Clone)");
+            Play.Do($"drag {View(2)} {B}Track/Ways/ItemWay(Clone)");
+            var runner = UnityEngine.Host.Find(B + "Track/Ways").GetComponentInChildren<CyreLor.UI.ItemUnitSpawnMergeGames>();
+            runner.OnDropObject(Find<CyreLor.UI.ItemUnitMergeGames>(View(2)));
+            Assert.Equal(UnitState.Normal, Slot(2).State);
+        }
+
+        [Fact]
+        public void RunningUnit()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
+            Slot(0).SetState(UnitState.Busy);
+            Play.Do("wait 1");
+            var runner = UnityEngine.Host.Find(B + "Track/Ways").GetComponentInChildren<CyreLor.UI.ItemUnitSpawnMergeGames>();
+            Assert.Equal(-1f, runner.transform.Find("Icon").localScale.x);
+            Slot(0).LastEarnedTS -= 100;
+            Play.Do("wait 4.5");
+            Assert.InRange(Gold.Value, 100 + 400 / 1.1, 110 + 400 / 1.1);
+            Assert.Equal(1f, runner.transform.Find("Icon").localScale.x);
+        }
+
+        [Fact]
+        public void SpawnCounter()
+        {
+            Board();
+            Assert.Equal("0/2", Text(B + "Spawns/Info"));
+            for (int i = 0; i < 2; i++)
+            {
+                Slot(i).SetUnit("units.ship001", UnitAction.FastBought);
+                Slot(i).SetState(UnitState.Busy);
+            }
+            Assert.Equal(("2/2", 64f / 255), (Text(B + "Spawns/Info"), Find<TMPro.TMP_Text>(B + "Spawns/Info").color.g));
+            Slots.IncrementSpawns(1);
+            var lit = UnityEngine.Host.Find(B + "Spawns/Items").GetComponentsInChildren<UnityEngine.UI.Toggle>().Select(t => t.isOn);
+            Assert.Equal(new[] { true, true, false }, lit);
+            Assert.Equal("2/3", Text(B + "Spawns/Info"));
+        }
+
+        [Fact]
+        public void BoxArrivalAndOpening()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship001", UnitAction.GeneratedGold);
+            Slot(1).SetUnit("units.ship001", UnitAction.Bought);
+            Assert.Equal(("case_gold", false), (Find<UnityEngine.UI.Image>(View(0) + "/Case").sprite.name, Active(View(0) + "/Icon0")));
+            Play.Do($"click {View(1)}");
+            Assert.Equal(UnitState.Hidden, Slot(1).State);
+            Play.Do("wait 1.1");
+            Play.Do($"click {View(1)}");
+            Assert.Equal((UnitState.Hidden, UnitState.Normal, true), (Slot(0).State, Slot(1).State, Active(View(1) + "/Icon0")));
+            Play.Do("wait 4.5");
+            Assert.Equal(UnitState.Normal, Slot(0).State);
+        }
+
+        [Fact]
+        public void FirstUnlockOfALevel()
+        {
+            Board();
+            for (int i = 0; i < 4; i++) Slot(i).SetUnit("units.ship001", UnitAction.FastBought);
+            Play.Do($"drag {View(0)} {View(1)}");
+            Play.Do("wait 0.5");
+            Assert.Equal(Page.NewResearch, StaticType.UI.Instance<IUI>().CurrentPage);
+            StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+            Play.Do($"drag {View(2)} {View(3)}");
+            Play.Do("wait 0.5");
+            Assert.Equal((Page.Base, 2L), (StaticType.UI.Instance<IUI>().CurrentPage, Unit(2).OwnNumber));
+        }
+
+        [Fact]
+        public void RemoveAUnit()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
+            var area = UnityEngine.Host.Find(B + "Remove/Area").transform;
+            Assert.Equal(0f, area.localScale.x);
+            Find<CyreLor.UI.ItemUnitMergeGames>(View(0)).OnStartDrag();
+            Play.Do("wait 0.6");
+            Assert.Equal(1f, area.localScale.x);
+            Play.Do($"drag {View(0)} {B}Remove");
+            Play.Do("wait 0.5");
+            Assert.Equal((null, 0f, 1f), (Slot(0).UnitId, area.localScale.x, area.localScale.z));
+        }
+
+        // The button's press tween runs first; the buy is its end callback.
+        private static void Buy()
+        {
+            Play.Do($"click {B}FastBuy");
+            Play.Do("wait 0.1");
+        }
+
+        [Fact]
+        public void FastBuy()
+        {
+            Board();
+            Buy();
+            Assert.Equal(("units.ship001", UnitState.Normal, 0d), (Slot(0).UnitId, Slot(0).State, Gold.Value));
+            Assert.Equal(("107", false), (Text(B + "FastBuy/Price"), Find<UnityEngine.UI.Button>(B + "FastBuy").interactable));
+            Gold.Set(1000);
+            for (int i = 1; i < 4; i++) Buy();
+            Assert.DoesNotContain(null, Units());
+            Buy();
+            Assert.True(Active(B + "FastBuy/NoSlots"));
+            Play.Do("wait 2");
+            Assert.False(Active(B + "FastBuy/NoSlots"));
+        }
+
+        [Fact]
+        public void DragIcon()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship002", UnitAction.FastBought);
+            var unit = Find<CyreLor.UI.ItemUnitMergeGames>(View(0));
+            unit.OnStartDrag();
+            Assert.Equal((true, "unit_2_slot"), (Active(B + "Drag/Icon"), Find<UnityEngine.UI.Image>(B + "Drag/Icon").sprite.name));
+            unit.OnEndDrag();
+            Assert.False(Active(B + "Drag/Icon"));
+        }
+
+        [Fact]
+        public void GoldAndIncomeHUD()
+        {
+            Board();
+            Gold.Set(2500000);
+            Play.Do("wait 0.2");
+            Slot(0).SetUnit("units.ship003", UnitAction.FastBought);
+            Play.Do("wait 0.1");
+            Slot(0).SetState(UnitState.Busy);
+            Assert.Equal(("2,500k", "19/label_sec", true), (Text(B + "Gold/Value"), Text(B + "Gold/Delta"), Active(B + "Gold/VIP")));
+        }
+
+        private class Listener : ISubscriber
+        {
+            public readonly List<object> DragEvents = new List<object>();
+            public string Description => "listener";
+            public void Reaction(Message message, params object[] parameters)
+            {
+                if (message == Message.DragEvent) DragEvents.Add(parameters.Get<IDraggableObject>(0));
+            }
+        }
+
+        [Fact]
+        public void DragAndDrop()
+        {
+            Board();
+            var listener = new Listener();
+            StaticType.UI.AddSubscriber(listener);
+            Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
+            Slot(1).SetUnit("units.ship001", UnitAction.FastBought);
+            Slot(2).SetUnit("units.ship002", UnitAction.FastBought);
+            var dragged = Find<CyreLor.UI.ItemUnitMergeGames>(View(0));
+            var controller = StaticType.DragAndDropController.Instance<IDragAndDropController>();
+            dragged.OnStartDrag();
+            Assert.Equal((true, false), (Active(View(1) + "/MergeEffect(Clone)"), Active(View(2) + "/MergeEffect(Clone)")));
+            controller.DropObject(null);
+            Assert.Equal((false, 1f), (Active(View(1) + "/MergeEffect(Clone)"), Find<UnityEngine.CanvasGroup>(View(0)).alpha));
+            dragged.OnStartDrag();
+            controller.EndDragObject(Find<CyreLor.UI.ItemUnitMergeGames>(View(2)));
+            controller.EndDragObject(dragged);
+            Assert.Equal(new object[] { dragged, null, dragged, null }, listener.DragEvents);
+        }
+
+        [Fact]
+        public void SlotGrid()
+        {
+            Board();
+            Slots.IncrementSlots(3);
+            Play.Do("wait 0.1");
+            var rows = UnityEngine.Host.Find(B + "Slots").transform;
+            Assert.Equal(new[] { 3, 3, 2 }, Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).childCount));
+            Assert.Equal("Slot[+]", rows.GetChild(2).GetChild(1).name);
+            var cell = rows.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.LayoutElement>();
+            Assert.Equal((260f, 260f), (cell.preferredWidth, cell.preferredHeight));
+            Slots.IncrementSlots(-3);
+            Play.Do("wait 0.1");
+            cell = UnityEngine.Host.Find(B + "Slots/Row[0]/Slot[0]").GetComponent<UnityEngine.UI.LayoutElement>();
+            Assert.Equal((260f, 260f, 3), (cell.preferredWidth, cell.preferredHeight, rows.childCount));
+        }
+
+        [Fact]
+        public void OfflineEarningsWindow()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship003", UnitAction.FastBought);
+            Slot(0).SetState(UnitState.Busy);
+            Play.Do("wait 11");
+            // The game was closed for 100 s since the unit last earned on its track.
+            Slot(0).LastEarnedTS -= 100;
+            Slots.Send();
+            Slots.Save();
+            Play.Restart("mergegames");
+            Play.Do("wait 1");
+            const string window = "UIMain/WindowOfflineEarning(Clone)";
+            Assert.Equal((true, true), (Active(window), Active(window + "/Extra")));
+            Assert.StartsWith("+1,", Text(window + "/Amount"));
+            double offline = Slots.OfflineEarned;
+            Play.Do($"click {window}/Close");
+            Assert.False(Active(window));
+            Assert.InRange(Gold.Value, 100 + offline, 110 + offline);
+        }
+
+        [Fact]
+        public void MergeGamesProfile()
+        {
+            Board();
+            Slot(1).SetUnit("units.ship002", UnitAction.FastBought);
+            Slots.IncrementSpawns(1);
+            Play.Do("wait 11");
+            Play.Restart("mergegames");
+            Play.Do("wait 1");
+            Assert.Equal(("units.ship002", 3L, 1L), (Slot(1).UnitId, Slots.Spawns, Unit(2).OwnNumber));
+            var keys = ((ProfileMergeGames)StaticType.ProfileCommon.Instance()).Serialize().Keys;
+            Assert.Subset(new HashSet<string>(keys), new HashSet<string> { "slots", "units", "permanentBonuses", "timeBonuses", "randomBonuses", "actions", "timeWarps", "roulettes", "quests", "tops", "tutorials", "features", "resources" });
         }
 
         [Fact]

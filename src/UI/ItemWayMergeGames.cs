@@ -38,7 +38,7 @@ namespace CyreLor.UI
         {
             // Parameter 1 is the track index, and even indices show the background so rows
             // alternate.
-            this.back.SetActive(parameters.Get<int>(1) % 2 == 0);
+            this.back.SetActive(parameters.Get<int>(0) % 2 == 0);
             // Parameter 0 is whether the track starts busy: full alpha when busy, 0.5 when not.
             this.canvasGroup.alpha = parameters.Get<bool>(0) ? 1 : 0.5f;
         }
