@@ -8,8 +8,8 @@ namespace Tests
     public class MergeBoardTests
     {
         private static DataSlots Slots => ReferenceType.Slots.GetDatas<DataSlots>();
-        private static DataUnit Unit(int level) => ReferenceType.Units.GetData<DataUnit>("units.ship00" + level);
-        private static ReferenceUnit Ref(int level) => ReferenceType.Units.GetRef<ReferenceUnit>("units.ship00" + level);
+        private static DataUnit Unit(int level) => ReferenceType.Units.GetData<DataUnit>($"units.ship{level:000}");
+        private static ReferenceUnit Ref(int level) => ReferenceType.Units.GetRef<ReferenceUnit>($"units.ship{level:000}");
         private static DataSlot Slot(int i) => (DataSlot)Slots.Items[i];
         private static DataTutorial Tutorial => ReferenceType.Tutorials.GetData<DataTutorial>("tutorials.main");
         private static IPayer Payer => (IPayer)StaticType.ProfileCommon.Instance();
@@ -124,9 +124,9 @@ namespace Tests
             Board();
             Assert.Same(Ref(2), Ref(1).NextUnit);
             Assert.Same(Ref(3), Ref(2).LevelUpUnit);
-            Assert.Null(Ref(6).NextUnit);
+            Assert.Null(Ref(10).NextUnit);
             Dictionary<string, object> next = ReferenceType.Units.GetRefs<ReferenceUnits>().NewItem();
-            Assert.Equal(("units.ship007", 7L), (next["id"], next["level"]));
+            Assert.Equal(("units.ship011", 11L), (next["id"], next["level"]));
         }
 
         [Fact]
@@ -280,11 +280,11 @@ namespace Tests
             Assert.Equal((11d, 1L), (Gems.Value, Unit(2).OwnNumber));
             Play.Do($"drag {View(1)} {View(2)}");
             Assert.Equal(new[] { null, "units.ship003", "units.ship002", null }, Units());
-            Slot(0).SetUnit("units.ship006", UnitAction.Moved);
-            Slot(3).SetUnit("units.ship006", UnitAction.Moved);
+            Slot(0).SetUnit("units.ship010", UnitAction.Moved);
+            Slot(3).SetUnit("units.ship010", UnitAction.Moved);
             Play.Do($"drag {View(0)} {View(3)}");
             Play.Do("wait 1");
-            Assert.Equal(new[] { "units.ship006", "units.ship003", "units.ship002", "units.ship006" }, Units());
+            Assert.Equal(new[] { "units.ship010", "units.ship003", "units.ship002", "units.ship010" }, Units());
         }
 
         [Fact]
@@ -409,6 +409,15 @@ namespace Tests
             Play.Do($"drag {View(2)} {View(3)}");
             Play.Do("wait 0.5");
             Assert.Equal((Page.Base, 2L), (StaticType.UI.Instance<IUI>().CurrentPage, Unit(2).OwnNumber));
+            Slot(0).SetUnit("units.ship009", UnitAction.Moved);
+            Slot(1).SetUnit("units.ship009", UnitAction.Moved);
+            Play.Do("wait 0.1");
+            Play.Do($"drag {View(0)} {View(1)}");
+            Play.Do("wait 0.5");
+            // The research window's closing sends the next queued page.
+            StaticType.EventsQueue.Instance<IEventsQueue>().SendFromQueue();
+            Play.Do("wait 0.1");
+            Assert.Equal(Page.VIP, StaticType.UI.Instance<IUI>().CurrentPage);
         }
 
         [Fact]
@@ -562,7 +571,7 @@ namespace Tests
         {
             Board();
             var references = StaticType.ReferencesContainer.Instance<IReferencesContainer>();
-            Assert.Equal(6, references.GetRefs<ReferenceUnits>(ReferenceType.Units).Items.Count);
+            Assert.Equal(10, references.GetRefs<ReferenceUnits>(ReferenceType.Units).Items.Count);
             Assert.Equal((15L, 10L), (references.GetRefs<ReferenceSlots>(ReferenceType.Slots).MaxSlots, references.GetRefs<ReferenceSlots>(ReferenceType.Slots).MaxSpawns));
             Assert.NotNull(references.GetRefs<ReferenceSettingsUnitLevels>(ReferenceType.LevelSettings));
             Assert.Null(references.GetRefs<ReferenceUnits>(ReferenceType.Slots));

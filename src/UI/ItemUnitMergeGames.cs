@@ -52,7 +52,7 @@ namespace CyreLor.UI
         /// the VIP purchase count is zero.
         /// </summary>
         [SerializeField] private List<long> levelsOffer = new List<long> { 10, 20, 28, 35, 40, 45 };
-        [SerializeField] private string dataVipId = "zalrarel.mergeship.puchases.vip";
+        [SerializeField] private string dataVipId = "zalrarel.mergeship.purchases.vip";
         DataPurchase dataVip;
         /// <summary>
         /// Looked up once on first use and cached after that; a null result is looked up again on
