@@ -13,7 +13,7 @@ namespace Example
             ["common"] = () => CommonScene.Build(),
             ["mergegames"] = () => MergeGamesScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
-            ["hero"] = () => CommonScene.Build(),
+            ["hero"] = () => HeroScene.Build(),
             ["shooter"] = () => CommonScene.Build(),
             ["craft"] = () => CommonScene.Build(),
             ["panzers"] = () => CommonScene.Build(),

@@ -98,6 +98,19 @@ namespace Tests
         }
 
         [Fact]
+        public void RemoteSettingsWriteEachListedLong()
+        {
+            Play.Start("mergegames");
+            Play.Do("wait 1");
+            var remote = (UnityRemoteSettingsAPI)StaticType.RemoteSettings.Instance<IRemoteSettings>();
+            Prefabs.Set(remote, "longKeys", new[] { "longs.none", "longs.daily" });
+            DataLong daily = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, "longs.daily");
+            daily.Set(5);
+            remote.Reaction(Message.ProfileLoaded);
+            Assert.Equal(0, daily.Value);
+        }
+
+        [Fact]
         public void VibrationDoesNothingOffAndroid()
         {
             Play.Start("mergegames");
@@ -196,12 +209,13 @@ namespace Tests
             Assert.Equal("no input field is focused (click one first)", Play.Do("key BackQuote") + Play.Do("type slo"));
             Play.Do("key BackQuote");
             Play.Do("type slo");
-            Assert.Contains("\"HINTS\", \"slomo\\n\"", Console);
+            Assert.Contains("\"HINTS\", \"slomo\\nslomo 0.5\\nslomo 1\\n\"", Console);
             Play.Do("key Tab");
-            Assert.Contains("\"[slomo]\"", Console);
+            Play.Do("key Tab");
+            Assert.Contains("\"[slomo 0.5]\"", Console);
             Play.Do("key Return");
             Play.Do("key UpArrow");
-            Assert.Contains("\"[slomo]\"", Console);
+            Assert.Contains("\"[slomo 0.5]\"", Console);
             for (int i = 0; i < 20; i++)
             {
                 Debug.Log("ping");
