@@ -75,7 +75,7 @@ namespace CyreLor {
 
 		/// <summary>
 		/// Ads pay through a callback, so gold (x2) arrives later in OnPay. Usual pays x1. Gems pay
-		/// x3 but return true even when payment fails.
+		/// x3.
 		/// </summary>
 		public bool GetOfflineEarning(IPayer payer, OfflineEarningGettingType gettingType) {
 			switch (gettingType) {
@@ -91,9 +91,10 @@ namespace CyreLor {
 				case OfflineEarningGettingType.Gems:
 					if (Reference.OffLineEarningGemsPrice.Pay(payer)) {
 						OfflineEarning(3);
+						return true;
 					}
 
-					return true;
+					break;
 			}
 
 			return false;

@@ -258,7 +258,7 @@ namespace Tests
             Assert.True(Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Gems));
             Assert.Equal((100 + 3 * value, 0d), (Gold.Value, Gems.Value));
             Slots.OfflineEarned = 10;
-            Assert.True(Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Gems));
+            Assert.False(Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Gems));
             Assert.Equal(10, Slots.OfflineEarned);
             Assert.True(Slots.GetOfflineEarning(Payer, OfflineEarningGettingType.Ads));
             Assert.Equal((100 + 3 * value + 20, 0d), (Gold.Value, Slots.OfflineEarned));
@@ -546,6 +546,12 @@ namespace Tests
             const string window = "UIMain/WindowOfflineEarning(Clone)";
             Assert.Equal((true, true), (Active(window), Active(window + "/Extra")));
             Assert.StartsWith("+1,", Text(window + "/Amount"));
+            Gems.Set(0);
+            Play.Do($"click {window}/Gems");
+            Play.Do("wait 0.1");
+            Assert.Equal((Page.GemShop, false), (StaticType.UI.Instance<IUI>().CurrentPage, Active(window)));
+            Assert.InRange(Gold.Value, 100, 110);
+            StaticType.UI.Reaction(Message.RequestPage, Page.OfflineEarning);
             double offline = Slots.OfflineEarned;
             Play.Do($"click {window}/Close");
             Assert.False(Active(window));
