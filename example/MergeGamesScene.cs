@@ -30,8 +30,8 @@ namespace Example
             ""offLineEarningAdsPrice"": {""id"": ""slots.offlineEarning.ads"", ""category"": ""offline_earning"", ""placementId"": ""rewardedVideo"", ""amountText"": ""label_free"", ""requirement"": {}},
             ""offLineEarningGemsPrice"": {""id"": ""slots.offlineEarning.gems"", ""category"": ""offline_earning"", ""resourceType"": ""Resources"", ""resourceId"": ""resources.gems"", ""amount"": 10}}}";
 
-        // The bonus sources of each summary come with the bonus tables (merge-bonuses).
-        private const string Summaries = @"{""summary"": [{""settingName"": ""Earning"", ""bonuses"": []}, {""settingName"": ""Speed"", ""bonuses"": []},
+        // Further bonus sources come with the bonus tables (merge-bonuses).
+        private const string Summaries = @"{""summary"": [{""settingName"": ""Earning"", ""bonuses"": [{""id"": ""permanentBonuses.trackEarning""}]}, {""settingName"": ""Speed"", ""bonuses"": []},
             {""settingName"": ""OfflineEarning"", ""bonuses"": []}]}";
     }
 }

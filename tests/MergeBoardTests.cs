@@ -171,6 +171,10 @@ namespace Tests
             var summary = StaticType.SummaryInfo.Instance<ISummaryInfo>();
             Assert.Equal(1f, summary.GetSummary(SettingName.Earning).Bonus);
             Assert.Null(summary.GetSummary(SettingName.Damage));
+            ReferenceType.PermatentBonuses.GetData<DataPermanentBonus>("permanentBonuses.trackEarning").Grade = 1;
+            Assert.Equal((1.5f, 1f), (summary.GetSummary(SettingName.Earning).Bonus, summary.GetSummary(SettingName.Speed).Bonus));
+            Slot(0).SetUnit("units.ship003", UnitAction.Moved);
+            Assert.Equal(19f / 1.3f * 1.5f, Unit(3).CurrentEarning, 4);
         }
 
         [Fact]
