@@ -58,7 +58,7 @@ namespace Tests
             Play.Start("common");
             Play.Do("wait 1");
             Assert.Equal(100, ReferenceType.Resources.GetData<DataResource>("resources.gold").Value);
-            Assert.Equal(4, ReferenceType.Resources.GetDatas<DataResources>().Items.Count);
+            Assert.Equal(ReferenceType.Resources.GetRefs<ReferenceResources>().Items.Count, ReferenceType.Resources.GetDatas<DataResources>().Items.Count);
             Assert.Equal(10, ReferenceType.Resources.GetRef<ReferenceResource>("resources.gems").DefaultValue);
             Assert.Null(ReferenceType.Resources.GetRefs<ReferenceLongs>());
         }
@@ -131,6 +131,9 @@ namespace Tests
             SaveKey.Version.Set(7);
             Assert.Equal(7, PlayerPrefs.GetInt("Version"));
             Assert.Equal(7, SaveKey.Version.Get(0));
+            var root = new GameObject("Root").transform;
+            var header = UIItemType.ItemHeader.Create<CyreLor.UI.ItemHeader>(root, "window_shop_title", Page.Main);
+            Assert.Same(root, header.transform.parent);
         }
 
         private class Payered : MonoBehaviourBase
@@ -315,6 +318,33 @@ namespace Tests
             handler.Reaction(Message.ApplyWindowApply, true, Page.Base);
             handler.Reaction(Message.ApplyWindowApply, true, Page.None);
             Assert.Equal(new[] { Message.Result, Message.Result, Message.LockCursor, Message.Disconnect, Message.Disconnect, Message.Exit }, heard.Heard);
+        }
+
+        [Fact]
+        public void LevelLoadRequest()
+        {
+            Play.Start("common");
+            Play.Do("wait 1");
+            var logic = Service<GameOrderLogic>();
+            // This scene holds no scene manager: its place among the subscribers is empty.
+            Assert.Equal(new ISubscriber[] { null }, logic.Subscribers);
+            var sceneManager = new Listener();
+            logic.Subscribers[0] = sceneManager;
+            logic.Reaction(Message.ToBattle, "Arena", GameMode.Deathmatch, true);
+            Assert.Empty(sceneManager.Heard);
+            StaticType.UI.Reaction(Message.ToBattle, GameMode.Deathmatch, true);
+            Assert.Equal(new[] { Message.LoadLevelRequest }, sceneManager.Heard);
+        }
+
+        [Fact]
+        public void CursorShowAndLock()
+        {
+            Play.Start("common");
+            Play.Do("wait 1");
+            StaticType.UI.Reaction(Message.RequestPage, Page.Battle);
+            Assert.Equal((false, CursorLockMode.Locked), (Cursor.visible, Cursor.lockState));
+            StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+            Assert.Equal((true, CursorLockMode.Confined), (Cursor.visible, Cursor.lockState));
         }
     }
 }
