@@ -37,6 +37,9 @@ namespace Tests
             Assert.Equal(Page.Base, Ui.CurrentPage);
         }
 
+        /// <summary>The common scene holds no scene manager: its empty place among the level loader's subscribers is filled.</summary>
+        private static void FillSceneManager() => Get<GameOrderLogic>("Services").Subscribers[0] = new Listener();
+
         /// <summary>A row added to a table before the profile loads it (tables load one a frame).</summary>
         private static void AddRow(ReferenceType type, Dictionary<string, object> row)
         {
@@ -52,11 +55,12 @@ namespace Tests
         public void PageRouting()
         {
             StartBase();
+            FillSceneManager();
             Listener listener = Listen();
             Play.Do("click UIMain/PanelMain(Clone)/Shop");
             Assert.Equal(Page.Shop, Ui.CurrentPage);
             var routes = new (Message, Page)[] { (Message.SignIn, Page.Base), (Message.ToShop, Page.Shop), (Message.ToEquipment, Page.Equipment),
-                (Message.ToGameMode, Page.GameMode), (Message.ToSettings, Page.Settings), (Message.ExitMenu, Page.ExitMenu),
+                (Message.ToGameMode, Page.GameMode), (Message.ToSettings, Page.Settings), (Message.ToBattle, Page.Loading), (Message.ExitMenu, Page.ExitMenu),
                 (Message.ExitMenuReturn, Page.Battle), (Message.ToHangar, Page.Base) };
             foreach (var (message, page) in routes)
             {
@@ -602,6 +606,26 @@ namespace Tests
             Play.Do("click UIMain/WindowPrivatePolicy/Agree");
             Assert.Equal(Page.Base, Ui.CurrentPage);
             Assert.Equal("yes", ReferenceType.Strings.GetData<DataString>("strings.privatePolicy").Value);
+        }
+
+        [Fact]
+        public void PageSwitchWidgets()
+        {
+            StartBase();
+            FillSceneManager();
+            Listener listener = Listen();
+            Play.Do("click UIMain/PanelMain(Clone)/ToBattle");
+            Assert.False(Get<Button>("UIMain/PanelMain(Clone)/ToBattle").interactable);
+            Assert.Equal(new object[] { GameMode.TeamDeathmatch, true }, listener.Last(Message.ToBattle));
+            Assert.False(Host.Find("UIMain/DelPageSwitcher(Clone)").activeSelf);
+            Send(Message.RequestPage, Page.Base);
+            Assert.True(Get<Button>("UIMain/PanelMain(Clone)/ToBattle").interactable);
+            Assert.True(Host.Find("UIMain/DelPageSwitcher(Clone)").activeSelf);
+            Get<ButtonToBattle>("UIMain/PanelMain(Clone)/ToBattle").ToBattle(4);
+            Assert.Equal(new object[] { 4, GameMode.TeamDeathmatch, true }, listener.Last(Message.ToBattle));
+            Send(Message.RequestPage, Page.Base);
+            Send(Message.ToGameMode);
+            Assert.False(Host.Find("UIMain/DelPageSwitcher(Clone)").activeSelf);
         }
     }
 }
