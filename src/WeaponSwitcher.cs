@@ -52,9 +52,12 @@ namespace CyreLor
             weapon.transform.localPosition = Vector3.zero;
             weapon.transform.localRotation = Quaternion.identity;
 
+            // The weapon in the hands takes the buttons that reach the unit's controller, in place of
+            // the one taken before.
+            var controller = GetComponent<IUnitController>();
+            controller?.RemoveSubscriber(CurrentWeapon);
             CurrentWeapon = weapon.GetComponentInChildren<IWeaponBehaviour>(true);
-            // The weapon in the hands takes the buttons that reach the unit's controller.
-            GetComponent<IUnitController>()?.AddSubscriber(CurrentWeapon);
+            controller?.AddSubscriber(CurrentWeapon);
             return true;
         }
     }

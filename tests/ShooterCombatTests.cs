@@ -935,7 +935,10 @@ namespace Tests
             Play.Do("axis Horizontal 1");
             Play.Do("wait 2.5");
             Play.Do("axis Horizontal 0");
-            Assert.Equal(2, player.Transform.GetComponentsInChildren<WeaponBehavior>().Length);
+            WeaponBehavior[] weapons = player.Transform.GetComponentsInChildren<WeaponBehavior>();
+            Assert.Equal(2, weapons.Length);
+            Play.Do("key Fire1");
+            Assert.Equal(new[] { 7f, 6f }, weapons.Select(weapon => weapon.SettingsContainer.GetSetting(SettingName.Cage).current));
             var bonus = new GameObject("Medkit");
             new GameObject("Loader").AddComponent<BonusesLoader>().PrepareModelToSpawn(bonus);
             Assert.True(bonus.GetComponent<SphereCollider>().isTrigger && bonus.GetComponent<PickUpBonus>() != null);
