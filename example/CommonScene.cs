@@ -37,7 +37,6 @@ namespace Example
             services.AddComponent<Coroutines>();
             services.AddComponent<CursorController>();
             Prefabs.Fill(services.AddComponent<GameStateHandler>(), "{\"pageRelations\": [{\"currentPage\": \"Settings\", \"previousPage\": \"Base\"}, {\"currentPage\": \"Shop\", \"previousPage\": \"Base\"}, {\"currentPage\": \"ExitMenu\", \"previousPage\": \"Battle\", \"isBattleRelation\": true}]}");
-            services.AddComponent<GameOrderLogic>();
             services.AddComponent<JsonParcer>();
             DevelopmentInfo info = new GameObject("DevelopmentInfo").AddComponent<DevelopmentInfo>();
             foreach (string text in new[] { "Version", "FPS", "CPU", "GPU", "RAM" })

@@ -18,6 +18,8 @@ namespace Example
                 + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
                 + "{\"type\": \"SkinsUnits\", \"path\": \"skinsunits\"}, {\"type\": \"PickUps\", \"path\": \"pickups\"}]}");
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
+            // The level loader passes ToBattle on to the scene manager, which this scene holds.
+            services.AddComponent<GameOrderLogic>();
         }
     }
 }

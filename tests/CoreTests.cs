@@ -323,13 +323,11 @@ namespace Tests
         [Fact]
         public void LevelLoadRequest()
         {
-            Play.Start("common");
-            Play.Do("wait 1");
+            Play.Start("shooter");
             var logic = Service<GameOrderLogic>();
-            // This scene holds no scene manager: its place among the subscribers is empty.
-            Assert.Equal(new ISubscriber[] { null }, logic.Subscribers);
+            Assert.Equal(new[] { StaticType.SceneManager.Instance() }, logic.Subscribers);
             var sceneManager = new Listener();
-            logic.Subscribers[0] = sceneManager;
+            logic.AddSubscriber(sceneManager);
             logic.Reaction(Message.ToBattle, "Arena", GameMode.Deathmatch, true);
             Assert.Empty(sceneManager.Heard);
             StaticType.UI.Reaction(Message.ToBattle, GameMode.Deathmatch, true);

@@ -55,7 +55,7 @@ namespace Tests
         public void MainMenu()
         {
             Start();
-            // Heard first: GameOrderLogic, the next to hear it, has no scene manager in this scene.
+            // Heard first, before the menu reacts.
             var ui = new Listener();
             StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, ui);
             Play.Do("click " + Menu + "Start");

@@ -37,9 +37,6 @@ namespace Tests
             Assert.Equal(Page.Base, Ui.CurrentPage);
         }
 
-        /// <summary>The common scene holds no scene manager: its empty place among the level loader's subscribers is filled.</summary>
-        private static void FillSceneManager() => Get<GameOrderLogic>("Services").Subscribers[0] = new Listener();
-
         /// <summary>A row added to a table before the profile loads it (tables load one a frame).</summary>
         private static void AddRow(ReferenceType type, Dictionary<string, object> row)
         {
@@ -55,7 +52,6 @@ namespace Tests
         public void PageRouting()
         {
             StartBase();
-            FillSceneManager();
             Listener listener = Listen();
             Play.Do("click UIMain/PanelMain(Clone)/Shop");
             Assert.Equal(Page.Shop, Ui.CurrentPage);
@@ -612,7 +608,6 @@ namespace Tests
         public void PageSwitchWidgets()
         {
             StartBase();
-            FillSceneManager();
             Listener listener = Listen();
             Play.Do("click UIMain/PanelMain(Clone)/ToBattle");
             Assert.False(Get<Button>("UIMain/PanelMain(Clone)/ToBattle").interactable);
