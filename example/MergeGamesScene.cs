@@ -16,6 +16,13 @@ namespace Example
             GameObject services = CommonScene.Build<ProfileMergeGames, ReferencesContainerMergeGames, GameManager>("MergeGames");
             // The slot table's inspector fields, which its dictionary form leaves out.
             Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), SlotPrices);
+            // The bonus tables keep their rows in serialized fields only: filled as the scene holds them.
+            foreach (string table in new[] { "timeBonuses", "randomBonuses", "actions", "timeWarps", "roulettes" })
+            {
+                Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), "{\"" + table + "\": " + Resources.Load<TextAsset>("Data/MergeGames/" + table).text + "}");
+            }
+            // The VIP offer's gifts are its serialized field only.
+            JsonUtility.FromJsonOverwrite(VipGifts, ReferenceType.Purchases.GetRef<ReferencePurchase>("zalrarel.mergeship.purchases.vip"));
             services.AddComponent<CaseGenerator>();
             services.AddComponent<DragAndDropController>();
             Prefabs.Fill(services.AddComponent<SummaryInfoMergeGames>(), Summaries);
@@ -29,8 +36,14 @@ namespace Example
             ""offLineEarningAdsPrice"": {""id"": ""slots.offlineEarning.ads"", ""category"": ""offline_earning"", ""placementId"": ""rewarded"", ""amountText"": ""label_free"", ""requirement"": {}},
             ""offLineEarningGemsPrice"": {""id"": ""slots.offlineEarning.gems"", ""category"": ""offline_earning"", ""resourceType"": ""Resources"", ""resourceId"": ""resources.gems"", ""amount"": 10}}}";
 
-        // The bonus sources of each summary come with the bonus tables (merge-bonuses).
-        private const string Summaries = @"{""summary"": [{""settingName"": ""Earning"", ""bonuses"": []}, {""settingName"": ""Speed"", ""bonuses"": []},
-            {""settingName"": ""OfflineEarning"", ""bonuses"": []}]}";
+        private const string VipGifts = @"{""permanentBonuses"": {""items"": [
+            {""id"": ""purchases.vip.trackEarning"", ""resourceType"": 15, ""resourceId"": ""permanentBonuses.trackEarning"", ""textRight"": ""+50%""},
+            {""id"": ""purchases.vip.offlineEarnings"", ""resourceType"": 15, ""resourceId"": ""permanentBonuses.offlineEarnings"", ""textRight"": ""+50%""},
+            {""id"": ""purchases.vip.unitsDiscount"", ""resourceType"": 15, ""resourceId"": ""permanentBonuses.unitsDiscount"", ""textRight"": ""-20%""}]}}";
+
+        private const string Summaries = @"{""summary"": [
+            {""settingName"": ""Earning"", ""bonuses"": [{""id"": ""permanentBonuses.trackEarning""}, {""id"": ""timeBonuses.earningboost"", ""type"": ""TimeBonuses""}]},
+            {""settingName"": ""Speed"", ""bonuses"": [{""id"": ""timeBonuses.speedboost"", ""type"": ""TimeBonuses""}]},
+            {""settingName"": ""OfflineEarning"", ""bonuses"": [{""id"": ""permanentBonuses.offlineEarnings""}]}]}";
     }
 }

@@ -1,0 +1,236 @@
+using System.Collections.Generic;
+using System.Linq;
+using CyreLor;
+using CyreLor.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MergeBonusesTests
+    {
+        private class Listener : ISubscriber
+        {
+            public readonly List<object[]> Heard = new List<object[]>();
+            public string Description => "listener";
+            public void Reaction(Message message, params object[] parameters) { if (message != Message.Timer) Heard.Add(parameters.Prepend(message).ToArray()); }
+            public object[] Last(Message message, Page page) => Heard.LastOrDefault(h => (Message)h[0] == message && h.Skip(1).Contains(page));
+        }
+
+        private static IPayer Payer => (IPayer)StaticType.ProfileCommon.Instance();
+        private static DataResource Res(string id) => ReferenceType.Resources.GetData<DataResource>(id);
+        private static Page Page => StaticType.UI.Instance<IUI>().CurrentPage;
+        private static double Now => ExtensionsBase.CurrentTime();
+        private static GameObject Find(string path) => Host.Find("UIMain/" + path);
+        private static string Text(string path) => Find(path).GetComponent<TMPro.TMP_Text>().text;
+        private static bool Shown(string path) => Find(path).activeInHierarchy;
+
+        private static Listener Start()
+        {
+            Play.Start("mergegames");
+            Play.Do("wait 1");
+            var listener = new Listener();
+            StaticType.UI.AddSubscriber(listener);
+            return listener;
+        }
+
+        private static void Click(string path, float wait = 1) { Play.Do("click UIMain/" + path); Play.Do("wait " + wait); }
+
+        [Fact]
+        public void TimedBoost()
+        {
+            Start();
+            var boost = ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.speedboost");
+            Assert.Equal(0, boost.GetBonus(SettingName.Speed));
+            Assert.True(boost.Buy(Payer, false));
+            Assert.Equal((5.0, 1f), (Res("resources.gems").Value, boost.GetBonus(SettingName.Speed)));
+            Assert.InRange(boost.Left.current, 299, 300);
+            boost.EndTS = Now + 800;
+            Assert.True(boost.Buy(Payer, false));
+            Assert.InRange(boost.Left.current, 899, 900);
+            Assert.False(boost.Buy(Payer, false));
+            boost.EndTS = Now - 1;
+            Assert.Equal(0, boost.GetBonus(SettingName.Speed));
+            bool? paid = null;
+            FakeAds.FailNext = true;
+            boost.Buy(Payer, true, r => paid = r);
+            Assert.Equal(false, paid);
+            Assert.Equal(0, boost.GetBonus(SettingName.Speed));
+            boost.Buy(Payer, true, r => paid = r);
+            Assert.Equal((true, 1f), (paid, boost.GetBonus(SettingName.Speed)));
+        }
+
+        [Fact]
+        public void PermanentUpgrade()
+        {
+            Start();
+            var bonus = ReferenceType.PermatentBonuses.GetData<DataPermanentBonus>("permanentBonuses.trackEarning");
+            var summary = StaticType.SummaryInfo.Instance<ISummaryInfo>().GetSummary(SettingName.Earning);
+            int changes = 0;
+            summary.OnChanged += () => changes++;
+            Assert.False(bonus.Buy(Payer));
+            Res("resources.gold").Set(600);
+            Assert.True(bonus.Buy(Payer));
+            Assert.Equal((1L, 100.0, 0.5f, 1.5f, 1), (bonus.Grade, Res("resources.gold").Value, bonus.GetBonus(SettingName.Earning), summary.Bonus, changes));
+        }
+
+        [Fact]
+        public void BonusDefinitions()
+        {
+            Start();
+            var grade = ReferenceType.PermatentBonuses.GetRef<ReferencePermanentBonus>("permanentBonuses.trackEarning").Grades.ItemsByLevel[1];
+            Assert.Equal(("Track earnings 1", "Earnings +50%", "UI/Icons/PermanentBonuses/permanentBonuses_trackEarning_1_icon", "shop_others"),
+                (grade.Name, grade.Description, grade.Icon, grade.Price.Category));
+            var fallback = ReferenceType.PermatentBonuses.GetRef<ReferencePermanentBonus>("permanentBonuses.offlineEarnings").Grades.ItemsByLevel[0];
+            Assert.Equal(("permanentBonuses.offlineEarnings.name", "permanentBonuses.offlineEarnings.description"), (fallback.Name, fallback.Description));
+            var speed = ReferenceType.TimeBonuses.GetRef<ReferenceTimeBonus>("timeBonuses.speedboost");
+            Assert.Equal((5.0, "rewardedVideo", 300f, 1f), (speed.Price.GetAmount(Payer), speed.AdsPrice.PlacementId, speed.Settings[SettingName.Duration].current, speed.Settings[SettingName.Speed].current));
+        }
+        private static DataSlots Slots => ReferenceType.Slots.GetDatas<DataSlots>();
+
+        [Fact]
+        public void RandomBoxPurchase()
+        {
+            Start();
+            var box = ReferenceType.RandomBonuses.GetData<DataRandomBonus>("randomBonuses.goldbox");
+            Assert.True(box.Buy(Payer, false));
+            Play.Do("wait 3");
+            Assert.All(Slots.Items, s => Assert.Equal(UnitBoxType.Gold, ((DataSlot)s).BoxType));
+            Assert.False(box.Buy(Payer, false));
+            var earning = ReferenceType.RandomBonuses.GetData<DataRandomBonus>("randomBonuses.earning");
+            Assert.True(earning.Buy(Payer, true));
+            Assert.Equal((1L, 1L, 1f), (box.Boughts["randomBonuses.goldbox.gems"], earning.Boughts["randomBonuses.earning.ads"],
+                ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.earningboost").GetBonus(SettingName.Earning)));
+        }
+
+        // The flyer of the first random bonus, once it has flown in.
+        private static GameObject Flyer()
+        {
+            for (int i = 0; i < 125 && Find("Bonuses(Clone)/RandomBonus").transform.childCount < 2; i++) Play.Do("wait 1");
+            Play.Do("wait 3.1");
+            return Find("Bonuses(Clone)/RandomBonus").transform.GetChild(1).gameObject;
+        }
+
+        [Fact]
+        public void RandomBoxSpawner()
+        {
+            Start();
+            Play.Do("wait 88");
+            Assert.Equal(1, Find("Bonuses(Clone)/RandomBonus").transform.childCount);
+            GameObject flyer = Flyer();
+            Assert.Contains(flyer.name, new[] { "ItemRandomBonus [0]", "ItemRandomBonus [1]" });
+            Assert.InRange(Time.time, 93, 124);
+        }
+
+        [Fact]
+        public void RandomBoxFlyer()
+        {
+            Start();
+            var rect = (RectTransform)Flyer().transform;
+            Assert.InRange(rect.anchoredPosition.x, -301, 301);
+            Play.Do("wait 2");
+            Assert.Equal(-1f, rect.localScale.x);
+            Play.Do("click UIMain/Bonuses(Clone)/RandomBonus/" + rect.name);
+            Assert.Equal(Page.RandomBonus, Page);
+            Play.Do("wait 14");
+            Assert.True(rect == null);
+            rect = (RectTransform)Flyer().transform;
+            ReferenceType.RandomBonuses.GetData<DataRandomBonus>("randomBonuses.goldbox").Send();
+            ReferenceType.RandomBonuses.GetData<DataRandomBonus>("randomBonuses.earning").Send();
+            Play.Do("wait 0.1");
+            Assert.True(rect == null);
+        }
+        [Fact]
+        public void RandomBonusWindow()
+        {
+            Listener listener = Start();
+            var box = ReferenceType.RandomBonuses.GetData<DataRandomBonus>("randomBonuses.goldbox");
+            StaticType.UI.Reaction(Message.RequestPage, Page.RandomBonus, box);
+            Play.Do("wait 0.1");
+            Assert.Equal(("label_golden_box", "x4", "label_free", "10"), (Text("WindowRandomBonus(Clone)/Title"), Text("WindowRandomBonus(Clone)/Info"),
+                Text("WindowRandomBonus(Clone)/Ads/ItemPriceViewEarningPink[randomBonuses.goldbox.ads]/Right"), Text("WindowRandomBonus(Clone)/Price/ItemPriceViewEarningGreen[randomBonuses.goldbox.gems]/Right")));
+            FakeAds.FailNext = true;
+            Click("WindowRandomBonus(Clone)/Ads");
+            Assert.True(Shown("WindowRandomBonus(Clone)"));
+            Click("WindowRandomBonus(Clone)/Ads");
+            Assert.Equal((Page.BonusInfo, "x4", 1L), (Page, Text("WindowBonusInfo(Clone)/Name"), box.Boughts["randomBonuses.goldbox.ads"]));
+            Assert.False(Shown("WindowRandomBonus(Clone)"));
+            Res("resources.gems").Set(0);
+            StaticType.UI.Reaction(Message.RequestPage, Page.RandomBonus, box);
+            Click("WindowRandomBonus(Clone)/Price");
+            Assert.Contains(Page.RandomBonus, listener.Last(Message.SetPage, Page.GemShop));
+        }
+
+        [Fact]
+        public void TimeWarp()
+        {
+            Start();
+            ((DataSlot)Slots.Items[0]).SetUnit("units.ship001", UnitAction.Moved);
+            var warp = ReferenceType.TimeWarps.GetData<DataTimeWarp>("timeWarps.hour1");
+            Assert.True(warp.Buy(Payer));
+            Assert.Equal((14500.0, 0.0, 1L), (Res("resources.gold").Value, Res("resources.gems").Value, warp.Count));
+            Assert.False(warp.Buy(Payer));
+            Assert.Equal((14500.0, 1L), (Res("resources.gold").Value, warp.Count));
+        }
+
+        [Fact]
+        public void SpeedBoostWindow()
+        {
+            Listener listener = Start();
+            Click("Bonuses(Clone)/SpeedBoost");
+            var slider = Find("WindowSpeedBoost(Clone)/Progress").GetComponent<UnityEngine.UI.Slider>();
+            Assert.Equal(("00:00", 0f, false), (Text("WindowSpeedBoost(Clone)/Timer"), slider.value, Shown("Bonuses(Clone)/SpeedBuff")));
+            Click("WindowSpeedBoost(Clone)/Ads");
+            Assert.Equal((0.33, "x2"), (System.Math.Round(slider.value, 2), Text("Bonuses(Clone)/SpeedBuff/Value")));
+            Click("WindowSpeedBoost(Clone)/Price");
+            Assert.Contains(Text("WindowSpeedBoost(Clone)/Timer"), new[] { "09:59", "10:00" });
+            Res("resources.gems").Set(4);
+            Click("WindowSpeedBoost(Clone)/Price");
+            Assert.Equal((Page.BonusInfo, 4.0), (Page, Res("resources.gems").Value));
+            Assert.NotNull(listener.Last(Message.RequestPage, Page.GemShop));
+            Assert.Contains(Text("WindowBonusInfo(Clone)/Name"), new[] { "09:59", "10:00" });
+            Play.Do("wait 6");
+            Assert.Equal(Page.Main, Page);
+        }
+        [Fact]
+        public void EarningsBoostEffectAndBadges()
+        {
+            Start();
+            var effect = Find("Bonuses(Clone)/EarningEffect").GetComponentInChildren<ParticleSystem>();
+            var boost = ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.earningboost");
+            Assert.Equal((false, false), (effect.isPlaying, Shown("Bonuses(Clone)/EarningBuff")));
+            boost.Buy(Payer, true);
+            Assert.Equal((true, true, "x2"), (effect.isPlaying, Shown("Bonuses(Clone)/EarningBuff"), Text("Bonuses(Clone)/EarningBuff/Value")));
+            boost.EndTS = Now;
+            Play.Do("wait 1.1");
+            Assert.Equal((false, false), (effect.isPlaying, Shown("Bonuses(Clone)/EarningBuff")));
+            var icon = UIItemType.ItemBoostIcon.Create(Find("Bonuses(Clone)").transform, "UI/Icons/speed", "boost_text");
+            Assert.Equal("boost_text", Text("Bonuses(Clone)/ItemBoostIcon(Clone)/Info"));
+        }
+
+        [Fact]
+        public void PrizeWheelData()
+        {
+            Start();
+            Click("Bonuses(Clone)/Roulette");
+            var wheel = ReferenceType.Roulettes.GetData<DataRoulette>("roulettes.main");
+            Assert.Equal(3, wheel.GetCount(Payer));
+            bool? paid = null;
+            FakeAds.FailNext = true;
+            Assert.True(wheel.Buy(Payer, true, r => paid = r));
+            Assert.Equal((false, 3.0), (paid, wheel.GetCount(Payer)));
+            for (int i = 0; i < 3; i++) Assert.True(wheel.Buy(Payer, true, r => paid = r));
+            Assert.Equal((true, 0.0, 3L), (paid, wheel.GetCount(Payer), wheel.Boughts["roulettes.main.ads"]));
+            Assert.False(wheel.Buy(Payer, true, null));
+            Res("resources.time.roulette").Set(Now - 14400 * 0.6);
+            Assert.Equal(0, wheel.GetCount(Payer));
+            Res("resources.time.roulette").Set(Now - 14400 * 1.4);
+            Assert.Equal(1, wheel.GetCount(Payer));
+            Res("resources.time.roulette").Set(Now - 14400 * 9);
+            Assert.Equal(3, wheel.GetCount(Payer));
+            Assert.True(wheel.Buy(Payer, false, null));
+            Assert.Equal((0.0, 1L), (Res("resources.gems").Value, wheel.Boughts["roulettes.main.gems"]));
+            Assert.Contains(wheel.GetReward(), wheel.Reference.Rewards.Rewards);
+        }
+    }
+}
