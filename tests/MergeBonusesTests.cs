@@ -232,5 +232,88 @@ namespace Tests
             Assert.Equal((0.0, 1L), (Res("resources.gems").Value, wheel.Boughts["roulettes.main.gems"]));
             Assert.Contains(wheel.GetReward(), wheel.Reference.Rewards.Rewards);
         }
+        [Fact]
+        public void RouletteWindow()
+        {
+            Listener listener = Start();
+            Click("Bonuses(Clone)/Roulette");
+            Assert.Equal(("3/3", false), (Text("WindowRoulette(Clone)/Count"), Shown("WindowRoulette(Clone)/Timer")));
+            Random.InitState(2);
+            Click("WindowRoulette(Clone)/Ads");
+            Click("WindowRoulette(Clone)/Close", 3);
+            Assert.True(Shown("WindowRoulette(Clone)"));
+            Play.Do("wait 18");
+            object[] request = listener.Last(Message.RequestPage, Page.CongratulationRoulette);
+            var reward = (ReferenceRewardWeight)request[3];
+            Assert.Equal(("roulettes.main.gold", 600.0, false), (reward.Id, Res("resources.gold").Value, Shown("WindowRoulette(Clone)")));
+            Assert.Equal(0f, Find("WindowRoulette(Clone)/Wheel/0").transform.eulerAngles.z, 3);
+            Res("resources.time.roulette").Set(Now);
+            Click("Bonuses(Clone)/Roulette");
+            Assert.Equal(("2/3", "Free spin in 03:59:59"), (Text("WindowRoulette(Clone)/Count"), Text("WindowRoulette(Clone)/Timer")));
+            Click("WindowRoulette(Clone)/Price", 20);
+            Assert.Equal(0.0, Res("resources.gems").Value);
+            Assert.Equal(2, listener.Heard.Count(h => h[0] is Message.RequestPage && h.Contains(Page.CongratulationRoulette)));
+            Click("Bonuses(Clone)/Roulette");
+            Click("WindowRoulette(Clone)/Price");
+            Assert.Equal(Page.GemShop, Page);
+        }
+        [Fact]
+        public void Vip()
+        {
+            Listener listener = Start();
+            var vip = ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.mergeship.purchases.vip");
+            vip.Price = vip.FullPrice = "0.99$";
+            Click("Bonuses(Clone)/VIP/Offer");
+            Assert.Equal(("+50%", "-20%", "5,000", "50", "VIP for 0.99$, charged to your ITunes Account"), (Text("WindowVIP(Clone)/Gifts/0/ItemSpecialGift(Clone)/Info"), Text("WindowVIP(Clone)/Gifts/2/ItemSpecialGift(Clone)/Info"),
+                Text("WindowVIP(Clone)/Rewards/0/ItemPriceView[purchases.vip.gold]/Right"), Text("WindowVIP(Clone)/Rewards/2/ItemPriceView[purchases.vip.gems]/Right"), Text("WindowVIP(Clone)/Terms")));
+            Click("WindowVIP(Clone)/Buy");
+            Assert.Equal("zalrarel.mergeship.purchases.vip", listener.Heard.Last(h => h[0] is Message.ItemShopBuy)[2]);
+            Assert.Equal(Page.Main, Page);
+            vip.Count = 1;
+            vip.Send();
+            Assert.False(Shown("Bonuses(Clone)/VIP/Offer"));
+        }
+
+        [Fact]
+        public void SpinPriceLabel()
+        {
+            Start();
+            Click("Bonuses(Clone)/Roulette");
+            Assert.Equal(("500", "5", "1"), (Text("WindowRoulette(Clone)/Wheel/0/ItemSpin[roulettes.main.gold]/Price"),
+                Text("WindowRoulette(Clone)/Wheel/1/ItemSpin[roulettes.main.gems]/Price"), Text("WindowRoulette(Clone)/Wheel/2/ItemSpin[roulettes.main.speedboost]/Price")));
+            Assert.Equal("gems", Find("WindowRoulette(Clone)/Wheel/1/ItemSpin[roulettes.main.gems]/Icon").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        }
+
+        [Fact]
+        public void CurrencyConverter()
+        {
+            Start();
+            Res("resources.gold").Set(250);
+            Click("Bonuses(Clone)/Converter");
+            string amount = "WindowConverter(Clone)/Amount", total = "WindowConverter(Clone)/Total/ItemPriceViewConverter[actions.goldtopremium.gold]/Left";
+            Click("WindowConverter(Clone)/Max");
+            Assert.Equal(("2", "200"), (Text(amount + "/Text"), Text(total)));
+            Click("WindowConverter(Clone)/Plus");
+            Assert.Equal("2", Text(amount + "/Text"));
+            Click("WindowConverter(Clone)/Exchange");
+            Assert.Equal((50.0, 2.0, "1"), (Res("resources.gold").Value, Res("resources.premium").Value, Text(amount + "/Text")));
+            Click("WindowConverter(Clone)/Minus");
+            Assert.Equal(("1", false), (Text(amount + "/Text"), Find("WindowConverter(Clone)/Exchange").GetComponent<UnityEngine.UI.Button>().interactable));
+            Play.Do("click UIMain/" + amount);
+            Play.Do("type 5");
+            Assert.Equal("500", Text(total));
+        }
+
+        [Fact]
+        public void BonusInfoPopup()
+        {
+            Start();
+            var reward = ReferenceType.Roulettes.GetRef<ReferenceRoulette>("roulettes.main").Rewards.Rewards[1];
+            StaticType.UI.Reaction(Message.RequestPage, Page.BonusInfo, reward);
+            Play.Do("wait 4.9");
+            Assert.Equal(("5", "gems"), (Text("WindowBonusInfo(Clone)/Name"), Find("WindowBonusInfo(Clone)/Icon").GetComponent<UnityEngine.UI.Image>().sprite.name));
+            Play.Do("wait 0.2");
+            Assert.False(Shown("WindowBonusInfo(Clone)"));
+        }
     }
 }
