@@ -58,7 +58,7 @@ namespace Tests
             Play.Start("common");
             Play.Do("wait 1");
             Assert.Equal(100, ReferenceType.Resources.GetData<DataResource>("resources.gold").Value);
-            Assert.Equal(6, ReferenceType.Resources.GetDatas<DataResources>().Items.Count);
+            Assert.Equal(ReferenceType.Resources.GetRefs<ReferenceResources>().Items.Count, ReferenceType.Resources.GetDatas<DataResources>().Items.Count);
             Assert.Equal(10, ReferenceType.Resources.GetRef<ReferenceResource>("resources.gems").DefaultValue);
             Assert.Null(ReferenceType.Resources.GetRefs<ReferenceLongs>());
         }

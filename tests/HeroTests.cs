@@ -38,9 +38,19 @@ namespace Tests
             {
                 typeof(InAppListener).GetField(store, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
-            Play.Start("hero");
+            Launch();
             Play.Do("wait 1");
             Play.Do("click " + UI + "WindowGetADSFreeMergeGame(Clone)/Close");
+        }
+
+        /// <summary>
+        /// The game started with today's daily bonus already taken, so its window stays shut.
+        /// </summary>
+        private static void Launch()
+        {
+            Play.Start("hero");
+            while (Long("longs.daily.days") == null) Host.Frame();
+            Long("longs.daily.days").Set(DateTime.Now.DayOfYear);
         }
 
         private static void Open(Page page, params object[] parameters)
@@ -195,7 +205,7 @@ namespace Tests
         [Fact]
         public void SkinsCloseAd()
         {
-            Play.Start("hero");
+            Launch();
             Play.Do("wait 1");
             Assert.Equal(Page.GetADSFree, Page);
             Assert.Equal(DateTime.Now.DayOfYear, Long("zalrarel.citygangs.removeadsDate").Value);

@@ -315,5 +315,53 @@ namespace Tests
             Play.Do("wait 0.2");
             Assert.False(Shown("WindowBonusInfo(Clone)"));
         }
+        // The HERO game, whose main menu opens the daily bonus, with the daily longs set once the login streak is counted.
+        private static Listener Hero(int daysAgo, long streak)
+        {
+            Play.Start("hero");
+            while (Res("resources.time.daily")?.Value > 0 != true) Host.Frame();
+            ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Set(System.DateTime.Now.DayOfYear - daysAgo);
+            ReferenceType.Longs.GetData<DataLong>("longs.daily").Set(streak);
+            var listener = new Listener();
+            StaticType.UI.AddSubscriber(listener);
+            Play.Do("wait 1");
+            return listener;
+        }
+
+        private const string Daily = "WindowsDailyBonus(Clone)/Horizontal/";
+
+        [Fact]
+        public void DailyBonus()
+        {
+            Listener listener = Hero(1, 4);
+            Assert.Equal((Page.DailyBonus, 4L), (Page, ReferenceType.Longs.GetData<DataLong>("longs.daily").Value));
+            Click(Daily + "Collect", 2.5f);
+            Assert.Equal((5L, (long)System.DateTime.Now.DayOfYear, Page.Base), (ReferenceType.Longs.GetData<DataLong>("longs.daily").Value,
+                ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Value, Page));
+            Assert.InRange(listener.Heard.Count(h => h[0] is Message.AddMoney), 50, 200);
+            StaticType.UI.Reaction(Message.RequestPage, Page.DailyBonus);
+            Play.Do("wait 0.1");
+            Assert.False(Find(Daily + "Collect").GetComponent<UnityEngine.UI.Button>().interactable);
+
+            listener = Hero(3, 4);
+            Assert.Equal(0L, ReferenceType.Longs.GetData<DataLong>("longs.daily").Value);
+
+            listener = Hero(1, 6);
+            Click(Daily + "Collect", 2.5f);
+            var prize = (ReferenceRewardUniversal)listener.Last(Message.SetPage, Page.CongratulationReward)[2];
+            Assert.Contains(prize.ResourceId, new[] { "units.knight", "units.ninja", "units.ironman" });
+            Assert.Equal(0L, ReferenceType.Longs.GetData<DataLong>("longs.daily").Value);
+        }
+
+        [Fact]
+        public void DailyChestItem()
+        {
+            Hero(1, 9);
+            Assert.Equal(("caption_day 3", "300", true, true), (Text(Daily + "2/ItemDailyBonus(Clone)/Day"), Text(Daily + "2/ItemDailyBonus(Clone)/Cost/Amount"),
+                Shown(Daily + "2/ItemDailyBonus(Clone)/Opened"), Shown(Daily + "2/ItemDailyBonus(Clone)/Blink")));
+            Assert.False(Shown(Daily + "0/ItemDailyBonus(Clone)/Blink"));
+            Click(Daily + "Collect");
+            Assert.True(Find(Daily + "0/ItemDailyBonus(Clone)/Coins").GetComponent<ParticleSystem>().isPlaying);
+        }
     }
 }
