@@ -69,7 +69,7 @@ namespace Tests
             int changes = 0;
             summary.OnChanged += () => changes++;
             Assert.False(bonus.Buy(Payer));
-            Res("resources.gold").Set(600);
+            Res("resources.gold").Set(1100);
             Assert.True(bonus.Buy(Payer));
             Assert.Equal((1L, 100.0, 0.5f, 1.5f, 1), (bonus.Grade, Res("resources.gold").Value, bonus.GetBonus(SettingName.Earning), summary.Bonus, changes));
         }
