@@ -26,6 +26,8 @@ namespace Example
             services.AddComponent<CaseGenerator>();
             services.AddComponent<DragAndDropController>();
             services.AddComponent<InGameShopMergeGames>();
+            // The store listener the shop hands purchases to (the VIP offer's buy).
+            services.AddComponent<CyreLor.Purchasing.InAppListener>();
             Prefabs.Fill(services.AddComponent<SummaryInfoMergeGames>(), Summaries);
             // Effect ids index the list: every id the board plays gets the same pooled particles.
             Prefabs.Fill(new GameObject("Effects").AddComponent<Effects>(),

@@ -30,7 +30,7 @@ namespace Tests
             Play.Start("mergegames");
             Play.Do("wait 1");
             var listener = new Listener();
-            StaticType.UI.AddSubscriber(listener);
+            StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, listener);
             return listener;
         }
 
@@ -262,9 +262,8 @@ namespace Tests
         {
             Listener listener = Start();
             var vip = ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.mergeship.purchases.vip");
-            vip.Price = vip.FullPrice = "0.99$";
             Click("Bonuses(Clone)/VIP/Offer");
-            Assert.Equal(("+50%", "-20%", "5,000", "50", "VIP for 0.99$, charged to your ITunes Account"), (Text("WindowVIP(Clone)/Gifts/0/ItemSpecialGift(Clone)/Info"), Text("WindowVIP(Clone)/Gifts/2/ItemSpecialGift(Clone)/Info"),
+            Assert.Equal(("+50%", "-20%", "5,000", "50", "VIP for " + vip.Price + ", charged to your ITunes Account"), (Text("WindowVIP(Clone)/Gifts/0/ItemSpecialGift(Clone)/Info"), Text("WindowVIP(Clone)/Gifts/2/ItemSpecialGift(Clone)/Info"),
                 Text("WindowVIP(Clone)/Rewards/0/ItemPriceView[purchases.vip.gold]/Right"), Text("WindowVIP(Clone)/Rewards/2/ItemPriceView[purchases.vip.gems]/Right"), Text("WindowVIP(Clone)/Terms")));
             Click("WindowVIP(Clone)/Buy");
             Assert.Equal("zalrarel.mergeship.purchases.vip", listener.Heard.Last(h => h[0] is Message.ItemShopBuy)[2]);
@@ -323,7 +322,7 @@ namespace Tests
             ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Set(System.DateTime.Now.DayOfYear - daysAgo);
             ReferenceType.Longs.GetData<DataLong>("longs.daily").Set(streak);
             var listener = new Listener();
-            StaticType.UI.AddSubscriber(listener);
+            StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, listener);
             Play.Do("wait 1");
             return listener;
         }
