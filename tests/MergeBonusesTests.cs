@@ -18,6 +18,7 @@ namespace Tests
         }
 
         private static IPayer Payer => (IPayer)StaticType.ProfileCommon.Instance();
+        private static DataSlots Slots => ReferenceType.Slots.GetDatas<DataSlots>();
         private static DataResource Res(string id) => ReferenceType.Resources.GetData<DataResource>(id);
         private static Page Page => StaticType.UI.Instance<IUI>().CurrentPage;
         private static double Now => ExtensionsBase.CurrentTime();
@@ -86,7 +87,6 @@ namespace Tests
             var speed = ReferenceType.TimeBonuses.GetRef<ReferenceTimeBonus>("timeBonuses.speedboost");
             Assert.Equal((5.0, "rewardedVideo", 300f, 1f), (speed.Price.GetAmount(Payer), speed.AdsPrice.PlacementId, speed.Settings[SettingName.Duration].current, speed.Settings[SettingName.Speed].current));
         }
-        private static DataSlots Slots => ReferenceType.Slots.GetDatas<DataSlots>();
 
         [Fact]
         public void RandomBoxPurchase()
@@ -140,6 +140,7 @@ namespace Tests
             Play.Do("wait 0.1");
             Assert.True(rect == null);
         }
+
         [Fact]
         public void RandomBonusWindow()
         {
@@ -192,6 +193,7 @@ namespace Tests
             Play.Do("wait 6");
             Assert.Equal(Page.Main, Page);
         }
+
         [Fact]
         public void EarningsBoostEffectAndBadges()
         {
@@ -204,7 +206,7 @@ namespace Tests
             boost.EndTS = Now;
             Play.Do("wait 1.1");
             Assert.Equal((false, false), (effect.isPlaying, Shown("Bonuses(Clone)/EarningBuff")));
-            var icon = UIItemType.ItemBoostIcon.Create(Find("Bonuses(Clone)").transform, "UI/Icons/speed", "boost_text");
+            UIItemType.ItemBoostIcon.Create(Find("Bonuses(Clone)").transform, "UI/Icons/speed", "boost_text");
             Assert.Equal("boost_text", Text("Bonuses(Clone)/ItemBoostIcon(Clone)/Info"));
         }
 
@@ -232,6 +234,7 @@ namespace Tests
             Assert.Equal((0.0, 1L), (Res("resources.gems").Value, wheel.Boughts["roulettes.main.gems"]));
             Assert.Contains(wheel.GetReward(), wheel.Reference.Rewards.Rewards);
         }
+
         [Fact]
         public void RouletteWindow()
         {
@@ -257,6 +260,7 @@ namespace Tests
             Click("WindowRoulette(Clone)/Price");
             Assert.Equal(Page.GemShop, Page);
         }
+
         [Fact]
         public void Vip()
         {
@@ -314,6 +318,7 @@ namespace Tests
             Play.Do("wait 0.2");
             Assert.False(Shown("WindowBonusInfo(Clone)"));
         }
+
         // The HERO game, whose main menu opens the daily bonus, with the daily longs set once the login streak is counted.
         private static Listener Hero(int daysAgo, long streak)
         {
@@ -342,7 +347,7 @@ namespace Tests
             Play.Do("wait 0.1");
             Assert.False(Find(Daily + "Collect").GetComponent<UnityEngine.UI.Button>().interactable);
 
-            listener = Hero(3, 4);
+            Hero(3, 4);
             Assert.Equal(0L, ReferenceType.Longs.GetData<DataLong>("longs.daily").Value);
 
             listener = Hero(1, 6);
