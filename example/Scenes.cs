@@ -14,7 +14,7 @@ namespace Example
             ["mergegames"] = () => MergeGamesScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
             ["hero"] = () => HeroScene.Build(),
-            ["shooter"] = () => CommonScene.Build(),
+            ["shooter"] = () => ShooterScene.Build(),
             ["craft"] = () => CommonScene.Build(),
             ["panzers"] = () => CommonScene.Build(),
             ["sniperduel"] = () => CommonScene.Build(),
