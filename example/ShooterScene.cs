@@ -1,4 +1,5 @@
 using CyreLor;
+using CyreLor.UI;
 using UnityEngine;
 
 namespace Example
@@ -20,6 +21,8 @@ namespace Example
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
             // The level loader passes ToBattle on to the scene manager, which this scene holds.
             services.AddComponent<GameOrderLogic>();
+            // The shooter's menu and battle items (shop cards, slots, rows) are its own views.
+            Prefabs.Set(services.AddComponent<ItemsFactory>(), "pathToItems", "UI/Shooter/Items");
         }
     }
 }

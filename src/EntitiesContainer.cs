@@ -346,9 +346,9 @@ namespace CyreLor
         }
 
         /// <summary>
-        /// Returns the shop entity with ID -1 whether or not a selected item of the type is found.
-        /// When nothing of that type is selected, that entity is also marked Selected, which
-        /// persists through its State setter.
+        /// Returns the selected shop entity of the type. When nothing of that type is selected, the
+        /// entity with ID -1 is returned and marked Selected, which persists through its State
+        /// setter.
         /// </summary>
         public IShopEntity GetSelectedWeapon(ItemShopType type)
         {
@@ -356,7 +356,7 @@ namespace CyreLor
             {
                 if (ShopEntities[i].State == ItemShopState.Selected && type == ShopEntities[i].ItemShopType)
                 {
-                    return ExtensionsBase.Instance<IEntitiesContainer>(StaticType.Entities).GetShopEntityByID(-1);
+                    return ShopEntities[i];
                 }
             }
             IShopEntity entity = ExtensionsBase.Instance<IEntitiesContainer>(StaticType.Entities).GetShopEntityByID(-1);

@@ -115,7 +115,7 @@ namespace CyreLor.UI
 		}
 		public void SignIn()
 		{
-			StaticType.UI.Reaction(Message.RequestPage, new object[]
+			StaticType.UI.Reaction(Message.SignIn, new object[]
 			{
 				Page.Base
 			});
