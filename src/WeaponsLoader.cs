@@ -130,6 +130,7 @@ namespace CyreLor
             inventory.Weight = 10;
             inventory.ItemType = ItemShopType.ItemPrimary;
             inventory.Id = ExtensionsBase.Instance<IWeaponStorage>(StaticType.WeaponStorage).GetSettings(model.name).Id;
+            model.GetComponentInChildren<WEAPONS.WeaponBehavior>(true).WeaponData = ExtensionsBase.Instance<IWeaponStorage>(StaticType.WeaponStorage).GetSettings(model.name);
 
             Rigidbody rb = model.GetOrAdd<Rigidbody>();
             // A random spin of up to 500 in torque makes dropped weapons tumble.

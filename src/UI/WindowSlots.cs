@@ -51,6 +51,7 @@ namespace CyreLor.UI
 
                             item = UIItemType.ItemShopBattle.Create<IItemShop>(contentConteiner.transform,
                                                                                i,
+                                                                               entity,
                                                                                entity.ID,
                                                                                "ItemShop_"+i,
                                                                                entity.Icon,

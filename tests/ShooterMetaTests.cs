@@ -1,0 +1,357 @@
+using System.Collections.Generic;
+using System.Linq;
+using CyreLor;
+using CyreLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class ShooterMetaTests
+    {
+        /// <summary>The shooter started and its loading screen passed: the base page.</summary>
+        private static void Start(bool again = false)
+        {
+            if (again)
+            {
+                Play.Restart("shooter");
+            }
+            else
+            {
+                Play.Start("shooter");
+            }
+            Play.Do("wait 1");
+        }
+
+        private static void Click(string path) => Assert.Equal("", Play.Do("click UIMain/" + path));
+
+        private static void Type(string path, string text)
+        {
+            Click(path);
+            Play.Do("type " + text);
+        }
+
+        /// <summary>The player opens the login page, types a login and a password and signs in.</summary>
+        private static void SignIn(string login = "Tester", string password = "secret")
+        {
+            Click("PanelMain(Clone)/Login");
+            Type("WindowLogin(Clone)/Login", login);
+            Type("WindowLogin(Clone)/Password", password);
+            Click("WindowLogin(Clone)/SignIn");
+        }
+
+        /// <summary>A line typed into the developer console.</summary>
+        private static void Cheat(string line)
+        {
+            Play.Do("key BackQuote");
+            Play.Do("type " + line);
+            Play.Do("key Return");
+            Play.Do("key BackQuote");
+        }
+
+        private static T Get<T>(string path) => Host.Find("UIMain/" + path).GetComponent<T>();
+
+        private static string Text(string path) => Get<Text>(path).text;
+
+        private static bool Active(string path) => Host.Find("UIMain/" + path).activeInHierarchy;
+
+        private static void Send(Message message, params object[] parameters) => StaticType.UI.Reaction(message, parameters);
+
+        private static Profile Pro => Host.Find("Battle").GetComponent<Profile>();
+
+        private static IShopEntity Shop(int id) => StaticType.Entities.Instance<IEntitiesContainer>().GetShopEntityByID(id);
+
+        [Fact]
+        public void PlayerPrefsProfile()
+        {
+            Start();
+            Assert.Equal((1000000, 1000000, "Player", 1, 0), (Pro.Credits, Pro.Expa, Pro.Login, Pro.Slots, Pro.UnitID));
+            Assert.Equal(StaticType.DevelopmentInfo.Instance<IDevelopmentInfo>().Version, SaveKey.Version.Get(""));
+            Pro.Credits = 1234;
+            Pro.Login = "Ann";
+            Play.Restart("shooter");
+            Assert.Equal((1234, "Ann"), (Pro.Credits, Pro.Login));
+            SaveKey.Version.Set("0.0");
+            Play.Restart("shooter");
+            Assert.Equal((1000000, "Player"), (Pro.Credits, Pro.Login));
+        }
+
+        [Fact]
+        public void ProfileReactions()
+        {
+            Start();
+            Cheat("credits 400");
+            Cheat("expa 70");
+            Assert.Equal((400, 70), (Pro.Credits, Pro.Expa));
+            Start(true);
+            Assert.Equal((400, 70), (Pro.Credits, Pro.Expa));
+            SaveKey.Unit.Set(1);
+            Listener heard = Listener.On(StaticType.UI);
+            Send(Message.HeroChase, 0);
+            Assert.Equal(0, Pro.UnitID);
+            Send(Message.SignIn, Page.Base);
+            Assert.Equal(1, Pro.UnitID);
+            Assert.Equal(1, heard.Parameters[heard.Heard.LastIndexOf(Message.HeroChase)].Get<int>(0));
+            Send(Message.WeaponChase, WeaponSlot.Secondary, 7);
+            Start(true);
+            Assert.Equal(7, Pro.GetWeaponIdInSlot(WeaponSlot.Secondary));
+            Assert.Equal(-1, Pro.GetWeaponIdInSlot(WeaponSlot.Primary));
+            Send(Message.WeaponChase, WeaponSlot.Primary, 3);
+            Send(Message.DeselectSlot, 0);
+            Assert.Equal(3, Pro.GetWeaponIdInSlot(WeaponSlot.Primary));
+            Prefabs.Set(Pro, "stack", true);
+            Pro.Reaction(Message.ToBattle, "main");
+            Assert.Equal(-1, Pro.GetWeaponIdInSlot(WeaponSlot.Primary));
+        }
+
+        [Fact]
+        public void EntityCatalogue()
+        {
+            Start();
+            Listener heard = Listener.On(StaticType.UI);
+            SignIn();
+            object[] inited = heard.Parameters[heard.Heard.IndexOf(Message.EntitiesInited)];
+            Assert.Equal(2, inited.Get<List<IUnitEntity>>(0).Count);
+            Assert.Equal(new[] { 2, 1, -1, 3, 4 }, inited.Get<List<IShopEntity>>(0).Select(entity => entity.ID));
+            Assert.Equal("iSoldier", heard.Parameters[heard.Heard.IndexOf(Message.EntityUpdated)].Get<IUnitEntity>(0).Name);
+            Send(Message.WeaponChase, 2, 1);
+            object[] chase = heard.Parameters.Last(parameters => parameters.Get<IWeaponEntity>(0) != null);
+            Assert.Equal((2, WeaponClass.AssaultRifle, WeaponSlot.Primary, 1), (chase.Get<int>(0), chase.Get<WeaponClass>(0), chase.Get<WeaponSlot>(0), chase.Get<int>(1)));
+            IEntitiesContainer entities = StaticType.Entities.Instance<IEntitiesContainer>();
+            Assert.Equal((1, -1), (entities.GetDefaultWeaponInSlot(WeaponSlot.Secondary), entities.GetDefaultWeaponInSlot(WeaponSlot.Primary)));
+            Send(Message.WeaponChase, 3, ItemShopType.ItemPrimary, WeaponSlot.Primary, 0);
+            Start(true);
+            Assert.Equal(3, StaticType.Entities.Instance<IEntitiesContainer>().GetDefaultWeaponInSlot(WeaponSlot.Primary));
+        }
+
+        [Fact]
+        public void ShopItemState()
+        {
+            Start();
+            IShopEntity ak = Shop(2), m4 = Shop(3), svd = Shop(4);
+            Assert.Equal((ItemShopState.Priced, ItemShopState.Available, ItemShopState.Locked), (ak.State, m4.State, svd.State));
+            ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, "resources.experience").Set(4000);
+            svd.SetEntityStatus();
+            Assert.Equal((ItemShopState.Priced, true), (svd.State, svd.IsNew));
+            ak.Buy();
+            m4.Sell();
+            svd.Buy();
+            Assert.Equal(1000000 - 500 + 799, Pro.Credits);
+            Start(true);
+            ak = Shop(2);
+            svd = Shop(4);
+            Assert.Equal((ItemShopState.Selected, ItemShopState.Priced, ItemShopState.Priced), (ak.State, Shop(3).State, svd.State));
+            ak.Sell();
+            ak.Sell();
+            Assert.Equal((ItemShopState.Priced, 1000299 + 400), (ak.State, Pro.Credits));
+            Pro.Credits = 499;
+            Assert.False(ak.IsBuyAvailable());
+            Pro.Credits = 500;
+            Assert.True(ak.IsBuyAvailable());
+            svd.State = ItemShopState.Locked;
+            svd.Unlock();
+            Assert.Equal(ItemShopState.Priced, svd.State);
+        }
+
+        [Fact]
+        public void ShopOperations()
+        {
+            Start();
+            SignIn();
+            Listener heard = Listener.On(StaticType.UI);
+            IItemShopController shop = StaticType.ItemShopController.Instance<IItemShopController>();
+            Assert.Equal(2, shop.DetailedEntity.ID);
+            Send(Message.ItemShopOperation, true, Shop(2), ItemOperationType.Buy, false);
+            Assert.Equal(ItemShopState.Priced, Shop(2).State);
+            Send(Message.ItemShopOperation, true, Shop(2), ItemOperationType.Buy, true);
+            Assert.Equal((ItemShopState.Available, MessageType.Answer), (Shop(2).State, heard.Parameters[heard.Heard.IndexOf(Message.SelectItem)].Get<MessageType>(0)));
+            Send(Message.ItemShopOperation, true, Shop(3), ItemOperationType.Sell, true);
+            Assert.Equal(3, heard.Parameters[heard.Heard.IndexOf(Message.EntitySell)].Get<int>(0));
+            Send(Message.ItemShopOperation, true, Shop(1), ItemOperationType.Set, true);
+            Assert.Equal((1, ItemShopState.Selected), (shop.DetailedEntity.ID, Shop(1).State));
+            Send(Message.AddToStackNew, false);
+            object[] added = heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.AddToStackNew && parameters.Get<bool>(0)).Last();
+            Assert.Equal((1, ItemShopType.ItemSecondary), (added.Get<int>(0), added.Get<ItemShopType>(0)));
+            Assert.DoesNotContain(Message.Warning, heard.Heard);
+            ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, "resources.experience").Set(4000);
+            Send(Message.RefreshShopItemStats, MessageType.Answer);
+            Assert.Equal("iComgratulates", heard.Parameters[heard.Heard.IndexOf(Message.Warning)].Get<WarningMsg>(0).Header);
+        }
+
+        private const string Card = "WindowShop(Clone)/Items/";
+
+        /// <summary>The shop page opened after signing in, a card clicked.</summary>
+        private static Listener OpenShop(string card = "AK47")
+        {
+            Start();
+            SignIn();
+            Listener heard = Listener.On(StaticType.UI);
+            Click("PanelMain(Clone)/Shop");
+            Click(Card + card);
+            return heard;
+        }
+
+        private static string[] Shown(params string[] names) => names.Where(name => Active("WindowShop(Clone)/" + name)).ToArray();
+
+        [Fact]
+        public void ShopWindow()
+        {
+            Listener heard = OpenShop();
+            Assert.Equal(5, heard.Parameters[heard.Heard.IndexOf(Message.ShopInited)].Get<List<IItemShop>>(0).Count);
+            string[] buttons = { "Buy", "Sell", "Set", "Unlock" };
+            Assert.Equal(("iAK47", 0.3f, 0.4f), (Text("WindowShop(Clone)/Title"), Get<Image>("WindowShop(Clone)/Damage").fillAmount, Get<Image>("WindowShop(Clone)/Scatter").fillAmount));
+            Assert.Equal(new[] { "Buy" }, Shown(buttons));
+            Click(Card + "M4");
+            Assert.Equal(new[] { "Sell", "Set" }, Shown(buttons));
+            Click(Card + "SVD");
+            Assert.Equal(new[] { "Unlock" }, Shown(buttons));
+            Cheat("credits 499");
+            Click(Card + "AK47");
+            Assert.Empty(Shown(buttons));
+            Cheat("credits 500");
+            Play.Do("wait 0.6");
+            Click(Card + "AK47");
+            Assert.Equal(new[] { "Buy" }, Shown(buttons));
+            Click("WindowShop(Clone)/Secondary");
+            Assert.Equal(new[] { "Items/DesertEagle" }, Shown("Items/AK47", "Items/DesertEagle", "Items/Empty", "Items/M4", "Items/SVD"));
+            Click(Card + "DesertEagle");
+            Assert.Equal(new[] { "Sell" }, Shown(buttons));
+        }
+
+        [Fact]
+        public void ConfirmShopOperation()
+        {
+            Listener heard = OpenShop();
+            Click("WindowShop(Clone)/Buy");
+            Assert.Equal(("iBuySure", true), (Text("WindowApplyOperation(Clone)/Title"), Active("WindowApplyOperation(Clone)")));
+            Click("WindowApplyOperation(Clone)/Cancel");
+            Assert.Equal((ItemShopState.Priced, false), (Shop(2).State, Active("WindowApplyOperation(Clone)")));
+            Click("WindowShop(Clone)/Buy");
+            Click("WindowApplyOperation(Clone)/Apply");
+            Assert.Equal((ItemShopState.Available, 999500), (Shop(2).State, Pro.Credits));
+            heard.Heard.Clear();
+            Click("WindowShop(Clone)/Set");
+            Assert.Subset(new HashSet<Message>(heard.Heard), new HashSet<Message> { Message.ItemShopOperation, Message.SelectItem, Message.WeaponChase });
+            Assert.Equal(2, Pro.GetWeaponIdInSlot(WeaponSlot.Primary));
+            Click(Card + "SVD");
+            Click(Card + "SVD");
+            Assert.Equal(("iUnlockSure", true), (Text("WindowApplyOperation(Clone)/Title"), Active("WindowApplyOperation(Clone)")));
+            Click("WindowApplyOperation(Clone)/Apply");
+            Assert.Equal(ItemShopState.Priced, Shop(4).State);
+        }
+
+        [Fact]
+        public void ShopCardAndTabs()
+        {
+            Listener heard = OpenShop("M4");
+            Assert.Equal((0f, 336f), (Get<RectTransform>(Card + "AK47").anchoredPosition.x, Get<RectTransform>(Card + "M4").anchoredPosition.x));
+            Assert.Equal(("5", "2000000 iui", false), (Text(Card + "SVD/Locked/Level"), Text(Card + "SVD/Price"), Get<Button>(Card + "SVD/Buy").interactable));
+            Assert.Equal(("500 iui", true, "iSelect"), (Text(Card + "AK47/Price"), Get<Button>(Card + "AK47/Buy").interactable, Text(Card + "M4/Price")));
+            Assert.True(Active(Card + "M4/Border") && !Active(Card + "AK47/Border"));
+            Click(Card + "AK47/Buy");
+            Assert.Equal("iBuySure", Text("WindowApplyOperation(Clone)/Title"));
+            Click("WindowApplyOperation(Clone)/Apply");
+            Assert.True(Active(Card + "AK47/Bought"));
+            Play.Do("wait 0.6");
+            Click(Card + "AK47");
+            Assert.DoesNotContain(Message.ItemDoubleClick, heard.Heard);
+            Click(Card + "AK47");
+            Assert.Contains(Message.ItemDoubleClick, heard.Heard);
+            Click("WindowShop(Clone)/Secondary");
+            Assert.Equal((Color.yellow, Color.blue), (Get<Image>("WindowShop(Clone)/Secondary").color, Get<Image>("WindowShop(Clone)/Primary").color));
+            Assert.Equal(ItemShopType.ItemSecondary, heard.Parameters[heard.Heard.LastIndexOf(Message.TabShopSelect)].Get<ItemShopType>(0));
+            Send(Message.SelectItem, MessageType.Request, ItemShopType.ItemPrimary, 0, true, Shop(2));
+            Assert.Equal((true, false), (Get<Button>("WindowShop(Clone)/Primary").interactable, Get<Button>("WindowShop(Clone)/Secondary").interactable));
+        }
+
+        private const string Slot = "WindowGuns(Clone)/Slots/ItemWindowSelectItem(Clone)";
+
+        private static StackController Stack => Host.Find("Battle").GetComponent<StackController>();
+
+        private static string Slots() => string.Join(",", Stack.StackBase.Select(item => item.WeaponID));
+
+        [Fact]
+        public void WeaponSlotPicker()
+        {
+            Start();
+            Pro.Slots = 2;
+            SignIn();
+            Listener heard = Listener.On(StaticType.UI);
+            Click("PanelMain(Clone)/Equipment");
+            Assert.Equal(("iAK47", "0", "2,-1"), (Text(Slot + "/Title"), Text(Slot + "/Index"), Slots()));
+            Component second = (Component)UIItemType.ItemWindowSelectItem.Create(Host.Find("UIMain/WindowGuns(Clone)/Slots").transform, 1, ItemShopType.ItemPrimary, WeaponSlot.Primary, true, true, true);
+            second.name = "Second";
+            Host.Frame();
+            Assert.False(Active("WindowGuns(Clone)/Slots/Second/Lock"));
+            Click(Slot);
+            object[] request = heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.SelectItem).First(parameters => parameters.Get<MessageType>(0) == MessageType.Request);
+            Assert.Equal((MessageType.Request, ItemShopType.ItemPrimary, 0, true, 2), (request.Get<MessageType>(0), request.Get<ItemShopType>(0), request.Get<int>(0), request.Get<bool>(0), request.Get<IShopEntity>(0).ID));
+            Assert.True(Active(Slot + "/Border"));
+            Click("WindowGuns(Clone)/Shop");
+            Click(Card + "M4");
+            heard.Heard.Clear();
+            Click("WindowShop(Clone)/Set");
+            Assert.Equal(("iM4", "3,-1", 3), (Text(Slot + "/Title"), Slots(), Pro.GetWeaponIdInSlot(WeaponSlot.Primary)));
+            Assert.Contains(Message.DeselectSlot, heard.Heard);
+            Send(Message.DeselectSlot, 0);
+            Send(Message.ItemChange);
+            Assert.Equal((true, false), (Host.Find("UIMain/WindowGuns(Clone)/Slots/Second/Lock").activeSelf, second.GetComponent<Button>().interactable));
+        }
+
+        [Fact]
+        public void LoadoutStack()
+        {
+            Start();
+            Pro.Slots = 3;
+            Listener heard = Listener.On(StaticType.UI);
+            Assert.Equal("2,-1,-1", Slots());
+            Send(Message.WeaponChase, 3, ItemShopType.ItemPrimary, WeaponSlot.Primary, 2);
+            Assert.Equal("2,-1,3", Slots());
+            Send(Message.AddToStackNew, true, 1, ItemShopType.ItemPrimary);
+            Send(Message.AddToStackNew, true, 3, ItemShopType.ItemPrimary);
+            Assert.Equal("2,1,3", Slots());
+            object[] change = heard.Parameters[heard.Heard.IndexOf(Message.StackChange)];
+            Assert.Equal((WeaponSlot.Primary, 1, 1), (change.Get<WeaponSlot>(0), change.Get<int>(0), change.Get<int>(1)));
+            Send(Message.EntitySell, 1);
+            Start(true);
+            Pro.Slots = 3;
+            Assert.Equal("2,-1,3", Slots());
+            Send(Message.WeaponChase, 2, ItemShopType.ItemPrimary, WeaponSlot.Primary, 2);
+            Assert.Equal("-1,-1,2", Slots());
+            Send(Message.AddToStackNew, true, 4, ItemShopType.ItemPrimary);
+            Send(Message.AddToStackNew, true, 3, ItemShopType.ItemPrimary);
+            Send(Message.AddToStackNew, true, 1, ItemShopType.ItemPrimary);
+            Assert.Equal("1,3,2", Slots());
+            Stack.Reaction(Message.LevelLoaded);
+            Listener taken = Listener.On(StaticType.UI);
+            Send(Message.SetWeapon, 2);
+            Send(Message.WeaponDropped);
+            Assert.Equal(new[] { 2, 3 }, taken.Parameters.Where((parameters, i) => taken.Heard[i] == Message.StackWeaponTaken).Select(parameters => parameters.Get<int>(0)));
+        }
+
+        [Fact]
+        public void BattleStack()
+        {
+            Start();
+            Pro.Slots = 3;
+            Send(Message.WeaponChase, 4, ItemShopType.ItemPrimary, WeaponSlot.Primary, 2);
+            Click("PanelMain(Clone)/ToBattle");
+            Play.Do("wait 1");
+            Listener heard = Listener.On(StaticType.UI);
+            Stack.Reaction(Message.LevelLoaded);
+            object[] taken = heard.Parameters[heard.Heard.IndexOf(Message.StackWeaponTaken)];
+            Assert.Equal((2, 1), (taken.Get<int>(0), taken.Get<List<StackItem>>(0).Count));
+            Assert.Equal(("1", true), (Text("WindowBattleStack(Clone)/Stack/ItemStackElement(Clone)/Number"), Get<Toggle>("WindowBattleStack(Clone)/Stack/ItemStackElement(Clone)").isOn));
+            Send(Message.SetStackElements, false);
+            Assert.Equal(new[] { 2, -1, 4 }, heard.Parameters.Last(parameters => parameters.Get<bool>(0) && parameters.Get<List<int>>(0) != null).Get<List<int>>(0));
+            Transform slots = Host.Find("UIMain/WindowSlots(Clone)/Slots").transform;
+            Assert.Equal("iSVD", slots.GetChild(slots.childCount - 1).Find("Title").GetComponent<Text>().text);
+            Send(Message.DeselectSlot, 0);
+            Assert.Equal("-1,-1,4", Slots());
+            Start(true);
+            Pro.Slots = 3;
+            Assert.Equal("2,-1,4", Slots());
+        }
+    }
+}
