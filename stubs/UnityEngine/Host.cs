@@ -211,6 +211,15 @@ namespace UnityEngine
             if (collider != null && collider.enabled && go.activeInHierarchy)
                 foreach (var mb in go.GetComponents<MonoBehaviour>())
                     if (Messages.Call(mb, "OnMouseDown")) clicked = go;
+            // ...and the mouse moves over it (a frame), then its left button goes down (a frame) and up (the last frame).
+            if (collider != null && collider.enabled && Camera.main != null)
+            {
+                Input.mousePosition = Camera.main.WorldToScreenPoint(collider.bounds.center);
+                Frame();
+                Input.Tap(KeyCode.Mouse0);
+                Frame();
+                clicked = go;
+            }
             foreach (var c in go.GetComponents<Selectable>())
                 if (c is ITextInput && c.isActiveAndEnabled && c.IsInteractable()) { s_Focused = c; EventSystem.current?.SetSelectedGameObject(go); }
             Frame();

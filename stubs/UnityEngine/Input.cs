@@ -157,7 +157,8 @@ namespace UnityEngine
                 case "Jump": return new[] { KeyCode.Space };
                 case "Submit": return new[] { KeyCode.Return, KeyCode.KeypadEnter };
                 case "Cancel": return new[] { KeyCode.Escape };
-                default: return Array.Empty<KeyCode>();
+                // A button named after a key (the project's "Tab", "LeftArrow", "F8"...) is that key.
+                default: return Enum.TryParse(name, out KeyCode key) ? new[] { key } : Array.Empty<KeyCode>();
             }
         }
         public static bool GetButton(string buttonName)
