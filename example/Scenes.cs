@@ -14,9 +14,9 @@ namespace Example
             ["crowd"] = () => CommonScene.Build(),
             ["hero"] = () => CommonScene.Build(),
             ["shooter"] = () => CommonScene.Build(),
-            ["craft"] = () => CommonScene.Build(),
+            ["craft"] = () => CraftScene.Build(),
             ["panzers"] = () => CommonScene.Build(),
-            ["sniperduel"] = () => CommonScene.Build(),
+            ["sniperduel"] = () => SniperDuelScene.Build(),
         };
 
         public static IEnumerable<string> Names => builders.Keys;

@@ -5,7 +5,7 @@ namespace CyreLor
     public class ReferencesContainerCards : ReferencesContainerBase
     {
         [SerializeField] private ReferenceCards cards = null;
-        [SerializeField] private ReferenceSlots slots = null;
+        [SerializeField] private ReferenceCardsSlots slots = null;
 
         public override T GetRefs<T>(ReferenceType type)
         {

@@ -1,0 +1,21 @@
+using CyreLor;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The SNIPERDUEL game's first scene: the common services with the duel's profile and its
+    /// rank, scene and weapon tables (the container's fields as the scene holds them), and the
+    /// bot dispatcher that arms the bots of each new room.
+    /// </summary>
+    public static class SniperDuelScene
+    {
+        public static GameObject Build()
+        {
+            GameObject services = CommonScene.Build<ProfileSniperDuel, ReferencesContainerSniperDuel, GameManager>("SniperDuel");
+            Prefabs.Fill(services.GetComponent<ReferencesContainerSniperDuel>(), Resources.Load<TextAsset>("Data/SniperDuel/ReferencesContainerSniperDuel").text);
+            services.AddComponent<AIDispatcherSniperDuel>();
+            return services;
+        }
+    }
+}
