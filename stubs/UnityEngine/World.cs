@@ -149,13 +149,15 @@ namespace UnityEngine
         // Finds an object by its path from a root ("UIMain/Canvas/Window"); with activeOnly, only active objects.
         internal static GameObject FindPath(string path, bool activeOnly)
         {
-            string[] parts = path.Trim('/').Split('/');
+            path = path.Trim('/');
             foreach (var root in roots.ToArray())
             {
-                if (root.m_Destroyed || root.name != parts[0]) continue;
+                // A root's name may hold a slash itself (objects named after their resource path).
+                if (root.m_Destroyed || (path != root.name && !path.StartsWith(root.name + "/"))) continue;
                 if (activeOnly && !root.m_Active) continue;
+                string[] parts = path.Substring(root.name.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
                 Transform t = root.m_Transform;
-                for (int i = 1; i < parts.Length && t != null; i++)
+                for (int i = 0; i < parts.Length && t != null; i++)
                 {
                     Transform next = null;
                     foreach (var c in t.m_Children)
