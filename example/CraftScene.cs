@@ -14,6 +14,8 @@ namespace Example
         public static GameObject Build()
         {
             GameObject services = CommonScene.Build<ProfileCraft, ReferencesContainerCraft, GameManager>("Craft");
+            // No scene manager here (the craft tables have no scenes), so no cursor controller, which asks it on every button.
+            Object.DestroyImmediate(services.GetComponent<CursorController>());
             Prefabs.Fill(services.GetComponent<ReferencesContainerCraft>(), Resources.Load<TextAsset>("Data/Craft/ReferencesContainerCraft").text);
             Prefabs.Fill(services.AddComponent<InputController>(), "{\"debug\": false, \"sendAimer\": false, \"axisesEnums\": [], \"buttonsEnums\": [\"Use\", \"Tab\", \"LeftArrow\", \"RightArrow\"]}");
 

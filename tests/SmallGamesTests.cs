@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using CyreLor;
 using UnityEngine;
 using Xunit;
@@ -7,6 +8,84 @@ namespace Tests
 {
     public class SmallGamesTests
     {
+        private static GameObject Cube(string path) => Host.Find(path);
+
+        private static float Alpha(GameObject cube) => cube.GetComponentInChildren<Renderer>(true).material.color.a;
+
+        [Fact]
+        public void CraftCubePalette()
+        {
+            Play.Start("craft");
+            Host.Wait(1);
+            Assert.Equal("\"cubes.grass\"", Play.Do("show UIMain/WindowCubes(Clone)/Cubes/ItemCube(Clone)/Title").Split(' ')[1]);
+            DataCubes cubes = ExtensionsBase.GetDatas<DataCubes>(ReferenceType.Cubes);
+            Assert.Equal("cubes.stone", cubes.Current.Id);
+            Play.Do("click UIMain/WindowCubes(Clone)/Cubes/ItemCube(Clone)/Toggle");
+            Assert.Equal("cubes.grass", cubes.Current.Id);
+            Assert.False(((DataCube)cubes.Items[1]).Used);
+            Host.Wait(11);
+            Play.Restart("craft");
+            Host.Wait(1);
+            Assert.Equal("cubes.grass", ExtensionsBase.GetDatas<DataCubes>(ReferenceType.Cubes).Current.Id);
+        }
+
+        [Fact]
+        public void CraftPlaceAndRemoveCubes()
+        {
+            Play.Start("craft");
+            Host.Wait(1);
+            Play.Do("click Field/Grid");
+            GameObject stone = Cube("Cubes/Stone");
+            Assert.Equal(Vector3.zero, stone.transform.position);
+            Play.Do("click Cubes/Stone");
+            Assert.False(stone.activeSelf);
+            Play.Do("click Field/Grid");
+            Assert.True(stone.activeSelf);
+            GameObject grid = Host.Find("Field/Grid");
+            StaticType.UI.Reaction(Message.Hit, new Vector3(-0.3f, 0.5f, 2.7f), grid);
+            GameObject second = Object.FindObjectsOfType<BoxCollider>().First(c => c.CompareTag("Cube") && c.gameObject != stone).gameObject;
+            Assert.Equal(new Vector3(-1, 0, 2), second.transform.position);
+            StaticType.UI.Reaction(Message.Hit, new Vector3(-0.9f, 0.2f, 2.1f), grid);
+            Assert.False(second.activeSelf);
+            StaticType.UI.Reaction(Message.Hit, new Vector3(3, 1, 3), grid);
+            Assert.False(second.activeSelf);
+        }
+
+        [Fact]
+        public void CraftStages()
+        {
+            Play.Start("craft");
+            Host.Wait(1);
+            Play.Do("click Field/Grid");
+            GameObject stone = Cube("Cubes/Stone");
+            Play.Do("hold RightArrow");
+            Play.Do("wait 0.5");
+            Play.Do("release RightArrow");
+            Assert.Equal(1, Host.Find("Field").transform.position.y);
+            Assert.Equal(0.5f, Alpha(stone));
+            Play.Do("click Field/Grid");
+            GameObject upper = Object.FindObjectsOfType<BoxCollider>().First(c => c.CompareTag("Cube") && c.gameObject != stone).gameObject;
+            Assert.Equal(Vector3.up, upper.transform.position);
+            Play.Do("key Use");
+            Play.Do("wait 0.1");
+            Assert.Equal(1f, Alpha(stone));
+            Play.Do("key Tab");
+            Play.Do("wait 0.1");
+            Assert.False(Host.Find("Field/Grid").activeSelf);
+        }
+
+        [Fact]
+        public void CraftLoadingAndTables()
+        {
+            Play.Start("craft");
+            Assert.NotNull(Host.Find("UIMain/WindowLoadingScreen(Clone)"));
+            Host.Wait(1);
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
+            Assert.Null(Host.Find("UIMain/WindowLoadingScreen(Clone)"));
+            Assert.Equal(2, ExtensionsBase.GetRefs<ReferenceCubes>(ReferenceType.Cubes).Items.Count);
+            Assert.Equal(2, ExtensionsBase.GetDatas<DataCubes>(ReferenceType.Cubes).Items.Count);
+        }
+
         [Fact]
         public void Cards()
         {

@@ -237,7 +237,7 @@ namespace CyreLor.CRAFT
             Field.Remove(cubeInstance);
 
             // Resets any dimming so a reused cube comes back opaque.
-            cubeInstance.GetComponentInChildren<Renderer>().material.color = Color.white;
+            cubeInstance.GetComponentInChildren<Renderer>(true).material.color = Color.white;
 
             List<GameObject> list = null;
             // Removes the cube only from the current stage's list; this holds because removal is
