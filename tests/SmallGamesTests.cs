@@ -8,6 +8,14 @@ namespace Tests
 {
     public class SmallGamesTests
     {
+        private class Listener : ISubscriber
+        {
+            private readonly System.Action<Message, object[]> heard;
+            public Listener(System.Action<Message, object[]> heard) => this.heard = heard;
+            public string Description => "listener";
+            public void Reaction(Message message, params object[] parameters) => heard(message, parameters);
+        }
+
         private static GameObject Cube(string path) => Host.Find(path);
 
         private static float Alpha(GameObject cube) => cube.GetComponentInChildren<Renderer>(true).material.color.a;
@@ -84,6 +92,53 @@ namespace Tests
             Assert.Null(Host.Find("UIMain/WindowLoadingScreen(Clone)"));
             Assert.Equal(2, ExtensionsBase.GetRefs<ReferenceCubes>(ReferenceType.Cubes).Items.Count);
             Assert.Equal(2, ExtensionsBase.GetDatas<DataCubes>(ReferenceType.Cubes).Items.Count);
+        }
+
+        private static void SignInSniperDuel()
+        {
+            Play.Start("sniperduel");
+            Host.Wait(1);
+            Play.Do("click UIMain/WindowLogin(Clone)/Login");
+            Play.Do("type Sniper");
+            Play.Do("click UIMain/WindowLogin(Clone)/Password");
+            Play.Do("type secret");
+            Play.Do("click UIMain/WindowLogin(Clone)/SignIn");
+        }
+
+        [Fact]
+        public void SniperDuelWeaponChoice()
+        {
+            SignInSniperDuel();
+            Play.Do("click UIMain/WindowMain(Clone)/Weapons");
+            DataWeapons weapons = ExtensionsBase.GetDatas<DataWeapons>(ReferenceType.Weapons);
+            Assert.Equal("weapons.sniper", weapons.Current.Id);
+            Assert.Contains("Toggle(off)", Play.Do("show UIMain/WindowWeapons(Clone)/Weapons/ItemWeaponShop(Clone)"));
+            Play.Do("click UIMain/WindowWeapons(Clone)/Weapons/ItemWeaponShop(Clone)/Toggle");
+            Assert.Equal("weapons.rifle", weapons.Current.Id);
+            Assert.All(weapons.Items, w => Assert.True(((DataWeapon)w).Bought));
+            ReferenceWeapon rifle = (ReferenceWeapon)weapons.Current;
+            Assert.Equal(20, rifle.Settings[SettingName.Damage].current);
+            Assert.Equal(500, rifle.Price.GetAmount(null));
+            Assert.Equal(WeaponSlot.Primary, rifle.Slot);
+            Play.Do("key Escape");
+            Play.Do("click UIMain/WindowMain(Clone)/Weapons");
+            Assert.Equal(2, Host.Find("UIMain/WindowWeapons(Clone)/Weapons").transform.childCount);
+            Assert.Contains("Toggle(on)", Play.Do("show UIMain/WindowWeapons(Clone)/Weapons/ItemWeaponShop(Clone)"));
+        }
+
+        [Fact]
+        public void SniperDuelLoadingAndTables()
+        {
+            Play.Start("sniperduel");
+            var pages = new List<Page>();
+            StaticType.UI.AddSubscriber(new Listener((m, p) => { if (m == Message.SetPage) pages.Add(p.Get<Page>(0)); }));
+            Host.Wait(1);
+            Assert.Equal(new[] { Page.Base, Page.Login }, pages);
+            Assert.Equal(2, ExtensionsBase.GetDatas<DataWeapons>(ReferenceType.Weapons).Items.Count);
+            Assert.Single(ExtensionsBase.GetRefs<ReferenceScenes>(ReferenceType.Scenes).Items);
+            Assert.Equal("ranks.002", ExtensionsBase.GetRefs<ReferenceRanks>(ReferenceType.Ranks).Items[1].Id);
+            SignInSniperDuel();
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
         }
 
         [Fact]
