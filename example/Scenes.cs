@@ -16,7 +16,7 @@ namespace Example
             ["hero"] = () => CommonScene.Build(),
             ["shooter"] = () => CommonScene.Build(),
             ["craft"] = () => CraftScene.Build(),
-            ["panzers"] = () => CommonScene.Build(),
+            ["panzers"] = () => PanzersScene.Build(),
             ["sniperduel"] = () => SniperDuelScene.Build(),
         };
 

@@ -94,21 +94,12 @@ namespace Tests
             Assert.Equal(2, ExtensionsBase.GetDatas<DataCubes>(ReferenceType.Cubes).Items.Count);
         }
 
-        private static void SignInSniperDuel()
-        {
-            Play.Start("sniperduel");
-            Host.Wait(1);
-            Play.Do("click UIMain/WindowLogin(Clone)/Login");
-            Play.Do("type Sniper");
-            Play.Do("click UIMain/WindowLogin(Clone)/Password");
-            Play.Do("type secret");
-            Play.Do("click UIMain/WindowLogin(Clone)/SignIn");
-        }
-
         [Fact]
         public void SniperDuelWeaponChoice()
         {
-            SignInSniperDuel();
+            Play.Start("sniperduel");
+            Host.Wait(1);
+            SignIn("Sniper");
             Play.Do("click UIMain/WindowMain(Clone)/Weapons");
             DataWeapons weapons = ExtensionsBase.GetDatas<DataWeapons>(ReferenceType.Weapons);
             Assert.Equal("weapons.sniper", weapons.Current.Id);
@@ -137,8 +128,49 @@ namespace Tests
             Assert.Equal(2, ExtensionsBase.GetDatas<DataWeapons>(ReferenceType.Weapons).Items.Count);
             Assert.Single(ExtensionsBase.GetRefs<ReferenceScenes>(ReferenceType.Scenes).Items);
             Assert.Equal("ranks.002", ExtensionsBase.GetRefs<ReferenceRanks>(ReferenceType.Ranks).Items[1].Id);
-            SignInSniperDuel();
+            SignIn("Sniper");
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
+        }
+
+        private static void SignIn(string game)
+        {
+            Play.Do("click UIMain/WindowLogin(Clone)/Login");
+            Play.Do("type " + game);
+            Play.Do("click UIMain/WindowLogin(Clone)/Password");
+            Play.Do("type secret");
+            Play.Do("click UIMain/WindowLogin(Clone)/SignIn");
+        }
+
+        [Fact]
+        public void PanzersHangar()
+        {
+            Play.Start("panzers");
+            Host.Wait(1);
+            Assert.Equal("Boat", Host.Find("ShipsLoader/Hangar").transform.GetChild(0).name);
+            SignIn("Captain");
+            Play.Do("click UIMain/WindowHangar(Clone)/Next");
+            Assert.NotNull(Host.Find("ShipsLoader/Hangar/Cutter"));
+            Assert.Equal(1, SaveKey.Unit.Get(0));
+            Play.Do("click UIMain/WindowHangar(Clone)/Next");
+            Assert.NotNull(Host.Find("ShipsLoader/Hangar/Boat"));
+            Assert.Equal(1, Host.Find("ShipsLoader/Hangar").transform.childCount);
+            Play.Do("click UIMain/WindowHangar(Clone)/Next");
+            Play.Restart("panzers");
+            Host.Wait(1);
+            Assert.NotNull(Host.Find("ShipsLoader/Hangar/Cutter"));
+        }
+
+        [Fact]
+        public void PanzersLoadingAndTables()
+        {
+            Play.Start("panzers");
+            var pages = new List<Page>();
+            StaticType.UI.AddSubscriber(new Listener((m, p) => { if (m == Message.SetPage) pages.Add(p.Get<Page>(0)); }));
+            Host.Wait(1);
+            Assert.Equal(new[] { Page.Base, Page.Login }, pages);
+            Assert.Equal("scenes.bay", ExtensionsBase.GetRefs<ReferenceScenes>(ReferenceType.Scenes).Items[0].Id);
+            Assert.Equal("ranks.002", ExtensionsBase.GetRefs<ReferenceRanks>(ReferenceType.Ranks).Items[1].Id);
+            Assert.Equal(5, StaticType.ProfileCommon.Instance<ProfilePanzers>().Serialize().Count);
         }
 
         [Fact]
