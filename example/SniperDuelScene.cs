@@ -1,4 +1,5 @@
 using CyreLor;
+using CyreLor.Duel;
 using UnityEngine;
 
 namespace Example
@@ -15,6 +16,7 @@ namespace Example
             GameObject services = CommonScene.Build<ProfileSniperDuel, ReferencesContainerSniperDuel, GameManager>("SniperDuel");
             Prefabs.Fill(services.GetComponent<ReferencesContainerSniperDuel>(), Resources.Load<TextAsset>("Data/SniperDuel/ReferencesContainerSniperDuel").text);
             services.AddComponent<AIDispatcherSniperDuel>();
+            new GameObject("Curtain").AddComponent<Curtain>().transform.position = new Vector3(0, 10, 0);
             return services;
         }
     }

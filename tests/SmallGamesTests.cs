@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CyreLor;
+using CyreLor.Duel;
 using UnityEngine;
 using Xunit;
 
@@ -171,6 +172,27 @@ namespace Tests
             Assert.Equal("scenes.bay", ExtensionsBase.GetRefs<ReferenceScenes>(ReferenceType.Scenes).Items[0].Id);
             Assert.Equal("ranks.002", ExtensionsBase.GetRefs<ReferenceRanks>(ReferenceType.Ranks).Items[1].Id);
             Assert.Equal(5, StaticType.ProfileCommon.Instance<ProfilePanzers>().Serialize().Count);
+        }
+
+        [Fact]
+        public void DuelCurtain()
+        {
+            Play.Start("sniperduel");
+            Curtain curtain = Host.Find("Curtain").GetComponent<Curtain>();
+            // The room master's calls: a timer tick of phase 3 under the 3 s pre-delay, then the wait for a new start.
+            curtain.Reaction(Message.Timer, 4f, 3);
+            curtain.Reaction(Message.Timer, 2f, 2);
+            Host.Wait(1.5f);
+            Assert.Equal(10, curtain.transform.position.y);
+            curtain.Reaction(Message.Timer, 2f, 3);
+            Host.Wait(4);
+            Assert.InRange(curtain.transform.position.y, -0.2f, 0.01f);
+            curtain.Reaction(Message.GamePhase, (int)GamePhase.WaitingForStart);
+            Assert.Equal(10, curtain.transform.position.y);
+            Animator animator = curtain.gameObject.AddComponent<Animator>();
+            Prefabs.Set(curtain, "animator", animator);
+            curtain.Reaction(Message.GamePhase, (int)GamePhase.Game);
+            Assert.Equal(1, animator.GetInteger("State"));
         }
 
         [Fact]
