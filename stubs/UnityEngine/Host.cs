@@ -226,7 +226,8 @@ namespace UnityEngine
             foreach (var c in go.GetComponents<Selectable>())
                 if (c is ITextInput && c.isActiveAndEnabled && c.IsInteractable()) { s_Focused = c; EventSystem.current?.SetSelectedGameObject(go); }
             Frame();
-            return pressed == null && clicked == null && s_Focused != (object)go.GetComponent<Selectable>() ? "nothing to click at " + path : string.Empty;
+            // A handler may have destroyed the object it ran on (a page set replaced): it was still clicked.
+            return (object)pressed == null && (object)clicked == null && s_Focused != (object)go.GetComponent<Selectable>() ? "nothing to click at " + path : string.Empty;
         }
 
         private static GameObject FindHandler<T>(GameObject start) where T : class
