@@ -5,8 +5,8 @@ namespace Example
 {
     /// <summary>
     /// The PANZERS game's first scene: the common services with the panzers' profile and its rank
-    /// and scene tables, the ship bundle beside the shared ones, and the ships loader with its
-    /// hangar point.
+    /// and scene tables, the ship bundle beside the shared ones, then the battle services, the
+    /// ships loader with its hangar and a bay to sail (Resources/Scenes/Panzers).
     /// </summary>
     public static class PanzersScene
     {
@@ -18,9 +18,7 @@ namespace Example
                 + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
                 + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
                 + "{\"type\": \"SkinsUnits\", \"path\": \"ships\"}]}");
-            GameObject loader = new GameObject("ShipsLoader");
-            new GameObject("Hangar").transform.SetParent(loader.transform);
-            Prefabs.Fill(loader.AddComponent<ShipsLoader>(), "{\"assetBundleType\": \"SkinsUnits\", \"unitPointBase\": \"Hangar\", \"baseController\": \"Animators/Hangar\"}");
+            Prefabs.Build(Resources.Load<TextAsset>("Scenes/Panzers").text);
             return services;
         }
     }

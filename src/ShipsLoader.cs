@@ -207,10 +207,16 @@ namespace CyreLor
 
         /// <summary>
         /// Input no longer reaches this loader once battle starts, so NextUnit from input stops
-        /// changing the ship.
+        /// changing the ship. ToBattle comes from the UI and from the scene manager (directly and
+        /// through the UI), so only the first one, while the hangar point is shown, selects the ship.
         /// </summary>
         private void Select()
         {
+            if (!this.unitPointBase.gameObject.activeSelf)
+            {
+                return;
+            }
+
             ExtensionsBase.RemoveSubscriber(StaticType.Input, this);
             this.unitPointBase.gameObject.SetActive(false);
 
@@ -334,6 +340,8 @@ namespace CyreLor
                 // Enemies get their own layer and team 1, and an AI with a random route.
                 unitModel.SetLayer(LayerMask.NameToLayer("Unit_Enemy"));
 
+                // The AI reads its controller and settings through the collider info when it starts.
+                unitModel.GetOrAdd<ColliderInfo>().Init();
                 AI ai = new AI(unitModel);
                 unitModel.GetComponent<IUnitController>().AI = ai;
                 AISettings aISettings = unitModel.GetOrAdd<AISettings>();

@@ -147,18 +147,65 @@ namespace Tests
         {
             Play.Start("panzers");
             Host.Wait(1);
-            Assert.Equal("Boat", Host.Find("ShipsLoader/Hangar").transform.GetChild(0).name);
+            Assert.Equal("Boat", Host.Find("Battle/Hangar").transform.GetChild(0).name);
             SignIn("Captain");
             Play.Do("click UIMain/WindowHangar(Clone)/Next");
-            Assert.NotNull(Host.Find("ShipsLoader/Hangar/Cutter"));
+            Assert.NotNull(Host.Find("Battle/Hangar/Cutter"));
             Assert.Equal(1, SaveKey.Unit.Get(0));
             Play.Do("click UIMain/WindowHangar(Clone)/Next");
-            Assert.NotNull(Host.Find("ShipsLoader/Hangar/Boat"));
-            Assert.Equal(1, Host.Find("ShipsLoader/Hangar").transform.childCount);
+            Assert.NotNull(Host.Find("Battle/Hangar/Boat"));
+            Assert.Equal(1, Host.Find("Battle/Hangar").transform.childCount);
             Play.Do("click UIMain/WindowHangar(Clone)/Next");
             Play.Restart("panzers");
             Host.Wait(1);
-            Assert.NotNull(Host.Find("ShipsLoader/Hangar/Cutter"));
+            Assert.NotNull(Host.Find("Battle/Hangar/Cutter"));
+        }
+
+        private static GameObject PanzersBattle()
+        {
+            Play.Start("panzers");
+            Host.Wait(1);
+            SignIn("Captain");
+            Play.Do("click UIMain/WindowHangar(Clone)/ToBattle");
+            Play.Do("wait 1");
+            return Host.Find("Boat");
+        }
+
+        [Fact]
+        public void PanzersBattleEntry()
+        {
+            GameObject ship = PanzersBattle();
+            Assert.Equal(new Vector3(0, 0, -20), ship.transform.position);
+            Assert.Equal(("Player", Page.Battle), (LayerMask.LayerToName(ship.layer), StaticType.UI.Instance<IUI>().CurrentPage));
+            Assert.Same(ship.transform, StaticType.GameManager.Instance<IGameManager>().Current.Transform);
+            Assert.Equal(75, ship.GetComponent<Rigidbody>().mass);
+            Assert.Equal(1.9f, ship.GetComponent<SphereCollider>().radius);
+            Assert.Equal((0.25f, true), (ship.transform.Find("Head").GetComponent<SphereCollider>().radius, ship.transform.Find("Head").GetComponent<SphereCollider>().isTrigger));
+            ISettingsContainer settings = ship.GetComponent<ShipController>().SettingsContainer;
+            Assert.Equal((10f, 3000f, 1f, 100f), (settings.GetSetting(SettingName.Speed).current, settings.GetSetting(SettingName.Accelerate).current,
+                settings.GetSetting(SettingName.Turn).current, settings.GetSetting(SettingName.HP).current));
+            Assert.NotNull(ship.GetComponent<HitPointsSystem>());
+            Assert.True(StaticType.MainCamera.Exists());
+            Assert.Equal("Unit_Enemy", LayerMask.LayerToName(Host.Find("Cutter").layer));
+        }
+
+        [Fact]
+        public void PanzersShipMovement()
+        {
+            GameObject ship = PanzersBattle();
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 1");
+            Assert.Equal(0, ship.transform.eulerAngles.y, 2);
+            Assert.InRange(ship.GetComponent<Rigidbody>().velocity.z, 10, 11);
+            Assert.InRange(ship.transform.position.z, -12, -9);
+            Play.Do("axis Horizontal 1");
+            Play.Do("wait 1");
+            Assert.InRange(ship.transform.eulerAngles.y, 5, 45);
+            Play.Do("axis Vertical 0");
+            Play.Do("axis Horizontal 0");
+            Vector3 drift = ship.GetComponent<Rigidbody>().velocity;
+            Play.Do("wait 1");
+            Assert.Equal(drift, ship.GetComponent<Rigidbody>().velocity);
         }
 
         [Fact]
