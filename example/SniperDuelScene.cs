@@ -15,6 +15,12 @@ namespace Example
         {
             GameObject services = CommonScene.Build<ProfileSniperDuel, ReferencesContainerSniperDuel, GameManager>("SniperDuel");
             Prefabs.Fill(services.GetComponent<ReferencesContainerSniperDuel>(), Resources.Load<TextAsset>("Data/SniperDuel/ReferencesContainerSniperDuel").text);
+            Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": ["
+                + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
+                + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
+                + "{\"type\": \"SkinsUnits\", \"path\": \"duelists\"}, {\"type\": \"PickUps\", \"path\": \"pickups\"}]}");
+            Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
+            services.AddComponent<SingleConnector>();
             services.AddComponent<AIDispatcherSniperDuel>();
             new GameObject("Curtain").AddComponent<Curtain>().transform.position = new Vector3(0, 10, 0);
             return services;

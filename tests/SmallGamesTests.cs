@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CyreLor;
+using CyreLor.BOTS;
 using CyreLor.Duel;
 using UnityEngine;
 using Xunit;
@@ -219,6 +220,43 @@ namespace Tests
             Assert.Equal("scenes.bay", ExtensionsBase.GetRefs<ReferenceScenes>(ReferenceType.Scenes).Items[0].Id);
             Assert.Equal("ranks.002", ExtensionsBase.GetRefs<ReferenceRanks>(ReferenceType.Ranks).Items[1].Id);
             Assert.Equal(5, StaticType.ProfileCommon.Instance<ProfilePanzers>().Serialize().Count);
+        }
+
+        [Fact]
+        public void SniperDuelBots()
+        {
+            Play.Start("sniperduel");
+            Host.Wait(1);
+            SignIn("Sniper");
+            Play.Do("click UIMain/WindowMain(Clone)/ToBattle");
+            Play.Do("wait 1");
+            // The map's target post also gets a model from the bundle; the room's bots are the AISniperDuel ones.
+            AISniperDuel[] bots = Object.FindObjectsOfType<NetObjectsDisabler>().Select(u => u.GetComponent<IUnitController>().AI).OfType<AISniperDuel>().ToArray();
+            Assert.Equal(5, bots.Length);
+            Assert.Equal(6, StaticType.Connector.Instance<IConnector>().PlayersCount);
+            foreach (AISniperDuel ai in bots)
+            {
+                Assert.True(ai.Main);
+                Assert.True(Prefabs.Get<Dictionary<AIStatus, AIBehaviour>>(ai, "aiBehaviour").ContainsKey(AIStatus.Calmness));
+            }
+        }
+
+        [Fact]
+        public void LocalAndRemoteObjects()
+        {
+            Play.Start("sniperduel");
+            Host.Wait(1);
+            SignIn("Sniper");
+            Play.Do("click UIMain/WindowMain(Clone)/ToBattle");
+            Play.Do("wait 1");
+            // A bot: its AI is set up as Main only after Init, so it counts as remote.
+            GameObject bot = Object.FindObjectsOfType<NetObjectsDisabler>().First(u => u.GetComponent<IUnitController>().AI is AISniperDuel).gameObject;
+            Assert.Equal(("Duelist[REMOTE]", "RemotePlayer"), (bot.name, LayerMask.LayerToName(bot.layer)));
+            Assert.Equal((false, true), (bot.transform.Find("Scope").gameObject.activeSelf, bot.transform.Find("Nameplate").gameObject.activeSelf));
+            GameObject player = StaticType.GameManager.Instance<IGameManager>().Current.Transform.gameObject;
+            string name = player.name;
+            player.AddComponent<NetObjectsDisabler>().Init();
+            Assert.Equal((name + "[MINE]", "LocalPlayer"), (player.name, LayerMask.LayerToName(player.layer)));
         }
 
         [Fact]
