@@ -19,6 +19,8 @@ namespace Example
                 + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
                 + "{\"type\": \"SkinsUnits\", \"path\": \"ships\"}]}");
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Panzers").text);
+            // The level loader passes ToBattle on to the scene manager, which this scene holds.
+            services.AddComponent<GameOrderLogic>();
             return services;
         }
     }

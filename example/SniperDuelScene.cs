@@ -20,6 +20,8 @@ namespace Example
                 + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
                 + "{\"type\": \"SkinsUnits\", \"path\": \"duelists\"}, {\"type\": \"PickUps\", \"path\": \"pickups\"}]}");
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
+            // The level loader passes ToBattle on to the scene manager, which this scene holds.
+            services.AddComponent<GameOrderLogic>();
             services.AddComponent<SingleConnector>();
             services.AddComponent<AIDispatcherSniperDuel>();
             new GameObject("Curtain").AddComponent<Curtain>().transform.position = new Vector3(0, 10, 0);
