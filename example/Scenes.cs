@@ -11,7 +11,7 @@ namespace Example
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
             ["mergegames"] = () => CommonScene.Build(),
-            ["crowd"] = () => CommonScene.Build(),
+            ["crowd"] = () => CrowdScene.Build(),
             ["hero"] = () => CommonScene.Build(),
             ["shooter"] = () => CommonScene.Build(),
             ["craft"] = () => CommonScene.Build(),

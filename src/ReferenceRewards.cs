@@ -35,6 +35,11 @@ namespace CyreLor
 
 		public override List<IReference> Items => items.Convert<ReferenceRewardPlace>();
 		public override IReference CreateItem(Dictionary<string, object> dictionary) => new ReferenceRewardPlace(dictionary);
+
+		public override void Save(List<IReference> list)
+		{
+			items = list.Convert<ReferenceRewardPlace>();
+		}
 	}
 
 	[Serializable]
