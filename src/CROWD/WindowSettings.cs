@@ -153,7 +153,7 @@ namespace CyreLor.CROWD
 
             // The rate-us button stays visible only until the flag is true. With no flag data its
             // state is left as it is.
-            DataBool data = ReferenceType.Strings.GetData<DataBool>(rateUsId);
+            DataBool data = ReferenceType.Bools.GetData<DataBool>(rateUsId);
             if(rateUsButton != null && data != null)
             {
                 rateUsButton.gameObject.SetActive(!data.Value);
