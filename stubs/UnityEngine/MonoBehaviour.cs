@@ -92,6 +92,24 @@ namespace UnityEngine
     {
         private static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        // The behaviour types that have been in the world and, per message, whether one of them has it.
+        private static readonly HashSet<Type> s_Types = new HashSet<Type>();
+        private static readonly Dictionary<string, bool> s_Received = new Dictionary<string, bool>();
+
+        public static void Seen(Type type)
+        {
+            if (s_Types.Add(type)) s_Received.Clear();
+        }
+
+        public static bool Received(string name)
+        {
+            if (!s_Received.TryGetValue(name, out bool any))
+            {
+                foreach (var t in s_Types) if (Find(t, name, -1) != null) { any = true; break; }
+                s_Received[name] = any;
+            }
+            return any;
+        }
 
         // argCount: 0 = a method without parameters, 1 = one parameter, -1 = either (the one-parameter form preferred).
         public static MethodInfo Find(Type type, string name, int argCount)

@@ -506,33 +506,35 @@ namespace UnityEngine
             var bounds = new Bounds[n];
             var body = new Rigidbody[n];
             var index = new int[n];
-            for (int i = 0; i < n; i++) { bounds[i] = live[i].bounds; body[i] = live[i].attachedRigidbody; index[i] = i; }
-            Array.Sort(index, (x, y) => bounds[x].min.x.CompareTo(bounds[y].min.x));
+            var lo = new Vector3[n];
+            var hi = new Vector3[n];
+            for (int i = 0; i < n; i++) { bounds[i] = live[i].bounds; lo[i] = bounds[i].min; hi[i] = bounds[i].max; body[i] = live[i].attachedRigidbody; index[i] = i; }
+            Array.Sort(index, (x, y) => lo[x].x.CompareTo(lo[y].x));
 
             var now = new Dictionary<Pair, bool>();
             var order = new List<Pair>();
             for (int ii = 0; ii < n; ii++)
             {
                 int i = index[ii];
-                float maxX = bounds[i].max.x;
+                float maxX = hi[i].x;
                 for (int jj = ii + 1; jj < n; jj++)
                 {
                     int j = index[jj];
-                    if (bounds[j].min.x > maxX) break;
+                    if (lo[j].x > maxX) break;
+                    if (lo[j].y > hi[i].y || hi[j].y < lo[i].y || lo[j].z > hi[i].z || hi[j].z < lo[i].z) continue;
                     Collider a = live[i], b = live[j];
                     Rigidbody ra = body[i], rbB = body[j];
                     if (ra != null && ReferenceEquals(ra, rbB)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool dynamicA = ra != null || a is CharacterController, dynamicB = rbB != null || b is CharacterController;
                     if (trigger ? !(dynamicA || dynamicB) : !((ra != null && !ra.isKinematic) || (rbB != null && !rbB.isKinematic))) continue;
-                    if (!bounds[i].Intersects(bounds[j])) continue;
                     if (a is SphereCollider sa && b is SphereCollider sb)
                     {
                         float r = sa.WorldRadius + sb.WorldRadius;
                         if ((sa.WorldCenter - sb.WorldCenter).sqrMagnitude > r * r) continue;
                     }
-                    else if (a is SphereCollider s1 && b.SqrDistance(s1.WorldCenter) > s1.WorldRadius * s1.WorldRadius) continue;
-                    else if (b is SphereCollider s2 && a.SqrDistance(s2.WorldCenter) > s2.WorldRadius * s2.WorldRadius) continue;
+                    else if (a is SphereCollider s1 && bounds[j].SqrDistance(s1.WorldCenter) > s1.WorldRadius * s1.WorldRadius) continue;
+                    else if (b is SphereCollider s2 && bounds[i].SqrDistance(s2.WorldCenter) > s2.WorldRadius * s2.WorldRadius) continue;
                     var key = a.GetInstanceID() < b.GetInstanceID() ? new Pair { a = a, b = b } : new Pair { a = b, b = a };
                     now[key] = trigger;
                     order.Add(key);
@@ -562,6 +564,7 @@ namespace UnityEngine
         private static void Send(Pair p, bool trigger, string phase)
         {
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
+            if (!Messages.Received(message)) return;
             Deliver(p.a, p.b, message, trigger);
             if (p.a != null && p.b != null) Deliver(p.b, p.a, message, trigger);
         }
@@ -570,6 +573,9 @@ namespace UnityEngine
         private static void Deliver(Collider self, Collider other, string message, bool trigger)
         {
             if (self == null || other == null) return;
+            Rigidbody body = self.attachedRigidbody;
+            GameObject second = body != null && body.gameObject != self.gameObject ? body.gameObject : null;
+            if (!Receives(self.gameObject, message) && (second == null || !Receives(second, message))) return;
             object arg = other;
             if (!trigger)
             {
@@ -585,12 +591,17 @@ namespace UnityEngine
                     m_Contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } },
                 };
             }
-            var targets = new List<GameObject> { self.gameObject };
-            Rigidbody body = self.attachedRigidbody;
-            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
+            var targets = second == null ? new[] { self.gameObject } : new[] { self.gameObject, second };
             foreach (var go in targets)
                 foreach (var c in go.m_Components.ToArray())
                     if (c is MonoBehaviour mb && !mb.m_Destroyed && mb.m_Awoken) Messages.Call(mb, message, arg);
+        }
+
+        private static bool Receives(GameObject go, string message)
+        {
+            foreach (var c in go.m_Components)
+                if (c is MonoBehaviour mb && !mb.m_Destroyed && mb.m_Awoken && Messages.Find(mb.GetType(), message, -1) != null) return true;
+            return false;
         }
     }
 }

@@ -199,7 +199,7 @@ namespace UnityEngine
             Serial.Normalize(c);
             c.m_GameObject = go;
             go.m_Components.Add(c);
-            if (c is MonoBehaviour mb && !go.m_IsAsset) behaviours.Add(mb);
+            if (c is MonoBehaviour mb && !go.m_IsAsset) { behaviours.Add(mb); Messages.Seen(type); }
             c.OnAdded();
             return c;
         }
