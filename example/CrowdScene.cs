@@ -18,13 +18,15 @@ namespace Example
         public static GameObject Build()
         {
             GameObject services = CommonScene.Build<ProfileCrowd, ReferencesContainerCrowd, GameManagerCrowd>("Crowd");
+            // The round is played in this scene: no scene manager, so no order logic to ask it for a level.
+            Object.DestroyImmediate(services.GetComponent<GameOrderLogic>());
             SerializedFields(services.GetComponent<ReferencesContainerCrowd>(), "units", "longs", "purchases");
 
             GameManagerCrowd gameManager = services.GetComponent<GameManagerCrowd>();
             Prefabs.Fill(gameManager, @"{""materials"": [""Materials/Teams/0"", ""Materials/Teams/1"", ""Materials/Teams/2"", ""Materials/Teams/3"",
                 ""Materials/Teams/4"", ""Materials/Teams/5"", ""Materials/Teams/6"", ""Materials/Teams/7"", ""Materials/Teams/8"", ""Materials/Teams/9""],
                 ""effects"": [0, 1, 2, 3, 4, 5, 6, 7, 8, 9], ""timeSounds"": [11, 12, 13, 14], ""dataLongsUnitsUnlock"": [""longs.unlock.police""],
-                ""priceBattleCompleteAds"": {""placementId"": ""interstitial"", ""resourceType"": ""Resources"", ""resourceId"": ""resources.gold"", ""requirement"": {}}}");
+                ""priceBattleCompleteAds"": {""placementId"": ""video"", ""resourceType"": ""Resources"", ""resourceId"": ""resources.gold"", ""requirement"": {}}}");
             string[] colors = Colors.Split(' ');
             for (int i = 0; i < colors.Length; i++)
             {
