@@ -92,8 +92,6 @@ namespace CyreLor
 
         public override void Reaction(Message message, params object[] parameters)
         {
-            base.Reaction(message, parameters);
-
             switch (message)
             {
                 case Message.ProfileLoaded:
@@ -229,6 +227,10 @@ namespace CyreLor
                 default:
                     break;
             }
+
+            // After the switch, so on ProfileLoaded this game's own daily check (which also resets
+            // the daily wins) sees the day before the base check stores it.
+            base.Reaction(message, parameters);
         }
         protected override void Awake()
         {
