@@ -11,9 +11,9 @@ namespace Example
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
             ["common"] = () => CommonScene.Build(),
-            ["mergegames"] = () => CommonScene.Build(),
+            ["mergegames"] = () => MergeGamesScene.Build(),
             ["crowd"] = () => CrowdScene.Build(),
-            ["hero"] = () => CommonScene.Build(),
+            ["hero"] = () => HeroScene.Build(),
             ["shooter"] = () => CommonScene.Build(),
             ["craft"] = () => CommonScene.Build(),
             ["panzers"] = () => CommonScene.Build(),
