@@ -1,13 +1,14 @@
 using System.Text.Json;
 using CyreLor;
+using CyreLor.Purchasing;
 using UnityEngine;
 
 namespace Example
 {
     /// <summary>
     /// The CROWD game's first scene: the common services with the crowd's profile, tables and game
-    /// manager, then the bot dispatcher and its pool, the colliders container, input, navigation,
-    /// the top-down camera and the spawn points of the arena (team 0 at its centre, the neutral grid
+    /// manager, then the bot dispatcher and its pool, the colliders container, the store listener,
+    /// input, navigation, the top-down camera and the spawn points of the arena (team 0 at its centre, the neutral grid
     /// around it).
     /// </summary>
     public static class CrowdScene
@@ -38,6 +39,7 @@ namespace Example
             pool.SetActive(false);
             Prefabs.Set(services.AddComponent<AIDispatcherSingle>(), "poolParent", pool.transform);
             services.AddComponent<ColliderInfoContainer>();
+            services.AddComponent<InAppListener>();
             services.AddComponent<NavigationSystemUNavMesh>();
             Prefabs.Fill(services.AddComponent<InputController>(), @"{""debug"": false, ""sendAimer"": false, ""axisAsDictionary"": true,
                 ""axisesEnums"": [""Horizontal"", ""Vertical""], ""buttonsEnums"": []}");

@@ -281,9 +281,14 @@ namespace CyreLor
 
         private void EndGame()
         {
-            // Without the offer, bonus followers last only one round.
+            // Without the offer, bonus followers last only one round. The round's gang stays until
+            // the hangar, so this change does not rebuild the lobby gang.
             if (dataOfferPurchase.Count <= 0)
+            {
+                dataPeoplesBonus.OnChangedItem -= UpdateUnit;
                 dataPeoplesBonus.Set(0);
+                dataPeoplesBonus.OnChangedItem += UpdateUnit;
+            }
 
             // Clearing current makes the next SetCurrent rebuild and respawn at the default point.
             current = null;
