@@ -28,6 +28,10 @@ namespace Tests
         private static List<GameObject> Gang => Prefabs.Get<List<GameObject>>(Manager, "currentGameObjects");
         private static List<PlayerCrowd> Players => Object.FindObjectsOfType<PlayerCrowd>().ToList();
         private static PlayerCrowd Me => Players.First(p => p.Controller.IsMine);
+        private static Dictionary<int, int> Teams => Prefabs.Get<Dictionary<int, int>>(Dispatcher, "teams");
+        private static List<ColliderInfo> Pool => Prefabs.Get<List<ColliderInfo>>(Dispatcher, "pool");
+        private static List<AI> Bots => Prefabs.Get<List<AI>>(Dispatcher, "bots");
+        private static List<PlayerCrowd> Others => Players.Where(p => !p.Controller.IsMine).OrderBy(p => p.Team).ToList();
         private static string Show(string path) => Play.Do("show UIMain/" + path);
         private static TMPro.TMP_Text Text(string path) => Host.Find("UIMain/" + path).GetComponent<TMPro.TMP_Text>();
         private static bool Active(string path) => Host.Find("UIMain/" + path).activeInHierarchy;
@@ -47,6 +51,15 @@ namespace Tests
             Lobby();
             Play.Do("click UIMain/WindowMainMenu(Clone)/Play");
             Play.Do("wait 0.1");
+        }
+
+        /// <summary>Frames until the nine bot crowds are on the field.</summary>
+        private static void WaitBots()
+        {
+            for (int i = 0; i < 300 && Players.Count < 10; i++)
+            {
+                Host.Frame();
+            }
         }
 
         [Fact]
@@ -160,6 +173,119 @@ namespace Tests
             Play.Do("click UIMain/WindowMainMenu(Clone)/Play");
             Play.Do("wait 0.1");
             Assert.Empty(Object.FindObjectsOfType<UnitGift>());
+        }
+    
+        [Fact]
+        public void RoundEndAndAdPacing()
+        {
+            Lobby();
+            Long("longs.peoples.bonus").Set(2);
+            Long("longs.sessions").Set(5);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Play");
+            Play.Do("wait 0.1");
+            Assert.NotEqual(0, Resource("resources.time.offer").Value);
+            GameObject leader = Gang[0];
+            Listener ui = Listener.On(StaticType.UI);
+            Play.Do("key Escape");
+            Assert.True(Active("WindowExit(Clone)"));
+            Play.Do("click UIMain/WindowExit(Clone)/Exit");
+            Play.Do("wait 1");
+            Assert.Equal(0, Long("longs.peoples.bonus").Value);
+            Assert.True(leader == null);
+            Assert.Equal(5, Gang.Count);
+            Assert.True(Active("WindowMainMenu(Clone)"));
+            Assert.Equal(1, Resource("resources.resultCloseCount").Value);
+            for (int i = 0; i < 5; i++)
+            {
+                StaticType.UI.Reaction(Message.ToHangar, false);
+                Play.Do("wait 0.1");
+            }
+            Assert.Equal(6, Resource("resources.resultCloseCount").Value);
+            Assert.Single(ui.Heard.Zip(ui.Parameters), h => h.First == Message.RequestPage && h.Second.Get<Page>(0) == Page.GetADSFree);
+            ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.citygangs.removeads").Final(Payer, "t1");
+            StaticType.UI.Reaction(Message.ToHangar, false);
+            Assert.Equal(6, Resource("resources.resultCloseCount").Value);
+        }
+    
+        [Fact]
+        public void BotPopulation()
+        {
+            Lobby();
+            Resource("resources.experience").Set(10000);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Play");
+            WaitBots();
+            Assert.Equal(1000f, Prefabs.Get<Clamper>(Dispatcher, "maxNeutralsCount").current);
+            Assert.Equal(330f, Prefabs.Get<Clamper>(Dispatcher, "maxNeutralsOnScene").current);
+            Assert.Equal(967, Pool.Count);
+            Play.Do("wait 0.2");
+            List<PlayerCrowd> bots = Others;
+            Assert.Equal(Enumerable.Range(1, 9), bots.Select(b => b.Team));
+            string[] nicks = { "Boss", "Tiger", "Rocket", "Shadow", "Viper", "Ghost", "Maverick", "Blaze", "Storm" };
+            Assert.All(bots, b => Assert.Contains(b.Nick, nicks));
+            Assert.All(bots, b => Assert.True(Prefabs.Get<List<Transform>>(b.Recruiter, "points").Count >= b.Rank.Level - 1));
+            Assert.Contains(bots, b => b.Rank.Level > 1);
+            Assert.All(bots, b => Assert.NotEqual(Unit("units.default"), Prefabs.Get<DataUnitCrowd>(b.GetComponent<ColliderInfo>().Customizer, "dataUnit")));
+        }
+
+        [Fact]
+        public void NeutralRefill()
+        {
+            Lobby();
+            Prefabs.Get<Clamper>(Dispatcher, "maxNeutralsOnScene").current = 100;
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Play");
+            WaitBots();
+            Assert.Equal(990, Pool.Count);
+            int most = 0;
+            for (int i = 0; i < 300; i++)
+            {
+                Host.Frame();
+                most = Mathf.Max(most, Teams[-1]);
+            }
+            Assert.Equal(100, most);
+            Assert.InRange(Teams[-1], 95, 100);
+        }
+
+        [Fact]
+        public void RegisterABot()
+        {
+            Round();
+            WaitBots();
+            ColliderInfo bot = Others[0].GetComponent<ColliderInfo>();
+            Assert.StartsWith("Bot[unit]; Team: 1; Number: ", bot.name);
+            var gang = (AIGangs)bot.AI;
+            Assert.InRange(gang.AgressionCount, 60, 100);
+            Assert.Equal(7f, gang.AttackDistance);
+            Assert.True(gang.Main);
+            Assert.InRange(gang.Spawns.Count, 1, 3);
+            Assert.All(gang.Spawns, s => Assert.True(Vector3.Distance(s.position, bot.transform.position) < 30));
+            Assert.Equal(LayerMask.NameToLayer("Player_1"), bot.Attacker.gameObject.layer);
+            AI neutral = Bots.First(b => b.Neutral && b.Owner == null);
+            Assert.Equal(3f, neutral.AttackDistance);
+            Assert.Equal(LayerMask.NameToLayer("Neutral"), neutral.GameObject.layer);
+            Assert.Contains("; Team: -1; ", neutral.GameObject.name);
+        }
+
+        [Fact]
+        public void RoundCleanupAndTeamTransfer()
+        {
+            Round();
+            WaitBots();
+            int neutrals = Teams[-1], mine = Teams[0];
+            Dispatcher.Kill(new Vector3(50, 0, 50));
+            Assert.Equal(neutrals + 10, Teams[-1]);
+            AI dropped = Bots.Last();
+            Assert.True(Vector3.Distance(dropped.GameObject.transform.position, new Vector3(50, 0, 50)) <= 2);
+            Me.Recruiter.SetMine(dropped.ColliderInfo, false);
+            Assert.Equal(neutrals + 9, Teams[-1]);
+            Assert.Equal(mine + 1, Teams[0]);
+            StaticType.UI.Reaction(Message.GamePhase, GamePhase.Result);
+            Assert.All(Bots, b => Assert.False(b.Enabled || b.PController.Enabled));
+            StaticType.UI.Reaction(Message.RequestPage, Page.Base);
+            Play.Do("wait 0.1");
+            Assert.Empty(Bots);
+            Assert.Empty(Pool);
+            Assert.Empty(Players);
+            Assert.Equal(5, Gang.Count);
         }
     }
 }
