@@ -287,5 +287,143 @@ namespace Tests
             Assert.Empty(Players);
             Assert.Equal(5, Gang.Count);
         }
+    
+        /// <summary>Ten free neutrals dropped at a point, as a kill drops them.</summary>
+        private static List<AI> Drop(Vector3 position)
+        {
+            Dispatcher.Kill(position);
+            return Bots.Skip(Bots.Count - 10).ToList();
+        }
+
+        [Fact]
+        public void BotTargeting()
+        {
+            Round();
+            WaitBots();
+            AI neutral = Bots.First(b => b.Neutral && b.Owner == null);
+            Assert.True(neutral.Search(false));
+            PlayerCrowd hunter = Others[0];
+            var gang = (AIGangs)hunter.GetComponent<ColliderInfo>().AI;
+            foreach (AI unit in Drop(hunter.transform.position))
+            {
+                hunter.Recruiter.SetMine(unit.ColliderInfo, false);
+            }
+            Assert.True(gang.Search(true));
+            PlayerCrowd prey = Prefabs.Get<Transform>(gang, "targetTransform").GetComponent<PlayerCrowd>();
+            Assert.True(prey.Count < hunter.Count);
+            Assert.Contains(prey.OnChange.GetInvocationList(), d => d.Target == gang);
+            foreach (AI unit in Drop(prey.transform.position).Concat(Drop(prey.transform.position)))
+            {
+                prey.Recruiter.SetMine(unit.ColliderInfo, false);
+            }
+            Assert.DoesNotContain(prey.OnChange.GetInvocationList(), d => d.Target == gang);
+            Assert.Null(Prefabs.Get<AIActionBase>(gang, "currentAction"));
+        }
+
+        [Fact]
+        public void RecruitOnTouch()
+        {
+            Round();
+            WaitBots();
+            List<PlayerCrowd> lone = Others.Where(p => p.Count == 1 && !p.IsDead).ToList();
+            List<AI> neutrals = Drop(new Vector3(70, 0, -70));
+            Assert.All(neutrals, n => Assert.Null(n.ColliderInfo.Attacker.Recruiter));
+            lone[0].transform.position = new Vector3(75, 0, 75);
+            Play.Do("wait 0.2");
+            neutrals[0].GameObject.transform.position = new Vector3(76, 0, 75);
+            neutrals[1].GameObject.transform.position = new Vector3(74, 0, 75);
+            Play.Do("wait 0.1");
+            Assert.Equal(2, lone[0].Count);
+            Assert.Single(neutrals, n => n.Owner == lone[0].Controller);
+            Me.transform.position = new Vector3(-70, 0, 70);
+            Play.Do("wait 0.2");
+            int count = Me.Count;
+            PlayerCrowd taken = Others.First(p => p.Count == 1 && !p.IsDead);
+            taken.transform.position = new Vector3(-70, 0, 71);
+            Play.Do("wait 0.1");
+            Assert.True(taken.IsDead);
+            Assert.Same(Me.Controller, taken.GetComponent<ColliderInfo>().AI.Owner);
+            Assert.False(Me.IsDead);
+            Assert.True(Me.Count > count);
+        }
+
+        [Fact]
+        public void UnitLinks()
+        {
+            Round();
+            ColliderInfo leader = Gang[0].GetComponent<ColliderInfo>(), follower = Gang[1].GetComponent<ColliderInfo>();
+            Assert.Same(Me, leader.Player);
+            Assert.Same(leader.transform.Find("AttackSphere").GetComponent<Attacker>(), leader.Attacker);
+            Assert.Same(leader, StaticType.CollidersContainer.Instance<IColliderInfoContainer>().GetInfo(leader.Attacker.GetComponent<Collider>()));
+            Assert.Same(leader.GetComponent<PController>(), leader.PController);
+            Assert.Same(leader.GetComponent<SettingsContainer>(), leader.SettingsContainer);
+            Assert.Null(leader.AI);
+            Assert.Same(follower.PController.AI, follower.AI);
+            Assert.Equal("unit_model(Clone)", leader.Model.name);
+            Assert.Same(leader.Model.GetComponent<CustomizerCrowd>(), leader.Customizer);
+        }
+
+        [Fact]
+        public void CrowdPlayer()
+        {
+            Lobby();
+            Long("longs.kills.session").Set(3);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Play");
+            Play.Do("wait 0.1");
+            Assert.Equal(new Vector3(0, 5.5f, 0), Me.Root.localPosition);
+            Assert.Same(Gang[0].GetComponent<ColliderInfo>().Model.transform, Me.Root.parent);
+            ColorUtility.TryParseHtmlString("#2F7FFF", out Color blue);
+            Assert.Equal(blue, Me.Color);
+            Assert.Equal("Player_0", Me.Nick);
+            Assert.Equal(0, Long("longs.kills.session").Value);
+            Listener ui = Listener.On(StaticType.UI);
+            foreach (AI unit in Drop(Vector3.zero).Take(5))
+            {
+                Me.Recruiter.SetMine(unit.ColliderInfo, false);
+            }
+            Assert.Equal(10, Me.Count);
+            Assert.Equal(9f / 199f, ui.Parameters[ui.Heard.IndexOf(Message.Zoom)].Get<float>(0), 4);
+            Assert.Single(ui.Heard, m => m == Message.Zoom);
+        }
+
+        [Fact]
+        public void RankPlaceDeathFinal()
+        {
+            Round();
+            WaitBots();
+            Analytics analytics = Analytics.Record();
+            Prefabs.Set(Me, "analitycs", analytics);
+            Assert.Equal(Mathf.Clamp(Me.Position, 1, 4), Me.Reward.Place);
+            Me.Final(true);
+            Assert.Equal(Me.Count, Long("longs.peoples.max").Value);
+            Assert.StartsWith("player_run_finish timeout," + Me.Count + ",-1,0,", analytics.Sent.Last());
+            List<AI> followers = Gang.Skip(1).Select(g => g.GetComponent<ColliderInfo>().AI).ToList();
+            Listener ui = Listener.On(StaticType.UI);
+            Me.SetDead(Others[0]);
+            Assert.All(followers, f => Assert.Null(f.Owner));
+            Assert.Equal(1, Me.Count);
+            Assert.Equal(-1, Me.Reward.Place);
+            Assert.Equal(0, ui.Parameters[ui.Heard.IndexOf(Message.Disconnected)].Get<int>(0));
+            Assert.True(Active("WindowOwnKilled(Clone)"));
+        }
+
+        [Fact]
+        public void OwnCrowdEliminated()
+        {
+            Round();
+            WaitBots();
+            PlayerCrowd killer = Others[2];
+            Me.SetDead(killer);
+            Assert.Equal(killer.Nick, Text("WindowOwnKilled(Clone)/Killer").text);
+            Assert.Equal(killer.Color, Text("WindowOwnKilled(Clone)/Killer").color);
+            Assert.Equal(Me.Position.ToString(), Text("WindowOwnKilled(Clone)/Position").text);
+            Assert.Equal("10", Text("WindowOwnKilled(Clone)/Reward/Amount").text);
+            double gold = Resource("resources.gold").Value;
+            Play.Do("click UIMain/WindowOwnKilled(Clone)/Ok");
+            Play.Do("wait 1");
+            Assert.Equal(gold + 10, Resource("resources.gold").Value);
+            Assert.True(Active("WindowMainMenu(Clone)"));
+            Assert.Equal(5, Gang.Count);
+        }
     }
 }
