@@ -425,5 +425,87 @@ namespace Tests
             Assert.True(Active("WindowMainMenu(Clone)"));
             Assert.Equal(5, Gang.Count);
         }
+    
+        [Fact]
+        public void SkinAMember()
+        {
+            Lobby();
+            CustomizerCrowd customizer = Gang[1].GetComponent<ColliderInfo>().Customizer;
+            var body = customizer.GetComponentInChildren<SkinnedMeshRenderer>();
+            GameObject source = Prefabs.Spawn("Prefabs/Units/unit_model");
+            var skin = source.GetComponentInChildren<SkinnedMeshRenderer>();
+            skin.sharedMesh = Resources.Load<Mesh>("Meshes/Units/ninja");
+            Unit("units.ninja").Reference.Skin = skin;
+            Material material = Resources.Load<Material>("Materials/Units/ninja");
+            customizer.SetData(Unit("units.ninja"), material);
+            Assert.Equal(new[] { material, material }, body.sharedMaterials);
+            Assert.Same(skin.sharedMesh, body.sharedMesh);
+            Assert.Equal(new[] { customizer.transform.Find("Hips"), customizer.transform.Find("Hips/Spine") }, body.bones);
+            skin.bones[1].name = "Chest";
+            customizer.SetData(Unit("units.ninja"), material);
+            Assert.Same(customizer.transform.Find("Hips/Spine"), body.bones[1]);
+            customizer.SetMaterial(Resources.Load<Material>("Materials/Units/police"));
+            Assert.All(body.sharedMaterials, m => Assert.Equal("police", m.name));
+        }
+
+        [Fact]
+        public void PlaceReward()
+        {
+            Lobby();
+            ReferenceRewardPlace reward = ReferenceType.Rewards.GetRefs<ReferenceRewardsPlace>().ItemsByPlace[1];
+            double gold = Resource("resources.gold").Value;
+            Assert.False(reward.Get(Payer, false, null));
+            Assert.Equal(gold + 100, Resource("resources.gold").Value);
+            bool? result = null;
+            Assert.True(reward.Get(Payer, true, r => result = r));
+            Play.Do("wait 0.5");
+            Assert.True(result);
+            Assert.Equal(gold + 200, Resource("resources.gold").Value);
+            reward.Get(Payer, true, null);
+            FakeAds.FailNext = true;
+            reward.Get(Payer, true, r => result = r);
+            Play.Do("wait 0.5");
+            Assert.False(result);
+            Assert.Equal(gold + 200, Resource("resources.gold").Value);
+        }
+
+        [Fact]
+        public void CrowdMovement()
+        {
+            Round();
+            var controller = Gang[0].GetComponent<TopDownPController>();
+            Transform interpolator = controller.Model.transform.parent;
+            Assert.Equal("interpolator", interpolator.name);
+            Assert.Equal(3.5f, interpolator.GetComponent<SphereCollider>().radius);
+            Assert.Equal(LayerMask.NameToLayer("PlayerObstacle"), interpolator.gameObject.layer);
+            Play.Do("axis Horizontal 1");
+            Play.Do("wait 0.5");
+            Vector3 velocity = controller.Rigidbody.velocity;
+            Assert.Equal(10f, velocity.magnitude, 3);
+            Assert.Equal(0f, velocity.y);
+            Assert.True(controller.transform.position.x > interpolator.position.x);
+            Assert.Equal(1f, controller.Model.GetComponent<Animator>().GetFloat("Speed_f"));
+        }
+
+        [Fact]
+        public void SkinData()
+        {
+            Lobby();
+            Assert.Same(Unit("units.default"), Units.Current);
+            Assert.Same(Unit("units.neutral"), Units.Neutral);
+            Assert.True(Unit("units.default").Available(Payer));
+            Assert.False(Unit("units.police").Available(Payer));
+            Assert.False(Unit("units.ninja").Available(Payer));
+            Units.Current = Unit("units.police");
+            Assert.Single(Units.Items, u => ((DataUnitCrowd)u).Used);
+            Assert.Same(Unit("units.police"), Units.Current);
+            Long("longs.unlock.police").Set(100);
+            Assert.True(Unit("units.police").Available(Payer));
+            ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.citygangs.skins.ninja").Final(Payer, "t1");
+            Assert.True(Unit("units.ninja").Available(Payer));
+            Assert.True(Unit("units.ninja").Bought);
+            var inScene = new List<DataUnitCrowd> { Unit("units.neutral"), Unit("units.default"), Unit("units.police") };
+            Assert.Same(Unit("units.ninja"), Units.GetRandom(inScene));
+        }
     }
 }
