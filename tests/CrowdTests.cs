@@ -4,6 +4,7 @@ using CyreLor;
 using CyreLor.BOTS;
 using CyreLor.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -506,6 +507,140 @@ namespace Tests
             Assert.True(Unit("units.ninja").Bought);
             var inScene = new List<DataUnitCrowd> { Unit("units.neutral"), Unit("units.default"), Unit("units.police") };
             Assert.Same(Unit("units.ninja"), Units.GetRandom(inScene));
+        }
+    
+        [Fact]
+        public void MainMenu()
+        {
+            Lobby();
+            // The sale runs 24 hours on the device clock from the first look at the offer.
+            Assert.Matches("^(24:00:00|23:59:[0-5][0-9])$", Text("WindowMainMenu(Clone)/Offer/Time").text);
+            Assert.True(Active("WindowMainMenu(Clone)/Offer"));
+            Assert.True(Active("WindowMainMenu(Clone)/Bonus"));
+            Assert.True(Active("WindowMainMenu(Clone)/FreeAds"));
+            Long("longs.peoples.max").Set(42);
+            Long("longs.wins.daily").Set(1);
+            Long("longs.peoples.bonus").Set(10);
+            Assert.False(Active("WindowMainMenu(Clone)/Bonus"));
+            ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.citygangs.removeads").Final(Payer, "t1");
+            Assert.False(Active("WindowMainMenu(Clone)/FreeAds"));
+            Listener ui = Listener.On(StaticType.UI);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Nick");
+            Assert.Equal(new object[] { Page.EditUserName, Page.Base }, ui.Parameters[ui.Heard.IndexOf(Message.SetPage)]);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Settings");
+            Play.Do("click UIMain/WindowSettingsCrowd(Clone)/Close");
+            Assert.Equal("42", Text("WindowMainMenu(Clone)/Rank").text);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Skins");
+            Play.Do("click UIMain/WindowSkins(Clone)/Close");
+            Play.Do("wait 1");
+            Assert.True(Active("WindowRateUs"));
+        }
+
+        [Fact]
+        public void Settings()
+        {
+            Lobby();
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Settings");
+            Assert.Equal("c_version: " + StaticType.DevelopmentInfo.Instance<IDevelopmentInfo>().Version, Text("WindowSettingsCrowd(Clone)/Version").text);
+            Assert.Equal(ReferenceType.Strings.GetData<DataString>("strings.login").Value, Text("WindowSettingsCrowd(Clone)/Nick").text);
+            Assert.Equal("c_id: 0", Text("WindowSettingsCrowd(Clone)/Id").text);
+            Assert.True(Active("WindowSettingsCrowd(Clone)/RateUs"));
+            Assert.True(Active("WindowSettingsCrowd(Clone)/FreeAds"));
+            Play.Do("click UIMain/WindowSettingsCrowd(Clone)/Close");
+            ReferenceType.Bools.GetData<DataBool>("bools.rateUs").Set(true);
+            ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.citygangs.removeads").Final(Payer, "t1");
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Settings");
+            Assert.False(Active("WindowSettingsCrowd(Clone)/RateUs"));
+            Assert.False(Active("WindowSettingsCrowd(Clone)/FreeAds"));
+        }
+
+        [Fact]
+        public void Exit()
+        {
+            Lobby();
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Exit");
+            Assert.True(Active("WindowExit(Clone)"));
+            StaticType.UI.Reaction(Message.SetPage, Page.Settings);
+            Assert.True(Active("WindowExit(Clone)"));
+            Play.Do("click UIMain/WindowExit(Clone)/Cancel");
+            Play.Do("wait 1");
+            Assert.False(Active("WindowExit(Clone)"));
+            Assert.True(Active("WindowMainMenu(Clone)"));
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Exit");
+            Play.Do("click UIMain/WindowExit(Clone)/Exit");
+            Play.Do("wait 1");
+            var prompt = new System.IO.StringWriter();
+            Host.Run(new System.IO.StringReader("show UIMain"), prompt);
+            Assert.Equal("", prompt.ToString());
+        }
+    
+        [Fact]
+        public void RoundResults()
+        {
+            Lobby();
+            Prefabs.Set(Manager, "timer", 2);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Play");
+            WaitBots();
+            Others[0].SetDead(Others[1]);
+            Play.Do("wait 1.2");
+            ItemTopRating[] rows = Host.Find("UIMain/WindowResult(Clone)/Top").GetComponentsInChildren<ItemTopRating>(true);
+            Assert.Equal(10, rows.Length);
+            Assert.Equal(Enumerable.Range(1, 10).Select(i => i.ToString()), rows.Select(r => r.transform.Find("Place/Text").GetComponent<TMPro.TMP_Text>().text));
+            ColorUtility.TryParseHtmlString("#EBBE14", out Color gold1);
+            Assert.Equal(gold1, rows[0].transform.Find("Place/Text").GetComponent<TMPro.TMP_Text>().color);
+            Assert.True(rows[9].transform.Find("Death").gameObject.activeSelf);
+            Assert.False(rows[9].transform.Find("Place").gameObject.activeSelf);
+            int place = Me.Position;
+            Assert.Equal(place <= 3 ? 1 : 0, Long("longs.wins.daily").Value);
+            double gold = Resource("resources.gold").Value;
+            FakeAds.FailNext = true;
+            Play.Do("click UIMain/WindowResult(Clone)/Double");
+            Play.Do("wait 1");
+            Assert.Equal("warning_text_no_video", Text("PanelWarning/Panel/Text").text);
+            Assert.True(Active("WindowResult(Clone)"));
+            Assert.Equal(gold, Resource("resources.gold").Value);
+            double reward = Me.Reward.Amount;
+            Play.Do("click UIMain/WindowResult(Clone)/Double");
+            Play.Do("wait 1");
+            Assert.Equal(gold + 2 * reward, Resource("resources.gold").Value);
+            // Back in the lobby; a win today brings the rate-us question up first.
+            Assert.True(Active(place <= 3 ? "WindowRateUs" : "WindowMainMenu(Clone)"));
+            Assert.Equal(0, Resource("resources.resultCloseCount").Value);
+        }
+
+        [Fact]
+        public void RankUpAndToasts()
+        {
+            Round();
+            WaitBots();
+            IRank rank = StaticType.RankSystem.Instance<IRankSystem>().GetRank(1);
+            StaticType.UI.Reaction(Message.RequestPage, Page.LevelUp, rank);
+            Assert.Equal("rank_2", Host.Find("UIMain/WindowRankUp(Clone)/Rank").GetComponent<Image>().sprite.name);
+            Assert.Equal("+100", Text("WindowRankUp(Clone)/Reward/Amount").text);
+            PlayerCrowd killer = Others[0], killed = Others[1];
+            StaticType.UI.Reaction(Message.RequestPage, Page.Congratulation, killer, killed);
+            Assert.Equal(killed.Nick + "caption_kill_to", Text("WindowInformer(Clone)/Top").text);
+            Assert.Equal((killer.Nick, killer.Color), (Text("WindowInformer(Clone)/Bottom").text, Text("WindowInformer(Clone)/Bottom").color));
+            StaticType.UI.Reaction(Message.RequestPage, Page.Congratulation, Me);
+            Assert.Equal(("caption_killed", Color.red), (Text("WindowInformer(Clone)/Top").text, Text("WindowInformer(Clone)/Top").color));
+            Assert.False(Active("WindowInformer(Clone)/Icon"));
+            Play.Do("wait 2.1");
+            Assert.False(Active("WindowInformer(Clone)"));
+            StaticType.UI.Reaction(Message.SetPage, Page.TimeInformer, "label_sec", Color.green, 3);
+            Play.Do("wait 2.5");
+            Assert.Equal(("label_sec", Color.green), (Text("WindowTimeInformer(Clone)/Text").text, Text("WindowTimeInformer(Clone)/Text").color));
+            Play.Do("wait 0.6");
+            Assert.False(Active("WindowTimeInformer(Clone)"));
+            StaticType.UI.Reaction(Message.SetPage, Page.GlobalMap);
+            var blinks = new List<Color>();
+            for (int i = 0; i < 3; i++)
+            {
+                blinks.Add(Text("PanelNewIsland(Clone)/Caption").color);
+                Play.Do("wait 0.4");
+            }
+            Assert.Equal(new[] { Color.white, Color.red, Color.white }, blinks);
+            Play.Do("wait 2");
+            Assert.False(Active("PanelNewIsland(Clone)"));
         }
     }
 }
