@@ -642,5 +642,66 @@ namespace Tests
             Play.Do("wait 2");
             Assert.False(Active("PanelNewIsland(Clone)"));
         }
+    
+        private static List<string> Cards(Transform content) => content.Cast<Transform>().Select(t => Prefabs.Get<DataUnitCrowd>(t.GetComponent<ItemSkin>(), "dataUnit").ReferenceId).ToList();
+
+        [Fact]
+        public void SkinsShop()
+        {
+            Lobby();
+            Listener ui = Listener.On(StaticType.UI);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Skins");
+            Transform content = Host.Find("UIMain/WindowSkins(Clone)/Scroll/Content").transform;
+            Assert.Equal(new[] { "units.default", "units.police", "units.ninja", "units.neutral" }, Cards(content));
+            Assert.True(content.GetChild(0).GetComponent<Toggle>().isOn);
+            Assert.False(Active("WindowMainMenu(Clone)"));
+            var scroll = Host.Find("UIMain/WindowSkins(Clone)/Scroll").GetComponent<ScrollRect>();
+            for (int i = 0; i < 5; i++)
+            {
+                Play.Do("click UIMain/WindowSkins(Clone)/Right");
+                Play.Do("wait 0.5");
+            }
+            Assert.Equal(1f, scroll.horizontalNormalizedPosition);
+            Assert.Equal("units.neutral.name".Translate(), Text("WindowSkins(Clone)/Name").text);
+            content.GetChild(1).GetComponent<Button>().onClick.Invoke();
+            Assert.True(Active("WindowSkins(Clone)/Informer/ItemSkinInformer(Clone)/Locked"));
+            Assert.Equal("0/100", Text("WindowSkins(Clone)/Informer/ItemSkinInformer(Clone)/Locked/Text").text);
+            Assert.False(Active("WindowSkins(Clone)/Unlock"));
+            content.GetChild(2).GetComponent<Button>().onClick.Invoke();
+            Assert.True(Active("WindowSkins(Clone)/Unlock"));
+            FakeStore.PayNextPurchase = true;
+            Play.Do("click UIMain/WindowSkins(Clone)/Unlock");
+            Play.Do("wait 0.5");
+            Assert.True(Unit("units.ninja").Available(Payer));
+            Assert.Equal(new[] { "units.default", "units.ninja", "units.police", "units.neutral" }, Cards(content));
+            Assert.False(Active("WindowSkins(Clone)/Unlock"));
+            Assert.True(Active("WindowSkins(Clone)/Informer/ItemSkinInformer(Clone)/Selected"));
+            for (int i = 0; i < 3; i++)
+            {
+                Play.Do("click UIMain/WindowSkins(Clone)/Close");
+                Play.Do("wait 0.5");
+                // The bought skin is announced on the way back.
+                Play.Do("click UIMain/WindowSkinUnlocked(Clone)/Ok");
+                Play.Do("click UIMain/WindowMainMenu(Clone)/Skins");
+            }
+            Assert.Equal(3, Resource("resources.skinCloseCount").Value);
+            Assert.Single(ui.Heard.Zip(ui.Parameters), h => h.First == Message.RequestPage && h.Second.Get<Page>(0) == Page.GetADSFree);
+        }
+
+        [Fact]
+        public void SelectSkin()
+        {
+            Lobby();
+            Long("longs.unlock.police").Set(100);
+            Play.Do("click UIMain/WindowMainMenu(Clone)/Skins");
+            Transform content = Host.Find("UIMain/WindowSkins(Clone)/Scroll/Content").transform;
+            content.GetChild(1).GetComponent<Button>().onClick.Invoke();
+            Assert.True(Active("WindowSkins(Clone)/Informer/ItemSkinInformer(Clone)/Selected/Toggle/Select"));
+            Play.Do("click UIMain/WindowSkins(Clone)/Informer/ItemSkinInformer(Clone)/Selected/Toggle");
+            Assert.Same(Unit("units.police"), Units.Current);
+            Assert.False(Unit("units.default").Used);
+            Assert.True(Active("WindowSkins(Clone)/Informer/ItemSkinInformer(Clone)/Selected/Toggle/Selected"));
+            Assert.Equal("units.police", Gang[0].name);
+        }
     }
 }
