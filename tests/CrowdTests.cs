@@ -703,5 +703,75 @@ namespace Tests
             Assert.True(Active("WindowSkins(Clone)/Informer/ItemSkinInformer(Clone)/Selected/Toggle/Selected"));
             Assert.Equal("units.police", Gang[0].name);
         }
+    
+        [Fact]
+        public void SpecialOffer()
+        {
+            Lobby();
+            DataPurchase offer = ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.citygangs.offers.ironman");
+            StaticType.UI.Reaction(Message.RequestPage, Page.VIP, offer, Page.Settings);
+            Assert.Equal("9", Text("WindowSpecialOffer(Clone)/Time").text);
+            Play.Do("wait 3.1");
+            Assert.Equal("6", Text("WindowSpecialOffer(Clone)/Time").text);
+            Play.Do("click UIMain/WindowSpecialOffer(Clone)/Buy");
+            FakeStore.PayNextPurchase = true;
+            Play.Do("click UIMain/WindowSpecialOffer(Clone)/Buy");
+            Play.Do("wait 0.5");
+            Assert.Equal(1, offer.Count);
+            Assert.Equal(10, Long("longs.peoples.bonus").Value);
+            Play.Do("wait 6");
+            Assert.True(Active("WindowSettingsCrowd(Clone)"));
+        }
+
+        [Fact]
+        public void MatchLeaderboards()
+        {
+            Round();
+            WaitBots();
+            Me.Recruiter.SetMine(Drop(new Vector3(80, 0, 80))[0].ColliderInfo, false);
+            Transform rows = Host.Find("UIMain/WindowBattle(Clone)/Top/Rows").transform;
+            List<PlayerCrowd> order = Players.Where(p => !p.IsDead).OrderByDescending(p => p.Count).ToList();
+            Assert.Equal(3, rows.childCount);
+            Assert.Equal(order.Take(3).Select(p => p.Nick), rows.Cast<Transform>().Select(r => r.Find("Nick").GetComponent<TMPro.TMP_Text>().text));
+            Assert.Equal(("#1", Me.Color), (Text("WindowBattle(Clone)/Top/Rows/ItemTopPlayer(Clone)/Place").text, Text("WindowBattle(Clone)/Top/Rows/ItemTopPlayer(Clone)/Place").color));
+            PlayerCrowd[] rivals = Others.Take(3).ToArray();
+            foreach (PlayerCrowd rival in rivals)
+            {
+                foreach (AI unit in Drop(new Vector3(80, 0, -80)))
+                {
+                    rival.Recruiter.SetMine(unit.ColliderInfo, false);
+                }
+            }
+            Assert.True(Active("WindowBattle(Clone)/Top/Own/ItemTopPlayer(Clone)"));
+            Assert.Equal("#4", Text("WindowBattle(Clone)/Top/Own/ItemTopPlayer(Clone)/Place").text);
+            Assert.DoesNotContain("Player_0", rows.Cast<Transform>().Select(r => r.Find("Nick").GetComponent<TMPro.TMP_Text>().text));
+        }
+
+        [Fact]
+        public void PlayerMarkers()
+        {
+            Round();
+            WaitBots();
+            Play.Do("wait 0.1");
+            Transform markers = Host.Find("UIMain/WindowBattle(Clone)/Markers").transform;
+            Assert.Equal(10, markers.childCount);
+            Transform mine = markers.Find("units.default");
+            Assert.Equal(("Player_0", Me.Count.ToString()), (mine.Find("Nick").GetComponent<TMPro.TMP_Text>().text, mine.Find("Points/Count").GetComponent<TMPro.TMP_Text>().text));
+            Assert.Equal(Me.Color, mine.Find("Points").GetComponent<Image>().color);
+            Assert.Equal("rank_1", mine.Find("Rank").GetComponent<Image>().sprite.name);
+            Assert.True(mine.Find("Nick").gameObject.activeSelf);
+            PlayerCrowd far = Others[0];
+            far.transform.position = Me.transform.position + new Vector3(300, 0, 0);
+            Play.Do("wait 0.1");
+            Transform marker = markers.Find(far.name);
+            Assert.False(marker.Find("Nick").gameObject.activeSelf);
+            Assert.NotEqual(0f, marker.Find("Rotator").localEulerAngles.z);
+            Vector2 at = ((RectTransform)marker).anchoredPosition;
+            Assert.InRange(at.x, 128, 1920 - 128);
+            Assert.InRange(at.y, 128, 1080 - 128);
+            Object.Destroy(far.gameObject);
+            Play.Do("wait 0.1");
+            Assert.True(marker == null);
+        }
     }
 }
