@@ -1,0 +1,1352 @@
+using System.Linq;
+using CyreLor;
+using CyreLor.BOTS;
+using CyreLor.WEAPONS;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class ShooterCombatTests
+    {
+        /// <summary>
+        /// The shooter started, its loading screen passed, and the player gone to battle from the
+        /// base page: the soldier at the start point with the default pistol, facing the target.
+        /// </summary>
+        private static IUnitController Battle()
+        {
+            Play.Start("shooter");
+            Play.Do("wait 1");
+            Play.Do("click UIMain/PanelMain(Clone)/ToBattle");
+            Play.Do("wait 1");
+            return StaticType.GameManager.Instance<IGameManager>().Current;
+        }
+
+        private static HitPointsSystem Target(IUnitController player) =>
+            Object.FindObjectsOfType<HitPointsSystem>().First(hp => hp.transform != player.Transform);
+
+        /// <summary>
+        /// A bot as the units loader builds one (soldier 1, AI on, a random patrol way) at a point.
+        /// </summary>
+        private static AI Bot(Vector3 position)
+        {
+            GameObject bot = StaticType.UnitsLoader.Instance<UnitsLoader>().Create(1, true, true);
+            bot.transform.position = position;
+            Host.Frame();
+            return (AI)bot.GetComponent<IUnitController>().AI;
+        }
+
+        private static string Hud(string row) => Play.Do("show UIMain/PanelBattle(Clone)/" + row);
+
+        [Fact]
+        public void SoldierLoadAndBattleEntry()
+        {
+            IUnitController player = Battle();
+            GameObject unit = player.Transform.gameObject;
+            Assert.Equal(new Vector3(0, 0, -20), unit.transform.position);
+            Assert.Equal("Player", LayerMask.LayerToName(unit.layer));
+            Assert.Equal(75, unit.GetComponent<Rigidbody>().mass);
+            Assert.Equal(1.9f, unit.GetComponent<CapsuleCollider>().height);
+            Assert.True(unit.transform.Find("Head").GetComponent<SphereCollider>().isTrigger);
+            Clamper speed = player.SettingsContainer.GetSetting(SettingName.Speed);
+            Assert.Equal((1f, 4.2f, 6f), (speed.min, speed.current, speed.Max));
+            Assert.Equal(100, player.SettingsContainer.GetSetting(SettingName.HP).current);
+            Assert.Equal("Weapon_DesertEagle_Name", ((Component)player.WeaponSwitcher.CurrentWeapon).name);
+            Assert.IsType<ThirdPersonCamera>(StaticType.MainCamera.Instance<IMainCamera>());
+            Assert.Contains("Cage", Hud(""));
+        }
+
+        [Fact]
+        public void FireAndAmmo()
+        {
+            IUnitController player = Battle();
+            Settings weapon = player.WeaponSwitcher.CurrentWeapon.SettingsContainer.GetSettings();
+            Play.Do("key Fire1");
+            Play.Do("key Fire1");
+            Assert.Equal(6, weapon[SettingName.Cage].current);
+            Play.Do("wait 0.5");
+            Play.Do("key Fire1");
+            Assert.Equal(5, weapon[SettingName.Cage].current);
+            Play.Do("key Reload");
+            Play.Do("wait 1.1");
+            Assert.Equal((7f, 40f), (weapon[SettingName.Cage].current, weapon[SettingName.Ammunition].current));
+            Assert.Contains("\"40\"", Hud("Cage"));
+            for (int i = 0; i < 7; i++)
+            {
+                Play.Do("key Fire1");
+                Play.Do("wait 0.5");
+            }
+            Assert.Equal(0, weapon[SettingName.Cage].current);
+            Play.Do("wait 0.6");
+            Assert.Equal((7f, 33f), (weapon[SettingName.Cage].current, weapon[SettingName.Ammunition].current));
+        }
+
+        [Fact]
+        public void HitPoints()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            Play.Do("key Fire1");
+            Assert.InRange(target.HitPoints.current, 85, 90);
+            Assert.Equal(10, target.Dependencies[target.transform.Find("Head").GetComponent<Collider>()].GetMultiplier(target.transform.Find("Head").GetComponent<Collider>()));
+            var hp = player.Transform.GetComponent<HitPointsSystem>();
+            var settings = new Settings();
+            settings[SettingName.Damage] = new Clamper(30, 30);
+            hp.Process(-1, player.Transform.GetComponent<CapsuleCollider>(), settings, Vector3.zero, 1);
+            Assert.Contains("\"70\"", Hud("HP"));
+            hp.HitPoints.current = 0;
+            Assert.False(hp.DamageReceive(-1, (int)ColliderType.Body, 10));
+            var limbs = new GameObject("Limbs");
+            foreach (string part in new[] { "Hand", "Rear", "Left" })
+            {
+                var child = new GameObject(part);
+                child.AddComponent<BoxCollider>();
+                child.transform.SetParent(limbs.transform);
+            }
+            var limbsHp = limbs.AddComponent<HitPointsSystem>();
+            limbsHp.Init();
+            Assert.Equal(new[] { 0.5f, 2f, 1.5f }, limbsHp.Dependencies.Select(d => d.Value.GetMultiplier(d.Key)));
+        }
+
+        [Fact]
+        public void DeathAndRespawn()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            for (int i = 0; i < 12 && !target.HitPoints.Minimum; i++)
+            {
+                Play.Do("key Fire1");
+                Play.Do("wait 0.5");
+            }
+            Assert.Equal("ParallelWorld", LayerMask.LayerToName(target.gameObject.layer));
+            Play.Do("wait 7");
+            Assert.Equal(100, target.HitPoints.current);
+            Assert.Equal("RemotePlayer", LayerMask.LayerToName(target.gameObject.layer));
+            var respawned = new System.Collections.Generic.List<bool>();
+            var respawner = target.gameObject.AddComponent<UnitRespawner>();
+            respawner.AddSubscriber(new Listener((message, parameters) => respawned.Add(parameters.Get<bool>(0))));
+            target.gameObject.SetActive(false);
+            respawner.Reaction(Message.Respawn);
+            Assert.Equal((true, true), (target.gameObject.activeSelf, respawned.Single()));
+        }
+    
+        [Fact]
+        public void BotActionFramework()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            var behaviour = new AIBehaviour(AIStatus.Aggression);
+            AIActionBase[] rests = { new RestAction(1, ai), new RestAction(1, ai), new RestAction(1, ai) };
+            (rests[0].priority, rests[1].priority, rests[2].priority) = (2, 3, 2);
+            foreach (AIActionBase rest in rests) behaviour.AddAction(rest);
+            Assert.Equal(4, rests[2].priority);
+            Assert.Same(rests[0], behaviour.PriorityAction);
+            Assert.IsType<PatrolAction>(ActionsFactory.CreateAction(AIAction.Patrol, StaticType.Ways.Instance<IWays>().GetByIndex(0), ai, 0, false));
+            Assert.IsType<SearchAction>(ActionsFactory.CreateAction(AIAction.Search, 1f, ai, true));
+            var attack = new Attack();
+            for (int i = 0; i < 50; i++) { attack.Process(); Host.Frame(); }
+            Assert.False(attack.Ended);
+        }
+
+        [Fact]
+        public void BotThinking()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            ai.Neutral = true;
+            ai.ClearActions();
+            ai.AddAction(AIStatus.Calmness, ActionsFactory.CreateFollow(ai.Transform, ai, 0.5f));
+            Play.Do("wait 1");
+            Assert.IsType<SearchAction>(Prefabs.Get<AIActionBase>(ai, "currentAction"));
+        }
+
+        [Fact]
+        public void BotMovement()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            Assert.False(ai.Follow(new Vector3(-8, 0, 38)));
+            Assert.False(ai.Collider.enabled);
+            Assert.False(ai.Follow(new Vector3(-8, 0, 13)));
+            Assert.Equal(Vector3.zero, Prefabs.Get<Vector3>(ai.PController, "axis"));
+            ai.Main = true;
+            Assert.True(ai.Follow(new Vector3(-8, 0, 18)));
+            ai.ClearActions();
+            ai.AddAction(AIStatus.Calmness, ActionsFactory.CreateAction(AIAction.Movement, new Vector3(0, 0, 8), 0.25f, ai));
+            Play.Do("wait 12");
+            Assert.InRange(Vector3.Distance(ai.Transform.position, new Vector3(0, 0, 8)), 0, 0.25f);
+        }
+
+        [Fact]
+        public void OwnerChange()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 3, 8));
+            AI owner = Bot(new Vector3(8, 0, 8));
+            ai.Owner = owner.PController;
+            Assert.Equal((0f, false, 1f), (ai.Transform.position.y, ai.Neutral, owner.PController.SettingsContainer.GetSetting(SettingName.Speed).current));
+            ai.Owner = null;
+            Assert.Equal((true, 0.25f), (ai.Neutral, ai.PController.SettingsContainer.GetSetting(SettingName.Speed).current));
+        }
+
+        [Fact]
+        public void Actions()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            var rest = new RestAction(3f, ai);
+            ai.Neutral = true;
+            ai.ClearActions();
+            ai.AddAction(AIStatus.Calmness, rest);
+            Play.Do("wait 2.8");
+            Assert.False(rest.Ended);
+            Play.Do("wait 0.4");
+            Assert.True(rest.Ended);
+            var follow = new FollowAction(ai.Transform, ai, 25f);
+            ai.AddAction(AIStatus.Calmness, follow);
+            Play.Do("wait 24.5");
+            Assert.False(follow.Ended);
+            Play.Do("wait 1");
+            Assert.True(follow.Ended);
+        }
+
+        [Fact]
+        public void InspectorAISetup()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            Play.Do("wait 9");
+            Way way = StaticType.Ways.Instance<IWays>().GetByIndex(0);
+            Assert.Contains(way.Waypoints, point => Vector3.Distance(point.Position, ai.Transform.position) <= 0.25f);
+            IAI empty = new EmptyAI();
+            empty.Update();
+            Assert.False(empty.Main);
+        }
+
+        [Fact]
+        public void Navigation()
+        {
+            Battle();
+            var navigation = StaticType.Navigation.Instance<NavigationSystemUNavMesh>();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            Assert.Equal(new[] { Vector3.zero, Vector3.one }, navigation.GetWay(Vector3.zero, Vector3.one, ai));
+            Assert.Equal(1, navigation.GetWayNonAlloc(Vector3.zero, Vector3.one, ai, new Vector3[1]));
+            Assert.Equal(Vector3.one, navigation.GetPoint(Vector3.one));
+        }
+
+        [Fact]
+        public void Ways()
+        {
+            Battle();
+            IWays ways = StaticType.Ways.Instance<IWays>();
+            Way way = ways.GetRandom();
+            Assert.Same(way, ways.GetByIndex(0));
+            Assert.Null(ways.GetByIndex(1));
+            Assert.Equal(new[] { 0, 1 }, way.Waypoints.Select(point => point.Index));
+            Assert.Equal(1, way.GetNearIndex(new Vector3(9, 0, 9)));
+        }
+    
+        private static Animator Animator(IUnitController unit) => unit.Transform.GetComponent<Animator>();
+
+        [Fact]
+        public void AnimationRouting()
+        {
+            IUnitController player = Battle();
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 0.1");
+            Assert.Equal((2f, 1f), (Animator(player).GetFloat("Speed"), Animator(player).GetFloat("Vertical")));
+            player.Transform.GetComponent<HitPointsSystem>().Die(-1, (int)ColliderType.Body);
+            Assert.InRange(Animator(player).GetFloat("Death"), 0, 4);
+            player.Transform.GetComponent<AnimatorSystemBase>().Reaction(Message.Respawn);
+            Assert.Equal(-1, Animator(player).GetFloat("Death"));
+        }
+
+        [Fact]
+        public void RigParameters()
+        {
+            Battle();
+            AnimatorSystemBase Rig(AnimatorLogicType type, Vector3 direction, float speed)
+            {
+                var go = new GameObject(type.ToString());
+                go.AddComponent<SkinnedMeshRenderer>();
+                var animation = go.AddComponent<Animation>();
+                Prefabs.Fill(animation, "{\"m_Animations\": [\"walk\", \"run\", \"idle\"]}");
+                go.AddComponent<Animator>();
+                var system = go.AddComponent<AnimatorSystemBase>();
+                Prefabs.Set(system, "animation", animation);
+                system.LogicType = type;
+                Host.Frame();
+                system.Move(direction, speed);
+                return system;
+            }
+            Animator pro = Rig(AnimatorLogicType.RifleAnimsetPro, Vector3.right, 0.05f).Animator;
+            Assert.Equal((0.05f, 1f, true), (pro.GetFloat("InputMagnitude"), pro.GetFloat("Horizontal"), pro.GetBool("IsStopRU")));
+            Assert.True(Rig(AnimatorLogicType.ToonSoldiers, new Vector3(1, 0, -1), 2).Animator.GetFloat("Horizontal") < 0);
+            Assert.Equal(3, Rig(AnimatorLogicType.SimplePack, Vector3.forward, 3).Animator.GetFloat("Speed_f"));
+            Assert.True(Rig(AnimatorLogicType.Animation, Vector3.forward, 0.3f).GetComponent<Animation>()["walk"].enabled);
+        }
+
+        [Fact]
+        public void HitPointAnimator()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            Animator animator = target.GetComponent<Animator>();
+            var system = target.gameObject.AddComponent<AnimatorSystem>();
+            system.Init();
+            target.gameObject.AddComponent<AnimatorSystemSimple>().Init();
+            Host.Frame();
+            system.Reaction(Message.Hit);
+            Assert.True(animator.GetBool("IsHit1"));
+            Play.Do("wait 0.25");
+            Assert.False(animator.GetBool("IsHit1"));
+            target.Die(-1, (int)ColliderType.Body);
+            Assert.True(animator.GetBool("IsDead") && animator.GetBool("Dead"));
+        }
+
+        [Fact]
+        public void WeaponClassAndHandsAnimator()
+        {
+            IUnitController player = Battle();
+            var model = new GameObject("Model");
+            model.transform.SetParent(player.Transform);
+            Animator modelAnimator = model.AddComponent<Animator>();
+            var switcher = model.AddComponent<AnimatorSwitcher>();
+            switcher.Init(Message.WeaponChase, "WeaponClass");
+            switcher.Reaction(Message.WeaponChase, WeaponClass.Melee);
+            Host.Frames(2);
+            Assert.Equal((int)WeaponClass.Melee, modelAnimator.GetInteger("WeaponClass"));
+            var hands = new GameObject("Hands");
+            var handsAnimator = hands.AddComponent<Animator>();
+            var animatorHands = hands.AddComponent<CyreLor.ANIMATOR.AnimatorHands>();
+            Prefabs.Set(animatorHands, "animator", handsAnimator);
+            Host.Frame();
+            animatorHands.Reaction(Message.WeaponPrepared);
+            Assert.Equal((true, 1), (hands.activeSelf, handsAnimator.GetInteger("State")));
+            animatorHands.Reaction(Message.WeaponUsed);
+            Assert.Equal(2, handsAnimator.GetInteger("State"));
+            Play.Do("wait 0.55");
+            Assert.Equal(0, handsAnimator.GetInteger("State"));
+            Play.Do("wait 0.5");
+            Assert.False(hands.activeSelf);
+        }
+
+        [Fact]
+        public void InputToAnimation()
+        {
+            IUnitController player = Battle();
+            Play.Do("key Tab");
+            Play.Do("key Sit");
+            Assert.Equal((1, true), (Animator(player).GetInteger("State"), Animator(player).GetBool("Crouch")));
+            Play.Do("key Tab");
+            Assert.Equal(0, Animator(player).GetInteger("State"));
+            var direct = player.Transform.gameObject.AddComponent<AnimatorDirectInputHandler>();
+            direct.AddSubscriber(player.Transform.GetComponent<AnimatorSystemBase>());
+            Host.Frame();
+            Play.Do("hold Sit");
+            Assert.True(Animator(player).GetBool("Crouch"));
+            Play.Do("release Sit");
+            Assert.False(Animator(player).GetBool("Crouch"));
+            Play.Do("key Use");
+            Assert.True(Animator(player).GetBool("Climb"));
+        }
+
+        [Fact]
+        public void MovementOutputAndJump()
+        {
+            Battle();
+            var body = new GameObject("Body");
+            body.AddComponent<Rigidbody>();
+            var handler = body.AddComponent<AnimatorHandler>();
+            var states = new System.Collections.Generic.List<int>();
+            handler.AddSubscriber(new Listener((message, parameters) =>
+            {
+                if (message == Message.AnimationRequest && parameters.Get<AnimationType>(0) == AnimationType.Jump) states.Add(parameters.Get<int>(0));
+            }));
+            Host.Frame();
+            handler.Reaction(Message.Button, ButtonKey.Jump, ButtonMode.Down);
+            Play.Do("wait 3");
+            Assert.Equal(new[] { 0, 1, 2, -1 }, states);
+        }
+
+        [Fact]
+        public void InputService()
+        {
+            Battle();
+            var heard = new System.Collections.Generic.List<string>();
+            StaticType.Input.AddSubscriber(new Listener((message, parameters) =>
+            {
+                if (message == Message.Button) heard.Add(parameters.Get<ButtonKey>(0) + " " + parameters.Get<ButtonMode>(0));
+                if (message == Message.Axis && parameters.Get<Axis>(0) == Axis.Mouse_X) heard.Add("look " + parameters.Get<float>(0));
+                if (message == Message.Aiming) heard.Add("aim");
+            }));
+            Play.Do("hold Reload");
+            Play.Do("release Reload");
+            Assert.Equal(new[] { "Reload Down", "Reload Press", "Reload Up" }, heard.Where(h => h.StartsWith("Reload")));
+            StaticType.Input.Instance<InputController>().ButtonDown(2);
+            Assert.Equal("Reload Down", heard.Last(h => h.StartsWith("Reload")));
+            heard.Clear();
+            Play.Do("axis Mouse_X 1");
+            Play.Do("wait 1");
+            float[] look = heard.Where(h => h.StartsWith("look")).Select(h => float.Parse(h.Substring(5), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            Assert.InRange(look[0], 0.01f, 0.9f);
+            Assert.Equal(1, look.Last(), 3);
+            Assert.Contains("aim", heard);
+        }
+
+        [Fact]
+        public void PlayerController()
+        {
+            Battle();
+            var unit = new GameObject("Unit");
+            unit.AddComponent<Rigidbody>();
+            unit.AddComponent<SingleSync>();
+            unit.AddComponent<SimpleNetPlayer>();
+            var controller = unit.AddComponent<PController>();
+            Host.Frame();
+            controller.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float> { [0] = 0.5f, [1] = 1 });
+            Assert.Equal(new Vector3(0.5f, 0, 1), Prefabs.Get<Vector3>(controller, "axis"));
+            controller.CanStop = false;
+            controller.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float>());
+            Assert.Equal(new Vector3(0.5f, 0, 1), Prefabs.Get<Vector3>(controller, "axis"));
+            controller.Reaction(Message.Aiming, new Vector3(10, 0, 8));
+            Assert.InRange(controller.Transform.eulerAngles.y, 1, 10);
+            controller.SetControlled(true);
+            Assert.Same(controller, StaticType.GameManager.Instance<IGameManager>().Current);
+            Assert.Contains(controller, StaticType.Input.Instance().Subscribers);
+            controller.Reaction(Message.Destroy);
+            Assert.DoesNotContain(controller, StaticType.Input.Instance().Subscribers);
+        }
+
+        [Fact]
+        public void WalkerFirstPersonAndCarControllers()
+        {
+            IUnitController player = Battle();
+            Play.Do("key Walk");
+            Play.Do("axis Vertical -1");
+            Play.Do("wait 1");
+            Assert.InRange(player.Transform.position.z, -20.9f, -20.7f);
+            Play.Do("key Walk");
+            Play.Do("axis Vertical 1");
+            Play.Do("hold Sprint");
+            Vector3 start = player.Transform.position;
+            Play.Do("wait 1");
+            Assert.InRange(player.Transform.position.z - start.z, 5.8f, 6.1f);
+            var bot = (FPController)Bot(new Vector3(0, 0, 8)).PController;
+            bot.Reaction(Message.Button, ButtonKey.Sit, ButtonMode.Down);
+            Assert.Equal(1, bot.GetComponent<CharacterController>().height);
+            TopDownCar Car(bool tank)
+            {
+                var car = new GameObject("Car");
+                car.AddComponent<Rigidbody>();
+                Prefabs.Fill(car.AddComponent<SettingsContainer>(), "{\"settings\": {\"list\": [{\"settingName\": \"Speed\", \"value\": {\"max\": 10, \"current\": 10}}, {\"settingName\": \"AngularSpeed\", \"value\": {\"max\": 60, \"current\": 60}}]}}");
+                var drive = car.AddComponent<TopDownCar>();
+                drive.Init(tank);
+                drive.SetAxis(1, 1);
+                Play.Do("wait 0.02");
+                return drive;
+            }
+            Assert.InRange(Car(false).Rigidbody.velocity.magnitude, 0.12f, 0.14f);
+            TopDownCar tank = Car(true);
+            Play.Do("wait 0.5");
+            Assert.Equal((0f, true), (tank.Rigidbody.velocity.magnitude, tank.transform.eulerAngles.y > 10));
+        }
+
+        [Fact]
+        public void CrouchHitboxAndFootsteps()
+        {
+            IUnitController player = Battle();
+            var capsule = player.Transform.GetComponent<CapsuleCollider>();
+            var crouch = player.Transform.gameObject.AddComponent<CapsuleController>();
+            Prefabs.Set(crouch, "collider", capsule);
+            player.Transform.GetComponent<AnimatorHandler>().AddSubscriber(crouch);
+            Play.Do("key Sit");
+            Assert.Equal((0.9f, 0.45f), (capsule.height, capsule.center.y));
+            Play.Do("key Sit");
+            Assert.Equal((1.8f, 0.9f), (capsule.height, capsule.center.y));
+            var steps = player.Transform.gameObject.AddComponent<StepController>();
+            Prefabs.Set(steps, "byMovement", true);
+            Host.Frame();
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 0.5");
+            Assert.InRange(Prefabs.Get<Clamper>(steps, "stepDistance").current, 0, 0.75f);
+        }
+
+        [Fact]
+        public void GameplayAndMenuCameras()
+        {
+            Play.Start("shooter");
+            Play.Do("wait 1");
+            var menu = Host.Find("Battle/MenuCamera").GetComponent<CameraInBase>();
+            Assert.Same(menu, StaticType.MainCamera.Instance<IMainCamera>());
+            float yaw = menu.transform.eulerAngles.y;
+            Play.Do("wait 1");
+            Assert.Equal(3, menu.transform.eulerAngles.y - yaw, 1);
+            Play.Do("hold Mouse0");
+            Play.Do("axis Mouse_X 0.5");
+            yaw = menu.transform.eulerAngles.y;
+            Play.Do("wait 0.5");
+            Assert.Equal(26.5f, menu.transform.eulerAngles.y - yaw, 0);
+            Play.Do("axis Mouse_Scroll 1");
+            Play.Do("wait 1");
+            Assert.InRange(menu.Camera.fieldOfView, 62.5f, 63.5f);
+            StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
+            Assert.False(menu.gameObject.activeSelf);
+            var gameplay = new GameObject("Gameplay").AddComponent<CameraBehaviour>();
+            new GameObject("Lens").AddComponent<Camera>().transform.SetParent(gameplay.transform);
+            gameplay.InitComponents();
+            gameplay.transform.position = new Vector3(0, 1, 0);
+            gameplay.transform.eulerAngles = new Vector3(0, 90, 0);
+            Assert.Equal(0, Vector3.Distance(new Vector3(3.5f, 1, 0), gameplay.PointFromCamera), 3);
+            gameplay.transform.eulerAngles = new Vector3(-90, 0, 0);
+            Assert.Equal(Vector3.zero, gameplay.PointFromCamera);
+        }
+
+        [Fact]
+        public void SpectatorCameras()
+        {
+            Battle();
+            var switcher = Host.Find("Battle/CameraSwitcher").GetComponent<CameraSwitcher>();
+            var tower = Host.Find("Battle/Tower").GetComponent<SimpleCamera>();
+            Assert.False(tower.GetComponent<Camera>().enabled);
+            Play.Do("key SwitchCamera");
+            Assert.True(tower.GetComponent<Camera>().enabled);
+            switcher.Reaction(Message.Respawn);
+            Assert.False(switcher.gameObject.activeSelf);
+            Assert.True(((Component)StaticType.MainCamera.Instance<IMainCamera>()).gameObject.activeSelf);
+            switcher.Reaction(Message.Destroy);
+            Assert.True(switcher.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ThirdPersonCamera()
+        {
+            IUnitController player = Battle();
+            var camera = (ThirdPersonCamera)StaticType.MainCamera.Instance<IMainCamera>();
+            Assert.Equal(player.Transform.Find("CameraPoint").position, camera.transform.position);
+            HitPointsSystem target = Target(player);
+            Assert.Equal(-0.5f, camera.PointFromCamera.z, 1);
+            Play.Do("axis Mouse_X 1");
+            Play.Do("wait 0.5");
+            Play.Do("axis Mouse_X 0");
+            Assert.InRange(camera.transform.Find("Yaw").localEulerAngles.y, 10, 40);
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 1");
+            Assert.Equal(player.Transform.Find("CameraPoint").position, camera.transform.position);
+        }
+
+        [Fact]
+        public void TopDownCamera()
+        {
+            IUnitController player = Battle();
+            var rig = new GameObject("TopDown");
+            var pitch = new GameObject("Pitch");
+            pitch.transform.SetParent(rig.transform);
+            new GameObject("Lens").AddComponent<Camera>().transform.SetParent(pitch.transform);
+            var camera = rig.AddComponent<TopDownCamera>();
+            camera.InitComponents();
+            Host.Frame();
+            Assert.True(camera.Camera.orthographic);
+            Assert.Equal(135, rig.transform.eulerAngles.y, 1);
+            camera.Reaction(Message.SwitchCamera);
+            Assert.Equal(0, rig.transform.eulerAngles.y, 1);
+            camera.Reaction(Message.SwitchCamera);
+            Assert.Equal(135, rig.transform.eulerAngles.y, 1);
+            camera.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float> { [1] = 1 });
+            Play.Do("wait 3");
+            Vector3 lead = player.Transform.position + Quaternion.Euler(0, 135, 0) * Vector3.forward * 2.5f;
+            Assert.Equal(0, Vector3.Distance(lead, rig.transform.position), 1);
+            var percent = new System.Collections.Generic.List<bool>();
+            camera.AddSubscriber(new Listener((message, parameters) => { if (message == Message.ZoomPercent) percent.Add(parameters.Get<bool>(0)); }));
+            camera.Reaction(Message.Zoom, 0.8f);
+            camera.Reaction(Message.Zoom, 0.9f);
+            camera.Reaction(Message.Zoom, 0.2f);
+            Play.Do("wait 5");
+            Assert.Equal(new[] { true, false }, percent);
+            Assert.Equal(14, camera.Camera.orthographicSize, 1);
+        }
+
+        [Fact]
+        public void RecoilCurve()
+        {
+            IUnitController player = Battle();
+            var recoil = new Recoil();
+            recoil.Start((MonoBehaviour)player.Transform.GetComponent<SimpleController>(), 5);
+            Play.Do("wait 0.18");
+            Assert.InRange(recoil.Value, 4.5f, 5);
+            Play.Do("wait 0.3");
+            Assert.InRange(recoil.Value, 1, 3);
+            Play.Do("wait 0.3");
+            Assert.Equal(0, recoil.Value);
+        }
+
+        private static WeaponBehavior Weapon(WeaponType type, Vector3 position, Transform point = null)
+        {
+            var go = new GameObject(type + "Weapon");
+            go.transform.position = position;
+            new GameObject("use_point").transform.SetParent(go.transform, false);
+            go.AddComponent<WeaponInitializer>().Init(type, HitType.None);
+            Host.Frame();
+            return go.GetComponent<WeaponBehavior>();
+        }
+
+        [Fact]
+        public void BuildAWeapon()
+        {
+            IUnitController player = Battle();
+            Assert.Equal(80, player.WeaponSwitcher.CurrentWeapon.SettingsContainer.GetSetting(SettingName.Scope).current);
+            WeaponBehavior weapon = Weapon(WeaponType.Melee, Vector3.zero);
+            Settings settings = weapon.SettingsContainer.GetSettings();
+            Assert.Equal(new[] { 100f, 120f, 15f, 1f, 7f, 42f },
+                new[] { SettingName.Scope, SettingName.RPM, SettingName.Damage, SettingName.Cooldown, SettingName.Cage, SettingName.Ammunition }.Select(name => settings[name].Max));
+            Assert.Equal(10, settings[SettingName.Damage].min);
+            Assert.Equal(BuffInteractorType.Weapon, weapon.GetComponent<BuffInteractor>().Type);
+            Assert.NotNull(weapon.GetComponent<EffectSettings>());
+        }
+
+        [Fact]
+        public void SpreadAndShotFeedback()
+        {
+            IUnitController player = Battle();
+            var heard = new System.Collections.Generic.List<object>();
+            var weapon = (WeaponBehavior)player.WeaponSwitcher.CurrentWeapon;
+            weapon.AddSubscriber(new Listener((message, parameters) => heard.Add(message)));
+            weapon.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.Hit) heard.Add(parameters.Get<Vector3>(0)); }));
+            StaticType.UI.AddSubscriber(new Listener((message, parameters) => { if (message == Message.ParameterChanged) heard.Add(parameters.Get<float>(0)); }));
+            weapon.SettingsContainer.GetSetting(SettingName.RPM).current = 600;
+            player.Transform.position = new Vector3(0, 0, -3);
+            Play.Do("wait 0.1");
+            Play.Do("key Fire1");
+            Play.Do("wait 0.12");
+            Play.Do("key Fire1");
+            Assert.Equal(new[] { Message.EffectRequest, Message.WeaponUsed }, heard.OfType<Message>().Take(2));
+            Assert.Contains(6f, heard);
+            Vector3[] hits = heard.OfType<Vector3>().ToArray();
+            Assert.Equal(StaticType.MainCamera.Instance<IMainCamera>().PointFromCamera, hits[0]);
+            Assert.InRange(Vector3.Distance(hits[0], hits[1]), 0.001f, 0.1f);
+        }
+
+        [Fact]
+        public void AutoShot()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            target.gameObject.SetLayer(LayerMask.NameToLayer("RemotePlayer"));
+            var weapon = (WeaponBehavior)player.WeaponSwitcher.CurrentWeapon;
+            Prefabs.Set(weapon, "autoShotEnabled", true);
+            weapon.Reaction(Message.Zoom, true);
+            Play.Do("wait 0.9");
+            Assert.Equal(7, weapon.SettingsContainer.GetSetting(SettingName.Cage).current);
+            Play.Do("wait 0.2");
+            Assert.Equal(6, weapon.SettingsContainer.GetSetting(SettingName.Cage).current);
+            Assert.True(target.HitPoints.current < 100);
+        }
+
+        [Fact]
+        public void HitDelivery()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            WeaponBehavior melee = Weapon(WeaponType.Melee, new Vector3(0, 1, -1));
+            melee.SettingsContainer.GetSetting(SettingName.Scope).current = 0.7f;
+            melee.Use();
+            Assert.InRange(target.HitPoints.current, 85, 90);
+            var requests = new System.Collections.Generic.List<object[]>();
+            WeaponBehavior shells = Weapon(WeaponType.Shell, new Vector3(0, 1, -5));
+            shells.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.ShellRequest || message == Message.WeaponPrepared) requests.Add(parameters); }));
+            shells.Use();
+            Assert.Equal(new Vector3(0, 1, -5), requests[0].Get<Vector3>(0));
+            WeaponBehavior launcher = Weapon(WeaponType.Grenader, new Vector3(0, 1, -5));
+            launcher.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.WeaponPrepared) requests.Add(parameters); }));
+            launcher.Reaction(Message.Button, ButtonKey.Fire1, ButtonMode.Up);
+            Assert.Equal(12, requests[1].Get<Vector3[]>(0).Length);
+        }
+
+        [Fact]
+        public void TurretPlacementAndBeam()
+        {
+            Battle();
+            WeaponBehavior spawner = Weapon(WeaponType.Spawner, new Vector3(0, 1, -10));
+            spawner.transform.eulerAngles = new Vector3(20, 30, 0);
+            spawner.transform.eulerAngles = new Vector3(0, 0, 0);
+            spawner.Reaction(Message.Button, ButtonKey.Fire1, ButtonMode.Up);
+            Host.Frame();
+            Transform hologram = Host.Find("TurretHologram(Clone)").transform;
+            Assert.Equal(new Vector3(0, 1, -0.5f), hologram.position);
+            spawner.Use();
+            Assert.Equal(hologram.position, Host.Find("TurretWeapon(Clone)").transform.position);
+            var beamObject = new GameObject("Beam");
+            var beam = beamObject.AddComponent<Beam>();
+            var line = beamObject.AddComponent<LineRenderer>();
+            line.positionCount = 2;
+            line.material = Resources.Load<Material>("Materials/Beam");
+            Prefabs.Fill(beam, "{\"line\": \".\", \"transform\": \".\", \"mask\": [\"Default\"]}");
+            beamObject.transform.position = new Vector3(0, 1, -10);
+            Host.Frame();
+            Assert.False(beamObject.activeSelf);
+            beam.Reaction(Message.Key, ButtonKey.Fire, ButtonMode.Press);
+            Host.Frame();
+            Assert.Equal(new Vector3(0, 0, 9.5f), Prefabs.Get<Vector3[]>(line, "m_Positions")[1]);
+            var activator = new GameObject("Fire").AddComponent<CyreLor.EFFECTS.ObjectActivator>();
+            Host.Frame();
+            activator.Reaction(Message.Input, ButtonKey.RightHandFire, ButtonMode.Hold);
+            Assert.True(activator.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void Projectiles()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            var settings = new Settings();
+            settings[SettingName.Speed] = new Clamper(10);
+            settings[SettingName.AngularSpeed] = new Clamper(10);
+            settings[SettingName.LifeTime] = new Clamper(5);
+            settings[SettingName.Radius] = new Clamper(3);
+            settings[SettingName.Damage] = new Clamper(20, 20);
+            Assert.Null(Shells.Instance.Create(7, 0, Vector3.zero, Quaternion.identity, null, Vector3.zero, null, settings, 1));
+            ShellBehavior rocket = Shells.Instance.Create(0, 0, new Vector3(0, 1, -10), Quaternion.identity, target.transform, Vector3.zero, null, settings, 1);
+            Play.Do("wait 3");
+            Assert.True(rocket == null);
+            Assert.NotNull(Object.FindObjectOfType<ParticleSystem>());
+            Play.Do("wait 0.1");
+            Assert.Equal(80, target.HitPoints.current);
+        }
+
+        [Fact]
+        public void BallisticAim()
+        {
+            Battle();
+            Vector3[] points = BallisticAiming.GetBallisticTarget(Vector3.zero, Vector3.forward, Vector3.zero, new Vector3(0, 0, 100), 40, 1.2f, 0.1f, 12, new Vector3[12]);
+            Assert.Equal(40, points[11].z, 1);
+            Assert.Equal(0, points[11].y, 1);
+            float speed = Mathf.Sqrt(9.8f * 40);
+            Assert.Equal(19.8f, speed, 1);
+            Assert.Equal(Mathf.PI / 4, BallisticAiming.GetAngle(40, 0, speed, 0.1f, 1.2f), 2);
+            Assert.Equal(75 * Mathf.Deg2Rad, BallisticAiming.GetAngle(20, 0, speed, 0.1f, 1.4f), 2);
+            Assert.Equal(15 * Mathf.Deg2Rad, BallisticAiming.GetAngle(20, 0, speed, 0.1f, 1.2f), 2);
+            Assert.Equal(0.6f, BallisticAiming.GetAngle(1, 0, speed, 0.6f, 0.7f), 3);
+        }
+
+        [Fact]
+        public void TurretAiming()
+        {
+            IUnitController player = Battle();
+            var turret = new GameObject("Turret");
+            var aim = turret.AddComponent<AimingSystemAuto>();
+            aim.Init(turret.transform);
+            turret.transform.position = new Vector3(0, 0, -10);
+            var announced = new System.Collections.Generic.List<Transform>();
+            aim.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Targetting) announced.Add(parameters.Get<Transform>(0)); }));
+            Transform target = Target(player).transform;
+            target.position = new Vector3(3, 0, 0);
+            aim.Reaction(Message.Targetting, target);
+            Play.Do("wait 2");
+            Assert.Equal(16.7f, turret.transform.eulerAngles.y, 0);
+            target.position = new Vector3(-10, 0, -10);
+            Play.Do("wait 2");
+            Assert.Equal(0, turret.transform.eulerAngles.y, 0);
+            Assert.Equal(new[] { target, null }, announced);
+            aim.Reaction(Message.Destroy);
+            Assert.False(aim.enabled);
+            var manual = new GameObject("Manual").AddComponent<AimingSystemManual>();
+            Prefabs.Set(manual, "obj", manual.transform);
+            Host.Frame();
+            Play.Do("axis Vertical -1");
+            Play.Do("wait 1");
+            Assert.Equal(0, Vector3.Distance(Vector3.forward, manual.transform.forward), 1);
+        }
+
+        [Fact]
+        public void WeaponModelsAndSync()
+        {
+            IUnitController player = Battle();
+            IWeaponEntity pistol = StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1);
+            var hands = new GameObject("Hands");
+            var point = new GameObject("RiflePoint").AddComponent<WeaponPoint>();
+            point.WeaponClass = WeaponClass.AssaultRifle;
+            point.transform.SetParent(hands.transform);
+            var switcher = hands.AddComponent<WeaponModelSwitcher>();
+            switcher.Message = Message.WeaponChase;
+            switcher.Path = "Models/Weapons";
+            Host.Frame();
+            switcher.Reaction(Message.WeaponChase, pistol);
+            switcher.Reaction(Message.WeaponChase, pistol);
+            Assert.Single(point.GetComponentsInChildren<ModelWeapon>());
+            var sync = Target(player).gameObject.AddComponent<WeaponSync>();
+            Prefabs.Set(sync, "weaponPoint", Target(player).GetComponentInChildren<WeaponPoint>());
+            var heard = new System.Collections.Generic.List<Message>();
+            sync.AddSubscriber(new Listener((message, parameters) => heard.Add(message)));
+            sync.SetWeaponId(1);
+            sync.SetWeaponId(1);
+            sync.Attack();
+            Assert.Equal(new[] { Message.ModelInstantiated, Message.EffectRequest, Message.SoundRequest }, heard);
+            var settings = new WeaponSettings("Weapon_DesertEagle_Name");
+            settings.Load(new System.Collections.Generic.Dictionary<string, object> { ["id"] = 3, ["weaponClass"] = "Melee",
+                ["settings"] = new object[] { new System.Collections.Generic.Dictionary<string, object> { ["settingName"] = 7L, ["value"] = new System.Collections.Generic.Dictionary<string, object> { ["min"] = 5.0, ["current"] = 5.0, ["max"] = 5.0 } } } });
+            Assert.Equal((3, WeaponClass.Melee, 5f), (settings.Id, settings.WeaponClass, settings.Settings[SettingName.Damage].current));
+        }
+
+        [Fact]
+        public void DamageProcessors()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            Collider head = target.transform.Find("Head").GetComponent<Collider>();
+            var settings = new Settings();
+            settings[SettingName.Damage] = new Clamper(30, 30);
+            target.Process(-1, head, settings, Vector3.zero, 1);
+            Assert.Equal(-200, target.HitPoints.current);
+            target.HitPoints.current = 20;
+            var local = new LocalHPSystemProcessor();
+            local.Init(target);
+            var hits = new System.Collections.Generic.List<float>();
+            target.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Hit) hits.Add(parameters.Get<float>(0)); }));
+            local.Process(-1, target.GetComponent<CapsuleCollider>(), settings, target.Team);
+            local.Process(-1, target.GetComponent<CapsuleCollider>(), settings, 1);
+            Assert.Equal(new[] { 20f }, hits);
+            target.HitPoints.current = 100;
+            var my = new MyHPSystemProcessor();
+            my.Init(target);
+            my.Process(-1, head, settings, 1);
+            Assert.Equal(70, target.HitPoints.current);
+        }
+
+        [Fact]
+        public void HitPointRegistry()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            var net = StaticType.NetEventsDispatcher.Instance<INetEventsDispatcher>();
+            net.RaiseEventAll(NetEvent.Damage, target.ViewID, 30f, -1, (int)ColliderType.Body);
+            Assert.Equal(70, target.HitPoints.current);
+            net.RaiseEventAll(NetEvent.Respawn, target.ViewID, new Vector3(0, 0, 20), Quaternion.identity);
+            Assert.Equal((100f, new Vector3(0, 0, 20)), (target.HitPoints.current, target.transform.position));
+            net.RaiseEventAll(NetEvent.PlayerDead, target.ViewID, -1);
+            var handler = target.gameObject.AddComponent<HitPointsSystemHandler>();
+            Assert.Equal((target.ViewID, 0, false), (handler.OwnerID, handler.Team, handler.IsMine));
+        }
+
+        [Fact]
+        public void ExplosionsAndFractures()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Target(player);
+            var settings = new Settings();
+            settings[SettingName.Radius] = new Clamper(5);
+            settings[SettingName.Damage] = new Clamper(20, 20);
+            StaticType.ExplosionSystem.Instance<IExplosionSystem>().Explosion(new Vector3(0, 1, 3), settings, -1, 1);
+            Play.Do("wait 0.02");
+            Assert.Equal(100, target.HitPoints.current);
+            Play.Do("wait 0.04");
+            Assert.Equal(80, target.HitPoints.current);
+            var fractured = new Fractured { Id = 4 };
+            var container = StaticType.FracturedContainer.Instance<FracturedContainer>();
+            container.AddFracturedObject(new Fractured { Id = -1 });
+            container.AddFracturedObject(fractured);
+            Assert.False(container.ExplosionRequest(5, Vector3.zero, 1, 1));
+            Assert.True(container.ExplosionRequest(4, Vector3.one, 150, 10));
+            Assert.Equal((150f, 10f), (fractured.Force, fractured.Radius));
+        }
+
+        private class Fractured : IFractured
+        {
+            public int Id { get; set; }
+            public string Name => "Fractured";
+            public float Force, Radius;
+            public void Explode(Vector3 point, float force) { }
+            public void Explode(Vector3 position, float force, float radius, bool playSound, bool spawnEffect, bool includeFree, bool checkIntegrity) => (Force, Radius) = (force, radius);
+        }
+
+        [Fact]
+        public void DestructibleObjects()
+        {
+            IUnitController player = Battle();
+            GameObject barrel = Host.Find("Battle/Barrel");
+            ICollider crashable = StaticType.CollidersContainer.Instance<ICollidersContainer>().GetCollider(barrel.GetComponent<Collider>());
+            var settings = new Settings();
+            settings[SettingName.Damage] = new Clamper(20, 20);
+            crashable.Process(-1, barrel.GetComponent<Collider>(), settings, barrel.transform.position, 0);
+            Assert.True(barrel.activeSelf);
+            crashable.Process(-1, barrel.GetComponent<Collider>(), settings, barrel.transform.position, 0);
+            Assert.False(barrel.activeSelf);
+            Assert.True(Host.Find("Pieces").activeSelf);
+        }
+
+        [Fact]
+        public void HazardsAndDetonator()
+        {
+            IUnitController player = Battle();
+            Play.Do("axis Horizontal 1");
+            Play.Do("wait 2");
+            Assert.True(player.SettingsContainer.GetSetting(SettingName.HP).Minimum);
+            HitPointsSystem tank = Target(player);
+            var part = new GameObject("Tower");
+            part.transform.SetParent(tank.transform);
+            var tower = part.AddComponent<BoxCollider>();
+            var detonator = tank.gameObject.AddComponent<CyreLor.EFFECTS.Detonator>();
+            Prefabs.Set(detonator, "parts", new Collider[] { tower });
+            Host.Frame();
+            tank.Die(-1, (int)ColliderType.Body);
+            Assert.Equal((300f, "Parallel"), (part.GetComponent<Rigidbody>().mass, LayerMask.LayerToName(part.layer)));
+            Play.Do("wait 7.1");
+            Assert.Equal((tank.transform, "Unit_Ally"), (part.transform.parent, LayerMask.LayerToName(part.layer)));
+            Assert.Null(part.GetComponent<Rigidbody>());
+        }
+
+        [Fact]
+        public void ImpactsAndBuffs()
+        {
+            IUnitController player = Battle();
+            Settings weapon = player.WeaponSwitcher.CurrentWeapon.SettingsContainer.GetSettings();
+            weapon[SettingName.Cage].current = 2;
+            var delta = new Settings();
+            delta[SettingName.Cage] = new Clamper(50);
+            var buffs = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<BuffInteractor>();
+            buffs.AddSubscriber(player.WeaponSwitcher.CurrentWeapon);
+            buffs.Interact(ImpactFactory.CreateImpact(ImpactType.Permanent, delta));
+            Assert.Equal(5.5f, weapon[SettingName.Cage].current);
+            Assert.Contains("\"5\"", Hud("Cage"));
+            IImpact timer = ImpactFactory.CreateImpact(ImpactType.Timer, delta, 1f);
+            timer.Begin(weapon, buffs);
+            Assert.Equal(7, weapon[SettingName.Cage].current);
+            Play.Do("wait 1.1");
+            Assert.Equal(5.5f, weapon[SettingName.Cage].current);
+            weapon[SettingName.Cage].current = 0;
+            ImpactFactory.CreateImpact(ImpactType.Periodic, delta, 1f, 2).Begin(weapon, buffs);
+            Play.Do("wait 3");
+            Assert.Equal(7, weapon[SettingName.Cage].current);
+        }
+
+        [Fact]
+        public void Pickups()
+        {
+            IUnitController player = Battle();
+            var hp = player.SettingsContainer.GetSetting(SettingName.HP);
+            hp.current = 20;
+            GameObject medkit = Host.Find("Battle/Medkit");
+            float spin = medkit.transform.eulerAngles.y;
+            Play.Do("axis Horizontal -1");
+            Play.Do("wait 1");
+            Assert.Equal(70, hp.current);
+            Assert.False(medkit.activeSelf);
+            Assert.False(medkit.GetComponent<ObjectRotation>().enabled);
+            Assert.True(medkit.transform.eulerAngles.y > spin);
+            Play.Do("axis Horizontal 1");
+            Play.Do("wait 2.5");
+            Play.Do("axis Horizontal 0");
+            WeaponBehavior[] weapons = player.Transform.GetComponentsInChildren<WeaponBehavior>();
+            Assert.Equal(2, weapons.Length);
+            Play.Do("key Fire1");
+            Assert.Equal(new[] { 7f, 6f }, weapons.Select(weapon => weapon.SettingsContainer.GetSetting(SettingName.Cage).current));
+            var bonus = new GameObject("Medkit");
+            new GameObject("Loader").AddComponent<BonusesLoader>().PrepareModelToSpawn(bonus);
+            Assert.True(bonus.GetComponent<SphereCollider>().isTrigger && bonus.GetComponent<PickUpBonus>() != null);
+        }
+
+        [Fact]
+        public void InteractiveObjects()
+        {
+            IUnitController player = Battle();
+            var container = StaticType.InteractiveContainer.Instance<IInteractiveContainer>();
+            var current = new System.Collections.Generic.List<Transform>();
+            container.AddSubscriber(new Listener((message, parameters) => { if (message == Message.SetCurrentInteract) current.Add(parameters.Get<Transform>(0)); }));
+            var door = new GameObject("Door");
+            door.transform.position = new Vector3(0, 0, -17);
+            Animator animator = door.AddComponent<Animator>();
+            var behaviour = door.AddComponent<CyreLor.INTERACTIVES.InteractiveBehavior>();
+            var reactor = door.AddComponent<CyreLor.INTERACTIVES.InteractiveReactorSetPage>();
+            Prefabs.Set(reactor, "animator", animator);
+            Play.Do("wait 0.1");
+            Assert.Equal(door.transform, current.Last());
+            behaviour.Use(0);
+            Assert.Equal((1, Page.GlobalMap), (animator.GetInteger("State"), StaticType.UI.Instance<IUI>().CurrentPage));
+            GameObject pistol = Host.Find("Weapon_DesertEagle_Name");
+            pistol.transform.position = player.Transform.position + Vector3.right;
+            Play.Do("wait 0.1");
+            pistol.GetComponent<CyreLor.INTERACTIVES.InteractiveBehavior>().Use(0);
+            Assert.Same(player.Transform.GetComponent<WeaponSwitcher>().WeaponPoint, pistol.transform.parent);
+        }
+
+        [Fact]
+        public void OtherUnitSetup()
+        {
+            Battle();
+            AI ai = Bot(new Vector3(-8, 0, 8));
+            Assert.Equal("Unit_Enemy", LayerMask.LayerToName(ai.GameObject.layer));
+            GameObject pickUp = Host.Find("Weapon_DesertEagle_Name");
+            Assert.Equal((1.5f, true), (pickUp.GetComponent<SphereCollider>().radius, pickUp.GetComponent<SphereCollider>().isTrigger));
+            Assert.Equal((10, 1), (pickUp.GetComponent<IInventoryItem>().Weight, pickUp.GetComponent<IInventoryItem>().Id));
+            Assert.InRange(pickUp.GetComponent<Rigidbody>().angularVelocity.magnitude, 0.001f, 500);
+            GameObject Unit(ControllerType type)
+            {
+                var unit = new GameObject(type.ToString());
+                unit.AddComponent<SingleSync>();
+                unit.AddComponent<SimpleNetPlayer>();
+                new GameObject("Main Turret").transform.SetParent(unit.transform);
+                var initializer = unit.AddComponent<UnitInitializer>();
+                initializer.type = type;
+                initializer.Init();
+                Host.Frame();
+                return unit;
+            }
+            GameObject tank = Unit(ControllerType.Tank);
+            Assert.Equal((750f, 20f, 60f), (tank.GetComponent<Rigidbody>().mass, tank.GetComponent<SettingsContainer>().GetSetting(SettingName.Speed).Max, tank.GetComponent<SettingsContainer>().GetSetting(SettingName.AngularSpeed).Max));
+            Assert.NotNull(tank.transform.Find("Main Turret").GetComponent<AimingSystemAuto>());
+            Assert.Equal(250, Unit(ControllerType.Human).GetComponent<SettingsContainer>().GetSetting(SettingName.Speed).current);
+            Assert.Equal(Page.Battle, StaticType.UI.Instance<IUI>().CurrentPage);
+        }
+
+        [Fact]
+        public void SpawnPoints()
+        {
+            IUnitController player = Battle();
+            var respawn = StaticType.RespawnController.Instance<RespawnController>();
+            Assert.Equal("Spawn1", respawn.GetPoint(0, 2).name);
+            Assert.Equal(new[] { "Spawn0" }, respawn.GetNear(0, player.Transform.position, 6, 1).Select(point => point.name));
+            Assert.Null(respawn.GetNear(5, Vector3.zero, 1, 1));
+            var start = new GameObject("StartCorner");
+            start.transform.position = new Vector3(-40, 0, 30);
+            var end = new GameObject("EndCorner");
+            end.transform.position = new Vector3(-21, 0, 45);
+            Prefabs.Set(respawn, "startCorner", start.transform);
+            Prefabs.Set(respawn, "endCorner", end.transform);
+            respawn.Init();
+            Host.Frame();
+            Assert.Equal(new[] { -40f, -40f, -30f, -30f }, Host.Find("Battle/Spawns").GetComponentsInChildren<Spawn>().Select(spawn => spawn.transform.position.x));
+            Assert.Equal(0.1f, respawn.GetPoint(-1).position.y, 3);
+        }
+
+        [Fact]
+        public void MapProps()
+        {
+            Battle();
+            Assert.Equal(Host.Find("Battle/WeaponSpawns/Pistol").transform.position, Host.Find("Weapon_DesertEagle_Name").transform.position);
+            var cover = Host.Find("Battle/Hideouts/Cover").GetComponent<CyreLor.SCENE.HideoutSpawner>();
+            for (int i = 0; i < 30; i++) cover.Reaction(Message.Spawn);
+            Assert.Equal(3, Host.Find("Battle/Hideouts").GetComponentsInChildren<BoxCollider>().Length);
+        }
+
+        [Fact]
+        public void StatBag()
+        {
+            Battle();
+            var bag = new Settings();
+            Assert.Equal(0, bag[SettingName.Scope].Max);
+            bag[SettingName.Scope].current = 5;
+            Assert.False(bag.Contains(SettingName.Scope));
+            bag[SettingName.Cage] = new Clamper(0, 2, 10);
+            bag[SettingName.Damage] = new Clamper(100);
+            Settings copy = bag.Clone();
+            var other = new Settings();
+            other[SettingName.Cage] = new Clamper(0, 0.17f, 1);
+            other[SettingName.Radius] = new Clamper(3);
+            bag.Koef(other);
+            Assert.Equal((3f, 2f), (bag[SettingName.Cage].current, copy[SettingName.Cage].current));
+            bag.Contact(other);
+            Assert.Equal(3, bag[SettingName.Radius].current);
+            copy.Replace(other);
+            Assert.Equal((0.17f, false), (copy[SettingName.Cage].current, copy.Contains(SettingName.Radius)));
+            Settings sum = copy + other;
+            Assert.Same(copy, sum);
+            Assert.Equal("12.3", new Setting(SettingName.Cage, new Clamper(0, 0.1234f, 1)).ToPercent());
+        }
+
+        [Fact]
+        public void ModelsAndSkins()
+        {
+            Battle();
+            IWeaponEntity pistol = StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1);
+            var hangar = new GameObject("Hangar");
+            var switcher = hangar.AddComponent<ModelSwitcher>();
+            switcher.Message = Message.WeaponChase;
+            switcher.Path = "Models/Weapons";
+            var made = new System.Collections.Generic.List<object>();
+            switcher.AddSubscriber(new Listener((message, parameters) => made.Add(parameters[0])));
+            Host.Frame();
+            switcher.Reaction(Message.WeaponChase, pistol);
+            var model = (Model)made.Single();
+            Assert.Equal(hangar.transform, model.transform.parent);
+            var point = new GameObject("FirstPersonPoint").AddComponent<ModelPoint>();
+            var mounted = (Model)point.InstantiateModel(pistol);
+            Assert.Equal((point.transform, "LocalPlayer"), (mounted.transform.parent, LayerMask.LayerToName(mounted.gameObject.layer)));
+            var body = new GameObject("Body");
+            body.AddComponent<MeshRenderer>();
+            new GameObject("Shadow").AddComponent<MeshRenderer>().transform.SetParent(body.transform);
+            new GameObject("Sparks").AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>().transform.SetParent(body.transform);
+            Assert.Single(body.AddComponent<MaterialsContainer>().Renderers);
+        }
+
+        [Fact]
+        public void CharacterCustomization()
+        {
+            IUnitController player = Battle();
+            var skins = player.Transform.GetComponent<CustomizationToon>();
+            Material skin = player.Transform.GetComponentInChildren<SkinnedMeshRenderer>().materials[0];
+            skins.Reaction(Message.NextSkin, 1);
+            skins.Reaction(Message.NextSkin, 1);
+            Assert.Equal(1, SaveKey.Skin.Get(0));
+            Assert.Equal("forest", skin.mainTexture.name);
+            var slot = new CustomizationSlot(CustomizeType.Head, true);
+            GameObject[] heads = { new GameObject("HeadA"), new GameObject("HeadB") };
+            foreach (GameObject head in heads) slot.Add(new CustomizationItem(head.name, head.transform), false);
+            slot.Set(0);
+            slot.Next(1);
+            Assert.Equal((false, true, 1), (heads[0].activeSelf, heads[1].activeSelf, StaticType.Profile.Instance<IProfile>().GetItemIdInSlot(CustomizeType.Head)));
+            slot.Next(1);
+            Assert.True(heads[0].activeSelf);
+            var changer = player.Transform.gameObject.AddComponent<DiffuseChanger>();
+            Prefabs.Set(changer, "renderers", new Renderer[] { player.Transform.GetComponentInChildren<SkinnedMeshRenderer>() });
+            Prefabs.Set(changer, "textures", new Texture[] { Resources.Load<Texture>("Units/Skins/blue"), Resources.Load<Texture>("Units/Skins/red") });
+            changer.Reaction(Message.SetTeam, 1);
+            Assert.Equal("red", player.Transform.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture.name);
+        }
+
+        [Fact]
+        public void Effects()
+        {
+            IUnitController player = Battle();
+            Play.Do("key Fire1");
+            ParticleSystem impact = Object.FindObjectOfType<ParticleSystem>();
+            Assert.Equal(0, Vector3.Distance(new Vector3(0, 1.6f, -0.5f), impact.transform.position), 3);
+            Play.Do("wait 1.6");
+            Assert.False(impact.gameObject.activeInHierarchy);
+            Play.Do("key Fire1");
+            Assert.True(impact.gameObject.activeInHierarchy);
+            var effects = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<EffectSettings>();
+            effects.SetEffect(EffectTarget.Shot, 0, new[] { player.Transform });
+            effects.Reaction(Message.EffectRequest, EffectTarget.Shot);
+            Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), particles => particles.transform.position == player.Transform.position);
+            GameObject Decal(float x)
+            {
+                var decal = new GameObject("Blood");
+                decal.SetActive(false);
+                decal.transform.position = new Vector3(x, 0.5f, 0);
+                var filter = decal.AddComponent<MeshFilter>();
+                filter.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right } };
+                Prefabs.Fill(decal.AddComponent<Blood>(), "{\"meshFilter\": \".\", \"mask\": [\"Default\"]}");
+                decal.AddComponent<DestroyByTimer>();
+                decal.SetActive(true);
+                return decal;
+            }
+            GameObject onGround = Decal(-20), inAir = Decal(60);
+            Assert.Equal(-0.47f, onGround.GetComponent<MeshFilter>().mesh.vertices[1].y, 3);
+            Host.Frame();
+            Assert.True(inAir == null);
+            Play.Do("wait 1.6");
+            Assert.True(onGround == null);
+        }
+
+        [Fact]
+        public void PhysicsCleanUp()
+        {
+            IUnitController player = Battle();
+            var wreck = new GameObject("Wreck");
+            wreck.AddComponent<BoxCollider>().isTrigger = true;
+            var part = new GameObject("Part");
+            var cleaner = wreck.AddComponent<PhysicsLayerDestroyer>();
+            Prefabs.Fill(cleaner, "{\"layer\": \"Player\", \"time\": 0.5}");
+            Prefabs.Set(cleaner, "gameObjects", new[] { part });
+            wreck.transform.position = player.Transform.position + Vector3.up;
+            Play.Do("wait 0.2");
+            Assert.True(part != null);
+            Play.Do("wait 0.5");
+            Assert.True(part == null);
+        }
+
+        private static FirstPersonCamera FirstPerson(Vector3 position)
+        {
+            GameObject rig = Prefabs.Spawn("Cameras/FirstPersonCamera");
+            rig.transform.position = position;
+            Host.Frame();
+            return rig.GetComponentInChildren<FirstPersonCamera>();
+        }
+
+        [Fact]
+        public void FirstPersonCamera()
+        {
+            Battle();
+            FirstPersonCamera camera = FirstPerson(new Vector3(0, 0, -10));
+            float sensitivity = StaticType.Options.Instance<IOptions>().GetValue(OptionType.MouseSensitivity) * 0.01f;
+            camera.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float> { [2] = 1, [3] = 10 });
+            Play.Do("wait 1");
+            Assert.Equal(100 * sensitivity * 1.02f, camera.transform.parent.eulerAngles.y, 0);
+            Assert.Equal(Mathf.Min(85, 500 * sensitivity * 1.02f), 360 - camera.transform.localEulerAngles.x, 0);
+            camera.Reaction(Message.Axis, new System.Collections.Generic.Dictionary<int, float>());
+            camera.Reaction(Message.Button, ButtonKey.Fire2, ButtonMode.Down);
+            Assert.True(camera.Effecter.InZoom);
+            camera.Reaction(Message.Crouch, true);
+            Play.Do("wait 2");
+            Assert.InRange(camera.transform.localPosition.y, 1, 1.4f);
+            var aims = new System.Collections.Generic.List<Vector3>();
+            camera.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Aiming) aims.Add(parameters.Get<Vector3>(0)); }));
+            Play.Do("wait 0.02");
+            Assert.Equal(500, Vector3.Distance(camera.transform.position, aims.Last()), 0);
+            camera.Reaction(Message.Recoil, 3f);
+            Play.Do("wait 0.02");
+            Assert.True(Prefabs.Get<Recoil>(camera, "recoil").Value > 0);
+        }
+
+        [Fact]
+        public void AimAssistAndScopeFade()
+        {
+            IUnitController player = Battle();
+            FirstPersonCamera camera = FirstPerson(new Vector3(0, 0, -30));
+            var target = new GameObject("Target");
+            target.transform.position = new Vector3(1, 1.6f, 0);
+            target.AddComponent<AimingTarget>();
+            var near = new GameObject("Near");
+            near.transform.position = new Vector3(0, 1.6f, -25);
+            near.AddComponent<AimingTarget>();
+            Host.Frame();
+            Assert.Equal(2, StaticType.AutoAimerContainer.Instance<IAimer>().Targets.Count);
+            camera.Reaction(Message.Button, ButtonKey.Fire2, ButtonMode.Down);
+            Play.Do("wait 1");
+            Vector3 toTarget = target.transform.position - camera.transform.position;
+            Assert.InRange(Vector3.Angle(camera.transform.forward, toTarget), 0, 1f);
+            Object.Destroy(target);
+            Play.Do("wait 0.1");
+            Assert.False(Prefabs.Get<AutoAimer>(camera, "autoAimer").Active);
+            var scope = new GameObject("Scope");
+            var lens = scope.AddComponent<MeshRenderer>();
+            lens.material = Resources.Load<Material>("Materials/Scope");
+            Prefabs.Set(scope.AddComponent<AlphaTweener>(), "renderers", new Renderer[] { lens });
+            scope.GetComponent<AlphaTweener>().Reaction(Message.Zoom, true);
+            Assert.Equal(0.1f, lens.material.color.a);
+            scope.GetComponent<AlphaTweener>().Reaction(Message.Zoom, false);
+            Assert.Equal(1, lens.material.color.a);
+        }
+
+        private class Highlight : MonoBehaviour, IHighlightable
+        {
+            public Color Color;
+            public int Team => 1;
+            public void On(Color color) => Color = color;
+            public void Off() => Color = Color.clear;
+        }
+
+        [Fact]
+        public void SeeThroughHighlightAndAimLine()
+        {
+            IUnitController player = Battle();
+            var wall = new GameObject("Glass");
+            wall.transform.position = new Vector3(0, 1.6f, -15);
+            wall.AddComponent<BoxCollider>();
+            var glass = wall.AddComponent<MeshRenderer>();
+            var eye = new GameObject("Eye");
+            eye.transform.position = new Vector3(0, 1.6f, -18);
+            eye.AddComponent<Camera>();
+            var see = eye.AddComponent<Transparenter>();
+            Prefabs.Fill(see, "{\"transparentMaterial\": \"Materials/Transparent\", \"normalMaterial\": \"Materials/Glass\", \"mask\": [\"Default\"]}");
+            var highlighter = eye.AddComponent<CyreLor.HIGHLIGHTING.RaycastHighlighter>();
+            Prefabs.Fill(highlighter, "{\"camera\": \".\", \"mask\": [\"Default\"]}");
+            Highlight mark = wall.AddComponent<Highlight>();
+            Play.Do("wait 0.1");
+            Assert.Equal(("Transparent", Color.red), (glass.sharedMaterial.name, mark.Color));
+            wall.transform.position = new Vector3(5, 1.6f, -15);
+            Play.Do("wait 0.1");
+            Assert.Equal(("Glass", Color.clear), (glass.sharedMaterial.name, mark.Color));
+            var line = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<LocalLine>();
+            line.Reaction(Message.WeaponPrepared, (object)new[] { Vector3.zero, Vector3.one, Vector3.up });
+            LineRenderer drawn = line.GetComponentInChildren<LineRenderer>();
+            Assert.Equal((3, true), (drawn.positionCount, drawn.enabled));
+            line.Reaction(Message.WeaponUsed);
+            Assert.False(drawn.enabled);
+        }
+
+        [Fact]
+        public void HandsAndIK()
+        {
+            Battle();
+            var view = new GameObject("View");
+            Prefabs.Set(view.AddComponent<HandsController>(), "point", view.transform);
+            Host.Frame();
+            GameObject hands = view.transform.Find("HandsMilitary(Clone)").gameObject;
+            var animator = hands.GetComponent<HandsAnimator>();
+            var pistol = (ModelWeapon)new GameObject("Point").AddComponent<ModelPoint>().InstantiateModel(StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1));
+            var heard = new System.Collections.Generic.List<Message>();
+            animator.AddSubscriber(new Listener((message, parameters) => heard.Add(message)));
+            foreach (ISubscriber hand in new ISubscriber[] { animator, hands.GetComponent<IKController>() })
+            {
+                hand.Reaction(Message.ModelInstantiated, pistol);
+                hand.Reaction(Message.AnimationRequest, HandsAnimationType.Reload);
+            }
+            Assert.True(hands.GetComponent<Animator>().GetBool("Reload"));
+            IIKElement leftHand = pistol.IKElements[0];
+            Assert.False(leftHand.Active);
+            var events = hands.GetComponent<HandsAnimatorEvents>();
+            Transform magazine = pistol.transform.Find("MagMount/Magazine");
+            events.GetCage();
+            Assert.Equal(hands.transform.Find("Model/CagePoint"), magazine.parent);
+            events.EndReload();
+            Assert.Equal((Message.AnimationResponse, "Right", 1), (heard.Single(), pistol.transform.parent.name, pistol.transform.Find("MagMount").childCount));
+            Play.Do("wait 3.1");
+            Assert.True(leftHand.Active);
+            var clips = new GameObject("Clips");
+            var animation = clips.AddComponent<Animation>();
+            Prefabs.Fill(animation, "{\"m_Animations\": [\"idle\", \"reload_a\", \"reload_b\"]}");
+            var handsAnimation = clips.AddComponent<CyreLor.WEAPONS.HandsAnimation>();
+            Prefabs.Fill(handsAnimation, "{\"animation\": \".\", \"clips\": [{\"type\": \"Idle\", \"clips\": [\"idle\"]}, {\"type\": \"Reload\", \"layer\": 1, \"clips\": [\"reload_a\", \"reload_b\"]}]}");
+            Host.Frame();
+            Assert.True(animation["idle"].enabled);
+            handsAnimation.Reaction(Message.AnimationRequest, HandsAnimationType.Reload);
+            Play.Do("wait 0.2");
+            Assert.False(animation["reload_a"].enabled || animation["reload_b"].enabled);
+            Play.Do("wait 0.1");
+            Assert.True(animation["reload_a"].enabled || animation["reload_b"].enabled);
+        }
+
+        private class Room : MonoBehaviour, IConnector
+        {
+            public int Spawned, Checks;
+            public int MaxPlayersCount => 10;
+            public int PlayersCount { get; set; } = 1;
+            public bool IsMaster => true;
+            public GameObject SpawnWithTeam(bool bot, string weaponId = null) { Spawned++; return null; }
+            public void CheckOnStart() => Checks++;
+            public bool IsEmpty => false;
+            public StaticType StaticType => StaticType.Connector;
+            public void SaveInstance() => StaticContainer.Set(StaticType, this);
+            public void DeleteInstance() { }
+            public string Description { get; set; }
+            public System.Collections.Generic.List<ISubscriber> Subscribers { get; } = new System.Collections.Generic.List<ISubscriber>();
+            public void AddSubscriber(ISubscriber subscriber) { }
+            public void RemoveSubscriber(ISubscriber subscriber) { }
+            public void Event(Message message, params object[] parameters) { }
+            public void Reaction(Message message, params object[] parameters) { }
+        }
+
+        [Fact]
+        public void RoomBots()
+        {
+            Battle();
+            Room room = new GameObject("Room").AddComponent<Room>();
+            room.SaveInstance();
+            var bots = StaticType.AIDispatcher.Instance<AIDispacther>();
+            var connected = new System.Collections.Generic.List<string>();
+            StaticType.UI.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Connected) connected.Add(parameters.Get<string>(0) + " " + parameters.Get<int>(0)); }));
+            bots.Reaction(Message.JoinRoom);
+            Play.Do("wait 9.9");
+            Assert.Empty(connected);
+            Play.Do("wait 0.2");
+            Assert.Equal(new[] { "bot_0 8001" }, connected);
+            room.PlayersCount = 2;
+            StaticType.NetEventsDispatcher.Instance<INetEventsDispatcher>().RaiseEventAll(NetEvent.PrepareToStartBattle, 2);
+            Assert.Equal(new[] { "bot_0 8001", "bot_1 8002", "bot_2 8003" }, connected);
+            Assert.Equal((3, 3), (bots.CurrentBots, room.Checks));
+            Play.Do("wait 20");
+            Assert.Equal(3, connected.Count);
+            bots.Reaction(Message.LevelLoaded);
+            Play.Do("wait 5.9");
+            Assert.Equal((2, 1), (room.Spawned, bots.CurrentBots));
+        }
+
+        private class Listener : ISubscriber
+        {
+            private readonly System.Action<Message, object[]> heard;
+            public Listener(System.Action<Message, object[]> heard) { this.heard = heard; }
+            public string Description { get; set; }
+            public void Reaction(Message message, params object[] parameters) => heard(message, parameters);
+        }
+    }
+}
