@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using CyreLor;
+using CyreLor.Purchasing;
 using CyreLor.BOTS;
 using CyreLor.UI;
 using UnityEngine;
@@ -41,9 +43,34 @@ namespace Tests
         /// <summary>The crowd game on its main menu, the first skin's notice closed.</summary>
         private static void Lobby(string data = null)
         {
+            Fresh();
             Play.Start("crowd", data);
             Play.Do("wait 0.5");
             Play.Do("click UIMain/WindowSkinUnlocked(Clone)/Ok");
+        }
+
+        /// <summary>The store listener keeps its store in statics; a new run of the program has none.</summary>
+        private static void Fresh()
+        {
+            foreach (string store in new[] { "storeController", "storeExtensionProvider" })
+            {
+                typeof(InAppListener).GetField(store, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
+        }
+
+        /// <summary>The HERO game on its menu, where the windows of CROWD/ that read the hero's data live.</summary>
+        private static void Hero()
+        {
+            Fresh();
+            Play.Start("hero");
+            Play.Do("wait 1");
+            Play.Do("click UIMain/WindowGetADSFreeMergeGame(Clone)/Close");
+        }
+
+        private static void Open(Page page, params object[] parameters)
+        {
+            StaticType.UI.Reaction(Message.RequestPage, new object[] { page }.Concat(parameters).ToArray());
+            Play.Do("wait 0.1");
         }
 
         /// <summary>Play pressed on the main menu and the round under way.</summary>
@@ -95,6 +122,7 @@ namespace Tests
         [Fact]
         public void SkinUnlockNotice()
         {
+            Fresh();
             Play.Start("crowd");
             Analytics analytics = Analytics.Record();
             Play.Do("wait 0.5");
@@ -772,6 +800,85 @@ namespace Tests
             Object.Destroy(far.gameObject);
             Play.Do("wait 0.1");
             Assert.True(marker == null);
+        }
+    
+        [Fact]
+        public void FortuneWheel()
+        {
+            Hero();
+            Open(Page.Roulette, Page.Result);
+            Assert.Equal("200", Text("WindowFortuneHero(Clone)/RollIn/Amount").text);
+            Assert.False(Active("WindowFortuneHero(Clone)/Start"));
+            var sectors = Host.Find("UIMain/WindowFortuneHero(Clone)/Sectors").GetComponentsInChildren<Toggle>();
+            bool first = sectors[0].isOn;
+            Play.Do("wait 1");
+            Assert.Equal((!first, first), (sectors[0].isOn, sectors[1].isOn));
+            var rewards = ReferenceType.Roulettes.GetData<DataRoulette>("roulettes.main").Reference.Rewards.Items.Cast<ReferencePrice>().ToList();
+            Assert.All(rewards, r => Assert.False(ReferenceType.Units.GetData<DataUnitHero>(r.ResourceId).Bought));
+            Resource("resources.gold").Increment(300);
+            Assert.Equal("500", Text("WindowFortuneHero(Clone)/Start/Cost").text);
+            Play.Do("click UIMain/WindowFortuneHero(Clone)/Start");
+            Play.Do("wait 3");
+            Assert.Equal(600, Resource("resources.gold").Value);
+            for (int i = 0; i < 500 && Resource("resources.gold").Value > 100; i++)
+            {
+                Host.Frame();
+            }
+            Assert.Equal(100, Resource("resources.gold").Value);
+            Assert.Single(sectors, t => t.isOn);
+            Play.Do("wait 1.1");
+            Assert.True(Active("WindowsCongratulationReward(Clone)"));
+            Assert.Equal("caption_you_got ", Text("WindowsCongratulationReward(Clone)/Caption").text);
+        }
+
+        [Fact]
+        public void Chest()
+        {
+            Hero();
+            Open(Page.ChestOpen, 5, Page.Settings);
+            Listener ui = Listener.On(StaticType.UI);
+            Play.Do("click UIMain/WindowOpenChest(Clone)/Open");
+            Play.Do("wait 1");
+            Assert.Equal(8, ui.Parameters[ui.Heard.IndexOf(Message.AchieveIncrement)].Get<int>(0));
+            Assert.Equal(15, ui.Parameters[ui.Heard.IndexOf(Message.SoundRequest)].Get<int>(0));
+            Assert.Equal(5, ui.Heard.Count(m => m == Message.AddMoney));
+            Assert.Equal("chest_2", Host.Find("UIMain/WindowOpenChest(Clone)/Chest").GetComponent<Image>().sprite.name);
+            Assert.False(Active("WindowOpenChest(Clone)/Crown"));
+            Play.Do("wait 2.5");
+            Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+        }
+
+        [Fact]
+        public void ContinueForAnAd()
+        {
+            Hero();
+            Open(Page.Respawn);
+            Play.Do("wait 1");
+            Assert.Equal("9", Text("WindowDeathContinue(Clone)/Time").text);
+            Play.Do("wait 8");
+            Assert.True(Active("WindowDeathHero(Clone)"));
+            Open(Page.Respawn);
+            Play.Do("click UIMain/WindowDeathContinue(Clone)/Ads");
+            // Heard first: the order logic after it has no scene manager to pass ToBattle to.
+            var ui = new Listener();
+            StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, ui);
+            Play.Do("click UIMain/WindowDeathContinue(Clone)/Ads");
+            Play.Do("wait 0.5");
+            Assert.Equal(Page.Battle, ui.Parameters[ui.Heard.IndexOf(Message.RequestPage)].Get<Page>(0));
+            Assert.Contains(Message.ToBattle, ui.Heard);
+        }
+
+        [Fact]
+        public void RewardCongratulation()
+        {
+            Hero();
+            var reward = new ReferenceRewardUniversal(new Dictionary<string, object> { ["id"] = "rewards.gold", ["resourceType"] = 1L, ["resourceId"] = "resources.gold", ["amount"] = 50d });
+            reward.TextRight = "label_gold";
+            Open(Page.Congratulation, reward, Page.Settings);
+            Assert.Equal("caption_you_got label_gold", Text("WindowsCongratulationReward(Clone)/Caption").text);
+            Assert.Equal("gold", Host.Find("UIMain/WindowsCongratulationReward(Clone)/Icon").GetComponent<Image>().sprite.name);
+            Play.Do("wait 3.1");
+            Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
         }
     }
 }

@@ -61,8 +61,7 @@ namespace CyreLor.CROWD
         void TweenBuyButton() { buyButton.transform.TweenScale(OnBuyClick); }
         void OnBuyClick()
         {
-            // Buys seasons.Current, which need not be the season shown in selectedSeason.
-            seasons.Current.DataPurchase.Buy();
+            selectedSeason.DataPurchase.Buy();
             UpdateData();
 
         }
