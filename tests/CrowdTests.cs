@@ -597,9 +597,21 @@ namespace Tests
             Play.Do("click UIMain/WindowMainMenu(Clone)/Exit");
             Play.Do("click UIMain/WindowExit(Clone)/Exit");
             Play.Do("wait 1");
+            Assert.True(Quit());
+            Hero();
+            Open(Page.ExitMenu);
+            Play.Do("click UIMain/WindowExitFlappyHero(Clone)/Exit");
+            Assert.False(Quit());
+            Play.Do("click UIMain/WindowExitFlappyHero(Clone)/Exit");
+            Assert.True(Quit());
+        }
+
+        /// <summary>Whether the game asked to quit: the prompt loop then ends before its first command.</summary>
+        private static bool Quit()
+        {
             var prompt = new System.IO.StringWriter();
-            Host.Run(new System.IO.StringReader("show UIMain"), prompt);
-            Assert.Equal("", prompt.ToString());
+            Host.Run(new System.IO.StringReader("wait 0"), prompt);
+            return prompt.ToString() == "";
         }
     
         [Fact]
@@ -733,7 +745,7 @@ namespace Tests
         }
     
         [Fact]
-        public void SpecialOffer()
+        public void OffersAndSeasonsWindows()
         {
             Lobby();
             DataPurchase offer = ReferenceType.Purchases.GetData<DataPurchase>("zalrarel.citygangs.offers.ironman");
@@ -749,6 +761,22 @@ namespace Tests
             Assert.Equal(10, Long("longs.peoples.bonus").Value);
             Play.Do("wait 6");
             Assert.True(Active("WindowSettingsCrowd(Clone)"));
+            Hero();
+            Open(Page.GameMode);
+            Assert.Equal("seasons.summer.name", Text("WindowSeasons(Clone)/Name").text);
+            Play.Do("click UIMain/WindowSeasons(Clone)/Right");
+            Play.Do("wait 0.5");
+            Assert.Equal(("seasons.winter.name", true, false), (Text("WindowSeasons(Clone)/Name").text, Active("WindowSeasons(Clone)/Buy"), Active("WindowSeasons(Clone)/Play")));
+            FakeStore.PayNextPurchase = true;
+            Play.Do("click UIMain/WindowSeasons(Clone)/Buy");
+            Play.Do("wait 0.5");
+            Assert.True(ReferenceType.Seasons.GetData<DataSeason>("seasons.winter").Bought);
+            Assert.True(Active("WindowSeasons(Clone)/Play"));
+            Play.Do("click UIMain/WindowSeasons(Clone)/Right");
+            Play.Do("wait 0.5");
+            Assert.Equal("seasons.summer.name", Text("WindowSeasons(Clone)/Name").text);
+            Open(Page.CongratulationFeature, ReferenceType.Purchases.GetData<DataPurchase>("hero.seasons.winter"));
+            Assert.Equal("winter", Host.Find("UIMain/WindowNewSeason(Clone)/Icon").GetComponent<Image>().sprite.name);
         }
 
         [Fact]
@@ -879,6 +907,35 @@ namespace Tests
             Assert.Equal("gold", Host.Find("UIMain/WindowsCongratulationReward(Clone)/Icon").GetComponent<Image>().sprite.name);
             Play.Do("wait 3.1");
             Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+        }
+    
+        [Fact]
+        public void SeasonsDataAndCrowdTables()
+        {
+            Lobby();
+            var tables = StaticType.ReferencesContainer.Instance<IReferencesContainer>();
+            Assert.Equal(4, tables.GetRefs<ReferenceUnitsCrowd>(ReferenceType.Units).Items.Count);
+            Assert.Equal("ranks.002", tables.GetRefs<ReferenceRanks>(ReferenceType.Ranks).Items[1].Id);
+            Assert.Single(tables.GetRefs<ReferenceQuests>(ReferenceType.Quests).Items);
+            Assert.Equal(5, tables.GetRefs<ReferenceRewardsPlace>(ReferenceType.Rewards).Items.Count);
+            Assert.NotNull(tables.GetRefs<ReferenceActionsADS>(ReferenceType.Actions));
+            Assert.Equal(4, Units.Items.Count);
+            Assert.Single(ReferenceType.Quests.GetDatas<DataQuests>().Items);
+            Hero();
+            var seasons = ReferenceType.Seasons.GetDatas<DataSeasons>();
+            DataSeason summer = seasons.GetById(0), winter = seasons.GetById(1);
+            Assert.Same(summer, seasons.Current);
+            Assert.True(summer.Available(Payer));
+            Assert.False(winter.Available(Payer));
+            seasons.TrySetCurrent(1);
+            Assert.False(winter.Current);
+            ReferenceType.Purchases.GetData<DataPurchase>("hero.seasons.winter").Final(Payer, "t1");
+            Assert.True(winter.Available(Payer));
+            seasons.TrySetCurrent(1);
+            Assert.True(winter.Current && summer.Current);
+            seasons.Current = winter;
+            Assert.Same(winter, seasons.Current);
+            Assert.False(summer.Current);
         }
     }
 }
