@@ -80,6 +80,7 @@ namespace CyreLor
         ItemWay = 70,
         ItemWeaponBattle = 71,
         ItemWeaponShop = 72,
-        ItemWindowSelectItem = 73
+        ItemWindowSelectItem = 73,
+        ItemSkinOffer = 74
     }
 }

@@ -937,5 +937,21 @@ namespace Tests
             Assert.Same(winter, seasons.Current);
             Assert.False(summer.Current);
         }
+    
+        [Fact]
+        public void RentSkins()
+        {
+            Hero();
+            Open(Page.SkinOffer, Page.Settings);
+            Transform offers = Host.Find("UIMain/WindowRentSkins(Clone)/Offers").transform;
+            Assert.Equal(3, offers.childCount);
+            var icons = offers.Cast<Transform>().Select(o => o.Find("Icon").GetComponent<Image>().sprite.name).OrderBy(n => n);
+            Assert.Equal(new[] { "ironman", "knight", "ninja" }, icons);
+            Listener ui = Listener.On(StaticType.UI);
+            Play.Do("click UIMain/WindowRentSkins(Clone)/Offers/ItemSkinOffer(Clone)/Apply");
+            Play.Do("wait 0.5");
+            Assert.Contains(Message.RentSkin, ui.Heard);
+            Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+        }
     }
 }

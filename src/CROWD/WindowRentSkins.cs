@@ -117,7 +117,7 @@ namespace CyreLor.CROWD
 
                 foreach (DataUnitHero dataHero in dataUnitHeroes)
                 {
-                    var Item = ExtensionMethods.Create<CyreLor.UI.ItemSkinOffer>(UIItemType.ItemSkinInformer, skinsOfferPlacer, dataHero);
+                    var Item = ExtensionMethods.Create<CyreLor.UI.ItemSkinOffer>(UIItemType.ItemSkinOffer, skinsOfferPlacer, dataHero);
 
                     heroesOffer.Add(dataHero.Id, dataHero);
                     skinOfferItems.Add(Item);
