@@ -8,8 +8,8 @@ namespace Example
     /// <summary>
     /// The CROWD game's first scene: the common services with the crowd's profile, tables and game
     /// manager, then the bot dispatcher and its pool, the colliders container, the store listener,
-    /// input, navigation, the top-down camera and the spawn points of the arena (team 0 at its centre, the neutral grid
-    /// around it).
+    /// input, navigation, the top-down camera and the arena's spawn points (team 0 near its centre,
+    /// the neutral grid around it).
     /// </summary>
     public static class CrowdScene
     {
