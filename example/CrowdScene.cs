@@ -19,8 +19,6 @@ namespace Example
         public static GameObject Build()
         {
             GameObject services = CommonScene.Build<ProfileCrowd, ReferencesContainerCrowd, GameManagerCrowd>("Crowd");
-            // The round is played in this scene: no scene manager, so no order logic to ask it for a level.
-            Object.DestroyImmediate(services.GetComponent<GameOrderLogic>());
             SerializedFields(services.GetComponent<ReferencesContainerCrowd>(), "units", "longs", "purchases");
 
             GameManagerCrowd gameManager = services.GetComponent<GameManagerCrowd>();
