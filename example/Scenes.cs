@@ -12,7 +12,7 @@ namespace Example
         {
             ["common"] = () => CommonScene.Build(),
             ["mergegames"] = () => MergeGamesScene.Build(),
-            ["crowd"] = () => CommonScene.Build(),
+            ["crowd"] = () => CrowdScene.Build(),
             ["hero"] = () => HeroScene.Build(),
             ["shooter"] = () => ShooterScene.Build(),
             ["craft"] = () => CraftScene.Build(),

@@ -92,8 +92,6 @@ namespace CyreLor
 
         public override void Reaction(Message message, params object[] parameters)
         {
-            base.Reaction(message, parameters);
-
             switch (message)
             {
                 case Message.ProfileLoaded:
@@ -229,6 +227,10 @@ namespace CyreLor
                 default:
                     break;
             }
+
+            // After the switch, so on ProfileLoaded this game's own daily check (which also resets
+            // the daily wins) sees the day before the base check stores it.
+            base.Reaction(message, parameters);
         }
         protected override void Awake()
         {
@@ -279,9 +281,14 @@ namespace CyreLor
 
         private void EndGame()
         {
-            // Without the offer, bonus followers last only one round.
+            // Without the offer, bonus followers last only one round. The round's gang stays until
+            // the hangar, so this change does not rebuild the lobby gang.
             if (dataOfferPurchase.Count <= 0)
+            {
+                dataPeoplesBonus.OnChangedItem -= UpdateUnit;
                 dataPeoplesBonus.Set(0);
+                dataPeoplesBonus.OnChangedItem += UpdateUnit;
+            }
 
             // Clearing current makes the next SetCurrent rebuild and respawn at the default point.
             current = null;
