@@ -369,6 +369,25 @@ namespace Tests
         }
 
         [Fact]
+        public void TapBoost()
+        {
+            Board();
+            Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
+            Slot(0).SetState(UnitState.Busy);
+            Play.Do("wait 2");
+            string path = B + "Track/Ways/ItemWay(Clone)/Way/ItemUnitMergeGames [units.ship001_0]";
+            var runner = UnityEngine.Host.Find(path).GetComponent<CyreLor.UI.ItemUnitSpawnMergeGames>();
+            Play.Do("click " + path);
+            Play.Do("wait 0.6");
+            float k = UnityEngine.Prefabs.Get<float>(runner, "k");
+            Assert.True(k > 3.9f, "k " + k);
+            Play.Do("click " + path);
+            Assert.True(UnityEngine.Prefabs.Get<float>(runner, "k") < k);
+            Play.Do("wait 5");
+            Assert.Equal(1f, UnityEngine.Prefabs.Get<float>(runner, "k"));
+        }
+
+        [Fact]
         public void SpawnCounter()
         {
             Board();

@@ -205,7 +205,10 @@ namespace UnityEngine
             GameObject go = Target(path, out string error);
             if (go == null) return error;
             PointerEventData ped = Pointer(go);
+            // The press is a finger on the screen: one touch while the press handlers run.
+            Input.s_Touches.Add(new Touch { position = Input.mousePosition, phase = TouchPhase.Began });
             GameObject pressed = Send<IPointerDownHandler>(go, h => h.OnPointerDown(ped));
+            Input.s_Touches.Clear();
             ped.pointerPress = pressed ?? FindHandler<IPointerClickHandler>(go);
             Send<IPointerUpHandler>(go, h => h.OnPointerUp(ped));
             GameObject clicked = go.activeInHierarchy ? Send<IPointerClickHandler>(go, h => h.OnPointerClick(ped)) : null;

@@ -156,16 +156,22 @@ namespace UnityEngine
                 if (root.m_Destroyed || (path != root.name && !path.StartsWith(root.name + "/"))) continue;
                 if (activeOnly && !root.m_Active) continue;
                 string[] parts = path.Substring(root.name.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-                Transform t = root.m_Transform;
-                for (int i = 0; i < parts.Length && t != null; i++)
-                {
-                    Transform next = null;
-                    foreach (var c in t.m_Children)
-                        if (!c.m_Destroyed && c.m_GameObject.name == parts[i] && (!activeOnly || c.m_GameObject.m_Active)) { next = c; break; }
-                    t = next;
-                }
+                Transform t = FindBelow(root.m_Transform, parts, 0, activeOnly);
                 if (t != null) return t.m_GameObject;
             }
+            return null;
+        }
+
+        // Siblings may share a name (several clones of one view): each is tried in turn.
+        private static Transform FindBelow(Transform t, string[] parts, int i, bool activeOnly)
+        {
+            if (i == parts.Length) return t;
+            foreach (var c in t.m_Children)
+                if (!c.m_Destroyed && c.m_GameObject.name == parts[i] && (!activeOnly || c.m_GameObject.m_Active))
+                {
+                    Transform found = FindBelow(c, parts, i + 1, activeOnly);
+                    if (found != null) return found;
+                }
             return null;
         }
 
