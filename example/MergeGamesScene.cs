@@ -9,7 +9,7 @@ namespace Example
     /// then the drop generator, drag and drop, the shop's buy dispatcher, the bonus summaries and the board's effects. The
     /// board and its windows are UIMain's parts, Resources/UI/MergeGames/Parts.
     /// </summary>
-    public static class MergeGamesScene
+    public static partial class MergeGamesScene
     {
         public static GameObject Build()
         {
@@ -19,6 +19,7 @@ namespace Example
             services.AddComponent<CaseGenerator>();
             services.AddComponent<DragAndDropController>();
             services.AddComponent<InGameShopMergeGames>();
+            AddShop(services);
             Prefabs.Fill(services.AddComponent<SummaryInfoMergeGames>(), Summaries);
             // Effect ids index the list: every id the board plays gets the same pooled particles.
             Prefabs.Fill(new GameObject("Effects").AddComponent<Effects>(),
