@@ -8,6 +8,7 @@
 //                                                   `type` goes to the IMGUI text field that holds keyboard focus, else to the focused input field.
 //   Host.Run(input, output)                         the prompt loop: "> ", a command per line, until quit, end of input or Application.Quit().
 //   Host.Find(path)                                 an object by its path from a root ("UIMain/Canvas/Window"), inactive ones included.
+//                                                   "Name#n" in a path (as in click/show) is the n-th (from 0) of siblings that share the name.
 //   Host.OpenedUrls                                 the URLs passed to Application.OpenURL.
 using System;
 using System.Collections.Generic;

@@ -160,10 +160,21 @@ namespace UnityEngine
                     Transform next = null;
                     foreach (var c in t.m_Children)
                         if (!c.m_Destroyed && c.m_GameObject.name == parts[i] && (!activeOnly || c.m_GameObject.m_Active)) { next = c; break; }
+                    next = next ?? Nth(t, parts[i], activeOnly);
                     t = next;
                 }
                 if (t != null) return t.m_GameObject;
             }
+            return null;
+        }
+
+        // "Name#n": the n-th (from 0) child of that name, for siblings that share a name (rows of a list).
+        private static Transform Nth(Transform t, string part, bool activeOnly)
+        {
+            int hash = part.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) return null;
+            foreach (var c in t.m_Children)
+                if (!c.m_Destroyed && c.m_GameObject.name == part.Substring(0, hash) && (!activeOnly || c.m_GameObject.m_Active) && n-- == 0) return c;
             return null;
         }
 
