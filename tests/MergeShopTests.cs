@@ -208,5 +208,107 @@ namespace Tests
             Click(row + "Buy");
             Assert.True(Shown(Gems) && !Shown(Shop));
         }
+
+        [Fact]
+        public void GemPackRow()
+        {
+            Start();
+            Open("Gems");
+            const string small = Gems + "Packs/Grid/ItemShopGem(Clone)/", big = Gems + "Packs/Grid/ItemShopGem(Clone)#1/";
+            Assert.Equal(("gems", "50", false, false), (Get<Image>(small + "Icon").sprite.name, Text(small + "Amount"), Shown(small + "Sale"), Shown(small + "Hot")));
+            Assert.Equal(("gems_big", "300", "+20%", "HOT", "0.99 USD"),
+                (Get<Image>(big + "Icon").sprite.name, Text(big + "Amount"), Text(big + "Sale/Text"), Text(big + "Hot/Text"), Text(big + "Buy/Cost")));
+            Click(big + "Buy");
+            Assert.Equal(0, Purchase(Big).Count);
+            FakeStore.PayNextPurchase = true;
+            Click(big + "Buy");
+            Assert.Equal(1, Purchase(Big).Count);
+        }
+
+        [Fact]
+        public void GemShopWindow()
+        {
+            Start();
+            Open("Gems");
+            Assert.Equal(2, Host.Find(Gems + "Packs/Grid").transform.childCount);
+            Assert.Equal(new Vector2(291, 291), Get<GridLayoutGroup>(Gems + "Packs/Grid").cellSize);
+            Assert.Equal(("x3", "0.99 USD", "2.97USD", "01:00:00"), (Text(Gems + "Sale/Bonus/Text"), Text(Gems + "Sale/Price"), Text(Gems + "Sale/OldPrice"), Text(Gems + "Sale/Timer/Text")));
+            Assert.False(Shown(Gems + "RemoveAds"));
+            Click(Gems + "Sale/Get");
+            Assert.Equal(0, Purchase("zalrarel.mergeship.purchases.sale").Count);
+            Click(Gems + "Header/ItemHeader(Clone)/Button");
+            Assert.False(Shown(Gems));
+            // With the sale over the remove-ads offer shows; opened from the shop, exit goes back there.
+            Resource("resources.time.sale").Set(ExtensionsBase.CurrentTime() - 3601);
+            StaticType.UI.Reaction(Message.RequestPage, Page.GemShop, Page.Shop);
+            Play.Do("wait 0.1");
+            Assert.True(!Shown(Gems + "Sale") && Shown(Gems + "RemoveAds"));
+            Click(Gems + "Header/ItemHeader(Clone)/Button");
+            Assert.True(Shown(Shop) && !Shown(Gems));
+        }
+
+        [Fact]
+        public void PriceView()
+        {
+            Start();
+            Open("Shop");
+            const string view = Unit1 + "/Buy/ItemPriceViewUnit[units.ship001.price]/";
+            Assert.Equal(("100", "gold", "gold_back", false), (Text(view + "Right/Amount"), Get<Image>(view + "Icon").sprite.name, Get<Image>(view + "Back").sprite.name, Shown(view + "Left/Label")));
+            var price = new ReferencePriceResource { ResourceId = "resources.gems", Amount = 50, TextRight = "{0} coins", TextLeft = "label_free" };
+            var button = Host.Find(Unit1 + "/Buy").GetComponent<Button>();
+            button.interactable = false;
+            var swapped = UIItemType.ItemPriceViewUnit.Create<ItemPriceViewMergeGames>(Host.Find(Shop).transform, price, true, button,
+                new List<ItemPriceViewMergeGames.PriceViewOption> { ItemPriceViewMergeGames.PriceViewOption.HideRight });
+            const string path = Shop + "ItemPriceViewUnit[]/";
+            Assert.Equal(("50 coins", "Free", "gems", "disabled"), (Text(path + "Left/Label"), Text(path + "Right/Amount"), Get<Image>(path + "Icon").sprite.name, Get<TMP_Text>(path + "Left/Label").font.name));
+            Assert.True(!Shown(path + "Right") && Shown(path + "Left"));
+            price.TextLeft = "";
+            swapped.UpdateItem(price);
+            Assert.False(Shown(path + "Right/Amount"));
+        }
+
+        [Fact]
+        public void RequirementAndStatViews()
+        {
+            Start();
+            Open("Shop");
+            const string requirement = Unit1 + "#1/Buy/ItemRequirement[units.ship002]/";
+            Assert.Equal(("2", "unit_2_hidden_hidden"), (Text(requirement + "Level"), Get<Image>(requirement + "Icon").sprite.name));
+            Host.Find(requirement).GetComponent<ItemRequirementViewMergeGames>().SetValue("??");
+            Assert.Equal("??", Text(requirement + "Level"));
+            const string stat = Unit1 + "/Characters/ItemEarningView(Clone)/";
+            Assert.Equal(("Earning", "3/label_sec", false), (Text(stat + "Name"), Text(stat + "Value"), Shown(stat + "Unavailable")));
+            Assert.Equal(3.64f, Get<Slider>(stat + "Slider").value, 2);
+            UIItemType.ItemEarningView.Create(Host.Find(Shop).transform, "character_earning", 2500000f, true, "/sec");
+            Assert.Equal(("2,500k/sec", true), (Text(Shop + "ItemEarningView(Clone)/Value"), Shown(Shop + "ItemEarningView(Clone)/Unavailable")));
+        }
+
+        [Fact]
+        public void ParameterGiftAndOfferViews()
+        {
+            Start();
+            Transform root = Host.Find(UI + "PanelShops(Clone)").transform;
+            var parameter = UIItemType.ItemParameterView.Create(root, "character_earning", "label_free", "UI/Icons/speed", 5);
+            Assert.Equal(("Earning", "Free", 5), (Text(UI + "PanelShops(Clone)/ItemParameterView(Clone)/Caption"), Text(UI + "PanelShops(Clone)/ItemParameterView(Clone)/Value"), parameter.ID));
+            UIItemType.ItemOfferView.Create(root, "UI/Icons/gems", "label_hot", "");
+            const string offer = UI + "PanelShops(Clone)/ItemOfferView(Clone)/";
+            Assert.Equal(("gems", "HOT", "offer_right"), (Get<Image>(offer + "Left").sprite.name, Text(offer + "Text"), Get<Image>(offer + "Right").sprite.name));
+        }
+
+        [Fact]
+        public void AdsFreeWindow()
+        {
+            Start();
+            const string window = UI + "WindowGetADSFree(Clone)/";
+            StaticType.UI.Reaction(Message.RequestPage, Page.GetADSFree);
+            Play.Do("wait 0.1");
+            Assert.Equal("0.99 USD", Text(window + "Buy/Caption"));
+            Click(window + "Buy");
+            Assert.Equal((0L, Page.Main), (Purchase(NoAds).Count, Page));
+            StaticType.UI.Reaction(Message.RequestPage, Page.GetADSFree);
+            FakeStore.PayNextPurchase = true;
+            Click(window + "Buy");
+            Assert.Equal(1, Purchase(NoAds).Count);
+        }
     }
 }
