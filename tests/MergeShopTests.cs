@@ -254,13 +254,13 @@ namespace Tests
             Open("Shop");
             const string view = Unit1 + "/Buy/ItemPriceViewUnit[units.ship001.price]/";
             Assert.Equal(("100", "gold", "gold_back", false), (Text(view + "Right/Amount"), Get<Image>(view + "Icon").sprite.name, Get<Image>(view + "Back").sprite.name, Shown(view + "Left/Label")));
-            var price = new ReferencePriceResource { ResourceId = "resources.gems", Amount = 50, TextRight = "{0} coins", TextLeft = "label_free" };
+            var price = new ReferencePriceResource { ResourceId = "resources.gems", Amount = 50, TextRight = "{0} coins", TextLeft = "lbl_owned" };
             var button = Host.Find(Unit1 + "/Buy").GetComponent<Button>();
             button.interactable = false;
             var swapped = UIItemType.ItemPriceViewUnit.Create<ItemPriceViewMergeGames>(Host.Find(Shop).transform, price, true, button,
                 new List<ItemPriceViewMergeGames.PriceViewOption> { ItemPriceViewMergeGames.PriceViewOption.HideRight });
             const string path = Shop + "ItemPriceViewUnit[]/";
-            Assert.Equal(("50 coins", "Free", "gems", "disabled"), (Text(path + "Left/Label"), Text(path + "Right/Amount"), Get<Image>(path + "Icon").sprite.name, Get<TMP_Text>(path + "Left/Label").font.name));
+            Assert.Equal(("50 coins", "Owned", "gems", "disabled"), (Text(path + "Left/Label"), Text(path + "Right/Amount"), Get<Image>(path + "Icon").sprite.name, Get<TMP_Text>(path + "Left/Label").font.name));
             Assert.True(!Shown(path + "Right") && Shown(path + "Left"));
             price.TextLeft = "";
             swapped.UpdateItem(price);
@@ -288,8 +288,8 @@ namespace Tests
         {
             Start();
             Transform root = Host.Find(UI + "PanelShops(Clone)").transform;
-            var parameter = UIItemType.ItemParameterView.Create(root, "character_earning", "label_free", "UI/Icons/speed", 5);
-            Assert.Equal(("Earning", "Free", 5), (Text(UI + "PanelShops(Clone)/ItemParameterView(Clone)/Caption"), Text(UI + "PanelShops(Clone)/ItemParameterView(Clone)/Value"), parameter.ID));
+            var parameter = UIItemType.ItemParameterView.Create(root, "character_earning", "lbl_owned", "UI/Icons/speed", 5);
+            Assert.Equal(("Earning", "Owned", 5), (Text(UI + "PanelShops(Clone)/ItemParameterView(Clone)/Caption"), Text(UI + "PanelShops(Clone)/ItemParameterView(Clone)/Value"), parameter.ID));
             UIItemType.ItemOfferView.Create(root, "UI/Icons/gems", "label_hot", "");
             const string offer = UI + "PanelShops(Clone)/ItemOfferView(Clone)/";
             Assert.Equal(("gems", "HOT", "offer_right"), (Get<Image>(offer + "Left").sprite.name, Text(offer + "Text"), Get<Image>(offer + "Right").sprite.name));
