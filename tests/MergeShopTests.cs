@@ -67,6 +67,15 @@ namespace Tests
             Buy(ReferenceType.Units, "units.ship001");
             Assert.Equal(Page.UnitFreeUpgrade, Page);
             Assert.Equal("units.ship001", Slot(2).UnitId);
+            // A permanent bonus grade queues its congratulation until a window closes; a time warp pays its reward.
+            Buy(ReferenceType.PermatentBonuses, "permanentBonuses.unitsDiscount");
+            Assert.Equal(1, ReferenceType.PermatentBonuses.GetData<DataPermanentBonus>("permanentBonuses.unitsDiscount").Grade);
+            Buy(ReferenceType.TimeWarps, "timeWarps.hour1");
+            Assert.Equal((0.0, 1L), (Resource("resources.gems").Value, ReferenceType.TimeWarps.GetData<DataTimeWarp>("timeWarps.hour1").Count));
+            Assert.True(Resource("resources.gold").Value > 586);
+            Open("Shop");
+            Click(Shop + "Close");
+            Assert.Equal(Page.Congratulation, Page);
         }
 
         [Fact]
@@ -293,6 +302,8 @@ namespace Tests
             UIItemType.ItemOfferView.Create(root, "UI/Icons/gems", "label_hot", "");
             const string offer = UI + "PanelShops(Clone)/ItemOfferView(Clone)/";
             Assert.Equal(("gems", "HOT", "offer_right"), (Get<Image>(offer + "Left").sprite.name, Text(offer + "Text"), Get<Image>(offer + "Right").sprite.name));
+            Click(UI + "Bonuses(Clone)/VIP/Offer");
+            Assert.Equal(("+50%", "-20%"), (Text(UI + "WindowVIP(Clone)/Gifts/0/ItemSpecialGift(Clone)/Info"), Text(UI + "WindowVIP(Clone)/Gifts/2/ItemSpecialGift(Clone)/Info")));
         }
 
         [Fact]
@@ -309,6 +320,70 @@ namespace Tests
             FakeStore.PayNextPurchase = true;
             Click(window + "Buy");
             Assert.Equal(1, Purchase(NoAds).Count);
+        }
+
+        [Fact]
+        public void PermanentBonusRows()
+        {
+            Start();
+            Open("Shop");
+            Click(Shop + "TabOthers");
+            const string rows = Shop + "Others/Rows/", one = rows + "ItemShopOthers[permanentBonuses.unitsDiscount.1]/", two = rows + "ItemShopOthers[permanentBonuses.unitsDiscount.2]/";
+            string[] Order() => Enumerable.Range(0, 3).Select(i => Host.Find(rows).transform.GetChild(i).name.Substring(32).TrimEnd(']')).ToArray();
+            Assert.Equal(new[] { "unitsDiscount.1", "trackEarning.1", "unitsDiscount.2" }, Order());
+            Assert.Equal(("Lv.1", "500", false), (Text(one + "Level").Trim('(', ')'), Text(one + "Buy/ItemPriceOthersView[]/Right/Amount"), Get<Button>(one + "Buy").interactable));
+            Assert.True(Shown(two + "Lock") && !Shown(two + "Buy"));
+            Resource("resources.gold").Increment(500);
+            Click(one + "Buy");
+            Assert.True(Shown(one + "Owned") && !Shown(one + "Buy") && Shown(two + "Buy") && !Shown(two + "Lock"));
+            Assert.Equal(new[] { "trackEarning.1", "unitsDiscount.2", "unitsDiscount.1" }, Order());
+            // The boost shop's tycoon row: the next grade's price and value, then the top grade.
+            const string tycoon = UI + "WindowTycoonShop(Clone)/Bonuses/ItemShopTycoon(Clone)/";
+            Open("Boosts");
+            Assert.Equal(("0%", "25%", "300", "Level up", false), (Text(tycoon + "From"), Text(tycoon + "To"), Text(tycoon + "Buy/Cost"), Text(tycoon + "Buy/Text"), Get<Button>(tycoon + "Buy").interactable));
+            Resource("resources.gold").Increment(1800);
+            Open("Boosts");
+            Click(tycoon + "Buy");
+            Assert.Equal(("25%", "50%", "1,500", true), (Text(tycoon + "From"), Text(tycoon + "To"), Text(tycoon + "Buy/Cost"), Get<Button>(tycoon + "Buy").interactable));
+            Click(tycoon + "Buy");
+            Assert.Equal(("50%", "Max level", false, false), (Text(tycoon + "From"), Text(tycoon + "Buy/Text"), Shown(tycoon + "Buy/Cost"), Get<Button>(tycoon + "Buy").interactable));
+            // The boost-shop grade row (no window builds it): its price, and the button on only when payable.
+            var grade = ReferenceType.PermatentBonuses.GetRef<ReferencePermanentBonus>("permanentBonuses.trackEarning").Grades.ItemsByLevel[1];
+            var row = UIItemType.ItemBoostShop.Create<ItemBoostShopMergeGames>(Host.Find(UI + "PanelShops(Clone)").transform, grade, (IPayer)StaticType.ProfileCommon.Instance());
+            Assert.Equal(("1,000", false), (Text(UI + "PanelShops(Clone)/ItemBoostShop(Clone)/Buy/ItemPriceView[]/Right"), Get<Button>(UI + "PanelShops(Clone)/ItemBoostShop(Clone)/Buy").interactable));
+        }
+
+        [Fact]
+        public void TimeWarpRow()
+        {
+            Start();
+            var heard = Listener.On(StaticType.UI);
+            Slot(0).SetUnit("units.ship001", UnitAction.Moved);
+            Open("Boosts");
+            const string row = UI + "WindowBoostShop(Clone)/Warps/ItemShopBoost(Clone)/";
+            Assert.Equal(("timeWarps.hour1.name", "10"), (Text(row + "Name"), Text(row + "Buy/ItemPriceViewBoostShop[timeWarps.hour1.gems]/Right/Amount")));
+            Click(row + "Buy");
+            Assert.Equal((0.0, 1L), (Resource("resources.gems").Value, ReferenceType.TimeWarps.GetData<DataTimeWarp>("timeWarps.hour1").Count));
+            Assert.Equal(Page.CongratulationBoost, heard.Parameters.Last(p => p.Length > 1 && p[0] is Page)[0]);
+            Assert.Equal(Page.BoostShop, heard.Parameters.Last(p => p.Length > 1 && p[0] is Page)[2]);
+            Open("Boosts");
+            Click(row + "Buy");
+            Assert.True(Shown(Gems) && !Shown(UI + "WindowBoostShop(Clone)"));
+            Click(Gems + "Header/ItemHeader(Clone)/Button");
+            Assert.True(Shown(UI + "WindowBoostShop(Clone)"));
+        }
+
+        [Fact]
+        public void BoostAndTycoonShops()
+        {
+            Start();
+            Open("Boosts");
+            Assert.Equal((1, 1), (Host.Find(UI + "WindowBoostShop(Clone)/Warps").transform.childCount, Host.Find(UI + "WindowTycoonShop(Clone)/Bonuses").transform.childCount));
+            Assert.Equal("permanentBonuses.offlineEarnings.name <size=28>(Lv. 1)", Text(UI + "WindowTycoonShop(Clone)/Bonuses/ItemShopTycoon(Clone)/Description"));
+            Resource("resources.gems").Increment(10);
+            Buy(ReferenceType.TimeWarps, "timeWarps.hour1");
+            Assert.Equal("10", Text(UI + "WindowBoostShop(Clone)/Warps/ItemShopBoost(Clone)/Buy/ItemPriceViewBoostShop[timeWarps.hour1.gems]/Right/Amount"));
+            Assert.Equal((1, 1), (Host.Find(UI + "WindowBoostShop(Clone)/Warps").transform.childCount, Host.Find(UI + "WindowTycoonShop(Clone)/Bonuses").transform.childCount));
         }
     }
 }
