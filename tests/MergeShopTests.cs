@@ -216,6 +216,11 @@ namespace Tests
             Assert.True(Get<Button>(row + "Buy").interactable);
             Click(row + "Buy");
             Assert.True(Shown(Gems) && !Shown(Shop));
+            // Owning ship 4 prices the first ship in ads.
+            Slot(3).SetUnit("units.ship004", UnitAction.Merged);
+            Open("Shop");
+            Assert.Equal(("ads", true), (Get<Image>(Unit1 + "/Buy").sprite.name, Get<Button>(Unit1 + "/Buy").interactable));
+            Assert.NotNull(Host.Find(Unit1 + "/Buy/ItemPriceViewUnit[units.ship001.priceAds]"));
         }
 
         [Fact]
@@ -384,6 +389,24 @@ namespace Tests
             Buy(ReferenceType.TimeWarps, "timeWarps.hour1");
             Assert.Equal("10", Text(UI + "WindowBoostShop(Clone)/Warps/ItemShopBoost(Clone)/Buy/ItemPriceViewBoostShop[timeWarps.hour1.gems]/Right/Amount"));
             Assert.Equal((1, 1), (Host.Find(UI + "WindowBoostShop(Clone)/Warps").transform.childCount, Host.Find(UI + "WindowTycoonShop(Clone)/Bonuses").transform.childCount));
+        }
+
+        [Fact]
+        public void PurchasesRefused()
+        {
+            Start();
+            for (int i = 0; i < 4; i++) Slot(i).SetUnit("units.ship001", UnitAction.Bought);
+            Resource("resources.gems").Set(0);
+            Buy(ReferenceType.Units, "units.ship001");
+            Buy(ReferenceType.TimeWarps, "timeWarps.hour1");
+            StaticType.InAppListener.Instance<IInAppListener>().BuyPurchase("unknown");
+            Assert.Equal((100.0, 0L), (Resource("resources.gold").Value, ReferenceType.TimeWarps.GetData<DataTimeWarp>("timeWarps.hour1").Count));
+            Slot(1).SetUnit(null, UnitAction.Removed);
+            Slot(2).SetUnit(null, UnitAction.Removed);
+            Buy(ReferenceType.Units, "units.ship002");
+            Buy(ReferenceType.Units, "units.ship001");
+            Buy(ReferenceType.Units, "units.ship001");
+            Assert.Equal(("units.ship001", null, 0.0), (Slot(1).UnitId, Slot(2).UnitId, Resource("resources.gold").Value));
         }
     }
 }
