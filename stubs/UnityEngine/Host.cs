@@ -215,10 +215,20 @@ namespace UnityEngine
             if (collider != null && collider.enabled && go.activeInHierarchy)
                 foreach (var mb in go.GetComponents<MonoBehaviour>())
                     if (Messages.Call(mb, "OnMouseDown")) clicked = go;
+            // ...and the mouse moves over it (a frame), then its left button goes down (a frame) and up (the last frame).
+            if (collider != null && collider.enabled && Camera.main != null)
+            {
+                Input.mousePosition = Camera.main.WorldToScreenPoint(collider.bounds.center);
+                Frame();
+                Input.Tap(KeyCode.Mouse0);
+                Frame();
+                clicked = go;
+            }
             foreach (var c in go.GetComponents<Selectable>())
                 if (c is ITextInput && c.isActiveAndEnabled && c.IsInteractable()) { s_Focused = c; EventSystem.current?.SetSelectedGameObject(go); }
             Frame();
-            return pressed == null && clicked == null && s_Focused != (object)go.GetComponent<Selectable>() ? "nothing to click at " + path : string.Empty;
+            // A handler may have destroyed the object it ran on (a page set replaced): it was still clicked.
+            return (object)pressed == null && (object)clicked == null && s_Focused != (object)go.GetComponent<Selectable>() ? "nothing to click at " + path : string.Empty;
         }
 
         private static GameObject FindHandler<T>(GameObject start) where T : class

@@ -1,0 +1,31 @@
+using CyreLor;
+using CyreLor.Duel;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The SNIPERDUEL game's first scene: the common services with the duel's profile and its
+    /// rank, scene and weapon tables (the container's fields as the scene holds them), and the
+    /// bot dispatcher that arms the bots of each new room.
+    /// </summary>
+    public static class SniperDuelScene
+    {
+        public static GameObject Build()
+        {
+            GameObject services = CommonScene.Build<ProfileSniperDuel, ReferencesContainerSniperDuel, GameManager>("SniperDuel");
+            Prefabs.Fill(services.GetComponent<ReferencesContainerSniperDuel>(), Resources.Load<TextAsset>("Data/SniperDuel/ReferencesContainerSniperDuel").text);
+            Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": ["
+                + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
+                + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
+                + "{\"type\": \"SkinsUnits\", \"path\": \"duelists\"}, {\"type\": \"PickUps\", \"path\": \"pickups\"}]}");
+            Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
+            // The level loader passes ToBattle on to the scene manager, which this scene holds.
+            services.AddComponent<GameOrderLogic>();
+            services.AddComponent<SingleConnector>();
+            services.AddComponent<AIDispatcherSniperDuel>();
+            new GameObject("Curtain").AddComponent<Curtain>().transform.position = new Vector3(0, 10, 0);
+            return services;
+        }
+    }
+}
