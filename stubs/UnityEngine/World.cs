@@ -162,7 +162,8 @@ namespace UnityEngine
             return null;
         }
 
-        // Siblings may share a name (several clones of one view): each is tried in turn.
+        // Siblings may share a name (several clones of one view): each is tried in turn, or
+        // "Name#n" picks the n-th (from 0) child of that name (rows of a list).
         private static Transform FindBelow(Transform t, string[] parts, int i, bool activeOnly)
         {
             if (i == parts.Length) return t;
@@ -172,6 +173,16 @@ namespace UnityEngine
                     Transform found = FindBelow(c, parts, i + 1, activeOnly);
                     if (found != null) return found;
                 }
+            Transform nth = Nth(t, parts[i], activeOnly);
+            return nth == null ? null : FindBelow(nth, parts, i + 1, activeOnly);
+        }
+
+        private static Transform Nth(Transform t, string part, bool activeOnly)
+        {
+            int hash = part.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) return null;
+            foreach (var c in t.m_Children)
+                if (!c.m_Destroyed && c.m_GameObject.name == part.Substring(0, hash) && (!activeOnly || c.m_GameObject.m_Active) && n-- == 0) return c;
             return null;
         }
 
