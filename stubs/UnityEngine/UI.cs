@@ -48,6 +48,7 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 
     public class UIBehaviour : MonoBehaviour
     {
@@ -66,7 +67,13 @@ namespace UnityEngine.EventSystems
         internal static void Reset() { s_Current = null; }
 
         public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+        // The newly selected object's select handlers get OnSelect (ExecuteEvents.selectHandler).
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            currentSelectedGameObject = selected;
+            if (selected == null) return;
+            foreach (var handler in selected.GetComponents<ISelectHandler>()) handler.OnSelect(new BaseEventData(this));
+        }
 
         protected override void OnEnable() { if (s_Current == null) s_Current = this; }
         protected override void OnDisable() { if (s_Current == (object)this) s_Current = null; }
@@ -100,7 +107,7 @@ namespace UnityEngine.EventSystems
 
     // Calls its entries' callbacks (persistent calls set in the prefab, or listeners added by code) for each pointer event it receives.
     public class EventTrigger : MonoBehaviour,
-        IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler
+        IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler, ISelectHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData> { }
@@ -129,6 +136,7 @@ namespace UnityEngine.EventSystems
         public virtual void OnDrag(PointerEventData eventData) => Execute(EventTriggerType.Drag, eventData);
         public virtual void OnEndDrag(PointerEventData eventData) => Execute(EventTriggerType.EndDrag, eventData);
         public virtual void OnDrop(PointerEventData eventData) => Execute(EventTriggerType.Drop, eventData);
+        public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
     }
 }
 
