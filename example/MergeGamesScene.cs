@@ -1,5 +1,6 @@
 using System.Linq;
 using CyreLor;
+using CyreLor.QUESTS;
 using UnityEngine;
 
 namespace Example
@@ -16,6 +17,15 @@ namespace Example
             GameObject services = CommonScene.Build<ProfileMergeGames, ReferencesContainerMergeGames, GameManager>("MergeGames");
             // The slot table's inspector fields, which its dictionary form leaves out.
             Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), SlotPrices);
+            // The tutorial's steps and the features' requirements are serialized fields only.
+            foreach (string table in new[] { "tutorials", "features" })
+            {
+                Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), "{\"" + table + "\": " + Resources.Load<TextAsset>("Data/MergeGames/" + table).text + "}");
+            }
+            services.AddComponent<TutorialMergeGames>();
+            Prefabs.Fill(new GameObject("Quests").AddComponent<QuestsController>(), Quests);
+            // Selection of UI elements (the career window selects its tab toggles).
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             services.AddComponent<CaseGenerator>();
             services.AddComponent<DragAndDropController>();
             Prefabs.Fill(services.AddComponent<SummaryInfoMergeGames>(), Summaries);
@@ -28,6 +38,9 @@ namespace Example
         private const string SlotPrices = @"{""slots"": {
             ""offLineEarningAdsPrice"": {""id"": ""slots.offlineEarning.ads"", ""category"": ""offline_earning"", ""placementId"": ""rewarded"", ""amountText"": ""label_free"", ""requirement"": {}},
             ""offLineEarningGemsPrice"": {""id"": ""slots.offlineEarning.gems"", ""category"": ""offline_earning"", ""resourceType"": ""Resources"", ""resourceId"": ""resources.gems"", ""amount"": 10}}}";
+
+        private const string Quests = @"{""quests"": [{""id"": 1, ""view"": {""name"": ""quests.story.1.name"", ""description"": ""quests.story.1.description"", ""icon"": ""UI/Icons/quest_1""}},
+            {""id"": 2, ""subQuests"": [1], ""view"": {""name"": ""quests.story.2.name"", ""description"": ""quests.story.2.description"", ""icon"": ""UI/Icons/quest_2""}}]}";
 
         // The bonus sources of each summary come with the bonus tables (merge-bonuses).
         private const string Summaries = @"{""summary"": [{""settingName"": ""Earning"", ""bonuses"": []}, {""settingName"": ""Speed"", ""bonuses"": []},

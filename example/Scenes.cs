@@ -10,7 +10,7 @@ namespace Example
     {
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
-            ["common"] = () => CommonScene.Build(),
+            ["common"] = () => DepartmentsScene.Build(),
             ["mergegames"] = () => MergeGamesScene.Build(),
             ["crowd"] = () => CommonScene.Build(),
             ["hero"] = () => HeroScene.Build(),

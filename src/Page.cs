@@ -55,6 +55,10 @@ namespace CyreLor
         UnitFreeUpgrade = 43,
         UnitFreeUpgradeWow = 44,
         VIP = 45,
-        Window = 46
+        Window = 46,
+        // Pages that only the scene names (its buttons and windows' page lists).
+        Tournament = 47,
+        UpgradeCongratulate = 48,
+        Achievements = 49
     }
 }

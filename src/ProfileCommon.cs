@@ -18,6 +18,18 @@ namespace CyreLor
 			}
 		}
 
+		// Without a whole profile file the collections load one by one; the departments are one of them.
+		protected override List<DataCollection> GetCollections()
+		{
+			if (departments == null)
+			{
+				departments = new DataDepartments();
+			}
+			List<DataCollection> list = base.GetCollections();
+			list.Add(departments);
+			return list;
+		}
+
 		public override T GetDatas<T>(ReferenceType type)
 		{
 			switch (type)

@@ -86,5 +86,10 @@ namespace CyreLor
             return new ReferenceTop (dictionary);
         }
 
+        public override void Save (List<IReference> list)
+        {
+            items = list.Convert<ReferenceTop> ();
+        }
+
     }
 }

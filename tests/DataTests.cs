@@ -86,7 +86,7 @@ namespace Tests
             Play.Do("wait 1");
             Assert.Equal(new[] { Message.ProfileLoaded }, profile.Heard);
             var progress = ui.Parameters.FindAll(p => p.Length == 1 && p[0] is float);
-            Assert.Equal(new object[] { 0.4f, 0.6f, 0.8f, 1f, 1f }, progress.ConvertAll(p => p[0]));
+            Assert.Equal(new object[] { 2 / 6f, 3 / 6f, 4 / 6f, 5 / 6f, 1f, 1f }, progress.ConvertAll(p => p[0]));
             Assert.Contains(Message.ProfileLoaded, ui.Heard);
             File.WriteAllText(Path.Combine(Play.DataPath, "Profile.json"), ProfileFile);
             File.Delete(Path.Combine(Play.DataPath, "Resources.json"));
@@ -369,7 +369,7 @@ namespace Tests
         public void QuestNaming()
         {
             var quests = (ReferenceQuests)Example.CommonScene.Table(typeof(ReferenceQuests), "quests", "MergeGames");
-            var quest = (ReferenceQuest)quests.Items[0];
+            var quest = quests.GetRef<ReferenceQuest>("quests.daily");
             Assert.Equal("quests.daily.name", quest.Name);
             var grade = quest.Grades.ItemsByLevel[1];
             Assert.Equal(("quests.daily.grades.1", "quest.long.description", "quests.daily.grades.1.reward"), (grade.Id, grade.Name, ((ReferencePrice)grade.Reward).Id));

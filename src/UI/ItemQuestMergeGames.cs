@@ -79,13 +79,15 @@ namespace CyreLor.UI
         }
         void OnClaimClick()
         {
-            // Sound, reward page and redraw run only when Collect succeeds.
+            // Sound, reward page and redraw run only when Collect succeeds; the page shows the
+            // reward just paid, as Collect redraws the item with the next grade.
+            IPrice reward = curGrade.Reward;
             if (quest.Collect(Payer))
             {
                 ExtensionsBase.Instance<ISounds>(StaticType.Sounds).Play(soundClaim);
                 // Opens the congratulation page with the reward; the quests page is passed along
                 // after it.
-                ExtensionsBase.Reaction(StaticType.UI, Message.SetPage, Page.CongratulatePrice, Page.Quests, curGrade.Reward);
+                ExtensionsBase.Reaction(StaticType.UI, Message.SetPage, Page.CongratulatePrice, Page.Quests, reward);
                 UpdateItem();
             }
         }
