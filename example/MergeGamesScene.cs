@@ -7,7 +7,7 @@ namespace Example
 {
     /// <summary>
     /// The merge game's first scene: the common services with its profile and reference tables,
-    /// then the drop generator, drag and drop, the bonus summaries and the board's effects. The
+    /// then the drop generator, drag and drop, the shop's buy dispatcher, the bonus summaries and the board's effects. The
     /// board and its windows are UIMain's parts, Resources/UI/MergeGames/Parts.
     /// </summary>
     public static class MergeGamesScene
@@ -17,6 +17,13 @@ namespace Example
             GameObject services = CommonScene.Build<ProfileMergeGames, ReferencesContainerMergeGames, GameManager>("MergeGames");
             // The slot table's inspector fields, which its dictionary form leaves out.
             Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), SlotPrices);
+            // The bonus tables keep their rows in serialized fields only: filled as the scene holds them.
+            foreach (string table in new[] { "timeBonuses", "randomBonuses", "actions", "timeWarps", "roulettes" })
+            {
+                Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), "{\"" + table + "\": " + Resources.Load<TextAsset>("Data/MergeGames/" + table).text + "}");
+            }
+            // The VIP offer's gifts are its serialized field only.
+            JsonUtility.FromJsonOverwrite(VipGifts, ReferenceType.Purchases.GetRef<ReferencePurchase>("zalrarel.mergeship.purchases.vip"));
             // The tutorial's steps and the features' requirements are serialized fields only.
             foreach (string table in new[] { "tutorials", "features" })
             {
@@ -28,6 +35,9 @@ namespace Example
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             services.AddComponent<CaseGenerator>();
             services.AddComponent<DragAndDropController>();
+            services.AddComponent<InGameShopMergeGames>();
+            // The store listener the shop hands purchases to (the VIP offer's buy).
+            services.AddComponent<CyreLor.Purchasing.InAppListener>();
             Prefabs.Fill(services.AddComponent<SummaryInfoMergeGames>(), Summaries);
             // Effect ids index the list: every id the board plays gets the same pooled particles.
             Prefabs.Fill(new GameObject("Effects").AddComponent<Effects>(),
@@ -36,14 +46,20 @@ namespace Example
         }
 
         private const string SlotPrices = @"{""slots"": {
-            ""offLineEarningAdsPrice"": {""id"": ""slots.offlineEarning.ads"", ""category"": ""offline_earning"", ""placementId"": ""rewarded"", ""amountText"": ""label_free"", ""requirement"": {}},
+            ""offLineEarningAdsPrice"": {""id"": ""slots.offlineEarning.ads"", ""category"": ""offline_earning"", ""placementId"": ""rewardedVideo"", ""amountText"": ""label_free"", ""requirement"": {}},
             ""offLineEarningGemsPrice"": {""id"": ""slots.offlineEarning.gems"", ""category"": ""offline_earning"", ""resourceType"": ""Resources"", ""resourceId"": ""resources.gems"", ""amount"": 10}}}";
+
+        private const string VipGifts = @"{""permanentBonuses"": {""items"": [
+            {""id"": ""purchases.vip.trackEarning"", ""resourceType"": 15, ""resourceId"": ""permanentBonuses.trackEarning"", ""textRight"": ""+50%""},
+            {""id"": ""purchases.vip.offlineEarnings"", ""resourceType"": 15, ""resourceId"": ""permanentBonuses.offlineEarnings"", ""textRight"": ""+50%""},
+            {""id"": ""purchases.vip.unitsDiscount"", ""resourceType"": 15, ""resourceId"": ""permanentBonuses.unitsDiscount"", ""textRight"": ""-20%""}]}}";
+
+        private const string Summaries = @"{""summary"": [
+            {""settingName"": ""Earning"", ""bonuses"": [{""id"": ""permanentBonuses.trackEarning""}, {""id"": ""timeBonuses.earningboost"", ""type"": ""TimeBonuses""}]},
+            {""settingName"": ""Speed"", ""bonuses"": [{""id"": ""timeBonuses.speedboost"", ""type"": ""TimeBonuses""}]},
+            {""settingName"": ""OfflineEarning"", ""bonuses"": [{""id"": ""permanentBonuses.offlineEarnings""}]}]}";
 
         private const string Quests = @"{""quests"": [{""id"": 1, ""view"": {""name"": ""quests.story.1.name"", ""description"": ""quests.story.1.description"", ""icon"": ""UI/Icons/quest_1""}},
             {""id"": 2, ""subQuests"": [1], ""view"": {""name"": ""quests.story.2.name"", ""description"": ""quests.story.2.description"", ""icon"": ""UI/Icons/quest_2""}}]}";
-
-        // The bonus sources of each summary come with the bonus tables (merge-bonuses).
-        private const string Summaries = @"{""summary"": [{""settingName"": ""Earning"", ""bonuses"": []}, {""settingName"": ""Speed"", ""bonuses"": []},
-            {""settingName"": ""OfflineEarning"", ""bonuses"": []}]}";
     }
 }

@@ -12,9 +12,9 @@ namespace Example
         {
             ["common"] = () => DepartmentsScene.Build(),
             ["mergegames"] = () => MergeGamesScene.Build(),
-            ["crowd"] = () => CommonScene.Build(),
+            ["crowd"] = () => CrowdScene.Build(),
             ["hero"] = () => HeroScene.Build(),
-            ["shooter"] = () => CommonScene.Build(),
+            ["shooter"] = () => ShooterScene.Build(),
             ["craft"] = () => CommonScene.Build(),
             ["panzers"] = () => CommonScene.Build(),
             ["sniperduel"] = () => CommonScene.Build(),

@@ -20,7 +20,7 @@ namespace Tests
         private static DataResource Resource(string id) => ReferenceType.Resources.GetData<DataResource>(id);
         private static DataString Login => ReferenceType.Strings.GetData<DataString>("strings.login");
         private static DataSlot Slot(int i) => (DataSlot)ReferenceType.Slots.GetDatas<DataSlots>().Items[i];
-        private static ReferenceUnit Unit(int level) => ReferenceType.Units.GetRef<ReferenceUnit>("units.ship00" + level);
+        private static ReferenceUnit Unit(int level) => ReferenceType.Units.GetRef<ReferenceUnit>($"units.ship{level:000}");
         private static string UnitView(int slot) => $"{Board}Slots/Row[{slot / 2}]/Slot[{slot}]/Unit/ItemUnitMergeGames";
         private static GameObject Find(string path) => Host.Find(path);
         private static string Text(string path) => Find(path).GetComponent<TMP_Text>().text;
@@ -62,7 +62,7 @@ namespace Tests
             Start(false);
             Click(Board + "FastBuy", 2);
             Assert.Equal((1L, 1L), (Tutorial.Step, Tutorial.StepToSave));
-            Click(UnitView(0));
+            Click(UnitView(1));
             Assert.Equal((1L, 1L), (Tutorial.Step, Tutorial.Amount));
             Tutorial.Step = 4;
             Tutorial.IncrementAmount();
@@ -96,9 +96,9 @@ namespace Tests
             Play.Do("wait 0.2");
             Assert.True(hand.localScale.x > 1f);
             Click(Board + "FastBuy", 2);
-            Assert.Equal(UnitState.Hidden, Slot(0).State);
-            Click(UnitView(0), 2);
-            Click(UnitView(1));
+            Assert.Equal((UnitState.Normal, UnitState.Hidden), (Slot(0).State, Slot(1).State));
+            Click(UnitView(1), 2);
+            Click(UnitView(2));
             Assert.Equal((2L, Vector3.one), (Tutorial.Step, hand.localScale));
             Play.Do($"drag {UnitView(0)} {UnitView(1)}");
             Click("UIMain/WindowNewResearch(Clone)/Close");
@@ -108,7 +108,8 @@ namespace Tests
             Click(UnitView(1) + "/Return");
             Assert.Equal(5L, Tutorial.Step);
             Assert.False(Active(Tutor + "Hand"));
-            Click(Board + "FastBuy");
+            Play.Do($"drag {UnitView(1)} {Board}Track");
+            Play.Do("wait 0.5");
             Assert.True(Tutorial.IsCompleted);
             Assert.False(Active(Tutor + "Highlight"));
         }
@@ -349,8 +350,9 @@ namespace Tests
             Assert.Equal("award_9", award.GetComponent<Image>().sprite.name);
             Click(window + "Toggles/Stats");
             Transform[] items = Find(window + "Stats/Equipments").transform.Cast<Transform>().ToArray();
-            Assert.Equal(("equipment_empty", false), (items[0].Find("Icon").GetComponent<Image>().sprite.name, items[0].GetComponent<Button>().interactable));
             Assert.Equal(("permanentBonuses.unitsDiscount.name", "(c_lv0)"), (items[1].Find("Caption").GetComponent<TMP_Text>().text, items[1].Find("Level").GetComponent<TMP_Text>().text));
+            var empty = (Component)UIItemType.ItemEquipmentIcon.Create(items[0].parent);
+            Assert.Equal(("equipment_empty", false), (empty.transform.Find("Icon").GetComponent<Image>().sprite.name, empty.GetComponent<Button>().interactable));
             var pages = new List<object[]>();
             StaticType.UI.AddSubscriber(new Recorder(pages));
             items[1].GetComponent<Button>().onClick.Invoke();
@@ -385,12 +387,14 @@ namespace Tests
             Slot(0).SetUnit("units.ship002", UnitAction.Moved);
             Open(Page.UnitFreeUpgrade, Slot(0));
             Assert.Equal(("units.ship002.name", "units.ship003.name", "3"), (Text(window + "Old/Name"), Text(window + "New/Name"), Find(window + "Gems").GetComponentInChildren<TMP_Text>().text));
-            Click(window + "Gems");
-            Assert.Equal(("units.ship003", 7.0, "units.ship003.name"), (Slot(0).UnitId, Resource("resources.gems").Value, Text("UIMain/WindowUnitFreeUpgradeWow(Clone)/Name")));
+            Click(window + "Ads");
+            Assert.Equal(("units.ship003", "units.ship003.name"), (Slot(0).UnitId, Text("UIMain/WindowUnitFreeUpgradeWow(Clone)/Name")));
             Assert.InRange(ExtensionsBase.CurrentTime() - Resource("resources.timeUnitLevelUpAds").Value, 0, 2);
             Open(Page.UnitFreeUpgrade, Slot(0));
             Click(window + "Ads");
             Assert.Equal(("units.ship003", true, "c_ads_no_video"), (Slot(0).UnitId, Active(window), Text("UIMain/PanelWarning/Panel/Text")));
+            Click(window + "Gems");
+            Assert.Equal(("units.ship004", 7.0, "units.ship004.name"), (Slot(0).UnitId, Resource("resources.gems").Value, Text("UIMain/WindowUnitFreeUpgradeWow(Clone)/Name")));
         }
 
         [Fact]
@@ -402,7 +406,7 @@ namespace Tests
             string earning = Unit(2).Settings[SettingName.Earning].current.ToFormatNumber();
             Assert.Equal(("units.ship002.name", "unit_2_slot_hr", "unit_3_hidden"), (Text(window + "Name"), Sprite(window + "Icon"), Sprite(window + "Next/Icon")));
             Assert.Equal(("character_earning", earning + "/label_sec"), (Text(window + "Characters/ItemEarningView(Clone)/Name"), Text(window + "Characters/ItemEarningView(Clone)/Value")));
-            Open(Page.NewResearch, Unit(6));
+            Open(Page.NewResearch, Unit(10));
             Play.Do("wait 0.1");
             Assert.Equal((false, 1), (Active(window + "Next"), Find(window + "Characters").transform.childCount));
             Open(Page.UnitFreeUpgradeWow, Unit(3));
