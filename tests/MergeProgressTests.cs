@@ -219,8 +219,8 @@ namespace Tests
             Assert.Equal(("quests.merge.name", "quests.daily.name,quests.merge.name,quests.rating.name"), (Names("Daily/Items"), Names("Achievements")));
             Merges(10);
             Click(window + "Daily/Items/ItemQuestView(Clone)/Claim");
-            Assert.Equal(QuestState.Collected, Quest("quests.merge.daily").State);
-            Click("UIMain/WindowIPriceCongratulate(Clone)/Exit");
+            Assert.Equal((QuestState.Collected, "2"), (Quest("quests.merge.daily").State, Text("UIMain/WindowLevelUp(Clone)/Level")));
+            Open(Page.Quests);
             Assert.Equal((true, false, 1), (Active(window), Active(window + "Daily"), Find(window + "Daily/Items").transform.childCount));
             const string tabs = "UIMain/WindowAchievment(Clone)/";
             Click(Progress + "Achievements");
