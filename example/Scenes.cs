@@ -15,9 +15,9 @@ namespace Example
             ["crowd"] = () => CrowdScene.Build(),
             ["hero"] = () => HeroScene.Build(),
             ["shooter"] = () => ShooterScene.Build(),
-            ["craft"] = () => CommonScene.Build(),
-            ["panzers"] = () => CommonScene.Build(),
-            ["sniperduel"] = () => CommonScene.Build(),
+            ["craft"] = () => CraftScene.Build(),
+            ["panzers"] = () => PanzersScene.Build(),
+            ["sniperduel"] = () => SniperDuelScene.Build(),
         };
 
         public static IEnumerable<string> Names => builders.Keys;
