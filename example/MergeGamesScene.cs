@@ -1,5 +1,6 @@
 using System.Linq;
 using CyreLor;
+using CyreLor.QUESTS;
 using UnityEngine;
 
 namespace Example
@@ -23,6 +24,15 @@ namespace Example
             }
             // The VIP offer's gifts are its serialized field only.
             JsonUtility.FromJsonOverwrite(VipGifts, ReferenceType.Purchases.GetRef<ReferencePurchase>("zalrarel.mergeship.purchases.vip"));
+            // The tutorial's steps and the features' requirements are serialized fields only.
+            foreach (string table in new[] { "tutorials", "features" })
+            {
+                Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), "{\"" + table + "\": " + Resources.Load<TextAsset>("Data/MergeGames/" + table).text + "}");
+            }
+            services.AddComponent<TutorialMergeGames>();
+            Prefabs.Fill(new GameObject("Quests").AddComponent<QuestsController>(), Quests);
+            // Selection of UI elements (the career window selects its tab toggles).
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             services.AddComponent<CaseGenerator>();
             services.AddComponent<DragAndDropController>();
             services.AddComponent<InGameShopMergeGames>();
@@ -47,5 +57,8 @@ namespace Example
             {""settingName"": ""Earning"", ""bonuses"": [{""id"": ""permanentBonuses.trackEarning""}, {""id"": ""timeBonuses.earningboost"", ""type"": ""TimeBonuses""}]},
             {""settingName"": ""Speed"", ""bonuses"": [{""id"": ""timeBonuses.speedboost"", ""type"": ""TimeBonuses""}]},
             {""settingName"": ""OfflineEarning"", ""bonuses"": [{""id"": ""permanentBonuses.offlineEarnings""}]}]}";
+
+        private const string Quests = @"{""quests"": [{""id"": 1, ""view"": {""name"": ""quests.story.1.name"", ""description"": ""quests.story.1.description"", ""icon"": ""UI/Icons/quest_1""}},
+            {""id"": 2, ""subQuests"": [1], ""view"": {""name"": ""quests.story.2.name"", ""description"": ""quests.story.2.description"", ""icon"": ""UI/Icons/quest_2""}}]}";
     }
 }
