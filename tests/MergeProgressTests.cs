@@ -300,7 +300,7 @@ namespace Tests
             Play.Do("wait 0.1");
             Assert.Equal(("2", "5", false, 15.0), (Text(window + "Level"), Text(window + "Awards/ItemLevelUpAward(Clone)/Amount"),
                 Active(window + "Awards/ItemLevelUpAward(Clone)/Special"), Resource("resources.gems").Value));
-            Assert.Equal(("c_lv 1", "c_lv 2", "c_lv 4", "c_lv 6"), (Text(window + "Progress/Start"), Text(window + "Progress/First/Text"), Text(window + "Progress/Second/Text"), Text(window + "Progress/Third/Text")));
+            Assert.Equal(("Lv. 1", "Lv. 2", "Lv. 4", "Lv. 6"), (Text(window + "Progress/Start"), Text(window + "Progress/First/Text"), Text(window + "Progress/Second/Text"), Text(window + "Progress/Third/Text")));
             Assert.Equal((true, false), (Active(window + "Progress/First/Got"), Active(window + "Progress/Second/Got")));
             Assert.Equal(1 / 3f, Find(window + "Progress").GetComponent<Slider>().value, 4);
             Click(window + "Close");
@@ -350,7 +350,7 @@ namespace Tests
             Assert.Equal("award_9", award.GetComponent<Image>().sprite.name);
             Click(window + "Toggles/Stats");
             Transform[] items = Find(window + "Stats/Equipments").transform.Cast<Transform>().ToArray();
-            Assert.Equal(("permanentBonuses.unitsDiscount.name", "(c_lv0)"), (items[1].Find("Caption").GetComponent<TMP_Text>().text, items[1].Find("Level").GetComponent<TMP_Text>().text));
+            Assert.Equal(("permanentBonuses.unitsDiscount.name", "(Lv.0)"), (items[1].Find("Caption").GetComponent<TMP_Text>().text, items[1].Find("Level").GetComponent<TMP_Text>().text));
             var empty = (Component)UIItemType.ItemEquipmentIcon.Create(items[0].parent);
             Assert.Equal(("equipment_empty", false), (empty.transform.Find("Icon").GetComponent<Image>().sprite.name, empty.GetComponent<Button>().interactable));
             var pages = new List<object[]>();
@@ -405,7 +405,7 @@ namespace Tests
             Open(Page.NewResearch, Unit(2));
             string earning = Unit(2).Settings[SettingName.Earning].current.ToFormatNumber();
             Assert.Equal(("units.ship002.name", "unit_2_slot_hr", "unit_3_hidden"), (Text(window + "Name"), Sprite(window + "Icon"), Sprite(window + "Next/Icon")));
-            Assert.Equal(("character_earning", earning + "/label_sec"), (Text(window + "Characters/ItemEarningView(Clone)/Name"), Text(window + "Characters/ItemEarningView(Clone)/Value")));
+            Assert.Equal(("Earning", earning + "/label_sec"), (Text(window + "Characters/ItemEarningView(Clone)/Name"), Text(window + "Characters/ItemEarningView(Clone)/Value")));
             Open(Page.NewResearch, Unit(10));
             Play.Do("wait 0.1");
             Assert.Equal((false, 1), (Active(window + "Next"), Find(window + "Characters").transform.childCount));
