@@ -10,14 +10,14 @@ namespace Example
     {
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
-            ["common"] = () => CommonScene.Build(),
+            ["common"] = () => DepartmentsScene.Build(),
             ["mergegames"] = () => MergeGamesScene.Build(),
-            ["crowd"] = () => CommonScene.Build(),
+            ["crowd"] = () => CrowdScene.Build(),
             ["hero"] = () => HeroScene.Build(),
             ["shooter"] = () => ShooterScene.Build(),
-            ["craft"] = () => CommonScene.Build(),
-            ["panzers"] = () => CommonScene.Build(),
-            ["sniperduel"] = () => CommonScene.Build(),
+            ["craft"] = () => CraftScene.Build(),
+            ["panzers"] = () => PanzersScene.Build(),
+            ["sniperduel"] = () => SniperDuelScene.Build(),
         };
 
         public static IEnumerable<string> Names => builders.Keys;

@@ -8,6 +8,7 @@
 //                                                   `type` goes to the IMGUI text field that holds keyboard focus, else to the focused input field.
 //   Host.Run(input, output)                         the prompt loop: "> ", a command per line, until quit, end of input or Application.Quit().
 //   Host.Find(path)                                 an object by its path from a root ("UIMain/Canvas/Window"), inactive ones included.
+//                                                   "Name#n" in a path (as in click/show) is the n-th (from 0) of siblings that share the name.
 //   Host.OpenedUrls                                 the URLs passed to Application.OpenURL.
 using System;
 using System.Collections.Generic;
@@ -205,7 +206,10 @@ namespace UnityEngine
             GameObject go = Target(path, out string error);
             if (go == null) return error;
             PointerEventData ped = Pointer(go);
+            // The press is a finger on the screen: one touch while the press handlers run.
+            Input.s_Touches.Add(new Touch { position = Input.mousePosition, phase = TouchPhase.Began });
             GameObject pressed = Send<IPointerDownHandler>(go, h => h.OnPointerDown(ped));
+            Input.s_Touches.Clear();
             ped.pointerPress = pressed ?? FindHandler<IPointerClickHandler>(go);
             Send<IPointerUpHandler>(go, h => h.OnPointerUp(ped));
             GameObject clicked = go.activeInHierarchy ? Send<IPointerClickHandler>(go, h => h.OnPointerClick(ped)) : null;
@@ -214,10 +218,20 @@ namespace UnityEngine
             if (collider != null && collider.enabled && go.activeInHierarchy)
                 foreach (var mb in go.GetComponents<MonoBehaviour>())
                     if (Messages.Call(mb, "OnMouseDown")) clicked = go;
+            // ...and the mouse moves over it (a frame), then its left button goes down (a frame) and up (the last frame).
+            if (collider != null && collider.enabled && Camera.main != null)
+            {
+                Input.mousePosition = Camera.main.WorldToScreenPoint(collider.bounds.center);
+                Frame();
+                Input.Tap(KeyCode.Mouse0);
+                Frame();
+                clicked = go;
+            }
             foreach (var c in go.GetComponents<Selectable>())
                 if (c is ITextInput && c.isActiveAndEnabled && c.IsInteractable()) { s_Focused = c; EventSystem.current?.SetSelectedGameObject(go); }
             Frame();
-            return pressed == null && clicked == null && s_Focused != (object)go.GetComponent<Selectable>() ? "nothing to click at " + path : string.Empty;
+            // A handler may have destroyed the object it ran on (a page set replaced): it was still clicked.
+            return (object)pressed == null && (object)clicked == null && s_Focused != (object)go.GetComponent<Selectable>() ? "nothing to click at " + path : string.Empty;
         }
 
         private static GameObject FindHandler<T>(GameObject start) where T : class

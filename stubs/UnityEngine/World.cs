@@ -149,21 +149,40 @@ namespace UnityEngine
         // Finds an object by its path from a root ("UIMain/Canvas/Window"); with activeOnly, only active objects.
         internal static GameObject FindPath(string path, bool activeOnly)
         {
-            string[] parts = path.Trim('/').Split('/');
+            path = path.Trim('/');
             foreach (var root in roots.ToArray())
             {
-                if (root.m_Destroyed || root.name != parts[0]) continue;
+                // A root's name may hold a slash itself (objects named after their resource path).
+                if (root.m_Destroyed || (path != root.name && !path.StartsWith(root.name + "/"))) continue;
                 if (activeOnly && !root.m_Active) continue;
-                Transform t = root.m_Transform;
-                for (int i = 1; i < parts.Length && t != null; i++)
-                {
-                    Transform next = null;
-                    foreach (var c in t.m_Children)
-                        if (!c.m_Destroyed && c.m_GameObject.name == parts[i] && (!activeOnly || c.m_GameObject.m_Active)) { next = c; break; }
-                    t = next;
-                }
+                string[] parts = path.Substring(root.name.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+                Transform t = FindBelow(root.m_Transform, parts, 0, activeOnly);
                 if (t != null) return t.m_GameObject;
             }
+            return null;
+        }
+
+        // Siblings may share a name (several clones of one view): each is tried in turn, or
+        // "Name#n" picks the n-th (from 0) child of that name (rows of a list).
+        private static Transform FindBelow(Transform t, string[] parts, int i, bool activeOnly)
+        {
+            if (i == parts.Length) return t;
+            foreach (var c in t.m_Children)
+                if (!c.m_Destroyed && c.m_GameObject.name == parts[i] && (!activeOnly || c.m_GameObject.m_Active))
+                {
+                    Transform found = FindBelow(c, parts, i + 1, activeOnly);
+                    if (found != null) return found;
+                }
+            Transform nth = Nth(t, parts[i], activeOnly);
+            return nth == null ? null : FindBelow(nth, parts, i + 1, activeOnly);
+        }
+
+        private static Transform Nth(Transform t, string part, bool activeOnly)
+        {
+            int hash = part.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) return null;
+            foreach (var c in t.m_Children)
+                if (!c.m_Destroyed && c.m_GameObject.name == part.Substring(0, hash) && (!activeOnly || c.m_GameObject.m_Active) && n-- == 0) return c;
             return null;
         }
 
@@ -199,7 +218,7 @@ namespace UnityEngine
             Serial.Normalize(c);
             c.m_GameObject = go;
             go.m_Components.Add(c);
-            if (c is MonoBehaviour mb && !go.m_IsAsset) behaviours.Add(mb);
+            if (c is MonoBehaviour mb && !go.m_IsAsset) { behaviours.Add(mb); Messages.Seen(type); }
             c.OnAdded();
             return c;
         }
