@@ -99,6 +99,7 @@ namespace CyreLor
         private void Start()
         {
             StaticContainer.Get(StaticType.Statistics).AddSubscriber(this);
+            AddSubscriber(ExtensionsBase.Instance(StaticType.UI));
         }
 
         private void OnDestroy()

@@ -353,5 +353,187 @@ namespace Tests
             Pro.Slots = 3;
             Assert.Equal("2,-1,4", Slots());
         }
+
+        /// <summary>The player gone to battle from the base page.</summary>
+        private static IUnitController Battle()
+        {
+            Start();
+            Click("PanelMain(Clone)/ToBattle");
+            Play.Do("wait 1");
+            return StaticType.GameManager.Instance<IGameManager>().Current;
+        }
+
+        private static InventoryItem Item(ItemShopType type, int weight)
+        {
+            InventoryItem item = new GameObject("Item").AddComponent<InventoryItem>();
+            item.ItemType = type;
+            item.Weight = weight;
+            return item;
+        }
+
+        [Fact]
+        public void InventoryOfTheUnit()
+        {
+            Inventory inventory = Battle().Transform.GetComponent<Inventory>();
+            Listener heard = Listener.On(StaticType.UI);
+            InventoryItem rifle = Item(ItemShopType.ItemPrimary, 10), second = Item(ItemShopType.ItemPrimary, 10);
+            Assert.True(inventory.TrySetItem(rifle, false));
+            Assert.False(inventory.TrySetItem(rifle, false));
+            Assert.False(inventory.TrySetItem(second, false));
+            Listener dropped = new Listener();
+            rifle.AddSubscriber(dropped);
+            Assert.True(inventory.TrySetItem(second, true));
+            Assert.Equal(new[] { Message.ItemDropped }, dropped.Heard);
+            Assert.True(inventory.TrySetItem(Item(ItemShopType.ItemSecondary, 5), false));
+            Assert.False(inventory.TrySetItem(Item(ItemShopType.ItemSecondary, 5), false));
+            Assert.False(inventory.TrySetItem(Item(ItemShopType.ItemHelmet, 20), false));
+            Assert.True(inventory.Change(Item(ItemShopType.ItemPrimary, 20)));
+            inventory.TrySetItem(new Consumable(5, 30), false);
+            Assert.Equal(20, inventory.GetConsumable(5, 10));
+            Assert.Equal(-5, inventory.GetConsumable(5, 25));
+            Assert.Null(inventory.GetItem(ItemShopType.ItemConsumable, 5));
+            inventory.Reaction(Message.Button, ButtonKey.Inventory, ButtonMode.Down);
+            Assert.Equal(Page.Inventory, heard.Parameters[heard.Heard.IndexOf(Message.RequestPage)].Get<Page>(0));
+        }
+
+        [Fact]
+        public void DroppedItemHover()
+        {
+            Battle();
+            Listener heard = Listener.On(StaticType.UI);
+            Camera camera = Camera.main;
+            GameObject item = new GameObject("Crate");
+            item.AddComponent<BoxCollider>();
+            item.AddComponent<InteractiveItemController>();
+            item.transform.position = camera.transform.position + camera.transform.forward * 3;
+            Play.Do("click Crate");
+            Assert.DoesNotContain(Message.ShowDropedItem, heard.Heard);
+            Send(Message.ViewInteractiveUse, true);
+            Play.Do("click Crate");
+            Assert.Equal(item.transform, heard.Parameters[heard.Heard.IndexOf(Message.ShowDropedItem)].Get<Transform>(0));
+        }
+
+        [Fact]
+        public void EquipmentGunsHeroesLock()
+        {
+            Start();
+            SignIn();
+            Assert.Equal(new[] { "iSniper", "iSoldier" }, Host.Find("UIMain/WindowHero(Clone)/Units").GetComponentsInChildren<ItemUnit>().Select(unit => unit.transform.Find("Title").GetComponent<Text>().text));
+            Send(Message.HeroChase, 1);
+            Assert.Equal((true, "Unlock for 250 points"), (Active("WindowLock(Clone)"), Text("WindowLock(Clone)/Label")));
+            Click("PanelMain(Clone)/Equipment");
+            Assert.Single(Host.Find("UIMain/WindowGuns(Clone)/Slots").GetComponentsInChildren<ItemSelector>());
+            StaticType.UnitsLoader.Instance<UnitsLoader>().Create(0, false, false);
+            Host.Frame();
+            Assert.Equal(new[] { "head", "body" }, Host.Find("UIMain/WindowEquipment(Clone)/Slots").GetComponentsInChildren<ItemCustomizationSlot>().Select(row => row.transform.Find("Item").GetComponent<Text>().text));
+            Assert.Single(Host.Find("Battle").GetComponent<SetsContainer>().Sets);
+        }
+
+        private static string[] Rows(string root) => Host.Find("UIMain/" + root).GetComponentsInChildren<ItemSetting>().Select(row => row.transform.Find("Key").GetComponent<Text>().text + " " + row.transform.Find("Value").GetComponent<Text>().text).ToArray();
+
+        [Fact]
+        public void UnitInfo()
+        {
+            Start();
+            SignIn();
+            Assert.Equal(new[] { "iHP 100", "iFront iBig", "iSide iMedium", "iRear iSmall" }, Rows("WindowUnitInfo(Clone)/Settings"));
+            Assert.Equal(-90, Host.Find("UIMain/WindowUnitInfo(Clone)/Settings").transform.GetChild(3).GetComponent<RectTransform>().anchoredPosition.y);
+            GameObject weapon = Prefabs.Spawn("UI/Shooter/Parts/Base/WindowUnitInfo", Host.Find("UIMain").transform);
+            weapon.name = "WeaponInfo";
+            Prefabs.Set(weapon.GetComponent<WindowUnitInfo>(), "key", SaveKey.Weapon);
+            Host.Frame();
+            Send(Message.HeroChase, 1);
+            Assert.Equal("iSVD", Text("WeaponInfo/Title"));
+            Assert.Equal(new[] { "iDamage 0.9", "iCage 10", "iScatter 0.05" }, Rows("WeaponInfo/Settings"));
+            var toggles = new GameObject("Variants");
+            toggles.AddComponent<ToggleGroup>();
+            for (int i = 0; i < 2; i++)
+            {
+                var variant = new GameObject("V" + i);
+                variant.transform.SetParent(toggles.transform);
+                Toggle toggle = variant.AddComponent<Toggle>();
+                ToggleReactor reactor = variant.AddComponent<ToggleReactor>();
+                toggle.onValueChanged.AddListener(on => reactor.Select());
+            }
+            Prefabs.Fill(toggles.AddComponent<WeaponToggleContainer>(), "{\"slot\": \"Secondary\", \"saveKey\": \"Weapon\", \"message\": \"WeaponChase\"}");
+            Host.Frame();
+            Listener heard = Listener.On(StaticType.UI);
+            foreach (string step in new[] { "1", "V1", "0", "V0", "1" })
+            {
+                if (step.StartsWith("V"))
+                {
+                    Assert.Equal("", Play.Do("click Variants/" + step));
+                }
+                else
+                {
+                    Send(Message.HeroChase, int.Parse(step));
+                    Play.Do("wait 0.1");
+                }
+            }
+            Assert.Equal(new[] { 0, 1, 1, 0, 1 }, heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.WeaponChase && parameters.Length == 2).Select(parameters => parameters.Get<int>(0)));
+        }
+
+        [Fact]
+        public void BattleStatistics()
+        {
+            IUnitController player = Battle();
+            player.Transform.gameObject.AddComponent<DistanceCalculator>();
+            Statistics statistics = Host.Find("Battle").GetComponent<Statistics>();
+            Listener heard = new Listener();
+            statistics.AddSubscriber(heard);
+            statistics.Reaction(Message.GamePhase, (int)GamePhase.Game);
+            statistics.Reaction(Message.StatisticUpdate, StatisticParameter.Shots, 8f, false);
+            statistics.Reaction(Message.StatisticUpdate, StatisticParameter.Hits, 4f, true);
+            statistics.Reaction(Message.StatisticUpdate, StatisticParameter.Hits, 2f, true);
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 2");
+            Play.Do("axis Vertical 0");
+            statistics.Reaction(Message.Result, true, BattleResult.Victory, ResultContext.CalculatedResult);
+            Dictionary<StatisticParameter, float> result = heard.Parameters.Last().Get<List<StatisticItem>>(0).ToDictionary(item => item.Parameter, item => item.Value);
+            Assert.Equal((75f, 1f, 1f), (result[StatisticParameter.Accuracy], result[StatisticParameter.Battles], result[StatisticParameter.Victories]));
+            Assert.InRange(result[StatisticParameter.Time], 1.9f, 2.2f);
+            Assert.InRange(result[StatisticParameter.Distance], 0.5f, 1f);
+            statistics.Reaction(Message.GamePhase, (int)GamePhase.WaitingForStart);
+            statistics.Reaction(Message.Result, false, BattleResult.Defeat, ResultContext.CalculatedResult);
+            Assert.Empty(heard.Parameters.Last().Get<List<StatisticItem>>(0));
+        }
+
+        [Fact]
+        public void BattleAwards()
+        {
+            Battle();
+            Statistics statistics = Host.Find("Battle").GetComponent<Statistics>();
+            Listener heard = Listener.On(StaticType.UI);
+            statistics.Reaction(Message.StatisticUpdate, StatisticParameter.Frags, 3f, false);
+            statistics.Reaction(Message.Result, false, BattleResult.Defeat, ResultContext.CalculatedResult);
+            Assert.Equal((1000000, 1000000), (Pro.Credits, Pro.Expa));
+            statistics.Reaction(Message.Result, true, BattleResult.Victory, ResultContext.CalculatedResult);
+            Assert.Equal((1000000 + 300 + 500, 1000000 + 30 + 50), (Pro.Credits, Pro.Expa));
+            List<StatisticItem> rows = heard.Parameters[heard.Heard.LastIndexOf(Message.Result)].Get<List<StatisticItem>>(0);
+            Assert.Equal((80f, 800f), (rows.Single(row => row.Parameter == StatisticParameter.Experience).Value, rows.Single(row => row.Parameter == StatisticParameter.Credits).Value));
+        }
+
+        [Fact]
+        public void FragRank()
+        {
+            Battle();
+            BattleRankSystem rank = Host.Find("Battle").GetComponent<BattleRankSystem>();
+            Listener heard = Listener.On(StaticType.UI);
+            for (int i = 0; i < 3; i++)
+            {
+                rank.Reaction(Message.StatisticUpdate, StatisticParameter.Frags);
+            }
+            Assert.Equal(new[] { Message.FragUp, Message.RankUp, Message.FragUp, Message.FragUp, Message.RankUp }, heard.Heard);
+            Assert.Equal(new[] { 1, 1, 2 }, heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.FragUp).Select(parameters => parameters.Get<int>(0)));
+            Assert.Equal((2, 3), (heard.Parameters[4].Get<int>(0), heard.Parameters[4].Get<int>(1)));
+            Transform frags = Host.Find("UIMain/WindowBattleRankSystem(Clone)/Frags").transform;
+            Host.Frame();
+            Assert.Equal(("iLevel 2", 3), (Text("WindowBattleRankSystem(Clone)/Level"), frags.childCount));
+            rank.Reaction(Message.StatisticUpdate, StatisticParameter.Frags);
+            Assert.Equal(new[] { true, false, false }, Enumerable.Range(0, 3).Select(i => frags.GetChild(i).GetComponent<Toggle>().isOn));
+            rank.Reaction(Message.LevelLoaded);
+            rank.Reaction(Message.StatisticUpdate, StatisticParameter.Frags);
+            Assert.Equal((1, 2), (heard.Parameters.Last().Get<int>(0), heard.Parameters.Last().Get<int>(1)));
+        }
     }
 }
