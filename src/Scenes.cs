@@ -315,7 +315,7 @@ namespace CyreLor
                 StaticType.CursorController.Instance<ICursorController>().EnableCursor(true);
             }
 
-            Event(Message.LevelLoading, 1);
+            Event(Message.LevelLoading, 1f);
             Debug.LogFormat(this, ("LevelLoaded: current.ID '{0}', current.Path '{1}', current.IsBattle '{2}'!").FormatString("color:orange"), current.ID, current.Path, current.IsBattle);
 
             Event(Message.LevelLoaded, current.ID, current.Path, current.IsBattle, current);

@@ -535,5 +535,215 @@ namespace Tests
             rank.Reaction(Message.StatisticUpdate, StatisticParameter.Frags);
             Assert.Equal((1, 2), (heard.Parameters.Last().Get<int>(0), heard.Parameters.Last().Get<int>(1)));
         }
+
+        /// <summary>
+        /// The room a battle is played in, told of only as the rules ask of it (the room itself is
+        /// not rebuilt): the master flag and the messages sent to it.
+        /// </summary>
+        private class Room : MonoBehaviour, IConnector
+        {
+            public bool Master = true;
+            public readonly List<Message> Heard = new List<Message>();
+            public int MaxPlayersCount => 10;
+            public int PlayersCount => 3;
+            public bool IsMaster => Master;
+            public GameObject SpawnWithTeam(bool bot, string weaponId = null) => null;
+            public void CheckOnStart() { }
+            public bool IsEmpty => false;
+            public StaticType StaticType => StaticType.Connector;
+            public void SaveInstance() => StaticContainer.Set(StaticType, this);
+            public void DeleteInstance() { }
+            public string Description { get; set; }
+            public List<ISubscriber> Subscribers { get; } = new List<ISubscriber>();
+            public void AddSubscriber(ISubscriber subscriber) { }
+            public void RemoveSubscriber(ISubscriber subscriber) { }
+            public void Event(Message message, params object[] parameters) { }
+            public void Reaction(Message message, params object[] parameters) => Heard.Add(message);
+
+            public static Room Open(bool master)
+            {
+                Room room = new GameObject("Room").AddComponent<Room>();
+                room.Master = master;
+                room.SaveInstance();
+                return room;
+            }
+        }
+
+        private static INetPlayer NetPlayer(string name, int team)
+        {
+            GameObject player = new GameObject(name);
+            Prefabs.Set(player.AddComponent<SingleSync>(), "team", team);
+            return player.AddComponent<SimpleNetPlayer>();
+        }
+
+        private static void Raise(NetEvent netEvent, params object[] parameters) => StaticType.NetEventsDispatcher.Instance<INetEventsDispatcher>().RaiseEventAll(netEvent, parameters);
+
+        private static string[] Said(Listener heard, Message message) => heard.Parameters.Where((parameters, i) => heard.Heard[i] == message).Select(parameters => parameters.Get<string>(0)).ToArray();
+
+        private static string[] Chat() => Host.Find("UIMain/PanelBattle(Clone)/Chat").GetComponentsInChildren<ItemBattleChat>().Select(line => line.transform.Find("Performer").GetComponent<Text>().text + line.transform.Find("Victim").GetComponent<Text>().text).ToArray();
+
+        [Fact]
+        public void MatchRules()
+        {
+            Battle();
+            Room room = Room.Open(false);
+            Listener heard = Listener.On(StaticType.UI);
+            INetPlayer ann = NetPlayer("Ann", 0), bob = NetPlayer("Bob", 1);
+            Raise(NetEvent.PlayerInstatiated, ann);
+            Raise(NetEvent.PlayerDead, bob, ann);
+            Raise(NetEvent.PlayerExit, ann.Sync.ViewID);
+            Assert.Equal(new[] { "label_connected", "label_kill", "label_disconnected" }, heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.BattleMessageRequest).Select(parameters => parameters.Get<string>(2)));
+            Assert.Equal(3, Chat().Length);
+            Raise(NetEvent.GamePhase, (int)GamePhase.Game);
+            Assert.Equal(("label_Game", false), (Get<TMPro.TextMeshProUGUI>("WindowAnnoncement(Clone)/Label").text, Active("WindowResult(Clone)")));
+            Raise(NetEvent.Timer, 42);
+            Assert.Equal(("00:42", "00:42"), (Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Timer").text, Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Time").text));
+            Raise(NetEvent.GamePhase, (int)GamePhase.Result);
+            Assert.Equal((true, false), (Active("WindowResult(Clone)"), Active("WindowResult(Clone)/Respawn")));
+            Play.Do("wait 59");
+            Assert.DoesNotContain(Message.Disconnect, room.Heard);
+            Play.Do("wait 1.1");
+            Assert.Contains(Message.Disconnect, room.Heard);
+        }
+
+        [Fact]
+        public void PhaseClock()
+        {
+            Start();
+            Room.Open(true);
+            Listener heard = Listener.On(StaticType.UI);
+            Raise(NetEvent.PlayerInstatiated, NetPlayer("Ann", 0));
+            Assert.Empty(Said(heard, Message.Annoncement));
+            Raise(NetEvent.PlayerInstatiated, NetPlayer("Bob", 1));
+            Play.Do("wait 59");
+            Assert.Equal(new[] { "label_WaitingForStart" }, Said(heard, Message.Annoncement));
+            Play.Do("wait 63");
+            Assert.Equal(new[] { "label_WaitingForStart", "label_Game", "label_Result" }, Said(heard, Message.Annoncement));
+            int[] times = heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.Timer).Select(parameters => parameters.Get<int>(0)).ToArray();
+            Assert.Equal(120, times.Length);
+            Assert.Equal(new[] { 59, 58, 0, 59, 0 }, new[] { times[0], times[1], times[59], times[60], times[119] });
+        }
+
+        [Fact]
+        public void TeamDeathmatchAndScoreboard()
+        {
+            Battle();
+            Room.Open(false);
+            var rules = new TeamDeathmatchProcessor();
+            rules.Start();
+            INetPlayer ann = NetPlayer("Ann", 0), bob = NetPlayer("Bob", 1), cid = NetPlayer("Cid", 1);
+            foreach (INetPlayer player in new[] { ann, bob, cid })
+            {
+                Raise(NetEvent.PlayerInstatiated, player);
+            }
+            Assert.Equal((1, 2), (rules.Teams[0].Players.Count, rules.Teams[1].Players.Count));
+            Raise(NetEvent.PlayerDead, bob, ann);
+            Raise(NetEvent.PlayerDead, cid, bob);
+            Raise(NetEvent.PlayerDead, ann, cid);
+            Assert.Equal(("1", "2"), (Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Blue").text, Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Red").text));
+            rules.OnDestroy();
+            GameObject squad = new GameObject("Squad");
+            CyreLor.WEAPONS.ShellBehavior member = new GameObject("Member").AddComponent<CyreLor.WEAPONS.ShellBehavior>();
+            member.transform.SetParent(squad.transform);
+            squad.AddComponent<TeamController>().SetTeam(1);
+            Assert.Equal(1, member.Team);
+        }
+
+        [Fact]
+        public void GameModes()
+        {
+            Start();
+            GameModeContainer modes = Host.Find("Battle").GetComponent<GameModeContainer>();
+            Click("PanelMain(Clone)/Mode");
+            Click("WindowMode(Clone)/Deathmatch");
+            Assert.Equal((GameMode.Deathmatch, 8, 5), (modes.CurrentGameParameters.Mode, modes.CurrentGameParameters.Players, modes.CurrentGameParameters.Respawns));
+            Play.Do("wait 1");
+            Assert.NotNull(StaticType.GameManager.Instance<IGameManager>().Current);
+            Assert.Equal(10, modes.GetGameModeParameters(GameMode.TeamDeathmatch).Players);
+        }
+
+        [Fact]
+        public void MapsCatalogue()
+        {
+            Start();
+            CyreLor.Scenes scenes = Host.Find("Battle").GetComponent<CyreLor.Scenes>();
+            Assert.Equal(new[] { "main", "menu" }, scenes.Maps.Select(map => map.Path));
+            IMapEntity battle = scenes.GetMapsByType(MapType.Battle).Single();
+            Assert.Equal(("iMain", "iMoscow", "main"), (battle.Name, battle.Location, battle.PictureSprite.name));
+            Assert.Equal("iBerlin", scenes.GetMapsByType(MapType.Hangar).Single().Location);
+        }
+
+        [Fact]
+        public void LoadALevel()
+        {
+            Start();
+            Listener heard = Listener.On(StaticType.UI);
+            Send(Message.LoadLevelRequest, "nowhere");
+            Assert.DoesNotContain(Message.LevelLoading, heard.Heard);
+            Send(Message.LoadLevelRequest, "menu");
+            Assert.Equal(new[] { 0.85f, 0.95f }, heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.LevelLoading).Select(parameters => parameters.Get<float>(0)));
+            Assert.DoesNotContain(Message.ToBattle, heard.Heard);
+            heard.Heard.Clear();
+            heard.Parameters.Clear();
+            Send(Message.LoadLevelRequest, "menu", true);
+            Play.Do("wait 0.1");
+            Assert.Equal(new[] { Message.LevelLoading, Message.LevelLoading, Message.LevelLoaded }, heard.Heard.Where(message => message == Message.LevelLoading || message == Message.LevelLoaded));
+            Cheat("setmap 0");
+            Send(Message.LoadLevelRequest);
+            object[] toBattle = heard.Parameters[heard.Heard.IndexOf(Message.ToBattle)];
+            Assert.Equal(("main", 0), (toBattle.Get<string>(0), toBattle.Get<IMapEntity>(0).ID));
+        }
+
+        [Fact]
+        public void LevelLoadedAndSceneCheats()
+        {
+            Start();
+            Listener heard = Listener.On(StaticType.SceneManager);
+            Send(Message.LoadLevelRequest, "menu", true);
+            Play.Do("wait 0.1");
+            object[] loaded = heard.Parameters[heard.Heard.IndexOf(Message.LevelLoaded)];
+            Assert.Equal((1, "menu", false), (loaded.Get<int>(0), loaded.Get<string>(0), loaded.Get<bool>(0)));
+            Assert.Equal(1f, heard.Parameters[heard.Heard.IndexOf(Message.LevelLoaded) - 1].Get<float>(0));
+            Assert.True(Cursor.visible);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Arena");
+            Play.Do("wait 0.1");
+            IMapEntity arena = heard.Parameters.Last().Get<IMapEntity>(0);
+            Assert.Equal(("arena", true), (arena.Path, arena.IsBattle));
+            Cheat("slomo 0.5");
+            Assert.Equal(0.5f, Time.timeScale);
+        }
+
+        [Fact]
+        public void PreBattleScreens()
+        {
+            Start();
+            Click("PanelMain(Clone)/Mode");
+            Click("WindowMode(Clone)/GlobalMap");
+            Click("WindowGlobalMap(Clone)/Search");
+            Assert.Equal(Page.Battle, StaticType.UI.Instance<IUI>().CurrentPage);
+            Start();
+            Room.Open(false);
+            Listener heard = Listener.On(StaticType.UI);
+            Send(Message.JoinRoom);
+            Send(Message.Connected);
+            Raise(NetEvent.PrepareToStartBattle, 5);
+            Assert.Equal(("3", "5", true), (Text("PanelWaiting(Clone)/Count"), Text("PanelWaiting(Clone)/Timer/Text"), Active("PanelWaiting(Clone)/Timer")));
+            Raise(NetEvent.StartBattle);
+            Assert.False(Active("PanelWaiting(Clone)"));
+            Click("PanelMain(Clone)/Mode");
+            ItemMap map = Host.Find("UIMain/WindowMode(Clone)/Maps").GetComponentInChildren<ItemMap>();
+            Assert.Equal("LABEL_CODENAME: iMain\nLABEL_LOCATION: iMoscow\nLABEL_RANK: 1", map.transform.Find("Title").GetComponent<Text>().text);
+            Play.Do("click UIMain/WindowMode(Clone)/Maps/" + map.name);
+            Assert.False(Host.Find("Battle").GetComponent<CyreLor.Scenes>().Maps[0].IsAvailable);
+            Play.Do("click UIMain/WindowMode(Clone)/Maps/" + map.name);
+            Click("WindowMode(Clone)/Deathmatch");
+            Assert.Equal(("IMAIN", "95%", "main"), (Text("WindowLoading(Clone)/Title"), Text("WindowLoading(Clone)/Percent"), Get<Image>("WindowLoading(Clone)/Map").sprite.name));
+            Send(Message.RequestPage, Page.Loading);
+            Send(Message.SendTip, Resources.Load<TipEntity>("Entities/Tips/Reload"));
+            Assert.Equal("iTipReload", Text("WindowLoading(Clone)/Tip"));
+            int asked = heard.Heard.Count(message => message == Message.GetTip);
+            Play.Do("wait 5.1");
+            Assert.Equal(asked + 1, heard.Heard.Count(message => message == Message.GetTip));
+        }
     }
 }
