@@ -11,7 +11,7 @@ namespace CyreLor
     /// Hit points for one character: applies damage, announces death to subscribers, and on the
     /// local side respawns the character after a fixed delay.
     /// </summary>
-    public class HitPointsSystem : MonoBehaviour, IHitPointsSystem, ISender, ISubscriber, ICollider, ITeam
+    public class HitPointsSystem : MonoBehaviour, IHitPointsSystem, ISender, ISubscriber, ICollider, ITeam, IDamageHandler
     {
         [SerializeField]
         private Vector3 offsetBar = new Vector3(0, 2.3f, 0);

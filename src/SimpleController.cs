@@ -279,6 +279,11 @@ namespace CyreLor
         public IWeaponSwitcher WeaponSwitcher { get { return GetComponent<IWeaponSwitcher>(); } }
         public void AddSubscriberToWeapons(ISubscriber subscriber)
         {
+            WEAPONS.WeaponBehavior[] weaponBehaviors = GetComponentsInChildren<WEAPONS.WeaponBehavior>();
+            for (int i = 0; i < weaponBehaviors.Length; i++)
+            {
+                weaponBehaviors[i].AddSubscriberToWeapon(subscriber);
+            }
         }
 
       

@@ -745,5 +745,272 @@ namespace Tests
             Play.Do("wait 5.1");
             Assert.Equal(asked + 1, heard.Heard.Count(message => message == Message.GetTip));
         }
+
+        private const string Hud = "PanelBattle(Clone)/";
+
+        [Fact]
+        public void KillFeedAndHudPanels()
+        {
+            Battle();
+            Listener heard = Listener.On(StaticType.UI);
+            for (int i = 0; i < 5; i++)
+            {
+                Send(Message.BattleMessageRequest, "P" + i, "V" + i, "label_kill", "", i % 2, false);
+            }
+            Host.Frame();
+            string[] lines = Chat();
+            Assert.Equal(4, lines.Length);
+            Assert.DoesNotContain(lines, line => line.Contains(">P0<"));
+            Assert.Contains("<color=#3080FF>P4</color><color=#FF3030>V4</color>", lines);
+            Play.Do("wait 6.1");
+            Assert.Empty(Chat());
+            Send(Message.Zoom, true);
+            Send(Message.AutoShotTimer, new Clamper(0f, 0.4f, 1f));
+            Assert.Equal((true, "0.40", 0.4f), (Active(Hud + "Crosshair"), Get<TMPro.TextMeshProUGUI>(Hud + "Crosshair/Timer/Text").text, Get<Slider>(Hud + "Crosshair/Timer").value));
+            Get<Slider>(Hud + "Crosshair/Zoom").value = 0.3f;
+            Assert.Equal(0.3f, heard.Parameters[heard.Heard.IndexOf(Message.ZoomPercent)].Get<float>(0));
+            Send(Message.Zoom, false);
+            Assert.False(Active(Hud + "Crosshair"));
+            Send(Message.ParameterChanged, SettingName.Health, 25f, 100f);
+            Send(Message.Kills, 3);
+            Send(Message.Timer, 75);
+            Assert.Equal((0.75f, "3", "01:15"), (Get<Image>(Hud + "Damage").color.a, Get<TMPro.TextMeshProUGUI>(Hud + "Kills").text, Get<TMPro.TextMeshProUGUI>(Hud + "Timer").text));
+            Send(Message.HidePanels, true);
+            Assert.False(Active(Hud + "Kills") || Active(Hud + "Timer"));
+        }
+
+        [Fact]
+        public void ParameterAndWeaponHud()
+        {
+            IUnitController player = Battle();
+            Send(Message.ParameterChanged, SettingName.HP, 49.8f, 100f);
+            Assert.Equal(("49", "100", 0.49f), (Text(Hud + "HP/Current"), Text(Hud + "HP/Max"), Get<Image>(Hud + "HP/Fill").fillAmount));
+            Play.Do("key Fire1");
+            Assert.Equal("6/42", Text(Hud + "Shells"));
+            Send(Message.WeaponUsed, WeaponSlot.Secondary);
+            Assert.Equal("iDesertEagle", Text(Hud + "Cage/Weapon"));
+            Get<PlayerParameter>(Hud + "Cage").Reaction(Message.ToBattle);
+            Assert.Equal("iEmpty", Text(Hud + "Cage/Weapon"));
+            string card = Hud + "Weapons/ItemWeaponBattle(Clone)/";
+            Assert.Equal(("Weapon_DesertEagle_Name", "7", "42"), (Text(card + "Title"), Text(card + "Cage"), Text(card + "Ammunition")));
+            Send(Message.WeaponChase, player.WeaponSwitcher.CurrentWeapon);
+            Assert.Equal(1, Host.Find("UIMain/" + Hud + "Weapons").transform.childCount);
+        }
+
+        [Fact]
+        public void ContextWidgetsAndIndicators()
+        {
+            IUnitController player = Battle();
+            HitPointsSystem target = Object.FindObjectsOfType<HitPointsSystem>().First(hp => hp.transform != player.Transform);
+            GameObject bar = new GameObject("Bar");
+            Image fill = bar.AddComponent<Image>();
+            HitPointsContext context = bar.AddComponent<HitPointsContext>();
+            Prefabs.Set(context, "hp", fill);
+            context.Init(target);
+            target.Event(Message.Hit, new Clamper(0f, 25f, 100f));
+            Assert.Equal(0.25f, fill.fillAmount);
+            target.Event(Message.Respawn);
+            Assert.Equal(1f, fill.fillAmount);
+            Assert.False(Active(Hud + "Use"));
+            GameObject door = new GameObject("Door");
+            door.transform.position = player.Transform.position + Vector3.forward * 2;
+            door.AddComponent<CyreLor.INTERACTIVES.InteractiveBehavior>();
+            Play.Do("wait 0.1");
+            Assert.True(Active(Hud + "Use"));
+            Listener heard = Listener.On(StaticType.UI);
+            Send(Message.HighlighlerCreated, target.transform);
+            ButtonContext button = Host.Find("UIMain/WindowIndicators(Clone)").GetComponentInChildren<ButtonContext>(true);
+            Object.Destroy(button.gameObject);
+            button = UIItemType.ItemLoginContext.Create<ButtonContext>(Host.Find("UIMain/WindowIndicators(Clone)").transform, target.transform, ItemShopType.ItemSecondary, WeaponSlot.Secondary);
+            button.Click();
+            button.OnHover();
+            object[] request = heard.Parameters[heard.Heard.IndexOf(Message.SelectItem)];
+            Assert.Equal((MessageType.Request, ItemShopType.ItemSecondary, 1), (request.Get<MessageType>(0), request.Get<ItemShopType>(0), request.Get<IShopEntity>(0).ID));
+            Assert.Equal((WeaponSlot.Secondary, true), (heard.Parameters[heard.Heard.IndexOf(Message.HighlightItem)].Get<WeaponSlot>(0), heard.Parameters[heard.Heard.IndexOf(Message.HighlightItem)].Get<bool>(0)));
+        }
+
+        [Fact]
+        public void BattleToasts()
+        {
+            Battle();
+            CanvasGroup toast = Get<CanvasGroup>("WindowBattleAchievements(Clone)");
+            Send(Message.BattleAchieveRequest, "iHit", 12);
+            Play.Do("wait 0.5");
+            Assert.Equal(("iHit", "+12"), (Text("WindowBattleAchievements(Clone)/Action"), Text("WindowBattleAchievements(Clone)/Points")));
+            Assert.InRange(toast.alpha, 0.45f, 0.55f);
+            Play.Do("wait 3");
+            Assert.Equal(1f, toast.alpha);
+            Play.Do("wait 3.6");
+            Assert.InRange(toast.alpha, 0f, 0.05f);
+            Send(Message.BattleInformation, "Hold the hill");
+            Assert.Equal(("Hold the hill", true), (Text("WindowBattleInformation(Clone)/Label"), Active("WindowBattleInformation(Clone)/Label")));
+            Send(Message.BattleInformation, new object[] { null });
+            Assert.False(Active("WindowBattleInformation(Clone)/Label"));
+            Send(Message.Annoncement, "label_Game");
+            Play.Do("wait 2");
+            Send(Message.Annoncement, "iSpawn");
+            Play.Do("wait 2");
+            Assert.Equal(("iSpawn", true), (Get<TMPro.TextMeshProUGUI>("WindowAnnoncement(Clone)/Label").text, Active("WindowAnnoncement(Clone)")));
+            Play.Do("wait 1.1");
+            Assert.False(Active("WindowAnnoncement(Clone)"));
+            Send(Message.ShowWindowRequest, false);
+            Assert.False(Active("WindowCamera(Clone)"));
+            Send(Message.ShowWindowRequest, true);
+            Assert.True(Active("WindowCamera(Clone)"));
+        }
+
+        [Fact]
+        public void ResultsTable()
+        {
+            IUnitController player = Battle();
+            Listener heard = Listener.On(StaticType.UI);
+            Send(Message.Result, true, ResultContext.CalculatedResult);
+            Assert.Equal((true, false, true, false), (Active("WindowResult(Clone)"), Active("WindowResult(Clone)/Respawn"), Active("WindowResult(Clone)/Teams"), Active("WindowResult(Clone)/Player")));
+            Assert.False(heard.Parameters[heard.Heard.IndexOf(Message.LockCursor)].Get<bool>(0));
+            Send(Message.Result, false);
+            Assert.Equal((false, true), (Active("WindowResult(Clone)"), heard.Parameters[heard.Heard.LastIndexOf(Message.LockCursor)].Get<bool>(0)));
+            player.Transform.GetComponent<HitPointsSystem>().Die(-1, (int)ColliderType.Body);
+            Assert.True(Active("WindowResult(Clone)/Respawn"));
+            Send(Message.Result, false);
+            Dictionary<int, TeamNet> teams = StaticType.GameRules.Instance<IGameRules>().Teams;
+            teams[0] = new TeamNet { Score = 4 };
+            teams[0].Players.Add(player.Transform.GetComponent<SimpleNetPlayer>());
+            teams[1] = new TeamNet { Score = 2 };
+            foreach (string name in new[] { "Bob", "Cid" })
+            {
+                GameObject unit = StaticType.UnitsLoader.Instance<UnitsLoader>().Create(1, false, false);
+                unit.name = name;
+                teams[1].Players.Add(unit.GetComponent<SimpleNetPlayer>());
+            }
+            Play.Do("hold Tab");
+            Assert.Equal(("4", "2"), (Text("WindowResult(Clone)/Teams/BlueScore"), Text("WindowResult(Clone)/Teams/RedScore")));
+            Transform red = Host.Find("UIMain/WindowResult(Clone)/Teams/Red").transform;
+            Assert.Equal(("Cid", -30f), (red.GetChild(1).Find("Login").GetComponent<Text>().text, red.GetChild(1).GetComponent<RectTransform>().anchoredPosition.y));
+            Assert.Equal("Soldier", Text("WindowResult(Clone)/Teams/Blue/ItemTeamPlayer(Clone)/Login"));
+            Play.Do("release Tab");
+            Assert.False(Active("WindowResult(Clone)"));
+            Send(Message.BattleTime, "01:15");
+            ItemResult frags = Get<ItemResult>("WindowResult(Clone)/Player/Frags");
+            frags.Set("5");
+            frags.Move(2);
+            Assert.Equal(("01:15", "FRAGS", "5", -80f), (Text("WindowResult(Clone)/BattleTime"), Text("WindowResult(Clone)/Player/Frags/Label"), Text("WindowResult(Clone)/Player/Frags/Value"), frags.GetComponent<RectTransform>().anchoredPosition.y));
+        }
+
+        [Fact]
+        public void PauseAndExit()
+        {
+            Battle();
+            Listener heard = Listener.On(StaticType.UI);
+            Click(Hud + "Menu");
+            Assert.True(Active("WindowBattleMenu(Clone)"));
+            Click("WindowBattleMenu(Clone)/Resume");
+            Assert.Equal((false, true, Page.Battle), (Active("WindowBattleMenu(Clone)"), heard.Parameters[heard.Heard.LastIndexOf(Message.LockCursor)].Get<bool>(0), StaticType.UI.Instance<IUI>().CurrentPage));
+            Click(Hud + "Menu");
+            Click("WindowBattleMenu(Clone)/Exit");
+            Assert.Equal(("iExitCaption", Page.None), (Text("WindowApplyExit(Clone)/Caption"), heard.Parameters[heard.Heard.LastIndexOf(Message.ApplyExitWindowData)].Get<Page>(0)));
+            Click("WindowApplyExit(Clone)/Cancel");
+            Assert.Equal((false, true), (Active("WindowApplyExit(Clone)"), Active("WindowBattleMenu(Clone)")));
+            Click("WindowBattleMenu(Clone)/ToBase");
+            Assert.Equal(("iToBaseCaption", true, false), (Text("WindowApplyExit(Clone)/Caption"), Active("WindowApplyExit(Clone)"), Active("WindowBattleMenu(Clone)")));
+            Click("WindowApplyExit(Clone)/Apply");
+            Play.Do("type 1");
+            Assert.Equal((true, false), (heard.Heard.Contains(Message.Disconnect), heard.Heard.Contains(Message.Exit)));
+            Start();
+            heard = Listener.On(StaticType.UI);
+            Click("PanelMain(Clone)/Exit");
+            Assert.Equal(("iExitCaption", true), (Text("WindowApplyExit(Clone)/Caption"), Active("WindowApplyExit(Clone)")));
+            Click("WindowApplyExit(Clone)/Apply");
+            Play.Do("type 1");
+            Assert.Contains(Message.Exit, heard.Heard);
+        }
+
+        [Fact]
+        public void LoginAndAccount()
+        {
+            Start();
+            Assert.Equal(("", "1", "5,000", 0f), (Text("WindowAccountInfo(Clone)/Login"), Text("WindowAccountInfo(Clone)/Level"), Text("WindowAccountInfo(Clone)/Credits"), Get<Image>("WindowAccountInfo(Clone)/Expa").fillAmount));
+            Click("PanelMain(Clone)/Login");
+            Button signIn = Get<Button>("WindowLogin(Clone)/SignIn");
+            Type("WindowLogin(Clone)/Login", "ab");
+            Type("WindowLogin(Clone)/Password", "abc");
+            Assert.False(signIn.interactable);
+            Type("WindowLogin(Clone)/Login", "abc");
+            Assert.True(signIn.interactable);
+            Type("WindowLogin(Clone)/Password", " ");
+            Assert.False(signIn.interactable);
+            Click("WindowLogin(Clone)/SignIn");
+            Assert.Equal(Page.Login, StaticType.UI.Instance<IUI>().CurrentPage);
+            Type("WindowLogin(Clone)/Login", "Tester");
+            Type("WindowLogin(Clone)/Password", "secret");
+            Listener heard = Listener.On(StaticType.UI);
+            Click("WindowLogin(Clone)/SignIn");
+            Assert.Equal((Page.Base, true), (StaticType.UI.Instance<IUI>().CurrentPage, heard.Heard.Contains(Message.EntitiesInited)));
+            ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, "resources.credits").Set(7000);
+            Assert.Equal(("Tester", "7,000"), (Text("WindowAccountInfo(Clone)/Login"), Text("WindowAccountInfo(Clone)/Credits")));
+            Play.Do("wait 10");
+            Start(true);
+            heard = Listener.On(StaticType.UI);
+            Click("PanelMain(Clone)/Login");
+            Assert.Equal(("Tester", "secret"), (Get<InputField>("WindowLogin(Clone)/Login").text, Get<InputField>("WindowLogin(Clone)/Password").text));
+            Play.Do("wait 0.1");
+            Assert.Equal((Page.Base, true), (StaticType.UI.Instance<IUI>().CurrentPage, heard.Heard.Contains(Message.EntitiesInited)));
+        }
+
+        [Fact]
+        public void SaveConflictChooser()
+        {
+            Start();
+            Listener heard = Listener.On(StaticType.UI);
+            Click("PanelMain(Clone)/Login");
+            Get<WindowServerData>("WindowServerData(Clone)").Show(true, new Dictionary<string, object> { ["credits"] = 900, ["level"] = 3 }, new Dictionary<string, object> { ["credits"] = 100, ["level"] = 1 });
+            Assert.Equal(("900", "3", "100"), (Get<TMPro.TextMeshProUGUI>("WindowServerData(Clone)/Server/Credits").text, Get<TMPro.TextMeshProUGUI>("WindowServerData(Clone)/Server/Level").text, Get<TMPro.TextMeshProUGUI>("WindowServerData(Clone)/Local/Credits").text));
+            Click("WindowServerData(Clone)/Local");
+            Play.Do("wait 1");
+            Assert.Equal((true, false, Page.Base), (heard.Heard.Contains(Message.LocalClick), heard.Heard.Contains(Message.ServerClick), StaticType.UI.Instance<IUI>().CurrentPage));
+        }
+
+        [Fact]
+        public void CloudSaveOfACollection()
+        {
+            Start();
+            string file = System.IO.Path.Combine(Play.DataPath, "playfab.json");
+            ReferenceSender purchases = JsonUtility.FromJson<ReferenceSender>("{\"type\": 3, \"id\": \"purchases\"}");
+            ReferenceSender resources = JsonUtility.FromJson<ReferenceSender>("{\"type\": 1, \"id\": \"resources\"}");
+            purchases.Attach();
+            resources.Attach();
+            ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, "resources.credits").Set(7000);
+            ExtensionsBase.GetDatas<DataCollection>(ReferenceType.Purchases).Send();
+            Assert.Contains("\"purchases\"", System.IO.File.ReadAllText(file));
+            Assert.DoesNotContain("\"resources\"", System.IO.File.ReadAllText(file));
+            Play.Do("wait 10.1");
+            Dictionary<string, string> saved = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(file));
+            Assert.Contains("7000", saved["resources"]);
+        }
+
+        [Fact]
+        public void NetPlayersAndRemoteAnimation()
+        {
+            IUnitController player = Battle();
+            SimpleNetPlayer me = player.Transform.GetComponent<SimpleNetPlayer>();
+            Assert.Equal((true, true, 0, "Soldier", player.Transform.GetComponent<SingleSync>().ViewID), (me.IsLocal, me.IsMine, me.TeamID, me.NickName, me.PlayerID));
+            CyreLor.NET.AnimatorHandler handler = new GameObject("Remote").AddComponent<CyreLor.NET.AnimatorHandler>();
+            Listener heard = new Listener();
+            handler.AddSubscriber(heard);
+            handler.SetPlayer(me);
+            me.Event(Message.Movement, new Vector3(0, 0, 3));
+            Host.Frame();
+            object[] movement = heard.Parameters[heard.Heard.LastIndexOf(Message.Movement)];
+            Assert.Equal((0.99f, 0.6f), (movement.Get<Vector3>(0).z, movement.Get<float>(0)));
+            Assert.Equal(Vector3.zero, heard.Parameters[heard.Heard.LastIndexOf(Message.Aiming)].Get<Vector3>(0));
+            me.Event(Message.Movement, new Vector3(0, 0, 0.05f));
+            Host.Frame();
+            Assert.Equal(0f, heard.Parameters[heard.Heard.LastIndexOf(Message.Movement)].Get<float>(0));
+            heard.Heard.Clear();
+            heard.Parameters.Clear();
+            handler.Reaction(Message.WeaponUsed, 2);
+            handler.Reaction(Message.WeaponUsed, 5);
+            handler.Reaction(Message.Destroy);
+            Assert.Equal(new object[] { WeaponClass.Melee, WeaponClass.AssaultRifle, DestroyType.Animator }, heard.Parameters.Where(parameters => parameters.Length == 1).Select(parameters => parameters[0]));
+        }
     }
 }

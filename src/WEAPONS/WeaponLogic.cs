@@ -245,7 +245,7 @@ namespace CyreLor.WEAPONS
             // Order matters: Perform fires, the timer is stamped, and then a round is spent.
             for (int i = 0; i < actions.Count; i++) actions[i].Execute();
 
-            Event(Message.UpdateAmmo);
+            Event(Message.UpdateAmmo, settings);
         }
 
         public virtual void Prepare()
