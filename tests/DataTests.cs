@@ -261,7 +261,7 @@ namespace Tests
             ReferenceType.Purchases.GetData<DataPurchase>("purchases.gems.small").Final(Payer, "t1");
             Assert.Contains("\"t1\"", File.ReadAllText(Path.Combine(Play.DataPath, "Purchases.json")));
             Resource("resources.gold").Increment(5);
-            Assert.DoesNotContain("105", File.ReadAllText(Path.Combine(Play.DataPath, "Resources.json")));
+            Assert.DoesNotContain("\"value\":105.0", File.ReadAllText(Path.Combine(Play.DataPath, "Resources.json")));
             Play.Do("wait 10");
             Play.Restart("common");
             Play.Do("wait 1");

@@ -19,6 +19,9 @@ namespace Tests
 
         public static void Start(string game, string dataPath = null)
         {
+            // A fresh run leaves the last run's data folder behind it.
+            if (dataPath == null && DataPath != null && Directory.Exists(DataPath))
+                Directory.Delete(DataPath, true);
             DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Host.Reset(DataPath);

@@ -203,8 +203,16 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
         public static bool multiTouchEnabled { get; set; } = true;
-        public static int touchCount => s_Touches.Count;
-        public static Touch[] touches => s_Touches.ToArray();
-        public static Touch GetTouch(int index) => s_Touches[index];
+        // The screen is a touch screen: the left button held is one finger on it (Began the frame
+        // it goes down, Ended the frame it comes up), and a press on a view is a tap.
+        private static List<Touch> Touches()
+        {
+            if (s_Touches.Count > 0 || !(held.Contains(KeyCode.Mouse0) || up.Contains(KeyCode.Mouse0))) return s_Touches;
+            TouchPhase phase = down.Contains(KeyCode.Mouse0) ? TouchPhase.Began : up.Contains(KeyCode.Mouse0) ? TouchPhase.Ended : TouchPhase.Stationary;
+            return new List<Touch> { new Touch { position = mousePosition, phase = phase } };
+        }
+        public static int touchCount => Touches().Count;
+        public static Touch[] touches => Touches().ToArray();
+        public static Touch GetTouch(int index) => Touches()[index];
     }
 }
