@@ -350,21 +350,24 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition { get => m_Normalized.y; set => m_Normalized.y = Mathf.Clamp01(value); }
     }
 
-    public class InputField : Selectable, ITextInput
+    // What InputField and TMP_InputField share: the text, shown on a label of the kind TLabel.
+    public abstract class TextInput<TLabel> : Selectable, ITextInput where TLabel : Graphic
     {
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
 
-        [SerializeField] private Text m_TextComponent;
+        [SerializeField] private TLabel m_TextComponent;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        public Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
+        public TLabel textComponent { get => m_TextComponent; set => m_TextComponent = value; }
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        protected abstract void Show(TLabel label, string value);
 
         // Setting the text from code fires onValueChanged when it changes, as in Unity.
         public string text
@@ -375,7 +378,7 @@ namespace UnityEngine.UI
                 value = value ?? string.Empty;
                 if (m_Text == value) return;
                 m_Text = value;
-                if (m_TextComponent != null) m_TextComponent.text = value;
+                if (m_TextComponent != null) Show(m_TextComponent, value);
                 m_OnValueChanged.Invoke(value);
             }
         }
@@ -384,13 +387,19 @@ namespace UnityEngine.UI
         {
             if (!IsInteractable()) return;
             m_Text = value ?? string.Empty;
-            if (m_TextComponent != null) m_TextComponent.text = m_Text;
+            if (m_TextComponent != null) Show(m_TextComponent, m_Text);
             m_OnValueChanged.Invoke(m_Text);
             m_OnEndEdit.Invoke(m_Text);
         }
     }
 
-    public class Dropdown : Selectable
+    public class InputField : TextInput<Text>
+    {
+        protected override void Show(Text label, string value) => label.text = value;
+    }
+
+    // What Dropdown and TMP_Dropdown share: the options, the chosen one shown on a caption of the kind TLabel.
+    public abstract class OptionsInput<TLabel> : Selectable where TLabel : Graphic
     {
         [Serializable]
         public class OptionData
@@ -404,16 +413,18 @@ namespace UnityEngine.UI
         [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] private Text m_CaptionText;
-        [SerializeField] private Text m_ItemText;
+        [SerializeField] private TLabel m_CaptionText;
+        [SerializeField] private TLabel m_ItemText;
         [SerializeField] private int m_Value;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText { get => m_CaptionText; set => m_CaptionText = value; }
-        public Text itemText { get => m_ItemText; set => m_ItemText = value; }
+        public TLabel captionText { get => m_CaptionText; set => m_CaptionText = value; }
+        public TLabel itemText { get => m_ItemText; set => m_ItemText = value; }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        protected abstract void Show(TLabel label, string value);
 
         // Clamped to the options; onValueChanged when it changes.
         public int value
@@ -431,11 +442,16 @@ namespace UnityEngine.UI
 
         public void RefreshShownValue()
         {
-            if (m_CaptionText != null) m_CaptionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text : string.Empty;
+            if (m_CaptionText != null) Show(m_CaptionText, m_Value < m_Options.Count ? m_Options[m_Value].text : string.Empty);
         }
 
         public void AddOptions(List<string> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+    }
+
+    public class Dropdown : OptionsInput<Text>
+    {
+        protected override void Show(Text label, string value) => label.text = value;
     }
 
     public class Outline : UIBehaviour { }
