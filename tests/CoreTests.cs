@@ -343,6 +343,15 @@ namespace Tests
             Assert.Equal((false, CursorLockMode.Locked), (Cursor.visible, Cursor.lockState));
             StaticType.UI.Reaction(Message.RequestPage, Page.Base);
             Assert.Equal((true, CursorLockMode.Confined), (Cursor.visible, Cursor.lockState));
+            // In battle the cursor key shows the cursor while it is down.
+            Play.Start("shooter");
+            StaticType.UI.Reaction(Message.RequestPage, Page.Battle);
+            Play.Do("hold Cursor");
+            Play.Do("wait 0.1");
+            Assert.Equal((true, CursorLockMode.Confined), (Cursor.visible, Cursor.lockState));
+            Play.Do("release Cursor");
+            Play.Do("wait 0.1");
+            Assert.Equal((false, CursorLockMode.Locked), (Cursor.visible, Cursor.lockState));
         }
     }
 }
