@@ -23,7 +23,7 @@ namespace Example
     /// </summary>
     public static partial class CommonScene
     {
-        static partial void AddUI(GameObject services, string game)
+        static partial void AddUI(GameObject services, string game, int trailEffect)
         {
             services.AddComponent<TweenAnimation>();
             services.AddComponent<Localization>();
@@ -35,7 +35,7 @@ namespace Example
                 // The resource bar's filter, an inspector field of the resources table.
                 Prefabs.Fill(services.GetComponent<ReferencesContainerBase>(), "{\"resources\": {\"defaultFilter\": [\"resources.gold\", \"resources.gems\"]}}");
             }
-            GameObject ui = Prefabs.Build(UIMain.Replace("<game>", game));
+            GameObject ui = Prefabs.Build(UIMain.Replace("<game>", game).Replace("<trail>", trailEffect.ToString()));
             string shared = Path.Combine(AppContext.BaseDirectory, "Resources", "UI", "Common");
             string[] files = Directory.GetFiles(shared, "*.prefab.json");
             Array.Sort(files, StringComparer.Ordinal);
@@ -47,7 +47,7 @@ namespace Example
         }
 
         private const string UIMain = @"{""name"": ""UIMain"", ""components"": [{""type"": ""RectTransform""}, {""type"": ""Canvas""}, {""type"": ""CanvasScaler""},
-            {""type"": ""UIMain"", ""fields"": {""mode"": ""PageChanging"", ""canvas"": "":Canvas"", ""canvasScaler"": "":CanvasScaler"", ""root"": ""."",
+            {""type"": ""UIMain"", ""fields"": {""mode"": ""PageChanging"", ""canvas"": "":Canvas"", ""canvasScaler"": "":CanvasScaler"", ""root"": ""."", ""trailEffect"": <trail>,
             ""pathToLoading"": ""UI/<game>/Parts/Loading"", ""pathToBase"": ""UI/<game>/Parts/Base"", ""pathToBattle"": ""UI/<game>/Parts/Battle"", ""pathToCommon"": ""UI/<game>/Parts/Common""}}]}";
 
         // Sound ids name the clips that the Sounds service hands out.

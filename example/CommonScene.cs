@@ -14,9 +14,10 @@ namespace Example
         public static GameObject Build() => Build<ProfileCommon, ReferencesContainer, GameManager>("Common");
 
         /// <summary>
-        /// game names the game's folder of data files and views under src/Resources.
+        /// game names the game's folder of data files and views under src/Resources. A scene with
+        /// effects adds them before UIMain wakes, and gives the id of its touch trail.
         /// </summary>
-        public static GameObject Build<TProfile, TReferences, TGameManager>(string game)
+        public static GameObject Build<TProfile, TReferences, TGameManager>(string game, System.Func<GameObject, int> addEffects = null)
             where TProfile : ProfileBase
             where TReferences : ReferencesContainerBase
             where TGameManager : GameManager
@@ -27,7 +28,7 @@ namespace Example
             services.AddComponent<TGameManager>();
             AddServices(services);
             AddData<TProfile, TReferences>(services, game);
-            AddUI(services, game);
+            AddUI(services, game, addEffects == null ? -1 : addEffects(services));
             return services;
         }
 
@@ -56,7 +57,7 @@ namespace Example
             where TReferences : ReferencesContainerBase;
 
         /// <summary>UIMain, its pages and window views, tweens, options, music (CommonScene.UI.cs).</summary>
-        static partial void AddUI(GameObject services, string game);
+        static partial void AddUI(GameObject services, string game, int trailEffect);
 
         /// <summary>
         /// The registry is static and outlives a scene; a new run starts with it empty.

@@ -14,7 +14,7 @@ namespace Example
     {
         public static GameObject Build()
         {
-            GameObject services = CommonScene.Build<ProfileMergeGames, ReferencesContainerMergeGames, GameManager>("MergeGames");
+            GameObject services = CommonScene.Build<ProfileMergeGames, ReferencesContainerMergeGames, GameManager>("MergeGames", AddEffects);
             // The slot table's inspector fields, which its dictionary form leaves out.
             Prefabs.Fill(services.GetComponent<ReferencesContainerMergeGames>(), SlotPrices);
             // The bonus tables keep their rows in serialized fields only: filled as the scene holds them.
@@ -38,10 +38,18 @@ namespace Example
             services.AddComponent<InGameShopMergeGames>();
             AddShop(services);
             Prefabs.Fill(services.AddComponent<SummaryInfoMergeGames>(), Summaries);
-            // Effect ids index the list: every id the board plays gets the same pooled particles.
-            Prefabs.Fill(new GameObject("Effects").AddComponent<Effects>(),
-                "{\"effects\": [" + string.Join(", ", Enumerable.Range(0, 17).Select(i => "{\"id\": " + i + ", \"resource\": \"MergeEffect\"}")) + "]}");
             return services;
+        }
+
+        /// <summary>
+        /// Effect ids index the list: every id the board plays gets the same pooled particles; the
+        /// last is UIMain's touch trail.
+        /// </summary>
+        private static int AddEffects(GameObject services)
+        {
+            Prefabs.Fill(new GameObject("Effects").AddComponent<Effects>(),
+                "{\"effects\": [" + string.Join(", ", Enumerable.Range(0, 17).Select(i => "{\"id\": " + i + ", \"resource\": \"MergeEffect\"}")) + ", {\"id\": 17, \"resource\": \"Trail\"}]}");
+            return 17;
         }
 
         private const string SlotPrices = @"{""slots"": {

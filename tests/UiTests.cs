@@ -132,6 +132,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TouchTrail()
+        {
+            Play.Start("mergegames");
+            GameObject trail = Host.Find("UIMain/Trail(Clone)");
+            Assert.False(trail.activeSelf);
+            Play.Do("hold Mouse0");
+            Play.Do("wait 0.1");
+            Assert.True(trail.activeSelf);
+            Assert.Equal(Input.mousePosition.ToUI(), (Vector3)((RectTransform)trail.transform).anchoredPosition);
+            Play.Do("release Mouse0");
+            Play.Do("wait 0.1");
+            Assert.False(trail.activeSelf);
+        }
+
+        [Fact]
         public void TweenService()
         {
             Play.Start("common");
