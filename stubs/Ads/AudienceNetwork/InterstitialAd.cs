@@ -1,15 +1,10 @@
 // Stand-in for Audience Network's InterstitialAd: loads by the next frame; a shown ad closes (FakeAds: fails with an error).
 using System;
-using System.Collections;
-using UnityEngine;
 
 namespace AudienceNetwork
 {
-    public class InterstitialAd
+    public class InterstitialAd : NextFrameAd
     {
-        private GameObject host;
-        private bool loaded;
-
         public InterstitialAd(string placementId)
         {
         }
@@ -18,47 +13,17 @@ namespace AudienceNetwork
         public Action<string> InterstitialAdDidFailWithError { get; set; }
         public Action InterstitialAdDidClose { get; set; }
 
-        public void Register(GameObject gameObject)
+        protected override void OnLoaded()
         {
-            host = gameObject;
-        }
-
-        /// <summary>
-        /// Loads on the next frame through a behaviour of the registered object, as the network answers later;
-        /// at once when there is none.
-        /// </summary>
-        public void LoadAd()
-        {
-            var runner = host != null ? host.GetComponent<MonoBehaviour>() : null;
-            if (runner != null)
-            {
-                runner.StartCoroutine(LoadNextFrame());
-            }
-            else
-            {
-                Loaded();
-            }
-        }
-
-        private IEnumerator LoadNextFrame()
-        {
-            yield return null;
-            Loaded();
-        }
-
-        private void Loaded()
-        {
-            loaded = true;
             InterstitialAdDidLoad?.Invoke();
         }
 
         public bool Show()
         {
-            if (!loaded)
+            if (!TakeLoaded())
             {
                 return false;
             }
-            loaded = false;
             if (FakeAds.TakeFailure())
             {
                 InterstitialAdDidFailWithError?.Invoke("FakeAds: the ad failed");

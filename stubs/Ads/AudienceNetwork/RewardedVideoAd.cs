@@ -1,15 +1,10 @@
 // Stand-in for Audience Network's RewardedVideoAd: loads by the next frame; a shown video completes, then closes (FakeAds: closes only).
 using System;
-using System.Collections;
-using UnityEngine;
 
 namespace AudienceNetwork
 {
-    public class RewardedVideoAd
+    public class RewardedVideoAd : NextFrameAd
     {
-        private GameObject host;
-        private bool loaded;
-
         public RewardedVideoAd(string placementId)
         {
         }
@@ -20,47 +15,17 @@ namespace AudienceNetwork
         public Action RewardedVideoAdComplete { get; set; }
         public Action RewardedVideoAdDidClose { get; set; }
 
-        public void Register(GameObject gameObject)
+        protected override void OnLoaded()
         {
-            host = gameObject;
-        }
-
-        /// <summary>
-        /// Loads on the next frame through a behaviour of the registered object, as the network answers later;
-        /// at once when there is none.
-        /// </summary>
-        public void LoadAd()
-        {
-            var runner = host != null ? host.GetComponent<MonoBehaviour>() : null;
-            if (runner != null)
-            {
-                runner.StartCoroutine(LoadNextFrame());
-            }
-            else
-            {
-                Loaded();
-            }
-        }
-
-        private IEnumerator LoadNextFrame()
-        {
-            yield return null;
-            Loaded();
-        }
-
-        private void Loaded()
-        {
-            loaded = true;
             RewardedVideoAdDidLoad?.Invoke();
         }
 
         public bool Show()
         {
-            if (!loaded)
+            if (!TakeLoaded())
             {
                 return false;
             }
-            loaded = false;
             if (!FakeAds.TakeFailure())
             {
                 RewardedVideoAdComplete?.Invoke();
