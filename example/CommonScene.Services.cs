@@ -30,12 +30,16 @@ namespace Example
             services.AddComponent<ResourcesLoader>();
             InstallBundles();
             AssetBundlesLoader bundles = services.AddComponent<AssetBundlesLoader>();
-            Prefabs.Fill(bundles, "{\"debug\": false, \"bundles\": ["
-                + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
-                + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}]}");
+            Prefabs.Fill(bundles, "{\"debug\": false, \"bundles\": [" + Bundles + "]}");
             Prefabs.Build("{\"name\": \"Console\", \"components\": [{\"type\": \"RealtimeConsole\", "
                 + "\"fields\": {\"hints\": [{\"cheat\": \"Slomo\", \"values\": [\"0.5\", \"1\"]}]}}]}", services.transform);
         }
+
+        /// <summary>
+        /// The bundles that every game loads; a game's scene lists its own after them.
+        /// </summary>
+        internal const string Bundles = "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
+            + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}";
 
         /// <summary>
         /// The bundles that ship with the game (StreamingAssets) are in the device's bundle folder,

@@ -14,9 +14,7 @@ namespace Example
         {
             GameObject services = CommonScene.Build<ProfilePanzers, ReferencesContainerPanzers, GameManager>("Panzers");
             Prefabs.Fill(services.GetComponent<ReferencesContainerPanzers>(), Resources.Load<TextAsset>("Data/Panzers/ReferencesContainerPanzers").text);
-            Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": ["
-                + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
-                + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
+            Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": [" + CommonScene.Bundles + ", "
                 + "{\"type\": \"SkinsUnits\", \"path\": \"ships\"}]}");
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Panzers").text);
             // The level loader passes ToBattle on to the scene manager, which this scene holds.

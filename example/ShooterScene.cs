@@ -14,9 +14,7 @@ namespace Example
         public static void Build()
         {
             GameObject services = CommonScene.Build<ProfileSniperDuel, ReferencesContainerSniperDuel, GameManager>("Shooter");
-            Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": ["
-                + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
-                + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}, "
+            Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": [" + CommonScene.Bundles + ", "
                 + "{\"type\": \"SkinsUnits\", \"path\": \"skinsunits\"}, {\"type\": \"PickUps\", \"path\": \"pickups\"}]}");
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
             // The level loader passes ToBattle on to the scene manager, which this scene holds.
