@@ -29,7 +29,8 @@ namespace Example
             services.AddComponent<Localization>();
             services.AddComponent<Sounds>();
             services.AddComponent<Options>();
-            Prefabs.Build(Music);
+            // The merge game's music follows its speed boost; the others play by page.
+            Prefabs.Build(game == "MergeGames" ? MusicBase : Music);
             if (game == "Common")
             {
                 // The resource bar's filter, an inspector field of the resources table.
@@ -55,5 +56,9 @@ namespace Example
             ""settings"": [{""placement"": ""menu"", ""sounds"": [1], ""source"": ""Menu""}, {""placement"": ""battle"", ""sounds"": [2, 3], ""source"": ""Battle""}],
             ""settingsPages"": [{""page"": ""Base"", ""music"": ""menu""}, {""page"": ""Battle"", ""music"": ""battle""}]}}],
             ""children"": [{""name"": ""Menu"", ""components"": [{""type"": ""AudioSource""}]}, {""name"": ""Battle"", ""components"": [{""type"": ""AudioSource""}]}]}";
+
+        private const string MusicBase = @"{""name"": ""Music"", ""components"": [{""type"": ""MusicControllerBase"", ""fields"": {
+            ""settings"": [{""placement"": ""slow"", ""sounds"": [1], ""source"": ""Slow""}, {""placement"": ""fast"", ""sounds"": [2], ""source"": ""Fast""}]}}],
+            ""children"": [{""name"": ""Slow"", ""components"": [{""type"": ""AudioSource""}]}, {""name"": ""Fast"", ""components"": [{""type"": ""AudioSource""}]}]}";
     }
 }

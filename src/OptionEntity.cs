@@ -157,11 +157,11 @@ namespace CyreLor
                     {
                         if(!qualityLeveлls.Contains(rs[i]))qualityLeveлls.Add(rs[i]);
                     }
-                    Value.Max = qualityLeveлls.Count;
+                    Value.Max = qualityLeveлls.Count - 1;
                     Value.min = 0;
 
-                    Values = new object[(int)Value.Max];
-                    for (int i = (int)Value.min; i < Value.Max; i++)
+                    Values = new object[qualityLeveлls.Count];
+                    for (int i = (int)Value.min; i <= Value.Max; i++)
                     {
                         Values[i] = qualityLeveлls[i];
                     }

@@ -301,6 +301,7 @@ namespace Tests
         {
             Play.Start("common");
             Play.Do("wait 1");
+            Play.Agree();
             var handler = Service<GameStateHandler>();
             StaticType.UI.Reaction(Message.RequestPage, Page.Base);
             StaticType.UI.Reaction(Message.RequestPage, Page.Settings);

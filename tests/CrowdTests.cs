@@ -46,6 +46,7 @@ namespace Tests
             Fresh();
             Play.Start("crowd", data);
             Play.Do("wait 0.5");
+            Play.Agree();
             Play.Do("click UIMain/WindowSkinUnlocked(Clone)/Ok");
         }
 
@@ -64,6 +65,7 @@ namespace Tests
             Fresh();
             Play.Start("hero");
             Play.Do("wait 1");
+            Play.Agree();
             Play.Do("click UIMain/WindowGetADSFreeMergeGame(Clone)/Close");
         }
 

@@ -40,6 +40,7 @@ namespace Tests
             }
             Launch();
             Play.Do("wait 1");
+            Play.Agree();
             Play.Do("click " + UI + "WindowGetADSFreeMergeGame(Clone)/Close");
         }
 
@@ -207,6 +208,7 @@ namespace Tests
         {
             Launch();
             Play.Do("wait 1");
+            Play.Agree();
             Assert.Equal(Page.GetADSFree, Page);
             Assert.Equal(DateTime.Now.DayOfYear, Long("zalrarel.citygangs.removeadsDate").Value);
             Play.Do("click " + UI + "WindowGetADSFreeMergeGame(Clone)/Close");

@@ -21,6 +21,7 @@ namespace Tests
         {
             Play.Start("mergegames");
             Play.Do("wait 1");
+            Play.Agree();
             if (tutorialDone)
             {
                 Tutorial.StepToSave = 7;

@@ -30,6 +30,7 @@ namespace Tests
         {
             Play.Start("mergegames");
             Play.Do("wait 1");
+            Play.Agree();
             var listener = new Listener();
             StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, listener);
             return listener;
@@ -329,6 +330,7 @@ namespace Tests
             var listener = new Listener();
             StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, listener);
             Play.Do("wait 1");
+            Play.Agree();
             return listener;
         }
 

@@ -34,6 +34,7 @@ namespace Tests
         {
             Play.Start("mergegames");
             Play.Do("wait 1");
+            Play.Agree();
             if (tutorialDone) Tutorial.IsCompleted = true;
         }
 

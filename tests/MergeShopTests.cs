@@ -41,6 +41,7 @@ namespace Tests
             }
             if (restart) Play.Restart("mergegames"); else Play.Start("mergegames");
             Play.Do("wait 1");
+            Play.Agree();
         }
 
         private static void Click(string path, float wait = 0.5f)

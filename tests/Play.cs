@@ -38,5 +38,8 @@ namespace Tests
         public static void Restart(string game) => Start(game, DataPath);
 
         public static string Do(string command) => Host.Execute(command);
+
+        /// <summary>A game's first start asks for consent to the privacy policy: the player agrees.</summary>
+        public static void Agree() => Do("click UIMain/WindowPrivatePolicy/Agree");
     }
 }

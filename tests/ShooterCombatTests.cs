@@ -17,6 +17,7 @@ namespace Tests
         {
             Play.Start("shooter");
             Play.Do("wait 1");
+            Play.Agree();
             Play.Do("click UIMain/PanelMain(Clone)/ToBattle");
             Play.Do("wait 1");
             return StaticType.GameManager.Instance<IGameManager>().Current;
@@ -477,6 +478,7 @@ namespace Tests
         {
             Play.Start("shooter");
             Play.Do("wait 1");
+            Play.Agree();
             var menu = Host.Find("Battle/MenuCamera").GetComponent<CameraInBase>();
             Assert.Same(menu, StaticType.MainCamera.Instance<IMainCamera>());
             float yaw = menu.transform.eulerAngles.y;

@@ -22,6 +22,7 @@ namespace Tests
                 Play.Start("shooter");
             }
             Play.Do("wait 1");
+            Play.Agree();
         }
 
         private static void Click(string path) => Assert.Equal("", Play.Do("click UIMain/" + path));

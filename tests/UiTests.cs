@@ -29,19 +29,13 @@ namespace Tests
             return listener;
         }
 
-        /// <summary>The common scene on its Base page, once the profile has loaded.</summary>
+        /// <summary>The common scene on its Base page, once the profile has loaded and the privacy policy is agreed.</summary>
         private static void StartBase()
         {
             Play.Start("common");
             Play.Do("wait 0.5");
+            Play.Do("click UIMain/WindowPrivatePolicy/Agree");
             Assert.Equal(Page.Base, Ui.CurrentPage);
-        }
-
-        /// <summary>A row added to a table before the profile loads it (tables load one a frame).</summary>
-        private static void AddRow(ReferenceType type, Dictionary<string, object> row)
-        {
-            var table = type.GetRefs<ReferenceCollection>();
-            Prefabs.Get<System.Collections.IList>(table, "items").Add(table.CreateItem(row));
         }
 
         private static T Get<T>(string path) where T : Component => Host.Find(path).GetComponent<T>();
@@ -85,8 +79,9 @@ namespace Tests
             Send(Message.OptionCancel);
             Assert.Equal(Page.ExitMenu, Ui.CurrentPage);
             Send(Message.RequestPage, Page.Base);
-            Send(Message.ToSettings);
-            Send(Message.OptionOk);
+            Play.Do("click UIMain/PanelMain(Clone)/Settings");
+            Assert.Equal(Page.Settings, Ui.CurrentPage);
+            Play.Do("click UIMain/WindowSettings/Ok");
             Assert.Equal(Page.Base, Ui.CurrentPage);
         }
 
@@ -231,6 +226,45 @@ namespace Tests
             Play.Restart("common");
             Assert.Equal(40, Options.GetValue(OptionType.MusicSound));
             Assert.Equal(2, Resources.Load<OptionEntity>("Entities/Options/Language").Value.Max);
+            Play.Do("wait 0.5");
+            Slider sensitivity = Get<Slider>("UIMain/WindowSettings/Game/MouseSensitivity/Value");
+            Assert.Equal((5f, 0f, 10f), (sensitivity.value, sensitivity.minValue, sensitivity.maxValue));
+            Assert.Equal(2, Resources.Load<OptionEntity>("Entities/Options/Resolution").Value.Max);
+        }
+
+        /// <summary>Opens the settings from the Base page and types a value into an option's slider.</summary>
+        private static void SetOption(string tab, string option, string value)
+        {
+            Play.Do("click UIMain/PanelMain(Clone)/Settings");
+            Play.Do("click UIMain/WindowSettings/Tabs/" + tab);
+            Play.Do("click UIMain/WindowSettings/" + tab + "/" + option + "/Value");
+            Play.Do("type " + value);
+        }
+
+        [Fact]
+        public void SettingsConfirmAndCancel()
+        {
+            StartBase();
+            SetOption("Sound", "MusicSound", "40");
+            Play.Do("click UIMain/WindowSettings/Ok");
+            Play.Do("wait 10");
+            Play.Restart("common");
+            Play.Do("wait 0.5");
+            Assert.Equal(Page.Base, Ui.CurrentPage);
+            Assert.Equal(40, Options.GetValue(OptionType.MusicSound));
+            SetOption("Sound", "MusicSound", "10");
+            Assert.Equal(10, Options.GetValue(OptionType.MusicSound));
+            Play.Do("click UIMain/WindowSettings/Cancel");
+            Assert.Equal(40, Options.GetValue(OptionType.MusicSound));
+            SetOption("Video", "Resolution", "0");
+            Play.Do("click UIMain/WindowSettings/Video/FullScreen/Value");
+            Play.Do("type 0");
+            Assert.Equal(1920, Screen.width);
+            Play.Do("click UIMain/WindowSettings/Ok");
+            Assert.Equal((1280, 720, false, Page.Base), (Screen.width, Screen.height, Screen.fullScreen, Ui.CurrentPage));
+            SetOption("Video", "Resolution", "2");
+            Play.Do("click UIMain/WindowSettings/Ok");
+            Assert.Equal(1920, Screen.width);
         }
 
         [Fact]
@@ -254,18 +288,7 @@ namespace Tests
             Assert.Equal(30, PlayerPrefs.GetFloat("ItemOption_1_OptionValue"));
         }
 
-        [Fact]
-        public void VideoSettings()
-        {
-            Play.Start("common");
-            Send(Message.OptionChanged, 0f, OptionType.Resolution);
-            Assert.Equal(1920, Screen.width);
-            Send(Message.OptionOk);
-            Assert.Equal(1280, Screen.width);
-            Assert.Equal(720, Screen.height);
-        }
-
-        [Fact]
+[Fact]
         public void OptionQuery()
         {
             Play.Start("common");
@@ -494,6 +517,7 @@ namespace Tests
         public void Music()
         {
             StartBase();
+            Play.Do("wait 0.5");
             AudioSource menu = Get<AudioSource>("Music/Menu"), battle = Get<AudioSource>("Music/Battle");
             Assert.True(menu.isPlaying);
             Assert.Equal("1", menu.clip.name);
@@ -512,10 +536,22 @@ namespace Tests
         }
 
         [Fact]
+        public void MergeMusicFollowsSpeedBoost()
+        {
+            Play.Start("mergegames");
+            Play.Do("wait 1");
+            Play.Do("click UIMain/WindowPrivatePolicy/Agree");
+            Assert.True(Get<AudioSource>("Music/Slow").isPlaying);
+            Play.Do("click UIMain/Bonuses(Clone)/SpeedBoost");
+            Play.Do("click UIMain/WindowSpeedBoost(Clone)/Ads");
+            Play.Do("wait 3");
+            Assert.Equal((true, 0f, 1f), (Get<AudioSource>("Music/Fast").isPlaying, Get<AudioSource>("Music/Slow").volume, Get<AudioSource>("Music/Fast").volume));
+        }
+
+        [Fact]
         public void LoadingAndConsent()
         {
             Play.Start("common");
-            AddRow(ReferenceType.Bools, new Dictionary<string, object> { ["id"] = "bools.privacyPolicy", ["type"] = 4L, ["defaultValue"] = false });
             Host.Frames(2);
             Slider slider = Get<Slider>("UIMain/WindowLoadingScreen(Clone)/Slider");
             Assert.InRange(slider.value, 0.1f, 0.9f);
@@ -526,13 +562,16 @@ namespace Tests
             Play.Do("click UIMain/WindowPrivatePolicy/Agree");
             Assert.Equal(Page.Base, Ui.CurrentPage);
             Assert.True(ReferenceType.Bools.GetData<DataBool>("bools.privacyPolicy").Value);
+            Play.Do("wait 10");
+            Play.Restart("common");
+            Play.Do("wait 0.5");
+            Assert.Equal(Page.Base, Ui.CurrentPage);
         }
 
         [Fact]
         public void PrivacyWindow()
         {
             Play.Start("common");
-            AddRow(ReferenceType.Bools, new Dictionary<string, object> { ["id"] = "bools.privacyPolicy", ["type"] = 4L, ["defaultValue"] = false });
             Play.Do("wait 0.5");
             Listener listener = Listen();
             Play.Do("click UIMain/WindowPrivatePolicy/Policy");
@@ -609,7 +648,6 @@ namespace Tests
         public void BootFlowUI()
         {
             Play.Start("mergegames");
-            AddRow(ReferenceType.Strings, new Dictionary<string, object> { ["id"] = "strings.privatePolicy", ["type"] = 2L, ["defaultValue"] = "" });
             Host.Frames(2);
             Assert.InRange(Get<Slider>("UIMain/WindowLoadingScreen(Clone)/Slider").value, 0.01f, 0.99f);
             Play.Do("wait 1");
