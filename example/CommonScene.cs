@@ -40,6 +40,8 @@ namespace Example
             Prefabs.Fill(services.AddComponent<GameStateHandler>(), "{\"pageRelations\": [{\"currentPage\": \"Settings\", \"previousPage\": \"Base\"}, {\"currentPage\": \"Shop\", \"previousPage\": \"Base\"}, {\"currentPage\": \"ExitMenu\", \"previousPage\": \"Battle\", \"isBattleRelation\": true}]}");
             services.AddComponent<JsonParcer>();
             DevelopmentInfo info = new GameObject("DevelopmentInfo").AddComponent<DevelopmentInfo>();
+            // The registry's overlay (version, platform) outlives a level load.
+            info.gameObject.AddComponent<DontDestroyScript>();
             foreach (string text in new[] { "Version", "FPS", "CPU", "GPU", "RAM" })
             {
                 GameObject child = new GameObject(text);

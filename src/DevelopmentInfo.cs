@@ -207,8 +207,7 @@ namespace CyreLor
         {
             if (textCPU != null)
             {
-                // Unity reports processorFrequency in MHz, although the label says GHz.
-                textCPU.text = SystemInfo.processorType + " x" + SystemInfo.processorCount + " " + SystemInfo.processorFrequency + "GHz";
+                textCPU.text = SystemInfo.processorType + " x" + SystemInfo.processorCount + " " + SystemInfo.processorFrequency + "MHz";
             }
 
             if (textGPU != null)

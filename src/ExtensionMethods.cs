@@ -67,7 +67,7 @@ namespace CyreLor
 
         /// <summary>
         /// Groups the integer part in threes, e.g. 1234567 gives "1,234,567" in English and "1 234
-        /// 567" otherwise; values under 1000 always come out as "0".
+        /// 567" otherwise; values under 1000 come out as they are.
         /// </summary>
         public static string ToFormatNumberSimple(this double number)
         {
@@ -89,7 +89,7 @@ namespace CyreLor
             }
 
             if (s.IsNullOrEmpty())
-                s = "0";
+                s = number.ToString();
 
             return s;
         }

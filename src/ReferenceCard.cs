@@ -26,16 +26,16 @@ namespace CyreLor
         public override Dictionary<string, object> Serialize()
         {
             Dictionary<string, object> dictionary = base.Serialize();
-            dictionary["suit"] = suit;
-            dictionary["value"] = cardValue;
+            dictionary["suit"] = (long)suit;
+            dictionary["value"] = (long)cardValue;
             return dictionary;
         }
 
         public override void Deserealize(Dictionary<string, object> dictionary)
         {
             base.Deserealize(dictionary);
-            this.suit = dictionary.Extract<int>("suit");
-            this.cardValue = dictionary.Extract<int>("value");
+            this.suit = (int)dictionary.Extract<long>("suit");
+            this.cardValue = (int)dictionary.Extract<long>("value");
         }
     }
 }

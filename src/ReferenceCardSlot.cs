@@ -8,7 +8,7 @@ namespace CyreLor
     {
         [SerializeField] private bool isHouse = false;
         /// <summary>
-        /// Serialized under the key "id". That key name must match the one Deserealize reads.
+        /// Serialized under the key "slotId". That key name must match the one Deserealize reads.
         /// </summary>
         [SerializeField] private int slotId;
 
@@ -23,10 +23,8 @@ namespace CyreLor
         public override Dictionary<string, object> Serialize()
         {
             Dictionary<string, object> dictionary = base.Serialize();
-            // These keys are added after base.Serialize, so they overwrite any base entries with
-            // the same name.
             dictionary["isHouse"] = this.isHouse;
-            dictionary["id"] = this.slotId;
+            dictionary["slotId"] = (long)this.slotId;
             return dictionary;
         }
 
@@ -34,7 +32,7 @@ namespace CyreLor
         {
             base.Deserealize(dictionary);
             this.isHouse = dictionary.Extract<bool>("isHouse");
-            this.slotId = dictionary.Extract<int>("id");
+            this.slotId = (int)dictionary.Extract<long>("slotId");
         }
     }
 }

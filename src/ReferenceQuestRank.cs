@@ -16,7 +16,7 @@ namespace CyreLor
 		/// </summary>
 		IRank CurrentRank {
 			get {
-				return ExtensionsBase.Instance<IRankSystem>(StaticType.RankSystem).Current;
+				return ExtensionsBase.Instance<IRankSystem>(StaticType.RankSystem).GetRank(DataExperience.Value);
 			}
 		}
 

@@ -88,6 +88,7 @@ namespace Tests
             Assert.Equal("1,234k", 1234567d.ToFormatNumber());
             Assert.Equal("12,345m", 12345678901L.ToFormatNumber());
             Assert.Equal("1 005 000", 1005000L.FormatNumber());
+            Assert.Equal(("400", "5,000"), (400d.ToFormatNumberSimple(), 5000d.ToFormatNumberSimple()));
             Assert.Equal("01:02:05", 3725.ToTime());
             Assert.Equal("02:05", 125.5f.ToTime());
             Assert.Equal(1200, 1234.Round(2));
@@ -245,7 +246,7 @@ namespace Tests
             string shown = Play.Do("show DevelopmentInfo");
             Assert.Contains("Version \"0.01.00221\"", shown);
             Assert.Contains("FPS \"50.00\"", shown);
-            Assert.Contains("GHz", shown);
+            Assert.Contains("CPU \"Stand-in CPU x4 2400MHz\"", shown);
             Assert.Equal(60, Application.targetFrameRate);
             var info = Host.Find("DevelopmentInfo").GetComponent<DevelopmentInfo>();
             Assert.Equal(PlatformType.Standalone, info.PlatformType);
@@ -256,19 +257,13 @@ namespace Tests
         [Fact]
         public void LifetimePlatformFilterLogColourVolume()
         {
-            Play.Start("common");
-            new GameObject("Kept").AddComponent<DontDestroyScript>();
+            // The shooter's on-screen fire button is for mobiles only; the overlay outlives a level load.
+            Play.Start("shooter");
+            Assert.False(Host.Find("Battle/Fire").activeSelf);
             new GameObject("Dropped");
-            var mobile = new GameObject("Mobile").AddComponent<PlatformEnabler>();
-            Prefabs.Set(mobile, "platforms", new List<PlatformType> { PlatformType.Mobile });
-            var desktop = new GameObject("Desktop").AddComponent<PlatformEnabler>();
-            Prefabs.Set(desktop, "platforms", new List<PlatformType> { PlatformType.Standalone });
-            Play.Do("wait 0.1");
-            Assert.False(mobile.gameObject.activeSelf);
-            Assert.True(desktop.gameObject.activeSelf);
             UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
             Play.Do("wait 0.1");
-            Assert.NotNull(Host.Find("Kept"));
+            Assert.NotNull(Host.Find("DevelopmentInfo"));
             Assert.Null(Host.Find("Dropped"));
             var log = Log.Catch();
             ColoredDebug.Log("a [b] c [d]", null, "red", "blue");
@@ -319,6 +314,19 @@ namespace Tests
             handler.Reaction(Message.ApplyWindowApply, true, Page.Base);
             handler.Reaction(Message.ApplyWindowApply, true, Page.None);
             Assert.Equal(new[] { Message.Result, Message.Result, Message.LockCursor, Message.Disconnect, Message.Disconnect, Message.Exit }, heard.Heard);
+        }
+
+        [Fact]
+        public void CancelKeyGoesBackInTheShooter()
+        {
+            Play.Start("shooter");
+            Play.Do("wait 1");
+            Play.Agree();
+            Play.Do("click UIMain/PanelMain(Clone)/Shop");
+            var heard = Listener.On(StaticType.GameStateHandler);
+            Play.Do("key Escape");
+            Assert.Equal((Message.CancelPage, Page.Shop), (heard.Heard[0], heard.Parameters[0][0]));
+            Assert.Equal((Message.SetPage, Page.Base), (heard.Heard[1], heard.Parameters[1][0]));
         }
 
         [Fact]

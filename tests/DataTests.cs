@@ -372,13 +372,14 @@ namespace Tests
         [Fact]
         public void QuestNaming()
         {
+            Play.Start("common");
             var quests = (ReferenceQuests)Example.CommonScene.Table(typeof(ReferenceQuests), "quests", "MergeGames");
             var quest = quests.GetRef<ReferenceQuest>("quests.daily");
             Assert.Equal("quests.daily.name", quest.Name);
             var grade = quest.Grades.ItemsByLevel[1];
             Assert.Equal(("quests.daily.grades.1", "quest.long.description", "quests.daily.grades.1.reward"), (grade.Id, grade.Name, ((ReferencePrice)grade.Reward).Id));
             Dictionary<string, object> added = quests.NewItem();
-            Assert.Equal(("quests.unit004", "units.ship004", "quests.unit004.name"), (added["id"], added["unitId"], added["name"]));
+            Assert.Equal(("quests.unit007", "units.ship007", "quests.unit007.name"), (added["id"], added["unitId"], added["name"]));
         }
 
         private static DataUnit Unit(string id) => ReferenceType.Units.GetData<DataUnit>(id);
@@ -499,6 +500,12 @@ namespace Tests
             quest.Init(Payer);
             Assert.Equal(0, quest.Amount);
             Assert.Equal(ExtensionsBase.CurrentTime(), Resource("resources.time.daily").Value);
+            DataQuest Quest(string id) => ReferenceType.Quests.GetData<DataQuest>(id);
+            Assert.Equal(1, Quest("quests.rank").Amount);
+            Resource("resources.experience").Increment(1200);
+            Resource("resources.ads").Increment(2);
+            Unit("units.ship004").IncrementOwnNumber(false);
+            Assert.Equal((2d, QuestState.Completed, 2d, 1d), (Quest("quests.rank").Amount, Quest("quests.rank").State, Quest("quests.ads").Amount, Quest("quests.unit004").Amount));
         }
 
         [Fact]

@@ -217,7 +217,7 @@ namespace Tests
             const string window = "UIMain/WindowQuests(Clone)/";
             Click(Progress + "Quests");
             string Names(string list) => string.Join(",", Find(window + list).transform.Cast<Transform>().Select(r => r.Find("Description").GetComponent<TMP_Text>().text));
-            Assert.Equal(("quests.merge.name", "quests.daily.name,quests.merge.name,quests.rating.name"), (Names("Daily/Items"), Names("Achievements")));
+            Assert.Equal(("quests.merge.name", "quests.daily.name,quests.merge.name,quests.rating.name,quests.unit004.name,quests.ads.name,quests.rank.name"), (Names("Daily/Items"), Names("Achievements")));
             Merges(10);
             Click(window + "Daily/Items/ItemQuestView(Clone)/Claim");
             Assert.Equal((QuestState.Collected, "2"), (Quest("quests.merge.daily").State, Text("UIMain/WindowLevelUp(Clone)/Level")));

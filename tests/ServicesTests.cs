@@ -214,8 +214,10 @@ namespace Tests
             Play.Do("key Tab");
             Assert.Contains("\"[slomo 0.5]\"", Console);
             Play.Do("key Return");
+            Play.Do("type slomo 1");
+            Play.Do("key Return");
             Play.Do("key UpArrow");
-            Assert.Contains("\"[slomo 0.5]\"", Console);
+            Assert.Contains("\"[slomo 1]\"", Console);
             for (int i = 0; i < 20; i++)
             {
                 Debug.Log("ping");

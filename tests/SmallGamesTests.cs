@@ -295,6 +295,10 @@ namespace Tests
             var slots = ReferenceType.CardSlots.GetRefs<ReferenceCardsSlots>().Items.Convert<ReferenceCardSlot>();
             Assert.True(slots[0].IsHouse);
             Assert.Equal(1, slots[1].SlotId);
+            // Read back from the profile's JSON text, whole numbers come as long.
+            var card = new ReferenceCard(JsonHelper.FromJSON(JsonHelper.ToJSON(cards[1].Serialize())));
+            var slot = new ReferenceCardSlot(JsonHelper.FromJSON(JsonHelper.ToJSON(slots[1].Serialize())));
+            Assert.Equal((3, 13, "slots.column", 1), (card.Suit, card.CardValue, slot.Id, slot.SlotId));
         }
     }
 }

@@ -268,9 +268,7 @@ namespace CyreLor.CONSOLE
         private void ResetValues()
         {
             currentCheat = string.Empty;
-            // history.Count includes log lines, while History() indexes historyCheats; History()
-            // wraps out-of-range values back into bounds.
-            currentHistoryId = history.Count;
+            currentHistoryId = historyCheats.Count;
         }
 
         public void Draw()
