@@ -22,6 +22,10 @@ namespace CyreLor
 				case Message.ProfileLoaded:
 					CheckDaily();
 					break;
+
+				case Message.AddMoney:
+					ReferenceType.Resources.GetData<DataResource>("resources.gold").Increment(1);
+					break;
 			}
 		}
 

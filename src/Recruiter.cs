@@ -62,8 +62,8 @@ namespace CyreLor
 
 		/// <summary>
 		/// Makes the unit a follower and returns its point. With takeOver the unit may belong to
-		/// someone: another crowd loses it, and a lone leader is killed; a leader without AI (the
-		/// local player) only dies and stops recruiting, so null is returned.
+		/// someone: another crowd loses it, and a lone leader is killed and the kill announced; a
+		/// leader without AI (the local player) only dies and stops recruiting, so null is returned.
 		/// </summary>
 		public Transform SetMine(ColliderInfo info, bool takeOver)
 		{
@@ -79,6 +79,7 @@ namespace CyreLor
 				PlayerCrowd victim = info.Player;
 				if (victim != null && victim != player && !victim.IsDead)
 				{
+					StaticType.UI.Reaction(Message.RequestPage, Page.Congratulation, player, victim);
 					victim.SetDead(player);
 					StaticType.AIDispatcher.Instance<IAIDispacther>().Kill(info.transform.position);
 				}

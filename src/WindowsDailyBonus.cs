@@ -70,14 +70,14 @@ namespace CyreLor
 			}
 
 			List<IReference> items = dataRoulette.Reference.Rewards.Items;
-			int count = items.Count;
+			int count = Mathf.Min(items.Count, dataUnitsHero.Items.FindAll(u => !((DataUnitHero)u).Bought).Count);
 
 			List<DataUnitHero> usedReferences = new List<DataUnitHero>();
 
 			DataUnitHero reference = null;
 
-			// Loops until it has one distinct unbought hero per roulette reward; if fewer such
-			// heroes exist than rewards, this never ends.
+			// Loops until it has one distinct unbought hero per roulette reward, or every unbought
+			// hero when there are fewer of them than rewards.
 			while (usedReferences.Count < count)
 			{
 				reference = dataUnitsHero.Random;
@@ -129,9 +129,8 @@ namespace CyreLor
 			// Wraps the streak back to 0 after day index 6, giving a seven-day cycle: 5 goes to 6,
 			// 6 goes to 0.
 			dailyCurrent.Set(dailyCurrent.Value + 1 > 6 ? 0 : dailyCurrent.Value + 1);
-			// Stores day of year, so the collect check in UpdateData compares only within a year;
-			// after the year rolls over, today is smaller than the stored value.
-			dailyDaysBefore.Set(System.DateTime.Now.DayOfYear);
+			// Stores the day number counted from year 1, which keeps growing across the new year.
+			dailyDaysBefore.Set(System.DateTime.Now.Ticks / TimeSpan.TicksPerDay);
 
 			collectButtonV.interactable = false;
 			collectButtonH.interactable = false;
@@ -217,7 +216,7 @@ namespace CyreLor
 				dailyDaysBefore = this.GetData<DataLong>(ReferenceType.Longs, dailyDatesBeforeId);
 			}
 
-			int today = System.DateTime.Now.DayOfYear;
+			long today = System.DateTime.Now.Ticks / TimeSpan.TicksPerDay;
 
 			// Collecting is allowed once per day, only when today is later than the last collected
 			// day.

@@ -51,8 +51,10 @@ namespace Tests
         {
             Play.Start("hero");
             while (Long("longs.daily.days") == null) Host.Frame();
-            Long("longs.daily.days").Set(DateTime.Now.DayOfYear);
+            Long("longs.daily.days").Set(Today);
         }
+
+        private static long Today => DateTime.Now.Ticks / TimeSpan.TicksPerDay;
 
         private static void Open(Page page, params object[] parameters)
         {
@@ -71,10 +73,10 @@ namespace Tests
             StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, ui);
             Play.Do("click " + Menu + "Start");
             Assert.Contains(Message.ToBattle, ui.Heard);
-            Long("longs.daily.days").Set(DateTime.Now.DayOfYear);
+            Long("longs.daily.days").Set(Today);
             StaticType.UI.Reaction(Message.UpdateDaily);
             Assert.Equal(Page.Base, Page);
-            Long("longs.daily.days").Set(DateTime.Now.DayOfYear - 1);
+            Long("longs.daily.days").Set(Today - 1);
             StaticType.UI.Reaction(Message.UpdateDaily);
             Assert.Equal(Page.DailyBonus, Page);
         }

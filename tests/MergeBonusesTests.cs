@@ -320,13 +320,16 @@ namespace Tests
             Assert.False(Shown("WindowBonusInfo(Clone)"));
         }
 
+        private static long Today => System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay;
+
         // The HERO game, whose main menu opens the daily bonus, with the daily longs set once the login streak is counted.
-        private static Listener Hero(int daysAgo, long streak)
+        private static Listener Hero(int daysAgo, long streak, params string[] bought)
         {
             Play.Start("hero");
             while (Res("resources.time.daily")?.Value > 0 != true) Host.Frame();
-            ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Set(System.DateTime.Now.DayOfYear - daysAgo);
-            ReferenceType.Longs.GetData<DataLong>("longs.daily").Set(streak);
+            ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Set(Today - daysAgo);
+            ReferenceType.Longs.GetData<DataLong>("longs.daily.bonus").Set(streak);
+            foreach (string id in bought) ReferenceType.Purchases.GetData<DataPurchase>(id).Count = 1;
             var listener = new Listener();
             StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, listener);
             Play.Do("wait 1");
@@ -340,23 +343,24 @@ namespace Tests
         public void DailyBonus()
         {
             Listener listener = Hero(1, 4);
-            Assert.Equal((Page.DailyBonus, 4L), (Page, ReferenceType.Longs.GetData<DataLong>("longs.daily").Value));
+            Assert.Equal((Page.DailyBonus, 4L), (Page, ReferenceType.Longs.GetData<DataLong>("longs.daily.bonus").Value));
             Click(Daily + "Collect", 2.5f);
-            Assert.Equal((5L, (long)System.DateTime.Now.DayOfYear, Page.Base), (ReferenceType.Longs.GetData<DataLong>("longs.daily").Value,
-                ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Value, Page));
-            Assert.InRange(listener.Heard.Count(h => h[0] is Message.AddMoney), 50, 200);
+            Assert.Equal((5L, 1L, Today, Page.Base), (ReferenceType.Longs.GetData<DataLong>("longs.daily.bonus").Value,
+                ReferenceType.Longs.GetData<DataLong>("longs.daily").Value, ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Value, Page));
+            int coins = listener.Heard.Count(h => h[0] is Message.AddMoney);
+            Assert.InRange(coins, 50, 200);
+            Assert.Equal(300 + coins, Res("resources.gold").Value);
             StaticType.UI.Reaction(Message.RequestPage, Page.DailyBonus);
             Play.Do("wait 0.1");
             Assert.False(Find(Daily + "Collect").GetComponent<UnityEngine.UI.Button>().interactable);
 
             Hero(3, 4);
-            Assert.Equal(0L, ReferenceType.Longs.GetData<DataLong>("longs.daily").Value);
+            Assert.Equal(0L, ReferenceType.Longs.GetData<DataLong>("longs.daily.bonus").Value);
 
-            listener = Hero(1, 6);
-            Click(Daily + "Collect", 2.5f);
-            var prize = (ReferenceRewardUniversal)listener.Last(Message.SetPage, Page.CongratulationReward)[2];
-            Assert.Contains(prize.ResourceId, new[] { "units.knight", "units.ninja", "units.ironman" });
-            Assert.Equal(0L, ReferenceType.Longs.GetData<DataLong>("longs.daily").Value);
+            Hero(1, 6, "hero.skin.knight", "hero.skin.ninja");
+            Click(Daily + "Collect", 0.5f);
+            Assert.True(Shown("WindowsCongratulationReward(Clone)"));
+            Assert.Equal(0L, ReferenceType.Longs.GetData<DataLong>("longs.daily.bonus").Value);
         }
 
         [Fact]

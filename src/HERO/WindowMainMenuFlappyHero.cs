@@ -114,9 +114,8 @@ namespace CyreLor.HERO
                     this.dailyDaysBefore = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, dailyDatesBeforeId);
                 }
 
-                // Day of year compared with a stored day; it starts again at 1 each January, so a
-                // stored day of 365 hides the bonus until that day comes round again.
-                int dateNow = System.DateTime.Now.DayOfYear;
+                // Day number counted from year 1 compared with the stored day of the last collect.
+                long dateNow = System.DateTime.Now.Ticks / TimeSpan.TicksPerDay;
 
                 if (dateNow > dailyDaysBefore.Value)
                 {
