@@ -107,11 +107,11 @@ namespace CyreLor
 
 		private void OnCollectClick()
 		{
-			ReferenceRewardUniversal reference = dataDaily.Get();
-
 			// Money is paid out one event per unit over time; an amount of 300 takes about 3
-			// seconds at 0.01 s per step.
-			StartCoroutine(CoinsGiver(reference.GetAmount(Payer)));
+			// seconds at 0.01 s per step. The amount is the one the days show, before the
+			// counter moves on.
+			StartCoroutine(CoinsGiver(dataDaily.GetAmount(Payer)));
+			dataDaily.Get();
 
 			// Index 6 is the seventh day, which pays the roulette prize and opens the
 			// congratulation page.

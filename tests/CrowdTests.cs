@@ -128,6 +128,7 @@ namespace Tests
             Play.Start("crowd");
             Analytics analytics = Analytics.Record();
             Play.Do("wait 0.5");
+            Play.Agree();
             Assert.Equal("units.default.name".Translate(), Text("WindowSkinUnlocked(Clone)/Name").text);
             Play.Do("click UIMain/WindowSkinUnlocked(Clone)/Ok");
             Long("longs.unlock.police").Set(100);

@@ -347,9 +347,7 @@ namespace Tests
             Click(Daily + "Collect", 2.5f);
             Assert.Equal((5L, 1L, Today, Page.Base), (ReferenceType.Longs.GetData<DataLong>("longs.daily.bonus").Value,
                 ReferenceType.Longs.GetData<DataLong>("longs.daily").Value, ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Value, Page));
-            int coins = listener.Heard.Count(h => h[0] is Message.AddMoney);
-            Assert.InRange(coins, 50, 200);
-            Assert.Equal(300 + coins, Res("resources.gold").Value);
+            Assert.Equal((100, 400.0), (listener.Heard.Count(h => h[0] is Message.AddMoney), Res("resources.gold").Value));
             StaticType.UI.Reaction(Message.RequestPage, Page.DailyBonus);
             Play.Do("wait 0.1");
             Assert.False(Find(Daily + "Collect").GetComponent<UnityEngine.UI.Button>().interactable);
