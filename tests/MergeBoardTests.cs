@@ -155,13 +155,9 @@ namespace Tests
         public void SlotAndSpawnRewards()
         {
             Board();
-            var slot = new ReferenceRewardSlot(new Dictionary<string, object> { ["amount"] = 2.0 });
-            var spawn = new ReferenceRewardSpawn(new Dictionary<string, object> { ["amount"] = 3.0 });
-            slot.Do(Payer);
-            spawn.Do(Payer);
-            Assert.Equal((6, 5L), (Slots.Items.Count, Slots.Spawns));
-            slot.Return(Payer);
-            spawn.Return(Payer);
+            ReferenceType.Resources.GetData<DataResource>("resources.experience").Increment(1200);
+            Assert.Equal((5, 3L), (Slots.Items.Count, Slots.Spawns));
+            foreach (ReferencePrice reward in ReferenceType.Ranks.GetRef<ReferenceRank>("ranks.002").Rewards.Items) reward.Return(Payer);
             Assert.Equal((4, 2L), (Slots.Items.Count, Slots.Spawns));
         }
 
@@ -359,7 +355,9 @@ namespace Tests
         {
             Board();
             Slot(0).SetUnit("units.ship001", UnitAction.FastBought);
-            Slot(0).SetState(UnitState.Busy);
+            Play.Do($"drag {View(0)} {B}Track");
+            Play.Do($"click {View(0)}/Return");
+            Play.Do($"drag {View(0)} {B}Track");
             Play.Do("wait 1");
             var runner = UnityEngine.Host.Find(B + "Track/Ways").GetComponentInChildren<CyreLor.UI.ItemUnitSpawnMergeGames>();
             Assert.Equal(-1f, runner.transform.Find("Icon").localScale.x);

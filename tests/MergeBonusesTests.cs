@@ -201,12 +201,14 @@ namespace Tests
             Start();
             var effect = Find("Bonuses(Clone)/EarningEffect").GetComponentInChildren<ParticleSystem>();
             var boost = ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.earningboost");
+            var speed = ReferenceType.TimeBonuses.GetData<DataTimeBonus>("timeBonuses.speedboost");
             Assert.Equal((false, false), (effect.isPlaying, Shown("Bonuses(Clone)/EarningBuff")));
             boost.Buy(Payer, true);
+            speed.Buy(Payer, true);
             Assert.Equal((true, true, "x2"), (effect.isPlaying, Shown("Bonuses(Clone)/EarningBuff"), Text("Bonuses(Clone)/EarningBuff/Value")));
-            boost.EndTS = Now;
+            boost.EndTS = speed.EndTS = Now;
             Play.Do("wait 1.1");
-            Assert.Equal((false, false), (effect.isPlaying, Shown("Bonuses(Clone)/EarningBuff")));
+            Assert.Equal((false, false, false), (effect.isPlaying, Shown("Bonuses(Clone)/EarningBuff"), Shown("Bonuses(Clone)/SpeedBuff")));
             UIItemType.ItemBoostIcon.Create(Find("Bonuses(Clone)").transform, "UI/Icons/speed", "boost_text");
             Assert.Equal("boost_text", Text("Bonuses(Clone)/ItemBoostIcon(Clone)/Info"));
         }
@@ -250,6 +252,9 @@ namespace Tests
             object[] request = listener.Last(Message.RequestPage, Page.CongratulationRoulette);
             var reward = (ReferenceRewardWeight)request[3];
             Assert.Equal(("roulettes.main.gold", 600.0, false), (reward.Id, Res("resources.gold").Value, Shown("WindowRoulette(Clone)")));
+            Assert.Equal("500", Text("WindowIPriceCongratulate(Clone)/Text"));
+            Click("WindowIPriceCongratulate(Clone)/Exit");
+            Assert.True(Shown("WindowRoulette(Clone)"));
             Assert.Equal(0f, Find("WindowRoulette(Clone)/Wheel/0").transform.eulerAngles.z, 3);
             Res("resources.time.roulette").Set(Now);
             Click("Bonuses(Clone)/Roulette");

@@ -239,6 +239,7 @@ namespace Tests
             Merges(6);
             Assert.Equal(("5/5", true, false), (merge.Find("Progress").GetComponent<TMP_Text>().text, merge.Find("Claim").gameObject.activeSelf, merge.Find("Slider").gameObject.activeSelf));
             Assert.Equal("2", merge.Find("Reward").GetComponentInChildren<TMP_Text>().text);
+            Assert.False(Active("UIMain/WindowQuests(Clone)/Achievements/ItemQuestView(Clone)#2/Reward/ItemPriceQuestView[quests.rating001.grades.0.reward]/Amount"));
             var pages = new List<object[]>();
             StaticType.UI.AddSubscriber(new Recorder(pages));
             merge.Find("Claim").GetComponent<Button>().onClick.Invoke();

@@ -372,7 +372,9 @@ namespace Tests
             Assert.Equal((0.0, 1L), (Resource("resources.gems").Value, ReferenceType.TimeWarps.GetData<DataTimeWarp>("timeWarps.hour1").Count));
             Assert.Equal(Page.CongratulationBoost, heard.Parameters.Last(p => p.Length > 1 && p[0] is Page)[0]);
             Assert.Equal(Page.BoostShop, heard.Parameters.Last(p => p.Length > 1 && p[0] is Page)[2]);
-            Open("Boosts");
+            Assert.Equal("14,400", Text(UI + "WindowIPriceCongratulate(Clone)/Text"));
+            Click(UI + "WindowIPriceCongratulate(Clone)/Exit", 1);
+            Assert.True(Shown(UI + "WindowBoostShop(Clone)"));
             Click(row + "Buy");
             Assert.True(Shown(Gems) && !Shown(UI + "WindowBoostShop(Clone)"));
             Click(Gems + "Header/ItemHeader(Clone)/Button");
