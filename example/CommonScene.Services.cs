@@ -36,10 +36,10 @@ namespace Example
         }
 
         /// <summary>
-        /// The bundles that every game loads; a game's scene lists its own after them.
+        /// The bundles that every game loads; a game's scene lists its own after them (a game that
+        /// goes to battle, its scenes bundle with its battle maps).
         /// </summary>
-        internal const string Bundles = "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}, "
-            + "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}";
+        internal const string Bundles = "{\"type\": \"WeaponsTextures\", \"path\": \"weaponstextures\", \"additionalPath\": \"weapons/\", \"extension\": \".png\"}";
 
         /// <summary>
         /// The bundles that ship with the game (StreamingAssets) are in the device's bundle folder,

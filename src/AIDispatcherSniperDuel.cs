@@ -45,8 +45,8 @@ namespace CyreLor
                         // A bot that is calm searches, using 0.01 as the search argument.
                         AIRot.AddAction(AIStatus.Calmness, ActionsFactory.CreateSearch(true, 0.01f, AIRot));
                         Debug.LogError("Create Search");
-                        go.GetComponent<NetObjectsDisabler>().Init();
                         AIRot.Main = true;
+                        go.GetComponent<NetObjectsDisabler>().Init();
                     }
                     break;
             }

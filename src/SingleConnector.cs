@@ -3,9 +3,9 @@ using UnityEngine;
 namespace CyreLor
 {
     /// <summary>
-    /// The connector of a game played on this client alone: going to battle creates the room at
-    /// once, with this client as its master, and a player spawned in it is a unit that the units
-    /// loader makes (a bot with its AI), whose team is the one its model carries.
+    /// The connector of a game played on this client alone: the battle map, once loaded, creates
+    /// the room, with this client as its master, and a player spawned in it is a unit that the
+    /// units loader makes (a bot with its AI), whose team is the one its model carries.
     /// </summary>
     public class SingleConnector : StaticBehaviour, IConnector
     {
@@ -23,16 +23,16 @@ namespace CyreLor
         public bool IsMaster => true;
 
         /// <summary>
-        /// ToBattle comes from the UI and from the scene manager, so the room is created once, by
-        /// the first; a disconnect leaves it.
+        /// The room is created once the battle map has loaded (the UI passes LevelLoaded on), so
+        /// that its units are in that scene; a disconnect leaves it.
         /// </summary>
         public override void Reaction(Message message, params object[] parameters)
         {
             base.Reaction(message, parameters);
             switch (message)
             {
-                case Message.ToBattle:
-                    if (playersCount == 0)
+                case Message.LevelLoaded:
+                    if (parameters.Get<bool>(0) && playersCount == 0)
                     {
                         playersCount = 1;
                         Event(Message.CreateRoom);

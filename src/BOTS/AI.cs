@@ -265,7 +265,7 @@ namespace CyreLor.BOTS
             speed = settingsContainer.GetSetting(SettingName.Speed);
             speed.current = Neutral ? speed.min / 4 : speed.min;
             pController = ColliderInfo.PController;
-            animatorSystem = ColliderInfo.PController.AnimatorSystem;
+            animatorSystem = pController?.AnimatorSystem;
             pathTimer.Reset();
             // Tab and Walk are sent as pressed once on start; subscribers added later never see
             // these events.

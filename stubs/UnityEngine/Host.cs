@@ -1,7 +1,7 @@
 // Stand-in for the Unity player itself (the part the project lacks): a fresh world, the frame loop in Unity's order, and the player's text commands.
 //
 // Public API (example/ and tests/):
-//   Host.Reset() / Host.Reset(persistentDataPath)  a fresh world: no objects, time 0, input clear, scene "Main", Random seed 0,
+//   Host.Reset() / Host.Reset(persistentDataPath)  a fresh world: no objects, time 0, input clear, first scene "Main" (a builder may name another), Random seed 0,
 //                                                   default logger, persistentDataPath (and PlayerPrefs) from GAME_PERSISTENT_DATA or the given folder.
 //   Host.Frame() / Host.Frames(n) / Host.Wait(s)    run one frame, n frames, or frames until s seconds (unscaled) have passed.
 //   Host.Execute(command) -> text                   one player command (click, drag, key, hold, release, axis, type, wait, show, quit); returns what it prints.
@@ -42,7 +42,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             SceneManager.Reset();
-            SceneManager.SceneBuilder = null;
             SceneManager.BuildScenes = new[] { "Main" };
             Random.InitState(0);
             Debug.Reset();

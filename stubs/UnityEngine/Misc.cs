@@ -6,7 +6,8 @@ using System.IO;
 namespace UnityEngine
 {
     // A bundle file: {"scenes": ["Assets/.../Map.unity"], "assets": ["assets/.../icon.png"]}. An asset loads as the
-    // Resources asset at its name without the extension (art as a placeholder named after it).
+    // Resources asset at its name without the extension (art as a placeholder named after it; a .prefab is no art).
+    // A scene loads (SceneManager) as the prefab file Resources/Scenes/<name>.
     public class AssetBundle : Object
     {
         [SerializeField] private string[] scenes = new string[0];
@@ -24,10 +25,13 @@ namespace UnityEngine
             }
             var bundle = new AssetBundle { name = Path.GetFileName(path) };
             JsonUtility.FromJsonOverwrite(File.ReadAllText(path), bundle);
+            // Its scenes can be loaded from now on.
+            SceneManagement.SceneManager.AddBundled(bundle.scenes);
             return bundle;
         }
         public string[] GetAllScenePaths() => (string[])scenes.Clone();
-        public T LoadAsset<T>(string name) where T : Object => Array.IndexOf(assets, name) < 0 ? null : Resources.Load<T>(Path.ChangeExtension(name, null));
+        public T LoadAsset<T>(string name) where T : Object =>
+            Array.IndexOf(assets, name) < 0 || (Resources.IsArt(typeof(T)) && name.EndsWith(".prefab")) ? null : Resources.Load<T>(Path.ChangeExtension(name, null));
         public T[] LoadAllAssets<T>() where T : Object
         {
             var list = new List<T>();

@@ -315,6 +315,7 @@ namespace UnityEngine
         public CollisionDetectionMode collisionDetectionMode { get => m_CollisionDetection; set => m_CollisionDetection = value; }
 
         private const float MaxAngularVelocity = 7f;
+        private Vector3 m_Force, m_Torque;
 
         internal override void OnAdded()
         {
@@ -334,12 +335,13 @@ namespace UnityEngine
         }
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode) { if (!m_IsKinematic) velocity += Change(force, mode); }
+        // Forces add up until the physics step applies them, after the scripts' FixedUpdate, as in the engine.
+        public void AddForce(Vector3 force, ForceMode mode) { if (!m_IsKinematic) m_Force += Change(force, mode); }
         public void AddRelativeForce(Vector3 force) => AddForce(transform.TransformDirection(force), ForceMode.Force);
         public void AddRelativeForce(Vector3 force, ForceMode mode) => AddForce(transform.TransformDirection(force), mode);
         public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddRelativeForce(new Vector3(x, y, z), mode);
         public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
-        public void AddTorque(Vector3 torque, ForceMode mode) { if (!m_IsKinematic) angularVelocity += Change(torque, mode); }
+        public void AddTorque(Vector3 torque, ForceMode mode) { if (!m_IsKinematic) m_Torque += Change(torque, mode); }
 
         // The push of an explosion: falls off linearly with distance, none beyond the radius.
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
@@ -356,17 +358,20 @@ namespace UnityEngine
         public void MovePosition(Vector3 position) => transform.position = position;
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
-        // One physics step: the transform follows velocity and angular velocity (no gravity), drag slows them.
+        // One physics step: the forces added since the last one change the velocities, the transform follows velocity and
+        // angular velocity (no gravity), drag slows them.
         internal void Step(float dt)
         {
+            Vector3 force = m_Force, torque = m_Torque;
+            m_Force = m_Torque = Vector3.zero;
             if (m_IsKinematic || m_Destroyed || !m_GameObject.activeInHierarchy) return;
-            Vector3 v = velocity;
+            Vector3 v = velocity + force;
             if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
             if ((m_Constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
             if ((m_Constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
             velocity = v;
             if (v != Vector3.zero) transform.position += v * dt;
-            Vector3 w = angularVelocity;
+            Vector3 w = angularVelocity + torque;
             if ((m_Constraints & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
             if ((m_Constraints & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
             if ((m_Constraints & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;

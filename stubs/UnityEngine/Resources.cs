@@ -35,7 +35,7 @@ namespace UnityEngine
         internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         // Art is not shipped: these load as blank placeholders named after their path.
-        private static bool IsArt(Type t) =>
+        internal static bool IsArt(Type t) =>
             typeof(Sprite).IsAssignableFrom(t) || typeof(Texture).IsAssignableFrom(t) || typeof(AudioClip).IsAssignableFrom(t)
             || typeof(Material).IsAssignableFrom(t) || typeof(Mesh).IsAssignableFrom(t) || typeof(RuntimeAnimatorController).IsAssignableFrom(t)
             || typeof(AnimationClip).IsAssignableFrom(t) || typeof(PhysicMaterial).IsAssignableFrom(t) || typeof(TMPro.TMP_FontAsset).IsAssignableFrom(t);

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement: the active scene's name, loads by name or index (the next frame), sceneLoaded; scene content comes from a builder hook.
+// Stand-in for UnityEngine.SceneManagement: the active scene's name, loads by name or index (the next frame), sceneLoaded (for the first scene too);
+// a scene of a loaded asset bundle is built from the prefab file Resources/Scenes/<name>, any other loaded scene is empty.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,27 +18,29 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        internal static string s_Active = "Main";
+        // Null until the first frame: the first scene is build scene 0.
+        internal static string s_Active;
         private static readonly List<KeyValuePair<string, LoadSceneMode>> s_Pending = new List<KeyValuePair<string, LoadSceneMode>>();
         private static readonly List<AsyncOperation> s_PendingOps = new List<AsyncOperation>();
 
         // Scene names in build order (LoadScene by index); example code sets them.
         public static string[] BuildScenes = { "Main" };
 
-        // Builds a scene's content by name when it is loaded; example code sets it. Not set: a loaded scene is empty.
-        public static Action<string> SceneBuilder;
+        // The scenes of the asset bundles loaded so far, by name (AssetBundle.LoadFromFile adds them).
+        internal static readonly HashSet<string> s_Bundled = new HashSet<string>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         internal static void Reset()
         {
-            s_Active = "Main";
+            s_Active = null;
             s_Pending.Clear();
             s_PendingOps.Clear();
+            s_Bundled.Clear();
             sceneLoaded = null;
         }
 
-        public static Scene GetActiveScene() => new Scene { m_Name = s_Active };
+        public static Scene GetActiveScene() => new Scene { m_Name = s_Active ?? BuildScenes[0] };
 
         private static string NameOf(string sceneNameOrPath) => Path.GetFileNameWithoutExtension(sceneNameOrPath);
         private static string NameOf(int index)
@@ -63,9 +66,20 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
 
+        internal static void AddBundled(string[] scenePaths)
+        {
+            foreach (var path in scenePaths) s_Bundled.Add(NameOf(path));
+        }
+
         // Called by the frame loop: destroys the old scene's objects (not DontDestroyOnLoad), builds the new one, fires sceneLoaded.
+        // The first frame fires it for the first scene, whose objects are awake and not yet started, as the engine does.
         internal static void ProcessPending()
         {
+            if (s_Active == null)
+            {
+                s_Active = BuildScenes[0];
+                sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
+            }
             if (s_Pending.Count == 0) return;
             var loads = s_Pending.ToArray();
             var ops = s_PendingOps.ToArray();
@@ -79,8 +93,11 @@ namespace UnityEngine.SceneManagement
                     World.UnloadScene();
                     s_Active = load.Key;
                 }
-                try { SceneBuilder?.Invoke(load.Key); }
-                catch (Exception e) { Debug.LogException(e); }
+                if (s_Bundled.Contains(load.Key))
+                {
+                    try { Prefabs.Build(Resources.Load<TextAsset>("Scenes/" + load.Key).text); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
                 sceneLoaded?.Invoke(loaded, load.Value);
             }
             foreach (var op in ops) op.Complete();

@@ -53,8 +53,10 @@ namespace UnityEngine
         internal static void RegisterScriptableObject(ScriptableObject so) => scriptableObjects.Add(so);
 
         // ---- hierarchy ----
+        // An object taken out of its parent stays in its root's scene: under a DontDestroyOnLoad root, it is kept too.
         internal static void Reparent(Transform t, Transform p)
         {
+            if (t.m_Parent != null && p == null) t.m_GameObject.m_DontDestroy = t.root.m_GameObject.m_DontDestroy;
             if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
             else roots.Remove(t.m_GameObject);
             t.m_Parent = p;
