@@ -207,8 +207,8 @@ namespace CyreLor
 
         /// <summary>
         /// Input no longer reaches this loader once battle starts, so NextUnit from input stops
-        /// changing the ship. ToBattle comes from the UI and from the scene manager (directly and
-        /// through the UI), so only the first one, while the hangar point is shown, selects the ship.
+        /// changing the ship. ToBattle can come more than once, so only the first one, while the
+        /// hangar point is shown, selects the ship.
         /// </summary>
         private void Select()
         {

@@ -354,8 +354,8 @@ namespace CyreLor
                 speed *= 0.8f;
             }
 
-            // Velocity is set directly each step, so outside forces on the rigidbody are
-            // overwritten.
+            // Velocity is set directly each step, so what earlier forces gave the body is
+            // overwritten; a force added for this step still applies in the physics step.
             rigidbody.velocity = movement * speed;
             rigidbody.MoveRotation(requiredRotation);
         }

@@ -182,8 +182,8 @@ namespace CyreLor
         #region Methods
         /// <summary>
         /// The controller is set up as not mine during preparation and is then switched to the
-        /// player here. ToBattle comes from the UI and from the scene manager (directly and through
-        /// the UI), so only the first one, while the hangar point is shown, selects the unit.
+        /// player here. ToBattle can come more than once, so only the first one, while the hangar
+        /// point is shown, selects the unit.
         /// </summary>
         private void Select()
         {

@@ -346,7 +346,10 @@ namespace Tests
             Assert.Equal((true, CursorLockMode.Confined), (Cursor.visible, Cursor.lockState));
             // In battle the cursor key shows the cursor while it is down.
             Play.Start("shooter");
-            StaticType.UI.Reaction(Message.RequestPage, Page.Battle);
+            Play.Do("wait 1");
+            Play.Agree();
+            Play.Do("click UIMain/PanelMain(Clone)/ToBattle");
+            Play.Do("wait 1");
             Play.Do("hold Cursor");
             Play.Do("wait 0.1");
             Assert.Equal((true, CursorLockMode.Confined), (Cursor.visible, Cursor.lockState));

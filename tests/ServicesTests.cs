@@ -123,7 +123,7 @@ namespace Tests
         public void BundleDownloadFromTheDeviceFolderElseTheServer()
         {
             Play.Start("shooter");
-            Assert.Equal(new[] { "Assets/CyreLor/_Scenes/Arena.unity" }, Bundles.GetAllScenesPath(AssetBundleType.Scenes));
+            Assert.Equal(new[] { "Assets/CyreLor/_Scenes/Main.unity" }, Bundles.GetAllScenesPath(AssetBundleType.Scenes));
             AssetBundlesLoader offline = new GameObject("Offline").AddComponent<AssetBundlesLoader>();
             Prefabs.Fill(offline, "{\"bundles\": [{\"type\": \"SkinsUnits\", \"path\": \"skins\"}]}");
             Host.Frames(3);
@@ -139,26 +139,22 @@ namespace Tests
             Assert.Single(Bundles.GetAll<Sprite>(AssetBundleType.WeaponsTextures));
             Bundles.LoadScene(AssetBundleType.Scenes, "Desert");
             Host.Frame();
-            Assert.Equal("Main", SceneManager.GetActiveScene().name);
-            Bundles.LoadScene(AssetBundleType.Scenes, "Arena");
+            Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+            Bundles.LoadScene(AssetBundleType.Scenes, "Main");
             Host.Frame();
-            Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
         public void SceneManagerOverBundlesLoadsARandomBundleScene()
         {
             Play.Start("shooter");
-            GameObject manager = new GameObject("Scenes");
-            manager.SetActive(false);
-            ScenesFromBundles scenes = manager.AddComponent<ScenesFromBundles>();
-            Prefabs.Set(scenes, "maps", new List<IMapEntity> { new MapEntitySimple("menu") });
-            manager.SetActive(true);
+            ScenesFromBundles scenes = Host.Find("Battle").GetComponent<ScenesFromBundles>();
             var listener = new Listener();
             scenes.AddSubscriber(listener);
             scenes.Reaction(Message.LoadLevelRequest);
             Host.Frame();
-            Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
             Assert.DoesNotContain(listener.Heard, heard => heard.StartsWith("ToBattle"));
         }
 
@@ -175,7 +171,7 @@ namespace Tests
         public void PortalLoadsItsSceneWhenTheLocalUnitEnters()
         {
             Play.Start("shooter");
-            GameObject portal = new GameObject("Arena");
+            GameObject portal = new GameObject("Main");
             portal.AddComponent<BoxCollider>().isTrigger = true;
             portal.AddComponent<Portal>();
             GameObject unit = new GameObject("Unit");
@@ -187,7 +183,7 @@ namespace Tests
             Host.Frame();
             Assert.False(portal.activeSelf);
             Host.Frame();
-            Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
         }
 
         [Fact]

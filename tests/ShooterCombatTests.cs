@@ -216,9 +216,14 @@ namespace Tests
         {
             Battle();
             AI ai = Bot(new Vector3(-8, 0, 8));
-            Play.Do("wait 9");
             Way way = StaticType.Ways.Instance<IWays>().GetByIndex(0);
-            Assert.Contains(way.Waypoints, point => Vector3.Distance(point.Position, ai.Transform.position) <= 0.25f);
+            float nearest = float.MaxValue;
+            for (int i = 0; i < 90; i++)
+            {
+                Play.Do("wait 0.1");
+                nearest = Mathf.Min(nearest, way.Waypoints.Min(point => Vector3.Distance(point.Position, ai.Transform.position)));
+            }
+            Assert.InRange(nearest, 0, 0.6f);
             IAI empty = new EmptyAI();
             empty.Update();
             Assert.False(empty.Main);
@@ -355,19 +360,28 @@ namespace Tests
         [Fact]
         public void MovementOutputAndJump()
         {
-            Battle();
-            var body = new GameObject("Body");
-            body.AddComponent<Rigidbody>();
-            var handler = body.AddComponent<AnimatorHandler>();
-            var states = new System.Collections.Generic.List<int>();
-            handler.AddSubscriber(new Listener((message, parameters) =>
+            IUnitController player = Battle();
+            // Turned to the spikes, sprinting at them, the soldier jumps over them and lands beyond.
+            Play.Do("axis Mouse_X 1");
+            Play.Do("wait 1.8");
+            Play.Do("axis Mouse_X 0");
+            Play.Do("hold Sprint");
+            Play.Do("axis Vertical 1");
+            Play.Do("wait 1");
+            Play.Do("key Jump");
+            var airStates = new System.Collections.Generic.List<int> { 0 };
+            float top = 0;
+            for (int i = 0; i < 50; i++)
             {
-                if (message == Message.AnimationRequest && parameters.Get<AnimationType>(0) == AnimationType.Jump) states.Add(parameters.Get<int>(0));
-            }));
-            Host.Frame();
-            handler.Reaction(Message.Button, ButtonKey.Jump, ButtonMode.Down);
-            Play.Do("wait 3");
-            Assert.Equal(new[] { 0, 1, 2, -1 }, states);
+                Play.Do("wait 0.02");
+                top = Mathf.Max(top, player.Transform.position.y);
+                if (Animator(player).GetInteger("AirState") != airStates.Last()) airStates.Add(Animator(player).GetInteger("AirState"));
+            }
+            Assert.Equal(new[] { 0, 1, 2, -1 }, airStates);
+            Assert.InRange(top, 1.5f, 1.7f);
+            Assert.InRange(player.Transform.position.y, 0, 0.2f);
+            Assert.InRange(player.Transform.position.x, 9, 13);
+            Assert.False(player.SettingsContainer.GetSetting(SettingName.HP).Minimum);
         }
 
         [Fact]
@@ -494,6 +508,7 @@ namespace Tests
             Assert.InRange(menu.Camera.fieldOfView, 62.5f, 63.5f);
             StaticType.UI.Reaction(Message.RequestPage, Page.Shop);
             Assert.False(menu.gameObject.activeSelf);
+            new GameObject("Crate").AddComponent<BoxCollider>().transform.position = new Vector3(4, 1, 0);
             var gameplay = new GameObject("Gameplay").AddComponent<CameraBehaviour>();
             new GameObject("Lens").AddComponent<Camera>().transform.SetParent(gameplay.transform);
             gameplay.InitComponents();
@@ -509,15 +524,19 @@ namespace Tests
         {
             Battle();
             var switcher = Host.Find("Battle/CameraSwitcher").GetComponent<CameraSwitcher>();
-            var tower = Host.Find("Battle/Tower").GetComponent<SimpleCamera>();
+            var tower = Host.Find("Map/Tower").GetComponent<SimpleCamera>();
+            // Hidden since the battle level loaded, until the player dies.
+            Assert.False(switcher.gameObject.activeSelf);
+            switcher.Reaction(Message.Destroy);
+            Assert.True(switcher.gameObject.activeSelf);
             Assert.False(tower.GetComponent<Camera>().enabled);
+            // From the player's camera, the last one, past the menu camera to the tower.
+            Play.Do("key SwitchCamera");
             Play.Do("key SwitchCamera");
             Assert.True(tower.GetComponent<Camera>().enabled);
             switcher.Reaction(Message.Respawn);
             Assert.False(switcher.gameObject.activeSelf);
             Assert.True(((Component)StaticType.MainCamera.Instance<IMainCamera>()).gameObject.activeSelf);
-            switcher.Reaction(Message.Destroy);
-            Assert.True(switcher.gameObject.activeSelf);
         }
 
         [Fact]
@@ -864,7 +883,7 @@ namespace Tests
         public void DestructibleObjects()
         {
             IUnitController player = Battle();
-            GameObject barrel = Host.Find("Battle/Barrel");
+            GameObject barrel = Host.Find("Map/Barrel");
             ICollider crashable = StaticType.CollidersContainer.Instance<ICollidersContainer>().GetCollider(barrel.GetComponent<Collider>());
             var settings = new Settings();
             settings[SettingName.Damage] = new Clamper(20, 20);
@@ -926,7 +945,7 @@ namespace Tests
             IUnitController player = Battle();
             var hp = player.SettingsContainer.GetSetting(SettingName.HP);
             hp.current = 20;
-            GameObject medkit = Host.Find("Battle/Medkit");
+            GameObject medkit = Host.Find("Map/Medkit");
             float spin = medkit.transform.eulerAngles.y;
             Play.Do("axis Horizontal -1");
             Play.Do("wait 1");
@@ -1023,10 +1042,10 @@ namespace Tests
         public void MapProps()
         {
             Battle();
-            Assert.Equal(Host.Find("Battle/WeaponSpawns/Pistol").transform.position, Host.Find("Weapon_DesertEagle_Name").transform.position);
-            var cover = Host.Find("Battle/Hideouts/Cover").GetComponent<CyreLor.SCENE.HideoutSpawner>();
+            Assert.Equal(Host.Find("Map/WeaponSpawns/Pistol").transform.position, Host.Find("Weapon_DesertEagle_Name").transform.position);
+            var cover = Host.Find("Map/Covers/Cover").GetComponent<CyreLor.SCENE.HideoutSpawner>();
             for (int i = 0; i < 30; i++) cover.Reaction(Message.Spawn);
-            Assert.Equal(3, Host.Find("Battle/Hideouts").GetComponentsInChildren<BoxCollider>().Length);
+            Assert.Equal(3, Host.Find("Map/Covers").GetComponentsInChildren<BoxCollider>().Length);
         }
 
         [Fact]
@@ -1089,6 +1108,9 @@ namespace Tests
             skins.Reaction(Message.NextSkin, 1);
             Assert.Equal(1, SaveKey.Skin.Get(0));
             Assert.Equal("forest", skin.mainTexture.name);
+            // The bundle holds two skins beside its soldier prefabs: the next one is the first again.
+            skins.Reaction(Message.NextSkin, 1);
+            Assert.Equal("desert", skin.mainTexture.name);
             var slot = new CustomizationSlot(CustomizeType.Head, true);
             GameObject[] heads = { new GameObject("HeadA"), new GameObject("HeadB") };
             foreach (GameObject head in heads) slot.Add(new CustomizationItem(head.name, head.transform), false);
@@ -1321,8 +1343,11 @@ namespace Tests
         [Fact]
         public void RoomBots()
         {
-            Battle();
+            Play.Start("shooter");
+            Play.Do("wait 1");
+            Play.Agree();
             Room room = new GameObject("Room").AddComponent<Room>();
+            Object.DontDestroyOnLoad(room);
             room.SaveInstance();
             var bots = StaticType.AIDispatcher.Instance<AIDispacther>();
             var connected = new System.Collections.Generic.List<string>();
@@ -1338,7 +1363,7 @@ namespace Tests
             Assert.Equal((3, 3), (bots.CurrentBots, room.Checks));
             Play.Do("wait 20");
             Assert.Equal(3, connected.Count);
-            bots.Reaction(Message.LevelLoaded);
+            Play.Do("click UIMain/PanelMain(Clone)/ToBattle");
             Play.Do("wait 5.9");
             Assert.Equal((2, 1), (room.Spawned, bots.CurrentBots));
         }

@@ -169,6 +169,7 @@ namespace Tests
             Assert.Equal((ItemShopState.Available, MessageType.Answer), (Shop(2).State, heard.Parameters[heard.Heard.IndexOf(Message.SelectItem)].Get<MessageType>(0)));
             Send(Message.ItemShopOperation, true, Shop(3), ItemOperationType.Sell, true);
             Assert.Equal(3, heard.Parameters[heard.Heard.IndexOf(Message.EntitySell)].Get<int>(0));
+            Send(Message.WeaponChase, WeaponSlot.Secondary, 1);
             Send(Message.ItemShopOperation, true, Shop(1), ItemOperationType.Set, true);
             Assert.Equal((1, ItemShopState.Selected), (shop.DetailedEntity.ID, Shop(1).State));
             Send(Message.AddToStackNew, false);
@@ -202,6 +203,7 @@ namespace Tests
             Assert.Equal(5, heard.Parameters[heard.Heard.IndexOf(Message.ShopInited)].Get<List<IItemShop>>(0).Count);
             string[] buttons = { "Buy", "Sell", "Set", "Unlock" };
             Assert.Equal(("iAK47", 0.3f, 0.4f), (Text("WindowShop(Clone)/Title"), Get<Image>("WindowShop(Clone)/Damage").fillAmount, Get<Image>("WindowShop(Clone)/Scatter").fillAmount));
+            Assert.NotNull(Host.Find("UIMain/WindowShop(Clone)/Model/AK47(Clone)"));
             Assert.Equal(new[] { "Buy" }, Shown(buttons));
             Click(Card + "M4");
             Assert.Equal(new[] { "Sell", "Set" }, Shown(buttons));
@@ -679,33 +681,31 @@ namespace Tests
         {
             Start();
             Listener heard = Listener.On(StaticType.UI);
+            // The scene manager over bundles takes any name; the bundle has no such scene.
             Send(Message.LoadLevelRequest, "nowhere");
-            Assert.DoesNotContain(Message.LevelLoading, heard.Heard);
-            Send(Message.LoadLevelRequest, "menu");
             Assert.Equal(new[] { 0.85f, 0.95f }, heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.LevelLoading).Select(parameters => parameters.Get<float>(0)));
             Assert.DoesNotContain(Message.ToBattle, heard.Heard);
             heard.Heard.Clear();
             heard.Parameters.Clear();
-            Send(Message.LoadLevelRequest, "menu", true);
+            Send(Message.LoadLevelRequest, true);
             Play.Do("wait 0.1");
             Assert.Equal(new[] { Message.LevelLoading, Message.LevelLoading, Message.LevelLoaded }, heard.Heard.Where(message => message == Message.LevelLoading || message == Message.LevelLoaded));
-            Cheat("setmap 0");
-            Send(Message.LoadLevelRequest);
-            object[] toBattle = heard.Parameters[heard.Heard.IndexOf(Message.ToBattle)];
-            Assert.Equal(("main", 0), (toBattle.Get<string>(0), toBattle.Get<IMapEntity>(0).ID));
+            Assert.Equal("main", heard.Parameters[heard.Heard.IndexOf(Message.LevelLoaded)].Get<string>(0));
         }
 
         [Fact]
         public void LevelLoadedAndSceneCheats()
         {
             Start();
+            // The first scene, the menu, was reported loaded too.
+            Assert.Equal("menu", Host.Find("Battle").GetComponent<CyreLor.Scenes>().CurrentMap.Path);
             Listener heard = Listener.On(StaticType.SceneManager);
-            Send(Message.LoadLevelRequest, "menu", true);
+            Click("PanelMain(Clone)/ToBattle");
             Play.Do("wait 0.1");
             object[] loaded = heard.Parameters[heard.Heard.IndexOf(Message.LevelLoaded)];
-            Assert.Equal((1, "menu", false), (loaded.Get<int>(0), loaded.Get<string>(0), loaded.Get<bool>(0)));
+            Assert.Equal((0, "main", true), (loaded.Get<int>(0), loaded.Get<string>(0), loaded.Get<bool>(0)));
             Assert.Equal(1f, heard.Parameters[heard.Heard.IndexOf(Message.LevelLoaded) - 1].Get<float>(0));
-            Assert.True(Cursor.visible);
+            AssetBundle.LoadFromFile(System.IO.Path.Combine(Application.streamingAssetsPath, "scenes"));
             UnityEngine.SceneManagement.SceneManager.LoadScene("Arena");
             Play.Do("wait 0.1");
             IMapEntity arena = heard.Parameters.Last().Get<IMapEntity>(0);
@@ -738,7 +738,11 @@ namespace Tests
             Assert.False(Host.Find("Battle").GetComponent<CyreLor.Scenes>().Maps[0].IsAvailable);
             Play.Do("click UIMain/WindowMode(Clone)/Maps/" + map.name);
             Click("WindowMode(Clone)/Deathmatch");
-            Assert.Equal(("IMAIN", "95%", "main"), (Text("WindowLoading(Clone)/Title"), Text("WindowLoading(Clone)/Percent"), Get<Image>("WindowLoading(Clone)/Map").sprite.name));
+            // The scene manager over bundles sends no ToBattle with the map, so the loading page shows
+            // none; the map has loaded. A ToBattle that names the map shows it.
+            Assert.Equal("100%", Text("WindowLoading(Clone)/Percent"));
+            Send(Message.ToBattle, "main", Host.Find("Battle").GetComponent<CyreLor.Scenes>().Maps[0]);
+            Assert.Equal(("IMAIN", "0%", "main"), (Text("WindowLoading(Clone)/Title"), Text("WindowLoading(Clone)/Percent"), Get<Image>("WindowLoading(Clone)/Map").sprite.name));
             Send(Message.RequestPage, Page.Loading);
             Send(Message.SendTip, Resources.Load<TipEntity>("Entities/Tips/Reload"));
             Assert.Equal("iTipReload", Text("WindowLoading(Clone)/Tip"));

@@ -128,7 +128,7 @@ namespace Tests
             Host.Wait(1);
             Assert.Equal(new[] { Page.Base, Page.Login }, pages);
             Assert.Equal(2, ExtensionsBase.GetDatas<DataWeapons>(ReferenceType.Weapons).Items.Count);
-            Assert.Single(ExtensionsBase.GetRefs<ReferenceScenes>(ReferenceType.Scenes).Items);
+            Assert.Equal(new[] { true, false }, ExtensionsBase.GetRefs<ReferenceScenes>(ReferenceType.Scenes).Items.Select(scene => ((IMapEntity)scene).IsBattle));
             Assert.Equal("ranks.002", ExtensionsBase.GetRefs<ReferenceRanks>(ReferenceType.Ranks).Items[1].Id);
             SignIn("Sniper");
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
@@ -187,7 +187,10 @@ namespace Tests
                 settings.GetSetting(SettingName.Turn).current, settings.GetSetting(SettingName.HP).current));
             Assert.NotNull(ship.GetComponent<HitPointsSystem>());
             Assert.True(StaticType.MainCamera.Exists());
-            Assert.Equal("Unit_Enemy", LayerMask.LayerToName(Host.Find("Cutter").layer));
+            // The bay's one spawn gives one enemy, with its AI and a patrol route.
+            ShipController enemy = Object.FindObjectsOfType<ShipController>().Single(unit => !unit.IsMine);
+            Assert.Equal(("Unit_Enemy", new Vector3(0, 0, 30)), (LayerMask.LayerToName(enemy.gameObject.layer), enemy.transform.position));
+            Assert.True(Prefabs.Get<Dictionary<AIStatus, AIBehaviour>>(enemy.AI, "aiBehaviour").ContainsKey(AIStatus.Calmness));
         }
 
         [Fact]
@@ -249,9 +252,8 @@ namespace Tests
             SignIn("Sniper");
             Play.Do("click UIMain/WindowMain(Clone)/ToBattle");
             Play.Do("wait 1");
-            // A bot: its AI is set up as Main only after Init, so it counts as remote.
             GameObject bot = Object.FindObjectsOfType<NetObjectsDisabler>().First(u => u.GetComponent<IUnitController>().AI is AISniperDuel).gameObject;
-            Assert.Equal(("Duelist[REMOTE]", "RemotePlayer"), (bot.name, LayerMask.LayerToName(bot.layer)));
+            Assert.Equal(("Duelist[AI]", "RemotePlayer"), (bot.name, LayerMask.LayerToName(bot.layer)));
             Assert.Equal((false, true), (bot.transform.Find("Scope").gameObject.activeSelf, bot.transform.Find("Nameplate").gameObject.activeSelf));
             GameObject player = StaticType.GameManager.Instance<IGameManager>().Current.Transform.gameObject;
             string name = player.name;

@@ -23,7 +23,7 @@ namespace UnityEngine.SceneManagement
         private static readonly List<KeyValuePair<string, LoadSceneMode>> s_Pending = new List<KeyValuePair<string, LoadSceneMode>>();
         private static readonly List<AsyncOperation> s_PendingOps = new List<AsyncOperation>();
 
-        // Scene names in build order (LoadScene by index); example code sets them.
+        // Scene names in build order (LoadScene by index), the first scene first; a game's builder may set them.
         public static string[] BuildScenes = { "Main" };
 
         // The scenes of the asset bundles loaded so far, by name (AssetBundle.LoadFromFile adds them).
