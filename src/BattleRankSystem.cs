@@ -78,7 +78,8 @@ namespace CyreLor
                         if (Summ <= currentFrags)
                         {
                             currentLevel++;
-                            Event(Message.RankUp, currentLevel, levels[currentLevel]);
+                            if (currentLevel < levels.Length)
+                                Event(Message.RankUp, currentLevel, levels[currentLevel]);
                         }
                     }
                     break;

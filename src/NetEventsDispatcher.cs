@@ -31,9 +31,28 @@ namespace CyreLor
 
         public void RaiseEventAll(NetEvent netEvent, params object[] parameters)
         {
+            // A death is raised with the view ids of the dead and the performer; the rules read
+            // the players with those ids. An id no player has (-1: no performer) is handed on as
+            // it came, as the receivers' logs take no null.
+            if (netEvent == NetEvent.PlayerDead)
+            {
+                parameters = new object[] { Player(parameters.Get<int>(0)), Player(parameters.Get<int>(1)) };
+            }
             var message = new List<object>(parameters.Length + 1) { netEvent };
             message.AddRange(parameters);
             Event(Message.NetMessageReceive, message.ToArray());
+        }
+
+        private static object Player(int viewId)
+        {
+            foreach (SimpleNetPlayer player in FindObjectsOfType<SimpleNetPlayer>())
+            {
+                if (player.Sync.ViewID == viewId)
+                {
+                    return player;
+                }
+            }
+            return viewId;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace CyreLor
         Duration = 9,
         Earning = 10,
         HP = 11,
-        Health = 12,
+        Health = 11,
         LifeTime = 13,
         MouseSensitivity = 14,
         OfflineEarning = 15,

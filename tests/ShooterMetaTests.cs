@@ -339,13 +339,13 @@ namespace Tests
             Start();
             Pro.Slots = 3;
             Send(Message.WeaponChase, 4, ItemShopType.ItemPrimary, WeaponSlot.Primary, 2);
+            Listener heard = Listener.On(StaticType.UI);
             Click("PanelMain(Clone)/ToBattle");
             Play.Do("wait 1");
-            Listener heard = Listener.On(StaticType.UI);
-            Stack.Reaction(Message.LevelLoaded);
             object[] taken = heard.Parameters[heard.Heard.IndexOf(Message.StackWeaponTaken)];
             Assert.Equal((2, 1), (taken.Get<int>(0), taken.Get<List<StackItem>>(0).Count));
-            Assert.Equal(("1", true), (Text("WindowBattleStack(Clone)/Stack/ItemStackElement(Clone)/Number"), Get<Toggle>("WindowBattleStack(Clone)/Stack/ItemStackElement(Clone)").isOn));
+            // The window builds its items from the battle stack, which stops at the first empty slot.
+            Assert.Equal((1, "AK47", "1", true), (Host.Find("UIMain/WindowBattleStack(Clone)/Stack").transform.childCount, Get<Image>("WindowBattleStack(Clone)/Stack/ItemStackElement(Clone)/Icon").sprite.name, Text("WindowBattleStack(Clone)/Stack/ItemStackElement(Clone)/Number"), Get<Toggle>("WindowBattleStack(Clone)/Stack/ItemStackElement(Clone)").isOn));
             Send(Message.SetStackElements, false);
             Assert.Equal(new[] { 2, -1, 4 }, heard.Parameters.Last(parameters => parameters.Get<bool>(0) && parameters.Get<List<int>>(0) != null).Get<List<int>>(0));
             Transform slots = Host.Find("UIMain/WindowSlots(Clone)/Slots").transform;
@@ -421,15 +421,16 @@ namespace Tests
         {
             Start();
             SignIn();
-            Assert.Equal(new[] { "iSniper", "iSoldier" }, Host.Find("UIMain/WindowHero(Clone)/Units").GetComponentsInChildren<ItemUnit>().Select(unit => unit.transform.Find("Title").GetComponent<Text>().text));
-            Send(Message.HeroChase, 1);
-            Assert.Equal((true, "Unlock for 250 points"), (Active("WindowLock(Clone)"), Text("WindowLock(Clone)/Label")));
+            Assert.Equal(new[] { "iSoldier", "iSniper" }, Host.Find("UIMain/WindowHero(Clone)/Units").GetComponentsInChildren<ItemUnit>().Select(unit => unit.transform.Find("Title").GetComponent<Text>().text));
+            Click("WindowHero(Clone)/Units/ItemUnit(Clone)#1");
+            Assert.Equal((true, "Unlock for 250 points", "iSniper"), (Active("WindowLock(Clone)"), Text("WindowLock(Clone)/Label"), Text("WindowUnitInfo(Clone)/Title")));
             Click("PanelMain(Clone)/Equipment");
             Assert.Single(Host.Find("UIMain/WindowGuns(Clone)/Slots").GetComponentsInChildren<ItemSelector>());
-            StaticType.UnitsLoader.Instance<UnitsLoader>().Create(0, false, false);
-            Host.Frame();
             Assert.Equal(new[] { "head", "body" }, Host.Find("UIMain/WindowEquipment(Clone)/Slots").GetComponentsInChildren<ItemCustomizationSlot>().Select(row => row.transform.Find("Item").GetComponent<Text>().text));
             Assert.Single(Host.Find("Battle").GetComponent<SetsContainer>().Sets);
+            Play.Do("wait 10");
+            Start(true);
+            Assert.Equal(1, Pro.UnitID);
         }
 
         private static string[] Rows(string root) => Host.Find("UIMain/" + root).GetComponentsInChildren<ItemSetting>().Select(row => row.transform.Find("Key").GetComponent<Text>().text + " " + row.transform.Find("Value").GetComponent<Text>().text).ToArray();
@@ -534,6 +535,14 @@ namespace Tests
             Assert.Equal(("iLevel 2", 3), (Text("WindowBattleRankSystem(Clone)/Level"), frags.childCount));
             rank.Reaction(Message.StatisticUpdate, StatisticParameter.Frags);
             Assert.Equal(new[] { true, false, false }, Enumerable.Range(0, 3).Select(i => frags.GetChild(i).GetComponent<Toggle>().isOn));
+            // The 6th frag fills the last level, which has no rank after it; later frags are ignored.
+            int count = heard.Heard.Count;
+            for (int i = 0; i < 3; i++)
+            {
+                rank.Reaction(Message.StatisticUpdate, StatisticParameter.Frags);
+            }
+            Assert.Equal(new[] { Message.FragUp, Message.FragUp }, heard.Heard.Skip(count));
+            Assert.Equal(("iLevel 2", 3), (Text("WindowBattleRankSystem(Clone)/Level"), Enumerable.Range(0, 3).Count(i => frags.GetChild(i).GetComponent<Toggle>().isOn)));
             rank.Reaction(Message.LevelLoaded);
             rank.Reaction(Message.StatisticUpdate, StatisticParameter.Frags);
             Assert.Equal((1, 2), (heard.Parameters.Last().Get<int>(0), heard.Parameters.Last().Get<int>(1)));
@@ -593,7 +602,7 @@ namespace Tests
             Listener heard = Listener.On(StaticType.UI);
             INetPlayer ann = NetPlayer("Ann", 0), bob = NetPlayer("Bob", 1);
             Raise(NetEvent.PlayerInstatiated, ann);
-            Raise(NetEvent.PlayerDead, bob, ann);
+            Raise(NetEvent.PlayerDead, bob.Sync.ViewID, ann.Sync.ViewID);
             Raise(NetEvent.PlayerExit, ann.Sync.ViewID);
             Assert.Equal(new[] { "label_connected", "label_kill", "label_disconnected" }, heard.Parameters.Where((parameters, i) => heard.Heard[i] == Message.BattleMessageRequest).Select(parameters => parameters.Get<string>(2)));
             Assert.Equal(3, Chat().Length);
@@ -640,9 +649,9 @@ namespace Tests
                 Raise(NetEvent.PlayerInstatiated, player);
             }
             Assert.Equal((1, 2), (rules.Teams[0].Players.Count, rules.Teams[1].Players.Count));
-            Raise(NetEvent.PlayerDead, bob, ann);
-            Raise(NetEvent.PlayerDead, cid, bob);
-            Raise(NetEvent.PlayerDead, ann, cid);
+            Raise(NetEvent.PlayerDead, bob.Sync.ViewID, ann.Sync.ViewID);
+            Raise(NetEvent.PlayerDead, cid.Sync.ViewID, bob.Sync.ViewID);
+            Raise(NetEvent.PlayerDead, ann.Sync.ViewID, cid.Sync.ViewID);
             Assert.Equal(("1", "2"), (Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Blue").text, Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Red").text));
             rules.OnDestroy();
             GameObject squad = new GameObject("Squad");
@@ -776,10 +785,13 @@ namespace Tests
             Assert.Equal(0.3f, heard.Parameters[heard.Heard.IndexOf(Message.ZoomPercent)].Get<float>(0));
             Send(Message.Zoom, false);
             Assert.False(Active(Hud + "Crosshair"));
-            Send(Message.ParameterChanged, SettingName.Health, 25f, 100f);
+            // The soldier walks into the spikes: his death goes to the feed and his health to the tint.
+            Play.Do("axis Horizontal 1");
+            Play.Do("wait 2");
             Send(Message.Kills, 3);
             Send(Message.Timer, 75);
-            Assert.Equal((0.75f, "3", "01:15"), (Get<Image>(Hud + "Damage").color.a, Get<TMPro.TextMeshProUGUI>(Hud + "Kills").text, Get<TMPro.TextMeshProUGUI>(Hud + "Timer").text));
+            Assert.Equal((1f, "3", "01:15"), (Get<Image>(Hud + "Damage").color.a, Get<TMPro.TextMeshProUGUI>(Hud + "Kills").text, Get<TMPro.TextMeshProUGUI>(Hud + "Timer").text));
+            Assert.Equal(new[] { "<color=#3080FF>Soldier</color><color=#FF3030>Soldier</color>" }, Chat());
             Send(Message.HidePanels, true);
             Assert.False(Active(Hud + "Kills") || Active(Hud + "Timer"));
         }

@@ -62,10 +62,10 @@ namespace CyreLor.UI
                     if (Application.isEditor || Debug.isDebugBuild) Debug.LogFormat("Request page [{0}]", currentPage.ToString().FormatString("color:magenta"));
                     if (ExtensionsBase.Exists(StaticType.CursorController))
                         ExtensionsBase.Instance<ICursorController>(StaticType.CursorController).EnableCursor(currentPage != Page.Battle);
-                    Event(Message.SetPage, parameters);
 
-                    // In PageChanging mode the prefab set is swapped per page. The common set is
-                    // created once, on the first Base page.
+                    // In PageChanging mode the prefab set is swapped per page, before the page is
+                    // set, as in SceneLoading mode. The common set is created once, on the first
+                    // Base page, after it is set.
                     if (mode == UIInstantiateMode.PageChanging)
                     {
                         switch (currentPage)
@@ -75,17 +75,18 @@ namespace CyreLor.UI
 								break;
                             case Page.Base: 
 								Instantiate (pathToBase); 
-								if (!isCommonInstantiated)
-								{
-									Instantiator.Create (gameObject, pathToCommon);
-									isCommonInstantiated = true;
-								}
 								break;
                             case Page.Battle: 
 								Instantiate (pathToBattle); 
 								break;
                         }
                     }
+                    Event(Message.SetPage, parameters);
+					if (mode == UIInstantiateMode.PageChanging && currentPage == Page.Base && !isCommonInstantiated)
+					{
+						Instantiator.Create (gameObject, pathToCommon);
+						isCommonInstantiated = true;
+					}
                     break;
 
                 case Message.SignIn:
