@@ -24,7 +24,7 @@ namespace Tests
         }
 
         private static HitPointsSystem Target(IUnitController player) =>
-            Object.FindObjectsOfType<HitPointsSystem>().First(hp => hp.transform != player.Transform);
+            Object.FindObjectsOfType<HitPointsSystem>().First(hp => hp.transform != player.Transform && hp.GetComponent<SimpleController>() != null);
 
         /// <summary>
         /// A bot as the units loader builds one (soldier 1, AI on, a random patrol way) at a point.
@@ -38,6 +38,21 @@ namespace Tests
         }
 
         private static string Hud(string row) => Play.Do("show UIMain/PanelBattle(Clone)/" + row);
+
+        /// <summary>The shooter started, the player signed in and opened a page of the base menu.</summary>
+        private static void SignedIn(string page)
+        {
+            Play.Start("shooter");
+            Play.Do("wait 1");
+            Play.Agree();
+            Play.Do("click UIMain/PanelMain(Clone)/Login");
+            Play.Do("click UIMain/WindowLogin(Clone)/Login");
+            Play.Do("type Tester");
+            Play.Do("click UIMain/WindowLogin(Clone)/Password");
+            Play.Do("type secret");
+            Play.Do("click UIMain/WindowLogin(Clone)/SignIn");
+            Play.Do("click UIMain/PanelMain(Clone)/" + page);
+        }
 
         [Fact]
         public void SoldierLoadAndBattleEntry()
@@ -295,44 +310,47 @@ namespace Tests
         [Fact]
         public void HitPointAnimator()
         {
-            IUnitController player = Battle();
-            HitPointsSystem target = Target(player);
-            Animator animator = target.GetComponent<Animator>();
-            var system = target.gameObject.AddComponent<AnimatorSystem>();
-            system.Init();
-            target.gameObject.AddComponent<AnimatorSystemSimple>().Init();
-            Host.Frame();
-            system.Reaction(Message.Hit);
-            Assert.True(animator.GetBool("IsHit1"));
-            Play.Do("wait 0.25");
-            Assert.False(animator.GetBool("IsHit1"));
-            target.Die(-1, (int)ColliderType.Body);
-            Assert.True(animator.GetBool("IsDead") && animator.GetBool("Dead"));
+            Battle();
+            // Turned to the map's tank, the player shoots it dead: its animator hears that from its hit points.
+            var tank = Host.Find("Map/Tank").GetComponent<HitPointsSystem>();
+            Play.Do("axis Mouse_X -1");
+            Play.Do("wait 0.6");
+            Play.Do("axis Mouse_X 0");
+            for (int i = 0; i < 14 && !tank.HitPoints.Minimum; i++)
+            {
+                Play.Do("key Fire1");
+                Play.Do("wait 0.5");
+            }
+            // A bot as the units loader builds one has the simple animator.
+            GameObject bot = Bot(new Vector3(0, 0, 8)).GameObject;
+            bot.GetComponent<HitPointsSystem>().Die(-1, (int)ColliderType.Body);
+            Assert.Equal((true, false), (tank.GetComponent<Animator>().GetBool("IsDead"), tank.GetComponent<Animator>().GetBool("Dead")));
+            Assert.True(bot.GetComponent<Animator>().GetBool("Dead"));
         }
 
         [Fact]
         public void WeaponClassAndHandsAnimator()
         {
-            IUnitController player = Battle();
-            var model = new GameObject("Model");
-            model.transform.SetParent(player.Transform);
-            Animator modelAnimator = model.AddComponent<Animator>();
-            var switcher = model.AddComponent<AnimatorSwitcher>();
-            switcher.Init(Message.WeaponChase, "WeaponClass");
-            switcher.Reaction(Message.WeaponChase, WeaponClass.Melee);
-            Host.Frames(2);
-            Assert.Equal((int)WeaponClass.Melee, modelAnimator.GetInteger("WeaponClass"));
-            var hands = new GameObject("Hands");
-            var handsAnimator = hands.AddComponent<Animator>();
-            var animatorHands = hands.AddComponent<CyreLor.ANIMATOR.AnimatorHands>();
-            Prefabs.Set(animatorHands, "animator", handsAnimator);
-            Host.Frame();
-            animatorHands.Reaction(Message.WeaponPrepared);
-            Assert.Equal((true, 1), (hands.activeSelf, handsAnimator.GetInteger("State")));
-            animatorHands.Reaction(Message.WeaponUsed);
-            Assert.Equal(2, handsAnimator.GetInteger("State"));
+            // The player sets the M4 in the shop: the hands in the shop's model take its class.
+            SignedIn("Shop");
+            Play.Do("click UIMain/WindowShop(Clone)/Items/M4");
+            Play.Do("click UIMain/WindowShop(Clone)/Set");
+            Play.Do("wait 0.1");
+            Assert.Equal((int)WeaponClass.AssaultRifle, Host.Find("UIMain/WindowShop(Clone)/Model/HandsMilitary(Clone)").GetComponent<Animator>().GetInteger("WeaponClass"));
+            // In battle the pistol's hands show while it is held ready, play the shot and hide a second later.
+            Play.Do("click UIMain/WindowShop(Clone)/Return");
+            Play.Do("click UIMain/PanelMain(Clone)/ToBattle");
+            Play.Do("wait 1");
+            GameObject hands = StaticType.GameManager.Instance<IGameManager>().Current.Transform.Find("WeaponPoint/Weapon_DesertEagle_Name/Hands").gameObject;
+            Assert.False(hands.activeSelf);
+            Play.Do("hold Fire1");
+            Play.Do("wait 0.6");
+            Play.Do("release Fire1");
+            Assert.Equal((true, 1), (hands.activeSelf, hands.GetComponent<Animator>().GetInteger("State")));
+            Play.Do("key Fire1");
+            Assert.Equal(2, hands.GetComponent<Animator>().GetInteger("State"));
             Play.Do("wait 0.55");
-            Assert.Equal(0, handsAnimator.GetInteger("State"));
+            Assert.Equal((true, 0), (hands.activeSelf, hands.GetComponent<Animator>().GetInteger("State")));
             Play.Do("wait 0.5");
             Assert.False(hands.activeSelf);
         }
@@ -346,15 +364,14 @@ namespace Tests
             Assert.Equal((1, true), (Animator(player).GetInteger("State"), Animator(player).GetBool("Crouch")));
             Play.Do("key Tab");
             Assert.Equal(0, Animator(player).GetInteger("State"));
-            var direct = player.Transform.gameObject.AddComponent<AnimatorDirectInputHandler>();
-            direct.AddSubscriber(player.Transform.GetComponent<AnimatorSystemBase>());
-            Host.Frame();
+            // The map's dummy takes the same keys straight: crouched while Sit is held, Use climbs.
+            var dummy = Host.Find("Map/Dummy").GetComponent<Animator>();
             Play.Do("hold Sit");
-            Assert.True(Animator(player).GetBool("Crouch"));
+            Assert.True(dummy.GetBool("Crouch"));
             Play.Do("release Sit");
-            Assert.False(Animator(player).GetBool("Crouch"));
+            Assert.False(dummy.GetBool("Crouch"));
             Play.Do("key Use");
-            Assert.True(Animator(player).GetBool("Climb"));
+            Assert.True(dummy.GetBool("Climb"));
         }
 
         [Fact]
@@ -407,6 +424,10 @@ namespace Tests
             Assert.InRange(look[0], 0.01f, 0.9f);
             Assert.Equal(1, look.Last(), 3);
             Assert.Contains("aim", heard);
+            // A held left button is a finger that follows the mouse; its move steers the map's tank.
+            Play.Do("hold Mouse0");
+            Play.Do("wait 0.1");
+            Assert.Equal(new Vector3(10, 0, 0), Prefabs.Get<Vector3>(Host.Find("Map/Tank").GetComponent<TopDownCar>(), "axis"));
         }
 
         [Fact]
@@ -462,29 +483,28 @@ namespace Tests
                 return drive;
             }
             Assert.InRange(Car(false).Rigidbody.velocity.magnitude, 0.12f, 0.14f);
-            TopDownCar tank = Car(true);
-            Play.Do("wait 0.5");
-            Assert.Equal((0f, true), (tank.Rigidbody.velocity.magnitude, tank.transform.eulerAngles.y > 10));
+            // Dragged by a finger to its right, the map's tank turns there in place.
+            Transform tank = Host.Find("Map/Tank").transform;
+            Play.Do("hold Mouse0");
+            Play.Do("axis Mouse_X 2");
+            Play.Do("wait 1");
+            Assert.Equal((new Vector3(-12, 0, 0), true), (tank.position, tank.eulerAngles.y > 50));
         }
 
         [Fact]
         public void CrouchHitboxAndFootsteps()
         {
             IUnitController player = Battle();
-            var capsule = player.Transform.GetComponent<CapsuleCollider>();
-            var crouch = player.Transform.gameObject.AddComponent<CapsuleController>();
-            Prefabs.Set(crouch, "collider", capsule);
-            player.Transform.GetComponent<AnimatorHandler>().AddSubscriber(crouch);
-            Play.Do("key Sit");
+            // The map's dummy crouches its capsule while Sit is held; the soldier counts steps by the way walked.
+            var capsule = Host.Find("Map/Dummy").GetComponent<CapsuleCollider>();
+            Play.Do("hold Sit");
             Assert.Equal((0.9f, 0.45f), (capsule.height, capsule.center.y));
-            Play.Do("key Sit");
+            Play.Do("release Sit");
             Assert.Equal((1.8f, 0.9f), (capsule.height, capsule.center.y));
-            var steps = player.Transform.gameObject.AddComponent<StepController>();
-            Prefabs.Set(steps, "byMovement", true);
-            Host.Frame();
+            var steps = player.Transform.GetComponent<StepController>();
             Play.Do("axis Vertical 1");
             Play.Do("wait 0.5");
-            Assert.InRange(Prefabs.Get<Clamper>(steps, "stepDistance").current, 0, 0.75f);
+            Assert.InRange(Prefabs.Get<Clamper>(steps, "stepDistance").current, 0.1f, 0.25f);
         }
 
         [Fact]
@@ -844,8 +864,9 @@ namespace Tests
             net.RaiseEventAll(NetEvent.Respawn, target.ViewID, new Vector3(0, 0, 20), Quaternion.identity);
             Assert.Equal((100f, new Vector3(0, 0, 20)), (target.HitPoints.current, target.transform.position));
             net.RaiseEventAll(NetEvent.PlayerDead, target.ViewID, -1);
-            var handler = target.gameObject.AddComponent<HitPointsSystemHandler>();
-            Assert.Equal((target.ViewID, 0, false), (handler.OwnerID, handler.Team, handler.IsMine));
+            var tank = Host.Find("Map/Tank").GetComponent<HitPointsSystem>();
+            var handler = tank.GetComponent<HitPointsSystemHandler>();
+            Assert.Equal((tank.ViewID, 1, false), (handler.OwnerID, handler.Team, handler.IsMine));
         }
 
         [Fact]
@@ -1076,40 +1097,36 @@ namespace Tests
         [Fact]
         public void ModelsAndSkins()
         {
-            Battle();
+            // The hangar shows the weapon set in the shop.
+            SignedIn("Shop");
+            Play.Do("click UIMain/WindowShop(Clone)/Items/M4");
+            Play.Do("click UIMain/WindowShop(Clone)/Set");
+            Assert.NotNull(Host.Find("Battle/Hangar/Model/M4(Clone)").GetComponent<ModelWeapon>());
             IWeaponEntity pistol = StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1);
-            var hangar = new GameObject("Hangar");
-            var switcher = hangar.AddComponent<ModelSwitcher>();
-            switcher.Message = Message.WeaponChase;
-            switcher.Path = "Models/Weapons";
-            var made = new System.Collections.Generic.List<object>();
-            switcher.AddSubscriber(new Listener((message, parameters) => made.Add(parameters[0])));
-            Host.Frame();
-            switcher.Reaction(Message.WeaponChase, pistol);
-            var model = (Model)made.Single();
-            Assert.Equal(hangar.transform, model.transform.parent);
             var point = new GameObject("FirstPersonPoint").AddComponent<ModelPoint>();
             var mounted = (Model)point.InstantiateModel(pistol);
             Assert.Equal((point.transform, "LocalPlayer"), (mounted.transform.parent, LayerMask.LayerToName(mounted.gameObject.layer)));
-            var body = new GameObject("Body");
-            body.AddComponent<MeshRenderer>();
-            new GameObject("Shadow").AddComponent<MeshRenderer>().transform.SetParent(body.transform);
-            new GameObject("Sparks").AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>().transform.SetParent(body.transform);
-            Assert.Single(body.AddComponent<MaterialsContainer>().Renderers);
+            // The hero's materials are those of its body: shadow meshes and particles are left out.
+            GameObject soldier = Host.Find("Battle/Hangar/Soldier");
+            new GameObject("Shadow").AddComponent<MeshRenderer>().transform.SetParent(soldier.transform);
+            new GameObject("Sparks").AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>().transform.SetParent(soldier.transform);
+            Assert.Equal(new[] { "Body" }, soldier.GetComponent<MaterialsContainer>().Renderers.Select(renderer => renderer.name));
         }
 
         [Fact]
         public void CharacterCustomization()
         {
-            IUnitController player = Battle();
-            var skins = player.Transform.GetComponent<CustomizationToon>();
-            Material skin = player.Transform.GetComponentInChildren<SkinnedMeshRenderer>().materials[0];
-            skins.Reaction(Message.NextSkin, 1);
-            skins.Reaction(Message.NextSkin, 1);
+            // The equipment window's skin picker steps the hero's skins.
+            SignedIn("Equipment");
+            GameObject soldier = Host.Find("Battle/Hangar/Soldier");
+            Material skin = soldier.GetComponentInChildren<SkinnedMeshRenderer>().materials[0];
+            Play.Do("click UIMain/WindowEquipment(Clone)/Skin/Next");
+            Play.Do("click UIMain/WindowEquipment(Clone)/Skin/Next");
             Assert.Equal(1, SaveKey.Skin.Get(0));
             Assert.Equal("forest", skin.mainTexture.name);
             // The bundle holds two skins beside its soldier prefabs: the next one is the first again.
-            skins.Reaction(Message.NextSkin, 1);
+            Play.Do("click UIMain/WindowEquipment(Clone)/Skin/Next");
+            Assert.Contains("\"desert\"", Play.Do("show UIMain/WindowEquipment(Clone)/Skin/Name"));
             Assert.Equal("desert", skin.mainTexture.name);
             var slot = new CustomizationSlot(CustomizeType.Head, true);
             GameObject[] heads = { new GameObject("HeadA"), new GameObject("HeadB") };
@@ -1119,21 +1136,29 @@ namespace Tests
             Assert.Equal((false, true, 1), (heads[0].activeSelf, heads[1].activeSelf, StaticType.Profile.Instance<IProfile>().GetItemIdInSlot(CustomizeType.Head)));
             slot.Next(1);
             Assert.True(heads[0].activeSelf);
-            var changer = player.Transform.gameObject.AddComponent<DiffuseChanger>();
-            Prefabs.Set(changer, "renderers", new Renderer[] { player.Transform.GetComponentInChildren<SkinnedMeshRenderer>() });
+            var changer = soldier.AddComponent<DiffuseChanger>();
+            Prefabs.Set(changer, "renderers", new Renderer[] { soldier.GetComponentInChildren<SkinnedMeshRenderer>() });
             Prefabs.Set(changer, "textures", new Texture[] { Resources.Load<Texture>("Units/Skins/blue"), Resources.Load<Texture>("Units/Skins/red") });
             changer.Reaction(Message.SetTeam, 1);
-            Assert.Equal("red", player.Transform.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture.name);
+            Assert.Equal("red", soldier.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture.name);
         }
 
         [Fact]
         public void Effects()
         {
             IUnitController player = Battle();
+            // A hit on the target's body leaves blood for 1.5 s; one on the ground, the pooled impact.
+            Play.Do("key Fire1");
+            GameObject blood = Host.Find("Blood(Clone)");
+            Assert.Equal(0, Vector3.Distance(new Vector3(0, 1.6f, -0.5f), blood.transform.position), 3);
+            Play.Do("axis Mouse_Y -1");
+            Play.Do("wait 0.5");
+            Play.Do("axis Mouse_Y 0");
             Play.Do("key Fire1");
             ParticleSystem impact = Object.FindObjectOfType<ParticleSystem>();
-            Assert.Equal(0, Vector3.Distance(new Vector3(0, 1.6f, -0.5f), impact.transform.position), 3);
+            Assert.Equal(0, impact.transform.position.y, 3);
             Play.Do("wait 1.6");
+            Assert.True(blood == null);
             Assert.False(impact.gameObject.activeInHierarchy);
             Play.Do("key Fire1");
             Assert.True(impact.gameObject.activeInHierarchy);
@@ -1215,15 +1240,16 @@ namespace Tests
         public void AimAssistAndScopeFade()
         {
             IUnitController player = Battle();
-            FirstPersonCamera camera = FirstPerson(new Vector3(0, 0, -30));
+            FirstPersonCamera camera = FirstPerson(new Vector3(10, 0, -30));
             var target = new GameObject("Target");
-            target.transform.position = new Vector3(1, 1.6f, 0);
+            target.transform.position = new Vector3(11, 1.6f, 0);
             target.AddComponent<AimingTarget>();
             var near = new GameObject("Near");
-            near.transform.position = new Vector3(0, 1.6f, -25);
+            near.transform.position = new Vector3(10, 1.6f, -25);
             near.AddComponent<AimingTarget>();
             Host.Frame();
-            Assert.Equal(2, StaticType.AutoAimerContainer.Instance<IAimer>().Targets.Count);
+            // The heads of the soldier and of the map's target are aiming targets as well.
+            Assert.Equal(4, StaticType.AutoAimerContainer.Instance<IAimer>().Targets.Count);
             camera.Reaction(Message.Button, ButtonKey.Fire2, ButtonMode.Down);
             Play.Do("wait 1");
             Vector3 toTarget = target.transform.position - camera.transform.position;
@@ -1253,22 +1279,14 @@ namespace Tests
         public void SeeThroughHighlightAndAimLine()
         {
             IUnitController player = Battle();
-            var wall = new GameObject("Glass");
-            wall.transform.position = new Vector3(0, 1.6f, -15);
-            wall.AddComponent<BoxCollider>();
-            var glass = wall.AddComponent<MeshRenderer>();
-            var eye = new GameObject("Eye");
-            eye.transform.position = new Vector3(0, 1.6f, -18);
-            eye.AddComponent<Camera>();
-            var see = eye.AddComponent<Transparenter>();
-            Prefabs.Fill(see, "{\"transparentMaterial\": \"Materials/Transparent\", \"normalMaterial\": \"Materials/Glass\", \"mask\": [\"Default\"]}");
-            var highlighter = eye.AddComponent<CyreLor.HIGHLIGHTING.RaycastHighlighter>();
-            Prefabs.Fill(highlighter, "{\"camera\": \".\", \"mask\": [\"Default\"]}");
-            Highlight mark = wall.AddComponent<Highlight>();
+            // The camera sees through the map's glass pane ahead and highlights the target at its centre.
+            var glass = Host.Find("Map/Glass").GetComponent<MeshRenderer>();
+            Highlight mark = Target(player).gameObject.AddComponent<Highlight>();
             Play.Do("wait 0.1");
             Assert.Equal(("Transparent", Color.red), (glass.sharedMaterial.name, mark.Color));
-            wall.transform.position = new Vector3(5, 1.6f, -15);
-            Play.Do("wait 0.1");
+            // Looking down at the ground, below the pane.
+            Play.Do("axis Mouse_Y -1");
+            Play.Do("wait 0.5");
             Assert.Equal(("Glass", Color.clear), (glass.sharedMaterial.name, mark.Color));
             var line = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<LocalLine>();
             line.Reaction(Message.WeaponPrepared, (object)new[] { Vector3.zero, Vector3.one, Vector3.up });
@@ -1281,11 +1299,11 @@ namespace Tests
         [Fact]
         public void HandsAndIK()
         {
-            Battle();
-            var view = new GameObject("View");
-            Prefabs.Set(view.AddComponent<HandsController>(), "point", view.transform);
-            Host.Frame();
-            GameObject hands = view.transform.Find("HandsMilitary(Clone)").gameObject;
+            // The shop's model spawns the hands.
+            Play.Start("shooter");
+            Play.Do("wait 1");
+            Play.Agree();
+            GameObject hands = Host.Find("UIMain/WindowShop(Clone)/Model/HandsMilitary(Clone)");
             var animator = hands.GetComponent<HandsAnimator>();
             var pistol = (ModelWeapon)new GameObject("Point").AddComponent<ModelPoint>().InstantiateModel(StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1));
             var heard = new System.Collections.Generic.List<Message>();

@@ -58,6 +58,7 @@ namespace CyreLor.UI
 
             if (nextButton != null) nextButton.onClick.AddListener(NextButtonClick);
             if (previousButton != null) previousButton.onClick.AddListener(PreviousButtonClick);
+            StaticType.UI.AddSubscriber(this);
         }
 
         private void OnDestroy()

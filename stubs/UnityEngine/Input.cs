@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Input (keys, buttons, axes and mouse buttons set by the host's commands; no touch screen), KeyCode, Touch and Cursor.
+// Stand-in for UnityEngine's Input (keys, buttons, axes and mouse buttons set by the host's commands; the held left button is a finger), KeyCode, Touch and Cursor.
 using System;
 using System.Collections.Generic;
 
@@ -66,6 +66,7 @@ namespace UnityEngine
             axes.Clear();
             s_Touches.Clear();
             mousePosition = Vector3.zero;
+            lastMousePosition = Vector3.zero;
             mouseScrollDelta = Vector2.zero;
             multiTouchEnabled = true;
             Cursor.Reset();
@@ -107,6 +108,11 @@ namespace UnityEngine
             foreach (var b in buttonsReleaseNext) ReleaseButton(b);
             buttonsReleaseNext.Clear();
             mouseScrollDelta = Vector2.zero;
+            // The mouse moves by the project's mouse axes (Mouse_X, Mouse_Y), ten pixels a unit a
+            // frame, within the screen.
+            lastMousePosition = mousePosition;
+            mousePosition = new Vector3(Mathf.Clamp(mousePosition.x + GetAxisRaw("Mouse_X") * 10f, 0f, Screen.width),
+                Mathf.Clamp(mousePosition.y + GetAxisRaw("Mouse_Y") * 10f, 0f, Screen.height));
         }
 
         // ---- keys ----
@@ -197,6 +203,7 @@ namespace UnityEngine
 
         // ---- mouse and touch ----
         public static Vector3 mousePosition { get; internal set; }
+        private static Vector3 lastMousePosition;
         public static Vector2 mouseScrollDelta { get; internal set; }
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
@@ -204,12 +211,15 @@ namespace UnityEngine
 
         public static bool multiTouchEnabled { get; set; } = true;
         // The screen is a touch screen: the left button held is one finger on it (Began the frame
-        // it goes down, Ended the frame it comes up), and a press on a view is a tap.
+        // it goes down, Ended the frame it comes up) that follows the mouse, and a press on a view
+        // is a tap.
         private static List<Touch> Touches()
         {
             if (s_Touches.Count > 0 || !(held.Contains(KeyCode.Mouse0) || up.Contains(KeyCode.Mouse0))) return s_Touches;
-            TouchPhase phase = down.Contains(KeyCode.Mouse0) ? TouchPhase.Began : up.Contains(KeyCode.Mouse0) ? TouchPhase.Ended : TouchPhase.Stationary;
-            return new List<Touch> { new Touch { position = mousePosition, phase = phase } };
+            Vector2 delta = down.Contains(KeyCode.Mouse0) ? Vector2.zero : (Vector2)(mousePosition - lastMousePosition);
+            TouchPhase phase = down.Contains(KeyCode.Mouse0) ? TouchPhase.Began : up.Contains(KeyCode.Mouse0) ? TouchPhase.Ended
+                : delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
+            return new List<Touch> { new Touch { position = mousePosition, deltaPosition = delta, phase = phase } };
         }
         public static int touchCount => Touches().Count;
         public static Touch[] touches => Touches().ToArray();
