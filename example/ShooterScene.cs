@@ -9,8 +9,9 @@ namespace Example
     /// The shooter's first scene, the menu: the common services with the shooter's profile and
     /// tables, then the battle services and the hangar (Resources/Scenes/Shooter), which stay
     /// across scene loads, and the menu's start point (Resources/Scenes/Menu). The bundle loader
-    /// also reads the soldiers and skins (SkinsUnits), the weapons (PickUps) and the battle map
-    /// (Scenes: Resources/Scenes/Main), which the scene manager loads on going to battle.
+    /// also reads the soldiers and skins (SkinsUnits), the weapons (PickUps), the bonuses (Bonuses)
+    /// and the battle map (Scenes: Resources/Scenes/Main), which the scene manager loads on going
+    /// to battle.
     /// </summary>
     public static class ShooterScene
     {
@@ -20,6 +21,7 @@ namespace Example
             GameObject services = CommonScene.Build<ProfileSniperDuel, ReferencesContainerSniperDuel, GameManager>("Shooter");
             Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": [" + CommonScene.Bundles + ", "
                 + "{\"type\": \"SkinsUnits\", \"path\": \"skinsunits\"}, {\"type\": \"PickUps\", \"path\": \"pickups\"}, "
+                + "{\"type\": \"Bonuses\", \"path\": \"bonuses\"}, "
                 + "{\"type\": \"Scenes\", \"path\": \"shooterscenes\", \"extension\": \".unity\"}]}");
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Menu").text);

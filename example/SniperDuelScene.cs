@@ -20,6 +20,7 @@ namespace Example
             Prefabs.Fill(services.GetComponent<ReferencesContainerSniperDuel>(), Resources.Load<TextAsset>("Data/SniperDuel/ReferencesContainerSniperDuel").text);
             Prefabs.Fill(services.GetComponent<AssetBundlesLoader>(), "{\"bundles\": [" + CommonScene.Bundles + ", "
                 + "{\"type\": \"SkinsUnits\", \"path\": \"duelists\"}, {\"type\": \"PickUps\", \"path\": \"pickups\"}, "
+                + "{\"type\": \"Bonuses\", \"path\": \"bonuses\"}, "
                 + "{\"type\": \"Scenes\", \"path\": \"scenes\", \"extension\": \".unity\"}]}");
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Shooter").text);
             Prefabs.Build(Resources.Load<TextAsset>("Scenes/Menu").text);

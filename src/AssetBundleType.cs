@@ -8,6 +8,7 @@ namespace CyreLor
         Scenes,
         PickUps,
         SkinsUnits,
-        WeaponsTextures
+        WeaponsTextures,
+        Bonuses
     }
 }

@@ -53,11 +53,17 @@ namespace CyreLor
             weapon.transform.localRotation = Quaternion.identity;
 
             // The weapon in the hands takes the buttons that reach the unit's controller, in place of
-            // the one taken before.
+            // the one taken before; in the player's own unit it also hears the UI (the zoom), as a
+            // controlled unit's weapons do.
             var controller = GetComponent<IUnitController>();
             controller?.RemoveSubscriber(CurrentWeapon);
+            StaticType.UI.RemoveSubscriber(CurrentWeapon);
             CurrentWeapon = weapon.GetComponentInChildren<IWeaponBehaviour>(true);
             controller?.AddSubscriber(CurrentWeapon);
+            if (controller != null && controller.IsMine)
+            {
+                StaticType.UI.AddSubscriber(CurrentWeapon);
+            }
             return true;
         }
     }

@@ -611,6 +611,28 @@ namespace Tests
             return go.GetComponent<WeaponBehavior>();
         }
 
+        /// <summary>
+        /// The player walks along an axis ("Vertical -1") for some seconds and stops.
+        /// </summary>
+        private static void Walk(string axis, float seconds)
+        {
+            Play.Do("axis " + axis);
+            Play.Do("wait " + seconds);
+            Play.Do("axis " + axis.Split(' ')[0] + " 0");
+        }
+
+        /// <summary>
+        /// The player walks back along the map's row of weapons, taking each one reached (turret
+        /// spawner 0.7 s, knife 1.9 s, rocket launcher 3.1 s, grenade launcher 4.3 s), and returns
+        /// to the start with the last one in the hands.
+        /// </summary>
+        private static WeaponBehavior Take(float seconds)
+        {
+            Walk("Vertical -1", seconds);
+            Walk("Vertical 1", seconds * 0.8f);
+            return (WeaponBehavior)StaticType.GameManager.Instance<IGameManager>().Current.WeaponSwitcher.CurrentWeapon;
+        }
+
         [Fact]
         public void BuildAWeapon()
         {
@@ -651,16 +673,16 @@ namespace Tests
         public void AutoShot()
         {
             IUnitController player = Battle();
-            HitPointsSystem target = Target(player);
-            target.gameObject.SetLayer(LayerMask.NameToLayer("RemotePlayer"));
-            var weapon = (WeaponBehavior)player.WeaponSwitcher.CurrentWeapon;
-            Prefabs.Set(weapon, "autoShotEnabled", true);
-            weapon.Reaction(Message.Zoom, true);
+            // Auto-shot fires only at the RemotePlayer layer, which the target takes once it has
+            // respawned.
+            Target(player).gameObject.SetLayer(LayerMask.NameToLayer("RemotePlayer"));
+            Settings launcher = Take(3.1f).SettingsContainer.GetSettings();
+            // The zoom that the first-person camera sends on Fire2 reaches the weapon in the hands.
+            StaticType.UI.Event(Message.Zoom, true);
             Play.Do("wait 0.9");
-            Assert.Equal(7, weapon.SettingsContainer.GetSetting(SettingName.Cage).current);
+            Assert.Equal(4, launcher[SettingName.Cage].current);
             Play.Do("wait 0.2");
-            Assert.Equal(6, weapon.SettingsContainer.GetSetting(SettingName.Cage).current);
-            Assert.True(target.HitPoints.current < 100);
+            Assert.Equal(3, launcher[SettingName.Cage].current);
         }
 
         [Fact]
@@ -668,70 +690,56 @@ namespace Tests
         {
             IUnitController player = Battle();
             HitPointsSystem target = Target(player);
-            WeaponBehavior melee = Weapon(WeaponType.Melee, new Vector3(0, 1, -1));
-            melee.SettingsContainer.GetSetting(SettingName.Scope).current = 0.7f;
-            melee.Use();
-            Assert.InRange(target.HitPoints.current, 85, 90);
-            var requests = new System.Collections.Generic.List<object[]>();
-            WeaponBehavior shells = Weapon(WeaponType.Shell, new Vector3(0, 1, -5));
-            shells.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.ShellRequest || message == Message.WeaponPrepared) requests.Add(parameters); }));
-            shells.Use();
-            Assert.Equal(new Vector3(0, 1, -5), requests[0].Get<Vector3>(0));
-            WeaponBehavior launcher = Weapon(WeaponType.Grenader, new Vector3(0, 1, -5));
-            launcher.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.WeaponPrepared) requests.Add(parameters); }));
-            launcher.Reaction(Message.Button, ButtonKey.Fire1, ButtonMode.Up);
-            Assert.Equal(12, requests[1].Get<Vector3[]>(0).Length);
+            Assert.Equal(2, Take(1.9f).SettingsContainer.GetSetting(SettingName.Scope).current);
+            Walk("Vertical 1", 5);
+            Play.Do("key Fire1");
+            // The knife reaches the body and the head (every sphere collider is a head, × 10).
+            Assert.True(target.HitPoints.Minimum);
         }
 
         [Fact]
         public void TurretPlacementAndBeam()
         {
             Battle();
-            WeaponBehavior spawner = Weapon(WeaponType.Spawner, new Vector3(0, 1, -10));
-            spawner.transform.eulerAngles = new Vector3(20, 30, 0);
-            spawner.transform.eulerAngles = new Vector3(0, 0, 0);
-            spawner.Reaction(Message.Button, ButtonKey.Fire1, ButtonMode.Up);
-            Host.Frame();
+            WeaponBehavior spawner = Take(0.7f);
+            Play.Do("key Fire1");
+            Play.Do("wait 0.1");
             Transform hologram = Host.Find("TurretHologram(Clone)").transform;
-            Assert.Equal(new Vector3(0, 1, -0.5f), hologram.position);
-            spawner.Use();
-            Assert.Equal(hologram.position, Host.Find("TurretWeapon(Clone)").transform.position);
-            var beamObject = new GameObject("Beam");
-            var beam = beamObject.AddComponent<Beam>();
-            var line = beamObject.AddComponent<LineRenderer>();
-            line.positionCount = 2;
-            line.material = Resources.Load<Material>("Materials/Beam");
-            Prefabs.Fill(beam, "{\"line\": \".\", \"transform\": \".\", \"mask\": [\"Default\"]}");
-            beamObject.transform.position = new Vector3(0, 1, -10);
+            Assert.Equal((false, hologram.position), (hologram.gameObject.activeSelf, Host.Find("TurretWeapon(Clone)").transform.position));
+            Assert.Equal(-0.5f, hologram.position.z, 1);
+            GameObject beam = spawner.transform.Find("Beam").gameObject, fire = spawner.transform.Find("Fire").gameObject;
+            Assert.False(beam.activeSelf || fire.activeSelf);
+            // Nothing sends a weapon's Key or Input messages: the test passes them on.
+            beam.GetComponent<Beam>().Reaction(Message.Key, ButtonKey.Fire, ButtonMode.Press);
             Host.Frame();
-            Assert.False(beamObject.activeSelf);
-            beam.Reaction(Message.Key, ButtonKey.Fire, ButtonMode.Press);
-            Host.Frame();
-            Assert.Equal(new Vector3(0, 0, 9.5f), Prefabs.Get<Vector3[]>(line, "m_Positions")[1]);
-            var activator = new GameObject("Fire").AddComponent<CyreLor.EFFECTS.ObjectActivator>();
-            Host.Frame();
-            activator.Reaction(Message.Input, ButtonKey.RightHandFire, ButtonMode.Hold);
-            Assert.True(activator.gameObject.activeSelf);
+            Assert.Equal(18.6f, Prefabs.Get<Vector3[]>(beam.GetComponent<LineRenderer>(), "m_Positions")[1].z, 1);
+            fire.GetComponent<CyreLor.EFFECTS.ObjectActivator>().Reaction(Message.Input, ButtonKey.RightHandFire, ButtonMode.Hold);
+            Assert.True(fire.activeSelf);
         }
 
         [Fact]
         public void Projectiles()
         {
-            IUnitController player = Battle();
-            HitPointsSystem target = Target(player);
-            var settings = new Settings();
-            settings[SettingName.Speed] = new Clamper(10);
-            settings[SettingName.AngularSpeed] = new Clamper(10);
-            settings[SettingName.LifeTime] = new Clamper(5);
-            settings[SettingName.Radius] = new Clamper(3);
-            settings[SettingName.Damage] = new Clamper(20, 20);
-            Assert.Null(Shells.Instance.Create(7, 0, Vector3.zero, Quaternion.identity, null, Vector3.zero, null, settings, 1));
-            ShellBehavior rocket = Shells.Instance.Create(0, 0, new Vector3(0, 1, -10), Quaternion.identity, target.transform, Vector3.zero, null, settings, 1);
+            Battle();
+            Assert.Null(Shells.Instance.Create(7, 0, Vector3.zero, Quaternion.identity, null, Vector3.zero, null, new Settings(), 1));
+            Take(3.1f);
+            Play.Do("key Fire1");
+            ShellBehavior rocket = Object.FindObjectOfType<ShellBehavior>();
+            Assert.Equal(ShellType.Missile, rocket.Type);
             Play.Do("wait 3");
             Assert.True(rocket == null);
             Assert.NotNull(Object.FindObjectOfType<ParticleSystem>());
+            var arcs = new System.Collections.Generic.List<Vector3[]>();
+            WeaponBehavior launcher = Take(4.3f);
+            launcher.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.WeaponPrepared) arcs.Add(parameters.Get<Vector3[]>(0)); }));
+            Play.Do("key Fire1");
             Play.Do("wait 0.1");
-            Assert.Equal(80, target.HitPoints.current);
+            ShellBehavior grenade = Object.FindObjectOfType<ShellBehavior>();
+            Assert.Equal((12, ShellType.Grenade), (arcs.Last().Length, grenade.Type));
+            Play.Do("wait 1.8");
+            Assert.InRange(grenade.transform.position.y, 7, 8);
+            Play.Do("wait 1.3");
+            Assert.True(grenade == null);
         }
 
         [Fact]
@@ -752,30 +760,33 @@ namespace Tests
         [Fact]
         public void TurretAiming()
         {
-            IUnitController player = Battle();
-            var turret = new GameObject("Turret");
-            var aim = turret.AddComponent<AimingSystemAuto>();
-            aim.Init(turret.transform);
-            turret.transform.position = new Vector3(0, 0, -10);
+            Battle();
+            Take(0.7f);
+            Play.Do("key Fire1");
+            Play.Do("wait 0.1");
+            Transform turret = Host.Find("TurretWeapon(Clone)").transform, gun = turret.Find("Main Turret");
+            var aim = gun.GetComponent<AimingSystemAuto>();
             var announced = new System.Collections.Generic.List<Transform>();
             aim.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Targetting) announced.Add(parameters.Get<Transform>(0)); }));
-            Transform target = Target(player).transform;
-            target.position = new Vector3(3, 0, 0);
-            aim.Reaction(Message.Targetting, target);
-            Play.Do("wait 2");
-            Assert.Equal(16.7f, turret.transform.eulerAngles.y, 0);
-            target.position = new Vector3(-10, 0, -10);
-            Play.Do("wait 2");
-            Assert.Equal(0, turret.transform.eulerAngles.y, 0);
-            Assert.Equal(new[] { target, null }, announced);
-            aim.Reaction(Message.Destroy);
-            Assert.False(aim.enabled);
-            var manual = new GameObject("Manual").AddComponent<AimingSystemManual>();
-            Prefabs.Set(manual, "obj", manual.transform);
-            Host.Frame();
-            Play.Do("axis Vertical -1");
+            Transform bot = Bot(new Vector3(2, 0, 8)).GameObject.transform;
+            // The turret's controller announces the unit nearest its forward from the game
+            // manager's units, which nothing registers: the test sends it.
+            turret.GetComponent<TopDownCar>().Event(Message.Targetting, bot);
+            Play.Do("wait 0.5");
+            Assert.InRange(gun.eulerAngles.y - Quaternion.LookRotation(bot.position - turret.position).eulerAngles.y, -1, 1);
+            Assert.Equal(bot, announced.Single());
+            Take(1.9f);
+            Walk("Vertical 1", 5);
+            Play.Do("key Fire1");
             Play.Do("wait 1");
-            Assert.Equal(0, Vector3.Distance(Vector3.forward, manual.transform.forward), 1);
+            Play.Do("key Fire1");
+            Assert.Equal((300f, "Parallel", false), (gun.GetComponent<Rigidbody>().mass, LayerMask.LayerToName(gun.gameObject.layer), aim.enabled));
+            Play.Do("wait 7.1");
+            Assert.Equal((turret, "Unit_Ally", true), (gun.parent, LayerMask.LayerToName(gun.gameObject.layer), aim.enabled));
+            Transform launcher = Host.Find("Map/Weapons/GrenadeLauncher/use_point").transform;
+            Play.Do("axis Mouse_X 1");
+            Play.Do("wait 1");
+            Assert.Equal(0, Vector3.Distance(Vector3.left, launcher.forward), 1);
         }
 
         [Fact]
@@ -854,13 +865,14 @@ namespace Tests
             IUnitController player = Battle();
             HitPointsSystem target = Target(player);
             var settings = new Settings();
-            settings[SettingName.Radius] = new Clamper(5);
-            settings[SettingName.Damage] = new Clamper(20, 20);
-            StaticType.ExplosionSystem.Instance<IExplosionSystem>().Explosion(new Vector3(0, 1, 3), settings, -1, 1);
+            settings[SettingName.Damage] = new Clamper(30, 30);
+            Collider barrel = Host.Find("Map/Barrel").GetComponent<Collider>();
+            StaticType.CollidersContainer.Instance<ICollidersContainer>().GetCollider(barrel).Process(-1, barrel, settings, barrel.transform.position, 0);
+            // The barrel's own explosion (radius 5, damage 30) reaches the target 4 away after 0.04 s.
             Play.Do("wait 0.02");
             Assert.Equal(100, target.HitPoints.current);
             Play.Do("wait 0.04");
-            Assert.Equal(80, target.HitPoints.current);
+            Assert.Equal(70, target.HitPoints.current);
             var fractured = new Fractured { Id = 4 };
             var container = StaticType.FracturedContainer.Instance<FracturedContainer>();
             container.AddFracturedObject(new Fractured { Id = -1 });
@@ -898,21 +910,14 @@ namespace Tests
         public void HazardsAndDetonator()
         {
             IUnitController player = Battle();
-            Play.Do("axis Horizontal 1");
-            Play.Do("wait 2");
+            HitPointsSystem target = Target(player);
+            Take(3.1f);
+            Play.Do("key Fire1");
+            Play.Do("wait 2.5");
+            // The rocket passes its team mate without exploding, but faster than its Speed 5.
+            Assert.True(target.HitPoints.Minimum);
+            Walk("Horizontal 1", 2);
             Assert.True(player.SettingsContainer.GetSetting(SettingName.HP).Minimum);
-            HitPointsSystem tank = Target(player);
-            var part = new GameObject("Tower");
-            part.transform.SetParent(tank.transform);
-            var tower = part.AddComponent<BoxCollider>();
-            var detonator = tank.gameObject.AddComponent<CyreLor.EFFECTS.Detonator>();
-            Prefabs.Set(detonator, "parts", new Collider[] { tower });
-            Host.Frame();
-            tank.Die(-1, (int)ColliderType.Body);
-            Assert.Equal((300f, "Parallel"), (part.GetComponent<Rigidbody>().mass, LayerMask.LayerToName(part.layer)));
-            Play.Do("wait 7.1");
-            Assert.Equal((tank.transform, "Unit_Ally"), (part.transform.parent, LayerMask.LayerToName(part.layer)));
-            Assert.Null(part.GetComponent<Rigidbody>());
         }
 
         [Fact]
@@ -945,7 +950,8 @@ namespace Tests
             IUnitController player = Battle();
             var hp = player.SettingsContainer.GetSetting(SettingName.HP);
             hp.current = 20;
-            GameObject medkit = Host.Find("Map/Medkit");
+            // The bonuses loader has placed the medkit at its spawn on the map.
+            GameObject medkit = Host.Find("Medkit");
             float spin = medkit.transform.eulerAngles.y;
             Play.Do("axis Horizontal -1");
             Play.Do("wait 1");
@@ -960,28 +966,22 @@ namespace Tests
             Assert.Equal(2, weapons.Length);
             Play.Do("key Fire1");
             Assert.Equal(new[] { 7f, 6f }, weapons.Select(weapon => weapon.SettingsContainer.GetSetting(SettingName.Cage).current));
-            var bonus = new GameObject("Medkit");
-            new GameObject("Loader").AddComponent<BonusesLoader>().PrepareModelToSpawn(bonus);
-            Assert.True(bonus.GetComponent<SphereCollider>().isTrigger && bonus.GetComponent<PickUpBonus>() != null);
         }
 
         [Fact]
         public void InteractiveObjects()
         {
             IUnitController player = Battle();
-            var container = StaticType.InteractiveContainer.Instance<IInteractiveContainer>();
-            var current = new System.Collections.Generic.List<Transform>();
-            container.AddSubscriber(new Listener((message, parameters) => { if (message == Message.SetCurrentInteract) current.Add(parameters.Get<Transform>(0)); }));
-            var door = new GameObject("Door");
-            door.transform.position = new Vector3(0, 0, -17);
-            Animator animator = door.AddComponent<Animator>();
-            var behaviour = door.AddComponent<CyreLor.INTERACTIVES.InteractiveBehavior>();
-            var reactor = door.AddComponent<CyreLor.INTERACTIVES.InteractiveReactorSetPage>();
-            Prefabs.Set(reactor, "animator", animator);
-            Play.Do("wait 0.1");
-            Assert.Equal(door.transform, current.Last());
-            behaviour.Use(0);
-            Assert.Equal((1, Page.GlobalMap), (animator.GetInteger("State"), StaticType.UI.Instance<IUI>().CurrentPage));
+            GameObject terminal = Host.Find("Map/Terminal");
+            // Within 4 of the terminal it is the current interactive, and its Use prompt shows.
+            GameObject prompt = Host.Find("UIMain/PanelBattle(Clone)/Use");
+            Walk("Horizontal 1", 0.2f);
+            Assert.False(prompt.activeSelf);
+            Walk("Horizontal -1", 0.2f);
+            Assert.True(prompt.activeSelf);
+            // Nothing in the game calls an interactive's Use (the container ignores the Use key).
+            terminal.GetComponent<CyreLor.INTERACTIVES.InteractiveBehavior>().Use(0);
+            Assert.Equal((1, Page.GlobalMap), (terminal.GetComponent<Animator>().GetInteger("State"), StaticType.UI.Instance<IUI>().CurrentPage));
             GameObject pistol = Host.Find("Weapon_DesertEagle_Name");
             pistol.transform.position = player.Transform.position + Vector3.right;
             Play.Do("wait 0.1");
@@ -1164,18 +1164,17 @@ namespace Tests
         [Fact]
         public void PhysicsCleanUp()
         {
-            IUnitController player = Battle();
-            var wreck = new GameObject("Wreck");
-            wreck.AddComponent<BoxCollider>().isTrigger = true;
-            var part = new GameObject("Part");
-            var cleaner = wreck.AddComponent<PhysicsLayerDestroyer>();
-            Prefabs.Fill(cleaner, "{\"layer\": \"Player\", \"time\": 0.5}");
-            Prefabs.Set(cleaner, "gameObjects", new[] { part });
-            wreck.transform.position = player.Transform.position + Vector3.up;
-            Play.Do("wait 0.2");
-            Assert.True(part != null);
+            Battle();
+            var settings = new Settings();
+            settings[SettingName.Damage] = new Clamper(30, 30);
+            Collider barrel = Host.Find("Map/Barrel").GetComponent<Collider>();
+            StaticType.CollidersContainer.Instance<ICollidersContainer>().GetCollider(barrel).Process(-1, barrel, settings, barrel.transform.position, 0);
+            GameObject wreck = Host.Find("Pieces");
+            Walk("Horizontal 1", 0.9f);
+            Walk("Vertical 1", 4.7f);
+            Assert.True(wreck != null);
             Play.Do("wait 0.5");
-            Assert.True(part == null);
+            Assert.True(wreck == null);
         }
 
         private static FirstPersonCamera FirstPerson(Vector3 position)

@@ -248,7 +248,8 @@ namespace Tests
         public void ShopCardAndTabs()
         {
             Listener heard = OpenShop("M4");
-            Assert.Equal((0f, 336f), (Get<RectTransform>(Card + "AK47").anchoredPosition.x, Get<RectTransform>(Card + "M4").anchoredPosition.x));
+            // The unsold knife and launcher, loaded before the M4, keep their places empty.
+            Assert.Equal((0f, 560f), (Get<RectTransform>(Card + "AK47").anchoredPosition.x, Get<RectTransform>(Card + "M4").anchoredPosition.x));
             Assert.Equal(("5", "2000000 iui", false), (Text(Card + "SVD/Locked/Level"), Text(Card + "SVD/Price"), Get<Button>(Card + "SVD/Buy").interactable));
             Assert.Equal(("500 iui", true, "iSelect"), (Text(Card + "AK47/Price"), Get<Button>(Card + "AK47/Buy").interactable, Text(Card + "M4/Price")));
             Assert.True(Active(Card + "M4/Border") && !Active(Card + "AK47/Border"));

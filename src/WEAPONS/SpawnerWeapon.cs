@@ -36,6 +36,7 @@ namespace CyreLor.WEAPONS
             // this throws.
             turretWeapon.position = turretHologram.position;
             turretWeapon.rotation = turretHologram.rotation;
+            turretWeapon.GetComponent<UnitInitializer>().Init();
 
             base.Perform();
         }
