@@ -1278,15 +1278,16 @@ namespace Tests
         public void SeeThroughHighlightAndAimLine()
         {
             IUnitController player = Battle();
-            // The camera sees through the map's glass pane ahead and highlights the target at its centre.
+            // The camera highlights the target at its centre; turned right, it sees through the map's glass pane.
             var glass = Host.Find("Map/Glass").GetComponent<MeshRenderer>();
             Highlight mark = Target(player).gameObject.AddComponent<Highlight>();
             Play.Do("wait 0.1");
-            Assert.Equal(("Transparent", Color.red), (glass.sharedMaterial.name, mark.Color));
-            // Looking down at the ground, below the pane.
-            Play.Do("axis Mouse_Y -1");
-            Play.Do("wait 0.5");
-            Assert.Equal(("Glass", Color.clear), (glass.sharedMaterial.name, mark.Color));
+            Assert.Equal(("Glass", Color.red), (glass.sharedMaterial.name, mark.Color));
+            Play.Do("axis Mouse_X 1");
+            Play.Do("wait 0.6");
+            Play.Do("axis Mouse_X 0");
+            Play.Do("wait 0.1");
+            Assert.Equal(("Transparent", Color.clear), (glass.sharedMaterial.name, mark.Color));
             var line = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<LocalLine>();
             line.Reaction(Message.WeaponPrepared, (object)new[] { Vector3.zero, Vector3.one, Vector3.up });
             LineRenderer drawn = line.GetComponentInChildren<LineRenderer>();
