@@ -65,6 +65,10 @@ namespace CyreLor
         private void OnDestroy()
         {
             StaticType.Input.RemoveSubscriber(this);
+            if (StaticType.GameManager.Exists())
+            {
+                StaticType.GameManager.Instance<IGameManager>().RemoveController(this);
+            }
         }
 
         /// <summary>

@@ -12,6 +12,8 @@ namespace CyreLor
         Transform CurrentTransform { get; }
         void SetCurrent(IUnitController controller);
         IUnitController GetAngleTech(IUnitController unit);
+        void AddController(IUnitController unit);
+        void RemoveController(IUnitController unit);
         int GetPosition(IPlayer player);
         void AddPlayer(GameObject player);
         void RemovePlayer(GameObject player);

@@ -12,5 +12,6 @@ namespace CyreLor
         Transform Transform { get; }
 
         void SetHighlighted(bool value);
+        void Use(int playerId);
     }
 }

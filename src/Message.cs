@@ -29,6 +29,10 @@ namespace CyreLor
         Button,
         // Same value as Button: InputController sends Button, the cursor and overlay read ButtonPressed.
         ButtonPressed = Button,
+        // Same value as Button: the weapon hands its Button messages on, the beam reads Key and the
+        // object activator Input.
+        Input = Button,
+        Key = Button,
         BuyDetailedEntity,
         CancelPage,
         Cheat,
@@ -74,7 +78,6 @@ namespace CyreLor
         InAppInitialized,
         InitOptions,
         InitSlots,
-        Input,
         ItemChange,
         ItemClick,
         ItemDoubleClick,
@@ -88,7 +91,6 @@ namespace CyreLor
         ItemShopSelect,
         ItemsInited,
         JoinRoom,
-        Key,
         Kills,
         LandingBox,
         LevelLoaded,

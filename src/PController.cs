@@ -232,6 +232,11 @@ namespace CyreLor
             {
                 AI.Start();
             }
+            // Every unit joins the game manager's units, which GetAngleTech searches.
+            if (StaticType.GameManager.Exists())
+            {
+                StaticType.GameManager.Instance<IGameManager>().AddController(this);
+            }
             // Without a Rigidbody assigned in the inspector, the controller never takes input here
             // and Transform is not set a second time.
             if (rigidbody == null)
@@ -253,6 +258,10 @@ namespace CyreLor
             {
                 AI.OnDestroy();
                 AI = null;
+            }
+            if (StaticType.GameManager.Exists())
+            {
+                StaticType.GameManager.Instance<IGameManager>().RemoveController(this);
             }
         }
 

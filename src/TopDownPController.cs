@@ -57,6 +57,10 @@ namespace CyreLor
         private void OnDestroy()
         {
             ExtensionsBase.RemoveSubscriber(StaticType.Input, this);
+            if (StaticType.GameManager.Exists())
+            {
+                StaticType.GameManager.Instance<IGameManager>().RemoveController(this);
+            }
             if (interpolator != null)
             {
                 // The interpolator is a root object holding the model, so it is not destroyed with

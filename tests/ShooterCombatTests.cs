@@ -722,19 +722,21 @@ namespace Tests
         {
             Battle();
             WeaponBehavior spawner = Take(0.7f);
-            Play.Do("key Fire1");
+            GameObject beam = spawner.transform.Find("Beam").gameObject, fire = spawner.transform.Find("Fire").gameObject;
+            // The weapon hands its keys on: the beam shows while its Fire is held, the firing
+            // object while RightHandFire is.
+            Play.Do("hold Fire");
+            Play.Do("hold RightHandFire");
             Play.Do("wait 0.1");
+            Assert.True(beam.activeSelf && fire.activeSelf);
+            Assert.Equal(19.1f, Prefabs.Get<Vector3[]>(beam.GetComponent<LineRenderer>(), "m_Positions")[1].z, 1);
+            Play.Do("release RightHandFire");
+            Play.Do("release Fire");
+            Play.Do("wait 0.1");
+            Assert.False(beam.activeSelf || fire.activeSelf);
             Transform hologram = Host.Find("TurretHologram(Clone)").transform;
             Assert.Equal((false, hologram.position), (hologram.gameObject.activeSelf, Host.Find("TurretWeapon(Clone)").transform.position));
             Assert.Equal(-0.5f, hologram.position.z, 1);
-            GameObject beam = spawner.transform.Find("Beam").gameObject, fire = spawner.transform.Find("Fire").gameObject;
-            Assert.False(beam.activeSelf || fire.activeSelf);
-            // Nothing sends a weapon's Key or Input messages: the test passes them on.
-            beam.GetComponent<Beam>().Reaction(Message.Key, ButtonKey.Fire, ButtonMode.Press);
-            Host.Frame();
-            Assert.Equal(18.6f, Prefabs.Get<Vector3[]>(beam.GetComponent<LineRenderer>(), "m_Positions")[1].z, 1);
-            fire.GetComponent<CyreLor.EFFECTS.ObjectActivator>().Reaction(Message.Input, ButtonKey.RightHandFire, ButtonMode.Hold);
-            Assert.True(fire.activeSelf);
         }
 
         [Fact]
@@ -782,21 +784,19 @@ namespace Tests
         {
             Battle();
             Take(0.7f);
-            Play.Do("key Fire1");
-            Play.Do("wait 0.1");
-            Transform turret = Host.Find("TurretWeapon(Clone)").transform, gun = turret.Find("Main Turret");
-            var aim = gun.GetComponent<AimingSystemAuto>();
-            var announced = new System.Collections.Generic.List<Transform>();
-            aim.AddSubscriber(new Listener((message, parameters) => { if (message == Message.Targetting) announced.Add(parameters.Get<Transform>(0)); }));
-            Transform bot = Bot(new Vector3(2, 0, 8)).GameObject.transform;
-            // The turret's controller announces the unit nearest its forward from the game
-            // manager's units, which nothing registers: the test sends it.
-            turret.GetComponent<TopDownCar>().Event(Message.Targetting, bot);
+            // Placed in front of the map's tank, the turret's controller finds it among the game
+            // manager's units; the gun turns to it and its weapon takes it as the target.
+            Walk("Horizontal -1", 2.8f);
+            Play.Do("key Fire");
             Play.Do("wait 0.5");
-            Assert.InRange(gun.eulerAngles.y - Quaternion.LookRotation(bot.position - turret.position).eulerAngles.y, -1, 1);
-            Assert.Equal(bot, announced.Single());
+            Transform turret = Host.Find("TurretWeapon(Clone)").transform, gun = turret.Find("Main Turret"), tank = Host.Find("Map/Tank").transform;
+            var aim = gun.GetComponent<AimingSystemAuto>();
+            Assert.InRange(gun.eulerAngles.y - Quaternion.LookRotation(tank.position - turret.position).eulerAngles.y, -1, 1);
+            Assert.Equal(tank, Prefabs.Get<Transform>(Prefabs.Get<object>(gun.GetComponent<WeaponBehavior>(), "weapon"), "target"));
+            Walk("Horizontal 1", 2.8f);
             Take(1.9f);
-            Walk("Vertical 1", 5);
+            Walk("Horizontal -1", 2.8f);
+            Walk("Vertical 1", 3.8f);
             Play.Do("key Fire1");
             Play.Do("wait 1");
             Play.Do("key Fire1");
@@ -1000,13 +1000,12 @@ namespace Tests
             Assert.False(prompt.activeSelf);
             Walk("Horizontal -1", 0.2f);
             Assert.True(prompt.activeSelf);
-            // Nothing in the game calls an interactive's Use (the container ignores the Use key).
-            terminal.GetComponent<CyreLor.INTERACTIVES.InteractiveBehavior>().Use(0);
+            Play.Do("key Use");
             Assert.Equal((1, Page.GlobalMap), (terminal.GetComponent<Animator>().GetInteger("State"), StaticType.UI.Instance<IUI>().CurrentPage));
             GameObject pistol = Host.Find("Weapon_DesertEagle_Name");
             pistol.transform.position = player.Transform.position + Vector3.right;
             Play.Do("wait 0.1");
-            pistol.GetComponent<CyreLor.INTERACTIVES.InteractiveBehavior>().Use(0);
+            Play.Do("key Use");
             Assert.Same(player.Transform.GetComponent<WeaponSwitcher>().WeaponPoint, pistol.transform.parent);
         }
 

@@ -128,8 +128,12 @@ namespace CyreLor.INTERACTIVES
                 case Message.Choose:
                     SetController(parameters.Get<Transform>(0));
                     break;
-                // Button messages are received but ignored.
+                // The Use key uses the current interactive on behalf of the controller's player.
                 case Message.Button: 
+                    if (current != null && parameters.Get<ButtonKey>(0) == ButtonKey.Use && parameters.Get<ButtonMode>(0) == ButtonMode.Down)
+                    {
+                        current.Use(controller.GetComponent<INetPlayer>().PlayerID);
+                    }
                     break;
                 case Message.UsedReactor:
                     IInteractiveReactor reactor = null;

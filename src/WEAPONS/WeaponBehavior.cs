@@ -412,6 +412,7 @@ namespace CyreLor.WEAPONS
 
                 case Message.Button:
                     ButtonProcess(parameters);
+                    Event(message, parameters);
                     break;
 
                 case Message.Targetting:
