@@ -351,6 +351,7 @@ namespace CyreLor
             this.AddSubscriberFromChildren<ISoundSettings>(this);
             this.AddSubscriberFromChildren<IHitHandler>(this);
             this.AddSubscriberFromChildren<IUnitController>(this);
+            this.AddSubscriberFromChildren<IRespawner>(this);
 
             // With no colliders assigned, the list is built from the dependences so the colliders
             // container still gets every hit collider.

@@ -21,6 +21,8 @@ namespace CyreLor {
                     }
                     line.enabled = true;
                     Vector3[] pos = parameters.Get<Vector3[]>(0);
+                    // The weapon's own WeaponPrepared carries no points; the logic's one does.
+                    if (pos == null) break;
 
                     line.positionCount = pos.Length;
                     line.SetPositions(pos);

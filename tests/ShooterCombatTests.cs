@@ -129,6 +129,9 @@ namespace Tests
         {
             IUnitController player = Battle();
             HitPointsSystem target = Target(player);
+            // The unit's respawner hears the respawn from its hit points and passes it on.
+            var respawned = new System.Collections.Generic.List<bool>();
+            target.GetComponent<UnitRespawner>().AddSubscriber(new Listener((message, parameters) => respawned.Add(parameters.Get<bool>(0))));
             for (int i = 0; i < 12 && !target.HitPoints.Minimum; i++)
             {
                 Play.Do("key Fire1");
@@ -138,11 +141,6 @@ namespace Tests
             Play.Do("wait 7");
             Assert.Equal(100, target.HitPoints.current);
             Assert.Equal("RemotePlayer", LayerMask.LayerToName(target.gameObject.layer));
-            var respawned = new System.Collections.Generic.List<bool>();
-            var respawner = target.gameObject.AddComponent<UnitRespawner>();
-            respawner.AddSubscriber(new Listener((message, parameters) => respawned.Add(parameters.Get<bool>(0))));
-            target.gameObject.SetActive(false);
-            respawner.Reaction(Message.Respawn);
             Assert.Equal((true, true), (target.gameObject.activeSelf, respawned.Single()));
         }
     
@@ -749,13 +747,16 @@ namespace Tests
             Play.Do("wait 3");
             Assert.True(rocket == null);
             Assert.NotNull(Object.FindObjectOfType<ParticleSystem>());
-            var arcs = new System.Collections.Generic.List<Vector3[]>();
+            // The grenade launcher's aim line shows the arc while Fire1 is held and hides at the throw.
             WeaponBehavior launcher = Take(4.3f);
-            launcher.AddSubscriberToWeapon(new Listener((message, parameters) => { if (message == Message.WeaponPrepared) arcs.Add(parameters.Get<Vector3[]>(0)); }));
-            Play.Do("key Fire1");
+            Play.Do("hold Fire1");
+            Play.Do("wait 0.1");
+            LineRenderer arc = launcher.GetComponentInChildren<LineRenderer>();
+            Assert.Equal((12, true), (arc.positionCount, arc.enabled));
+            Play.Do("release Fire1");
             Play.Do("wait 0.1");
             ShellBehavior grenade = Object.FindObjectOfType<ShellBehavior>();
-            Assert.Equal((12, ShellType.Grenade), (arcs.Last().Length, grenade.Type));
+            Assert.Equal((false, ShellType.Grenade), (arc.enabled, grenade.Type));
             Play.Do("wait 1.8");
             Assert.InRange(grenade.transform.position.y, 7, 8);
             Play.Do("wait 1.3");
@@ -1275,7 +1276,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SeeThroughHighlightAndAimLine()
+        public void SeeThroughAndHighlight()
         {
             IUnitController player = Battle();
             // The camera highlights the target at its centre; turned right, it sees through the map's glass pane.
@@ -1288,12 +1289,6 @@ namespace Tests
             Play.Do("axis Mouse_X 0");
             Play.Do("wait 0.1");
             Assert.Equal(("Transparent", Color.clear), (glass.sharedMaterial.name, mark.Color));
-            var line = ((Component)player.WeaponSwitcher.CurrentWeapon).gameObject.AddComponent<LocalLine>();
-            line.Reaction(Message.WeaponPrepared, (object)new[] { Vector3.zero, Vector3.one, Vector3.up });
-            LineRenderer drawn = line.GetComponentInChildren<LineRenderer>();
-            Assert.Equal((3, true), (drawn.positionCount, drawn.enabled));
-            line.Reaction(Message.WeaponUsed);
-            Assert.False(drawn.enabled);
         }
 
         [Fact]

@@ -356,6 +356,7 @@ namespace UnityEngine
                 case TMPro.TMP_Dropdown d: return "Dropdown(" + d.value + (d.value < d.options.Count ? ": " + Quote(d.options[d.value].text) : "") + ")";
                 case Image i: return "Image(" + (i.sprite != null ? i.sprite.name : "no sprite") + (i.fillAmount < 1f ? ", fill " + F(i.fillAmount) : "") + (i.color.a < 1f ? ", alpha " + F(i.color.a) : "") + ")";
                 case ParticleSystem p: return p.isPlaying ? "ParticleSystem(playing)" : "ParticleSystem(stopped)";
+                case LineRenderer l: return "LineRenderer(" + l.positionCount + " points" + (l.enabled ? "" : ", disabled") + ")";
                 case AudioSource a: return "AudioSource(" + (a.clip != null ? a.clip.name : "no clip") + (a.isPlaying ? ", playing" : "") + ", volume " + F(a.volume) + ")";
                 default: return GUI.s_Drawn.TryGetValue(c, out List<string> drawn) ? "GUI(" + string.Join(", ", drawn.ConvertAll(Quote)) + ")" : null;
             }
