@@ -40,12 +40,14 @@ namespace CyreLor
         {
             get
             {
-                // Team comes from sync; the setter discards the value.
+                // Team comes from sync; the setter discards the value and tells the unit's
+                // customizer that team.
                 return Sync.Team;
             }
             set
             {
-
+                this.AddSubscriberFromChildren<ICustomizer>(this);
+                Event(Message.SetTeam, TeamID);
             }
         }
 

@@ -1111,7 +1111,7 @@ namespace Tests
             GameObject soldier = Host.Find("Battle/Hangar/Soldier");
             new GameObject("Shadow").AddComponent<MeshRenderer>().transform.SetParent(soldier.transform);
             new GameObject("Sparks").AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>().transform.SetParent(soldier.transform);
-            Assert.Equal(new[] { "Body" }, soldier.GetComponent<MaterialsContainer>().Renderers.Select(renderer => renderer.name));
+            Assert.Equal(new[] { "Body", "Team" }, soldier.GetComponent<MaterialsContainer>().Renderers.Select(renderer => renderer.name));
         }
 
         [Fact]
@@ -1137,11 +1137,10 @@ namespace Tests
             Assert.Equal((false, true, 1), (heads[0].activeSelf, heads[1].activeSelf, StaticType.Profile.Instance<IProfile>().GetItemIdInSlot(CustomizeType.Head)));
             slot.Next(1);
             Assert.True(heads[0].activeSelf);
-            var changer = soldier.AddComponent<DiffuseChanger>();
-            Prefabs.Set(changer, "renderers", new Renderer[] { soldier.GetComponentInChildren<SkinnedMeshRenderer>() });
-            Prefabs.Set(changer, "textures", new Texture[] { Resources.Load<Texture>("Units/Skins/blue"), Resources.Load<Texture>("Units/Skins/red") });
-            changer.Reaction(Message.SetTeam, 1);
-            Assert.Equal("red", soldier.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture.name);
+            // In battle each unit's team mark takes its team's texture: the player's team 0, a bot's team 1.
+            IUnitController player = Battle();
+            string Team(Transform unit) => unit.Find("Team").GetComponent<Renderer>().sharedMaterial.mainTexture.name;
+            Assert.Equal(("blue", "red"), (Team(player.Transform), Team(Bot(new Vector3(-8, 0, 8)).Transform)));
         }
 
         [Fact]
