@@ -1103,15 +1103,21 @@ namespace Tests
             Play.Do("click UIMain/WindowShop(Clone)/Items/M4");
             Play.Do("click UIMain/WindowShop(Clone)/Set");
             Assert.NotNull(Host.Find("Battle/Hangar/Model/M4(Clone)").GetComponent<ModelWeapon>());
+            // The hero wears the helmet set in the shop: its item point takes the helmet's mesh on the hero's own bones.
+            Play.Do("click UIMain/WindowShop(Clone)/Helmet");
+            Play.Do("click UIMain/WindowShop(Clone)/Items/Helmet");
+            Play.Do("click UIMain/WindowShop(Clone)/Set");
+            GameObject soldier = Host.Find("Battle/Hangar/Soldier");
+            var helmet = soldier.transform.Find("Helmet").GetComponent<SkinnedMeshRenderer>();
+            Assert.Equal(("Helmet", soldier.transform.Find("Head")), (helmet.sharedMesh.name, helmet.bones.Single()));
             IWeaponEntity pistol = StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1);
             var point = new GameObject("FirstPersonPoint").AddComponent<ModelPoint>();
             var mounted = (Model)point.InstantiateModel(pistol);
             Assert.Equal((point.transform, "LocalPlayer"), (mounted.transform.parent, LayerMask.LayerToName(mounted.gameObject.layer)));
             // The hero's materials are those of its body: shadow meshes and particles are left out.
-            GameObject soldier = Host.Find("Battle/Hangar/Soldier");
             new GameObject("Shadow").AddComponent<MeshRenderer>().transform.SetParent(soldier.transform);
             new GameObject("Sparks").AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>().transform.SetParent(soldier.transform);
-            Assert.Equal(new[] { "Body", "Team" }, soldier.GetComponent<MaterialsContainer>().Renderers.Select(renderer => renderer.name));
+            Assert.Equal(new[] { "Body", "Team", "Helmet" }, soldier.GetComponent<MaterialsContainer>().Renderers.Select(renderer => renderer.name));
         }
 
         [Fact]

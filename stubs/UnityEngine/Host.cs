@@ -357,6 +357,7 @@ namespace UnityEngine
                 case Image i: return "Image(" + (i.sprite != null ? i.sprite.name : "no sprite") + (i.fillAmount < 1f ? ", fill " + F(i.fillAmount) : "") + (i.color.a < 1f ? ", alpha " + F(i.color.a) : "") + ")";
                 case ParticleSystem p: return p.isPlaying ? "ParticleSystem(playing)" : "ParticleSystem(stopped)";
                 case LineRenderer l: return "LineRenderer(" + l.positionCount + " points" + (l.enabled ? "" : ", disabled") + ")";
+                case SkinnedMeshRenderer r when r.sharedMesh != null: return "SkinnedMeshRenderer(mesh " + r.sharedMesh.name + ")";
                 case Renderer r when r.sharedMaterial != null && r.sharedMaterial.mainTexture != null: return r.GetType().Name + "(" + r.sharedMaterial.mainTexture.name + ")";
                 case AudioSource a: return "AudioSource(" + (a.clip != null ? a.clip.name : "no clip") + (a.isPlaying ? ", playing" : "") + ", volume " + F(a.volume) + ")";
                 default: return GUI.s_Drawn.TryGetValue(c, out List<string> drawn) ? "GUI(" + string.Join(", ", drawn.ConvertAll(Quote)) + ")" : null;
