@@ -40,14 +40,14 @@ namespace CyreLor
         {
             get
             {
-                // Team comes from sync; the setter discards the value and tells the unit's
-                // customizer that team.
+                // Team comes from sync; the setter only passes the value on to the unit's
+                // customizer.
                 return Sync.Team;
             }
             set
             {
                 this.AddSubscriberFromChildren<ICustomizer>(this);
-                Event(Message.SetTeam, TeamID);
+                Event(Message.SetTeam, value);
             }
         }
 

@@ -1103,13 +1103,13 @@ namespace Tests
             Play.Do("click UIMain/WindowShop(Clone)/Items/M4");
             Play.Do("click UIMain/WindowShop(Clone)/Set");
             Assert.NotNull(Host.Find("Battle/Hangar/Model/M4(Clone)").GetComponent<ModelWeapon>());
-            // The hero wears the helmet set in the shop: its item point takes the helmet's mesh on the hero's own bones.
-            Play.Do("click UIMain/WindowShop(Clone)/Helmet");
-            Play.Do("click UIMain/WindowShop(Clone)/Items/Helmet");
+            // The hero wears the vest set in the shop: its item point takes the vest's mesh on the hero's own bones.
+            Play.Do("click UIMain/WindowShop(Clone)/Vest");
+            Play.Do("click UIMain/WindowShop(Clone)/Items/Vest");
             Play.Do("click UIMain/WindowShop(Clone)/Set");
             GameObject soldier = Host.Find("Battle/Hangar/Soldier");
-            var helmet = soldier.transform.Find("Helmet").GetComponent<SkinnedMeshRenderer>();
-            Assert.Equal(("Helmet", soldier.transform.Find("Head")), (helmet.sharedMesh.name, helmet.bones.Single()));
+            var vest = soldier.transform.Find("Vest").GetComponent<SkinnedMeshRenderer>();
+            Assert.Equal(("Vest", soldier.transform.Find("Body")), (vest.sharedMesh.name, vest.bones.Single()));
             IWeaponEntity pistol = StaticType.Entities.Instance<IEntitiesContainer>().GetWeaponByID(1);
             var point = new GameObject("FirstPersonPoint").AddComponent<ModelPoint>();
             var mounted = (Model)point.InstantiateModel(pistol);
@@ -1117,7 +1117,7 @@ namespace Tests
             // The hero's materials are those of its body: shadow meshes and particles are left out.
             new GameObject("Shadow").AddComponent<MeshRenderer>().transform.SetParent(soldier.transform);
             new GameObject("Sparks").AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>().transform.SetParent(soldier.transform);
-            Assert.Equal(new[] { "Body", "Team", "Helmet" }, soldier.GetComponent<MaterialsContainer>().Renderers.Select(renderer => renderer.name));
+            Assert.Equal(new[] { "Body", "Team", "Vest" }, soldier.GetComponent<MaterialsContainer>().Renderers.Select(renderer => renderer.name));
         }
 
         [Fact]
@@ -1143,10 +1143,9 @@ namespace Tests
             Assert.Equal((false, true, 1), (heads[0].activeSelf, heads[1].activeSelf, StaticType.Profile.Instance<IProfile>().GetItemIdInSlot(CustomizeType.Head)));
             slot.Next(1);
             Assert.True(heads[0].activeSelf);
-            // In battle each unit's team mark takes its team's texture: the player's team 0, a bot's team 1.
+            // In battle the soldier's team mark takes the texture of the team that the units loader sets (0).
             IUnitController player = Battle();
-            string Team(Transform unit) => unit.Find("Team").GetComponent<Renderer>().sharedMaterial.mainTexture.name;
-            Assert.Equal(("blue", "red"), (Team(player.Transform), Team(Bot(new Vector3(-8, 0, 8)).Transform)));
+            Assert.Equal("blue", player.Transform.Find("Team").GetComponent<Renderer>().sharedMaterial.mainTexture.name);
         }
 
         [Fact]

@@ -114,7 +114,7 @@ namespace Tests
             SignIn();
             object[] inited = heard.Parameters[heard.Heard.IndexOf(Message.EntitiesInited)];
             Assert.Equal(2, inited.Get<List<IUnitEntity>>(0).Count);
-            Assert.Equal(new[] { 2, 1, -1, 3, 4 }, inited.Get<List<IShopEntity>>(0).Select(entity => entity.ID));
+            Assert.Equal(new[] { 2, 1, -1, 3, 4, 7 }, inited.Get<List<IShopEntity>>(0).Select(entity => entity.ID));
             Assert.Equal("iSoldier", heard.Parameters[heard.Heard.IndexOf(Message.EntityUpdated)].Get<IUnitEntity>(0).Name);
             Send(Message.WeaponChase, 2, 1);
             object[] chase = heard.Parameters.Last(parameters => parameters.Get<IWeaponEntity>(0) != null);
@@ -200,7 +200,7 @@ namespace Tests
         public void ShopWindow()
         {
             Listener heard = OpenShop();
-            Assert.Equal(5, heard.Parameters[heard.Heard.IndexOf(Message.ShopInited)].Get<List<IItemShop>>(0).Count);
+            Assert.Equal(6, heard.Parameters[heard.Heard.IndexOf(Message.ShopInited)].Get<List<IItemShop>>(0).Count);
             string[] buttons = { "Buy", "Sell", "Set", "Unlock" };
             Assert.Equal(("iAK47", 0.3f, 0.4f), (Text("WindowShop(Clone)/Title"), Get<Image>("WindowShop(Clone)/Damage").fillAmount, Get<Image>("WindowShop(Clone)/Scatter").fillAmount));
             Assert.NotNull(Host.Find("UIMain/WindowShop(Clone)/Model/AK47(Clone)"));
