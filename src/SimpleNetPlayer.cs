@@ -40,12 +40,14 @@ namespace CyreLor
         {
             get
             {
-                // Team comes from sync; the setter discards the value.
+                // Team comes from sync; the setter only passes the value on to the unit's
+                // customizer.
                 return Sync.Team;
             }
             set
             {
-
+                this.AddSubscriberFromChildren<ICustomizer>(this);
+                Event(Message.SetTeam, value);
             }
         }
 
