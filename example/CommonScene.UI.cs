@@ -19,7 +19,7 @@ namespace Example
     /// - Resources/UI/Items/ItemType/&lt;UIItemType&gt;.prefab.json: the items ItemsFactory builds;
     ///   game helpers add their own there, by distinct file names.
     /// The canvas root is the object "UIMain"; the services of this part are on "Services", the
-    /// music on "Music".
+    /// music on "Music", which outlives a level load so that the battle page's track plays.
     /// </summary>
     public static partial class CommonScene
     {
@@ -54,7 +54,7 @@ namespace Example
         // Sound ids name the clips that the Sounds service hands out.
         private const string Music = @"{""name"": ""Music"", ""components"": [{""type"": ""MusicControllerSetPage"", ""fields"": {
             ""settings"": [{""placement"": ""menu"", ""sounds"": [1], ""source"": ""Menu""}, {""placement"": ""battle"", ""sounds"": [2, 3], ""source"": ""Battle""}],
-            ""settingsPages"": [{""page"": ""Base"", ""music"": ""menu""}, {""page"": ""Battle"", ""music"": ""battle""}]}}],
+            ""settingsPages"": [{""page"": ""Base"", ""music"": ""menu""}, {""page"": ""Battle"", ""music"": ""battle""}]}}, {""type"": ""DontDestroyScript""}],
             ""children"": [{""name"": ""Menu"", ""components"": [{""type"": ""AudioSource""}]}, {""name"": ""Battle"", ""components"": [{""type"": ""AudioSource""}]}]}";
 
         private const string MusicBase = @"{""name"": ""Music"", ""components"": [{""type"": ""MusicControllerBase"", ""fields"": {

@@ -40,7 +40,12 @@ namespace CyreLor
 
         void Start()
         {
+            ExtensionsBase.AddSubscriber(StaticType.UI, this);
+        }
 
+        private void OnDestroy()
+        {
+            ExtensionsBase.RemoveSubscriber(StaticType.UI, this);
         }
     }
 }

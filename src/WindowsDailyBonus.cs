@@ -109,8 +109,8 @@ namespace CyreLor
 		{
 			// Money is paid out one event per unit over time; an amount of 300 takes about 3
 			// seconds at 0.01 s per step. The amount is the one the days show, before the
-			// counter moves on.
-			StartCoroutine(CoinsGiver(dataDaily.GetAmount(Payer)));
+			// counter moves on. The coroutine service runs it, so closing the window doesn't stop it.
+			StaticType.Coroutines.Instance<ICoroutines>().StartStaticCoroutine(this, CoinsGiver(dataDaily.GetAmount(Payer)));
 			dataDaily.Get();
 
 			// Index 6 is the seventh day, which pays the roulette prize and opens the

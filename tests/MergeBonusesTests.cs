@@ -349,10 +349,13 @@ namespace Tests
         {
             Listener listener = Hero(1, 4);
             Assert.Equal((Page.DailyBonus, 4L), (Page, ReferenceType.Longs.GetData<DataLong>("longs.daily.bonus").Value));
+            // The second reward, 200 coins, outlasts the window, which closes after two seconds.
+            ReferenceType.Longs.GetData<DataLong>("longs.daily.counter").Set(1);
             Click(Daily + "Collect", 2.5f);
             Assert.Equal((5L, 1L, Today, Page.Base), (ReferenceType.Longs.GetData<DataLong>("longs.daily.bonus").Value,
                 ReferenceType.Longs.GetData<DataLong>("longs.daily").Value, ReferenceType.Longs.GetData<DataLong>("longs.daily.days").Value, Page));
-            Assert.Equal((100, 400.0), (listener.Heard.Count(h => h[0] is Message.AddMoney), Res("resources.gold").Value));
+            Play.Do("wait 3");
+            Assert.Equal((200, 500.0), (listener.Heard.Count(h => h[0] is Message.AddMoney), Res("resources.gold").Value));
             StaticType.UI.Reaction(Message.RequestPage, Page.DailyBonus);
             Play.Do("wait 0.1");
             Assert.False(Find(Daily + "Collect").GetComponent<UnityEngine.UI.Button>().interactable);

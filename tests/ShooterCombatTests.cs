@@ -1264,10 +1264,12 @@ namespace Tests
             var lens = scope.AddComponent<MeshRenderer>();
             lens.material = Resources.Load<Material>("Materials/Scope");
             Prefabs.Set(scope.AddComponent<AlphaTweener>(), "renderers", new Renderer[] { lens });
-            scope.GetComponent<AlphaTweener>().Reaction(Message.Zoom, true);
-            Assert.Equal(0.1f, lens.material.color.a);
-            scope.GetComponent<AlphaTweener>().Reaction(Message.Zoom, false);
+            Host.Frame();
+            // Fire2 toggles the camera's zoom, which it sends through the UI: off, then on again.
+            camera.Reaction(Message.Button, ButtonKey.Fire2, ButtonMode.Down);
             Assert.Equal(1, lens.material.color.a);
+            camera.Reaction(Message.Button, ButtonKey.Fire2, ButtonMode.Down);
+            Assert.Equal(0.1f, lens.material.color.a);
         }
 
         private class Highlight : MonoBehaviour, IHighlightable

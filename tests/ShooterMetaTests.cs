@@ -358,6 +358,16 @@ namespace Tests
             Assert.Equal("2,-1,4", Slots());
         }
 
+        [Fact]
+        public void BattleMusicAfterTheMapLoads()
+        {
+            Start();
+            Click("PanelMain(Clone)/ToBattle");
+            Play.Do("wait 3");
+            AudioSource menu = Host.Find("Music/Menu").GetComponent<AudioSource>(), battle = Host.Find("Music/Battle").GetComponent<AudioSource>();
+            Assert.Equal((0f, true, 1f), (menu.volume, battle.isPlaying, battle.volume));
+        }
+
         /// <summary>The player gone to battle from the base page.</summary>
         private static IUnitController Battle()
         {
@@ -743,7 +753,7 @@ namespace Tests
             Assert.False(Active("PanelWaiting(Clone)"));
             Click("PanelMain(Clone)/Mode");
             ItemMap map = Host.Find("UIMain/WindowMode(Clone)/Maps").GetComponentInChildren<ItemMap>();
-            Assert.Equal("LABEL_CODENAME: iMain\nLABEL_LOCATION: iMoscow\nLABEL_RANK: 1", map.transform.Find("Title").GetComponent<Text>().text);
+            Assert.Equal(("LABEL_CODENAME: iMain\nLABEL_LOCATION: iMoscow\nLABEL_RANK: 1", "main"), (map.transform.Find("Title").GetComponent<Text>().text, map.transform.Find("Image").GetComponent<Image>().sprite.name));
             Play.Do("click UIMain/WindowMode(Clone)/Maps/" + map.name);
             Assert.False(Host.Find("Battle").GetComponent<CyreLor.Scenes>().Maps[0].IsAvailable);
             Play.Do("click UIMain/WindowMode(Clone)/Maps/" + map.name);
