@@ -92,6 +92,7 @@ namespace CyreLor
         {
             if(interstitialAd == null)
             {
+                HandleShowResult(false);
                 return;
             }
 
@@ -114,6 +115,7 @@ namespace CyreLor
         {
             if(rewardBasedVideo == null)
             {
+                HandleShowResult(false);
                 return;
             }
             if (rewardBasedVideo.IsLoaded())
