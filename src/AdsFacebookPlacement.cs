@@ -16,6 +16,8 @@ namespace CyreLor
 
 		private InterstitialAd interstitialAd;
 
+		private bool rewardCompleted;
+
 		[SerializeField]
 		private string placementId;
 
@@ -50,8 +52,8 @@ namespace CyreLor
 		public bool Ready { get; set; }
 
 		/// <summary>
-		/// Nothing is created in the editor, so a later Show returns early there and reports no
-		/// result.
+		/// Nothing is created in the editor, so a later Show returns early there and reports
+		/// failure.
 		/// </summary>
 		public void Load(GameObject gameObject)
 		{
@@ -78,11 +80,14 @@ namespace CyreLor
 						{
 							HandleShowResult(false);
 						};
-						// Closing a rewarded video reports false. A true result comes only from
-						// OnVideoComplete.
+						// Closing a rewarded video reports false unless it was completed. A true
+						// result comes only from OnVideoComplete.
 						rewardedVideo.RewardedVideoAdDidClose = delegate
 						{
-							HandleShowResult(false);
+							if (!rewardCompleted)
+							{
+								HandleShowResult(false);
+							}
 						};
 						rewardedVideo.RewardedVideoAdDidLoad = delegate
 						{
@@ -133,13 +138,18 @@ namespace CyreLor
 		{
 			if (interstitialAd == null)
 			{
+				HandleShowResult(false);
 				return;
 			}
-			// If the ad is not ready, nothing is shown and no result is reported. A new load
+			// If the ad is not ready, nothing is shown and failure is reported. A new load
 			// starts either way, and Ready stays false until the load callback sets it.
 			if (Ready)
 			{
 				interstitialAd.Show();
+			}
+			else
+			{
+				HandleShowResult(false);
 			}
 			interstitialAd.LoadAd();
 			Ready = false;
@@ -149,6 +159,7 @@ namespace CyreLor
 		{
 			if (rewardedVideo == null)
 			{
+				HandleShowResult(false);
 				return;
 			}
 			if (Ready)
@@ -156,7 +167,12 @@ namespace CyreLor
 				// The complete handler is attached only for this show and is detached again in
 				// OnVideoComplete.
 				rewardedVideo.RewardedVideoAdComplete = OnVideoComplete;
+				rewardCompleted = false;
 				rewardedVideo.Show();
+			}
+			else
+			{
+				HandleShowResult(false);
 			}
 			rewardedVideo.LoadAd();
 			Ready = false;
@@ -168,6 +184,7 @@ namespace CyreLor
 			{
 				rewardedVideo.RewardedVideoAdComplete = null;
 			}
+			rewardCompleted = true;
 			HandleShowResult(true);
 		}
 
