@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace CyreLor
@@ -58,6 +59,13 @@ namespace CyreLor
 
     public void Hit()
     {
+      this.animatorSystemBase.StartCoroutine(this.HitRoutine());
+    }
+
+    private IEnumerator HitRoutine()
+    {
+      this.animator.SetBool("IsHit1", true);
+      yield return new WaitForSeconds(0.2f);
       this.animator.SetBool("IsHit1", false);
     }
 
