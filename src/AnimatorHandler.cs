@@ -284,12 +284,16 @@ namespace CyreLor
             jump = true;
             float startY = transform.position.y;
 
-            // If the body is blocked and never rises jumpHeight, this loop does not end and
-            // jumpRoutine stays set.
+            // If the body is blocked and stops rising before jumpHeight, this loop ends early.
             while (transform.position.y - startY < jumpHeight)
             {
+                float lastY = rigidbody.position.y;
                 rigidbody.AddForce(Vector3.up * jumpForce, jumpMode);
                 yield return new WaitForFixedUpdate();
+                if (rigidbody.position.y <= lastY)
+                {
+                    break;
+                }
             }
 
             Event(Message.AnimationRequest, AnimationType.Jump, 1);

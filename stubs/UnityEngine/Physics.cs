@@ -305,6 +305,7 @@ namespace UnityEngine
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
+        public Vector3 position { get => transform.position; set => transform.position = value; }
         public float mass { get => m_Mass; set => m_Mass = Math.Max(1E-07f, value); }
         public float drag { get => m_Drag; set => m_Drag = value; }
         public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = value; }
