@@ -82,7 +82,7 @@ public class AnimatorSystem : MonoBehaviour, ISubscriber
             // A zero direction is kept as zero so that no inverse transform is needed.
             Vector3 relativeMoveVector = direction == Vector3.zero ? Vector3.zero : root.InverseTransformDirection(direction);
 
-            float moveAngle = root.forward.AngleSigned(relativeMoveVector, Vector3.up);
+            float moveAngle = Vector3.forward.AngleSigned(relativeMoveVector, Vector3.up);
             animator.SetFloat("Speed", speed);
             animator.SetFloat("Angle", moveAngle);
         }
@@ -109,7 +109,7 @@ public class AnimatorSystem : MonoBehaviour, ISubscriber
             // keeps its last value.
             if (Mathf.Abs(rotationAngle) < 85)
             {
-                animator.SetFloat("VerAimAngle", root.forward.AngleSigned(point - root.position, -Vector3.right));
+                animator.SetFloat("VerAimAngle", root.forward.AngleSigned(point - root.position, -root.right));
             }
         }
 
