@@ -29,10 +29,10 @@ namespace CyreLor
 
             set
             {
-                // Changing the logic type rebuilds the logic object, and the new one is not
-                // initialised again.
+                // Changing the logic type rebuilds the logic object and initialises the new one.
                 logicType = value;
                 Init();
+                animatorLogic.Init(this, Animator, Root, angularSpd, PController, animation);
             }
         }
 
