@@ -34,12 +34,9 @@ namespace CyreLor
 
     public void Grenade(int state) { }
 
-    /// <summary>
-    /// The weapon argument is ignored; the class is always set to 1.
-    /// </summary>
     public void SetWeapon(int weapon)
     {
-      this.animator.SetInteger("WeaponClass", 1);
+      this.animator.SetInteger("WeaponClass", weapon);
     }
 
     public void Crouch(bool value)

@@ -49,7 +49,7 @@ namespace CyreLor
 
     public void SetWeapon(int weapon)
     {
-      this.animator.SetInteger("WeaponClass", 1);
+      this.animator.SetInteger("WeaponClass", weapon);
     }
 
     public void Crouch(bool value)
