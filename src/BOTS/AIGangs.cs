@@ -69,6 +69,7 @@ namespace CyreLor.BOTS
                 if (sended == null && enemy)
                 {
                     enemy = false;
+                    Array.Clear(colliders, 0, colliders.Length);
                     sended = GetNeutral();
                 }
                 findEnemy = !enemy;
