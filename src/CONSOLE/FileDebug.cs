@@ -18,9 +18,8 @@ namespace CyreLor.CONSOLE
 
         public FileDebug(string path)
         {
-            // OpenOrCreate does not truncate, so writes start at offset 0 and overwrite an older,
-            // longer file in place.
-            stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            // Create truncates an existing file, so each session starts from an empty log.
+            stream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
             writer = new StreamWriter(stream);
         }
 
