@@ -904,7 +904,6 @@ namespace Tests
             Play.Do("wait 8");
             Assert.True(Active("WindowDeathHero(Clone)"));
             Open(Page.Respawn);
-            Play.Do("click UIMain/WindowDeathContinue(Clone)/Ads");
             // Heard first: the order logic after it has no scene manager to pass ToBattle to.
             var ui = new Listener();
             StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, ui);

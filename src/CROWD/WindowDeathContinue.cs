@@ -52,9 +52,8 @@ namespace CyreLor.CROWD
 
         private void OnTweenADSButton()
         {
-            // The real ad handler is only attached after the first click, so the ad starts from
-            // the second click on.
-            showADSButton.onClick.AddListener(OnADSClick);
+            // Each click starts the ad payment once.
+            OnADSClick();
         }
 
         private void OnPayed(bool state)
