@@ -614,8 +614,6 @@ namespace Tests
             Open(Page.Base);
             Play.Do("key Escape");
             Play.Do("click UIMain/WindowExitFlappyHero(Clone)/Exit");
-            Assert.False(Quit());
-            Play.Do("click UIMain/WindowExitFlappyHero(Clone)/Exit");
             Assert.True(Quit());
         }
 

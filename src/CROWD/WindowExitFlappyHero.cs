@@ -17,7 +17,7 @@ namespace CyreLor.CROWD
 
         private void OnTweenExitButton()
         {
-            applyExit.onClick.AddListener(OnExitClick);
+            OnExitClick();
         }
 
         private void OnExitClick()
