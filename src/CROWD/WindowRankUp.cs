@@ -34,8 +34,6 @@ namespace CyreLor.CROWD
         private void UpdateData()
         {
             Sprite sprite = null;
-            // The sprite is loaded once and reused below. It stays null when rankIcon is not
-            // assigned.
             if (rankIcon)
             {
                 sprite = ResourcesLoader.Load<Sprite>(rank.Icon);
@@ -49,9 +47,10 @@ namespace CyreLor.CROWD
             // unchanged.
             if (rewardIcon && rank.Rewards.Items.Count > 0)
             {
+                sprite = ResourcesLoader.Load<Sprite>(((IPrice)rank.Rewards.Items[0]).Icon);
                 if (sprite != null)
                 {
-                    rankIcon.sprite = sprite;
+                    rewardIcon.sprite = sprite;
                 }
                 if (rewardAmountText)
                 {
