@@ -27,10 +27,9 @@ namespace CyreLor.CROWD
         Coroutine wait;
 
         /// <summary>
-        /// Only subscribes OnRewardOk to the button, so the reward closes on the click after the
-        /// one that ran this.
+        /// Runs OnRewardOk, so the reward closes on the click that ran this.
         /// </summary>
-        void OnTweenOkButton() { okButton.onClick.AddListener(OnRewardOk); }
+        void OnTweenOkButton() { OnRewardOk(); }
         void OnRewardOk()
         {
             Close();
