@@ -151,13 +151,14 @@ namespace CyreLor
 				Debug.LogErrorFormat (this, "{0} - Skins count is 0!", name);
 				return;
 			}
+			currentSkin = index;
 			for (int i = 0; i < Materials.Count; i++){
 				Materials[i].mainTexture = skins[index];
 			}
 			Debug.Log ("SkinSet");
 			((ISubscriber)ExtensionsBase.Instance(StaticType.UI)).Reaction(Message.SkinSet, new object [] {skins[index]});
-			// Every skin change, including random ones, is written to the saved skin index.
-			ExtensionMethods.Set(SaveKey.Skin, index);
+			// Only the local player's skin changes are written to the saved skin index.
+			if (isMine) ExtensionMethods.Set(SaveKey.Skin, index);
 		}
 	}
 }

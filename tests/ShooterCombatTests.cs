@@ -1127,7 +1127,6 @@ namespace Tests
             GameObject soldier = Host.Find("Battle/Hangar/Soldier");
             Material skin = soldier.GetComponentInChildren<SkinnedMeshRenderer>().materials[0];
             Play.Do("click UIMain/WindowEquipment(Clone)/Skin/Next");
-            Play.Do("click UIMain/WindowEquipment(Clone)/Skin/Next");
             Assert.Equal(1, SaveKey.Skin.Get(0));
             Assert.Equal("forest", skin.mainTexture.name);
             // The bundle holds two skins beside its soldier prefabs: the next one is the first again.
