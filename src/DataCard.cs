@@ -20,6 +20,9 @@ namespace CyreLor
 
         public DataCard(Dictionary<string, object> data) : base(data)
         {
+            // A saved card whose reference is gone still loads (Serialize drops it later).
+            ReferenceCard card = this.Reference as ReferenceCard;
+            this.color = card != null && card.Suit < 2;
         }
 
         public override void Deserealize(Dictionary<string, object> data)
