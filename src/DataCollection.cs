@@ -207,7 +207,7 @@ namespace CyreLor
         }
 
         /// <summary>
-        /// Removes only the last item from the list. Both dictionaries still hold it.
+        /// Removes only the last item from the list and from both dictionaries.
         /// </summary>
         public void Remove()
         {
@@ -219,6 +219,14 @@ namespace CyreLor
             Data data = Items[Items.Count - 1];
 
             Items.Remove(data);
+            Data indexed;
+            if (Dictionary.TryGetValue(data.ReferenceId, out indexed) && indexed == data)
+            {
+                Dictionary.Remove(data.ReferenceId);
+            }
+            DictionaryId.Remove(data.Id);
+            data.OnChangedItem -= Send;
+            Send();
         }
 
         public bool Contains(string key)
