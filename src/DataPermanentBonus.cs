@@ -19,8 +19,8 @@ namespace CyreLor {
 		}
 
 		public bool Buy(IPayer payer) {
-			// At the top grade NextGrade is null, so this throws instead of returning false.
-			if (!NextGrade.Price.Pay(payer)) {
+			// At the top grade NextGrade is null, so there is nothing to buy and this returns false.
+			if (NextGrade == null || !NextGrade.Price.Pay(payer)) {
 				return false;
 			}
 
