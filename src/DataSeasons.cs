@@ -80,15 +80,15 @@ namespace CyreLor
             return null;
         }
         /// <summary>
-        /// Ignores unknown ids and seasons not bought. Other seasons are not cleared, so two can
-        /// end up current.
+        /// Ignores unknown ids and seasons not bought. Other seasons are cleared, so only one
+        /// ends up current.
         /// </summary>
         public void TrySetCurrent(int galleryId)
         {
             DataSeason unit = GetById(galleryId);
             if (unit != null && unit.Bought)
             {
-                unit.SetCurrent(true);
+                Current = unit;
             }
         }
     }

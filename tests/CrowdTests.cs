@@ -947,7 +947,7 @@ namespace Tests
             ReferenceType.Purchases.GetData<DataPurchase>("hero.seasons.winter").Final(Payer, "t1");
             Assert.True(winter.Available(Payer));
             seasons.TrySetCurrent(1);
-            Assert.True(winter.Current && summer.Current);
+            Assert.True(winter.Current && !summer.Current);
             seasons.Current = winter;
             Assert.Same(winter, seasons.Current);
             Assert.False(summer.Current);
