@@ -42,9 +42,9 @@ namespace CyreLor
 
         public bool Upgrade(IPayer payer)
         {
-            // Refused only when Level is already past the last index. At exactly the last index
-            // Level can still rise by one, and CurrentGrade stays clamped.
-            if (Level > Reference.Grades.Items.Count - 1)
+            // Refused once Level reaches the last index. Past it CurrentGrade stays clamped,
+            // so a further rise would not change the grade.
+            if (Level >= Reference.Grades.Items.Count - 1)
             {
                 return false;
             }
