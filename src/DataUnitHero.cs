@@ -31,6 +31,7 @@ namespace CyreLor
         }
         public override bool Reward(IPrice price, IPayer payer)
         {
+            bought = true;
             Send();
             return base.Reward(price, payer);
         }

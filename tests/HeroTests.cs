@@ -243,7 +243,7 @@ namespace Tests
             var inScene = new List<DataUnitHero> { Unit("units.hero"), Unit("units.knight"), Unit("units.ninja") };
             Assert.Same(Unit("units.ironman"), Units.GetRandom(inScene));
             Unit("units.ninja").Reward(null, null);
-            Assert.False(Unit("units.ninja").Bought);
+            Assert.True(Unit("units.ninja").Bought);
         }
 
         [Fact]
