@@ -19,10 +19,9 @@ namespace CyreLor
         private float distanceSqr;
 
         /// <summary>
-        /// Square root of the summed squared steps, not the sum of step lengths: two steps of 3
-        /// give √18 ≈ 4.24, not 6.
+        /// Sum of step lengths: two steps of 3 give 6.
         /// </summary>
-        private float Distance => Mathf.Sqrt(distanceSqr);
+        private float Distance => distanceSqr;
 
         /// <summary>
         /// Hides Component.transform with a field set in Start.
@@ -73,7 +72,7 @@ namespace CyreLor
             Vector3 delta = position - lastPosition;
             lastPosition = position;
 
-            distanceSqr += delta.sqrMagnitude;
+            distanceSqr += delta.magnitude;
         }
 
         private IEnumerator Send(float t)

@@ -507,7 +507,7 @@ namespace Tests
             Dictionary<StatisticParameter, float> result = heard.Parameters.Last().Get<List<StatisticItem>>(0).ToDictionary(item => item.Parameter, item => item.Value);
             Assert.Equal((75f, 1f, 1f), (result[StatisticParameter.Accuracy], result[StatisticParameter.Battles], result[StatisticParameter.Victories]));
             Assert.InRange(result[StatisticParameter.Time], 1.9f, 2.2f);
-            Assert.InRange(result[StatisticParameter.Distance], 0.5f, 1f);
+            Assert.InRange(result[StatisticParameter.Distance], 8f, 9f);
             statistics.Reaction(Message.GamePhase, (int)GamePhase.WaitingForStart);
             statistics.Reaction(Message.Result, false, BattleResult.Defeat, ResultContext.CalculatedResult);
             Assert.Empty(heard.Parameters.Last().Get<List<StatisticItem>>(0));
