@@ -19,6 +19,7 @@ namespace CyreLor.Duel
         [SerializeField] private Vector3 startPosition = new Vector3();
 
         private Transform transform;
+        private Coroutine fallRoutine;
 
         public string Description 
         { 
@@ -63,13 +64,15 @@ namespace CyreLor.Duel
         private void Restore()
         {
             // Without an animator, this resets to the position captured in Start.
+            if (fallRoutine != null) { StopCoroutine(fallRoutine); fallRoutine = null; }
             if (animator == null) transform.position = startPosition;
             else animator.SetInteger("State", 0);
         }
 
         public void Fall ()
         {
-            StartCoroutine(FallRoutine());
+            if (fallRoutine != null) return;
+            fallRoutine = StartCoroutine(FallRoutine());
         }
 
         private void OnDestroy()
