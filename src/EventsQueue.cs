@@ -45,18 +45,30 @@ namespace CyreLor
 		private IEnumerator Send()
 		{
 			yield return null;
-			Next();
-			sendRoutine = null;
+			try
+			{
+				Next();
+			}
+			finally
+			{
+				sendRoutine = null;
+			}
 		}
 
 		private void Next()
 		{
 			if (queue == null) return;
 			if (queue.Count == 0) return;
-			queue[0].Send();
-			// Removed only after Send returns, so events queued by a handler go behind the
-			// remaining ones.
-			queue.RemoveAt(0);
+			try
+			{
+				queue[0].Send();
+			}
+			finally
+			{
+				// Removed only after Send returns, so events queued by a handler go behind the
+				// remaining ones.
+				queue.RemoveAt(0);
+			}
 		}
 
 		private Coroutine sendRoutine;
