@@ -12,13 +12,13 @@ namespace CyreLor
         public static double lastTime;
 
         /// <summary>
-        /// Epoch seconds are cached per frame. Time.time does not change within a frame, so
+        /// Epoch seconds are cached per frame. Time.unscaledTime does not change within a frame, so
         /// repeated calls share one value.
         /// </summary>
         public static double CurrentTime()
         {
-            float fix = Time.time;
-            if (lastTimeGet == fix)
+            float fix = Time.unscaledTime;
+            if (lastTimeGet == fix && lastTime != 0)
             {
                 return lastTime;
             }
@@ -218,7 +218,7 @@ namespace CyreLor
                 }
                 catch
                 {
-                    Debug.LogErrorFormat("Can't convert '{0}' to format '{1}', it '{2}'", key, typeof(T), value.GetType());
+                    Debug.LogErrorFormat("Can't convert '{0}' to format '{1}', it '{2}'", key, typeof(T), value == null ? null : value.GetType());
                     return castedValue;
                 }
             }
