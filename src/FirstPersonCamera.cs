@@ -255,6 +255,15 @@ namespace CyreLor
             // once here, so that child must exist.
             handsPos = handsCamera.transform.GetChild(1).localPosition;
             autoAimer.Init(rotationObject, this.Transform);
+            started = true;
+        }
+        private bool started;
+        private void OnEnable()
+        {
+            if (started)
+            {
+                StaticType.Input.AddSubscriber(this);
+            }
         }
         private void OnDisable()
         {
