@@ -260,6 +260,7 @@ namespace CyreLor
 
                 if (rect.Contains(current) == false)
                 {
+                    oldMousePosition = current;
                     return;
                 }
 
