@@ -134,14 +134,15 @@ namespace CyreLor
                         switch (parameters.Get<ButtonMode>())
                         {
                             case ButtonMode.Pressed:
-                                // Tab opens the result view only during battle, but releasing Tab
-                                // always closes it and relocks the cursor, whatever the page.
+                                // Tab opens the result view only during battle; releasing Tab
+                                // always closes it, and relocks the cursor only on the battle page.
                                 if (CurrentPage == Page.Battle)
                                     Event(Message.Result, true, ResultContext.TabPressed);
                                 break;
                             case ButtonMode.Up:
                                 Event(Message.Result, false, ResultContext.TabPressed);
-                                Event(Message.LockCursor, true);
+                                if (CurrentPage == Page.Battle)
+                                    Event(Message.LockCursor, true);
                                 break;
                         }
                     }
