@@ -55,7 +55,9 @@ namespace CyreLor
 
         public void UnRegister(HitPointsSystem hpSystem)
         {
-            dictionary.Remove(hpSystem.ViewID);
+            HitPointsSystem current = null;
+            if (dictionary.TryGetValue(hpSystem.ViewID, out current) && ReferenceEquals(current, hpSystem))
+                dictionary.Remove(hpSystem.ViewID);
         }
 
         /// <summary>
