@@ -19,7 +19,7 @@ namespace CyreLor
         {
             get
             {
-                if (materials == null)
+                if (materials == null || materials.Count == 0)
                 {
                     InitRenderers();
 
