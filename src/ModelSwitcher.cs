@@ -138,9 +138,9 @@ namespace CyreLor
 
 	    protected virtual Model InstantiateModel(IWeaponEntity entity)
 	    {
-		    // Resources path "<modelsPath>/<Slot>/<PrefabBase>"; the default already ends in a
-		    // slash, giving "Models/Units//Slot/Base".
-		    string path = string.Format("{0}/{1}/{2}", modelsPath, entity.Slot, entity.PrefabBase);
+		    // Resources path "<modelsPath>/<Slot>/<PrefabBase>"; a trailing slash on modelsPath is
+		    // trimmed, giving "Models/Units/Slot/Base".
+		    string path = string.Format("{0}/{1}/{2}", modelsPath.TrimEnd('/'), entity.Slot, entity.PrefabBase);
 		    Model model = Resources.Load<Model>(path);
 
 		    if (model == null)
