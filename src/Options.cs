@@ -307,14 +307,21 @@ namespace CyreLor
         {
             try
             {
-                // Quality, Resolution and FullScreen must all be in the dictionary; if one is
-                // missing the exception is swallowed, leaving any earlier change in place.
-                QualitySettings.SetQualityLevel((int)options[OptionType.Quality].Value.current);
-                Screen.SetResolution(((Resolution)options[OptionType.Resolution].GetValue()).width, ((Resolution)options[OptionType.Resolution].GetValue()).height, (float)options[OptionType.FullScreen].GetValue() == 0 ? false : true);
+                // Quality, Resolution and FullScreen missing from the dictionary are taken from the
+                // stored options; if one is missing there too the exception is swallowed, leaving
+                // any earlier change in place.
+                QualitySettings.SetQualityLevel((int)GetVideoEntity(options, OptionType.Quality).Value.current);
+                Screen.SetResolution(((Resolution)GetVideoEntity(options, OptionType.Resolution).GetValue()).width, ((Resolution)GetVideoEntity(options, OptionType.Resolution).GetValue()).height, (float)GetVideoEntity(options, OptionType.FullScreen).GetValue() == 0 ? false : true);
             }
             catch (System.Collections.Generic.KeyNotFoundException)
             {
             }
+        }
+
+        private IOptionEntity GetVideoEntity(Dictionary<OptionType, IOptionEntity> entities, OptionType type)
+        {
+            IOptionEntity entity;
+            return entities.TryGetValue(type, out entity) ? entity : optionDictionary[type];
         }
 
         #endregion

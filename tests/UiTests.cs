@@ -259,7 +259,7 @@ namespace Tests
             SetOption("Video", "Resolution", "0");
             Play.Do("click UIMain/WindowSettings/Video/FullScreen/Value");
             Play.Do("type 0");
-            Assert.Equal(1920, Screen.width);
+            Assert.Equal((1280, false), (Screen.width, Screen.fullScreen));
             Play.Do("click UIMain/WindowSettings/Ok");
             Assert.Equal((1280, 720, false, Page.Base), (Screen.width, Screen.height, Screen.fullScreen, Ui.CurrentPage));
             SetOption("Video", "Resolution", "2");
