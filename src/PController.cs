@@ -254,6 +254,7 @@ namespace CyreLor
 
         private void OnDestroy()
         {
+            ResetSender();
             if (AI != null)
             {
                 AI.OnDestroy();
@@ -324,7 +325,7 @@ namespace CyreLor
             // Nothing sends input to the axis any more once the sender is removed.
             axis = Vector3.zero;
             sender.RemoveSubscriber(this);
-            WeaponBehavior[] weaponBehaviors = GetComponentsInChildren<WeaponBehavior>();
+            WeaponBehavior[] weaponBehaviors = GetComponentsInChildren<WeaponBehavior>(true);
             for (int i = 0; i < weaponBehaviors.Length; i++)
             {
                 sender.RemoveSubscriber(weaponBehaviors[i]);
@@ -343,8 +344,8 @@ namespace CyreLor
             }
             this.sender = sender;
             sender.AddSubscriber(this);
-            // Includes inactive weapons so they get input when switched on; ResetSender uses only
-            // active ones, so inactive weapons stay subscribed.
+            // Includes inactive weapons so they get input when switched on; ResetSender removes
+            // them the same way.
             var weaponBehaviors = GetComponentsInChildren<WeaponBehavior>(true);
             for (int i = 0; i < weaponBehaviors.Length; i++)
             {

@@ -149,6 +149,11 @@ namespace CyreLor
             }
         }
 
+        private void OnDestroy()
+        {
+            ExtensionsBase.RemoveSubscriber(StaticType.Input, this);
+        }
+
         public void SetAxis(float x, float z)
         {
             
