@@ -59,9 +59,8 @@ namespace CyreLor
 				{
 					if (comps[i].Type == interactorType)
 					{
-						// Reads the field filled by Container, so it needs the settings path in
-						// Start to have run.
-						var impact = ImpactFactory.CreateImpact(type, container.GetSettings());
+						// Reads the settings through Container.
+						var impact = ImpactFactory.CreateImpact(type, Container.GetSettings());
 						comps[i].Interact(impact);
 						return true;
 					}
