@@ -55,7 +55,7 @@ namespace CyreLor {
             }
         }
         /// <summary>
-        /// Files going away only marks the data dirty. The write waits for the next 10-second tick.
+        /// Files going away writes the data at once.
         /// </summary>
         public override void Reaction(Message message, object[] parameters) {
             base.Reaction(message, parameters);
@@ -64,7 +64,7 @@ namespace CyreLor {
                     StaticType staticType = parameters.Get<StaticType>(0);
                     switch (staticType) {
                         case StaticType.Files:
-                            Save();
+                            SaveImmediate();
                             break;
                     }
                     break;
@@ -134,9 +134,10 @@ namespace CyreLor {
         }
 
         /// <summary>
-        /// A profile file without a separate resources file is restored directly. Only the other
-        /// path raises ProfileLoaded. Handlers are attached after loading so loading itself does
-        /// not mark changes, and Save then forces one write.
+        /// A profile file without a separate resources file is restored directly; there each
+        /// game's profile raises ProfileLoaded in its Deserealize, so only the other path raises it
+        /// here. Handlers are attached after loading so loading itself does not mark changes, and
+        /// Save then forces one write.
         /// </summary>
         IEnumerator Waiter() {
             yield return new WaitForEndOfFrame();

@@ -12,6 +12,7 @@ namespace CyreLor
 		public override string Description { get { return "[StaticPattern] " + name; } set { name = value; } }
 		public override void Reaction(Message message, params object[] parameters)
 		{
+			base.Reaction(message, parameters);
 			switch (message)
 			{
 				case Message.None: break;
