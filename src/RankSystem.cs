@@ -68,11 +68,11 @@ namespace CyreLor
 
             // With two or three ranks defined, the table is extended to 100 levels, each new rank
             // built by adding the two previous ones, a Fibonacci-like growth, e.g. costs 10 and 20
-            // give 30, then 50; ranks beyond the second are replaced.
+            // give 30, then 50; the ranks defined are kept and new ones follow them.
             if (ranks.Items.Count < 4 && ranks.Items.Count >= 2)
             {
                 var temp = ranks.Items.Convert<ReferenceRank>();
-                for (int i = 2; i < 100; i++)
+                for (int i = temp.Count; i < 100; i++)
                 {
                     var oldOld = temp[i - 2];
                     var old = temp[i - 1];
@@ -104,11 +104,11 @@ namespace CyreLor
 
         /// <summary>
         /// Returns the last rank whose next rank still costs more than the experience; if
-        /// experience reaches every later cost, index stays 0 and the first rank is returned.
+        /// experience reaches every later cost, the last rank is returned.
         /// </summary>
         public IRank GetRank(double current)
         {
-            var index = 0;
+            var index = ranks.Items.Count - 1;
             for (int i = 1; i < ranks.Items.Count; i++)
             {
                 if (((IRank)ranks.Items[i]).Cost > current)
