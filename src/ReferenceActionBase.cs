@@ -12,7 +12,11 @@ namespace CyreLor {
 
         public ReferenceActionBase(Dictionary<string, object> dictionary) : base(dictionary) { }
         
-        public virtual IPrice Price { get; set; }
+        private IPrice price;
+        public virtual IPrice Price {
+            get { var action = this as ReferenceAction; return action != null ? (IPrice)action.Price : price; }
+            set { price = value; }
+        }
         public virtual ReferenceRewardUniversal Reward { get { return reward; } }
 
         public override Dictionary<string, object> Serialize() {
@@ -36,8 +40,8 @@ namespace CyreLor {
         public ReferenceAction(Dictionary<string, object> dictionary) : base(dictionary) { }
         
         /// <summary>
-        /// Hides the base Price with the inspector-set field, so code that sees this only as the
-        /// base type reads the base property instead.
+        /// Hides the base Price with the inspector-set field; code that sees this only as the
+        /// base type gets the same field from the base property.
         /// </summary>
         public new ReferencePriceResource Price { get { return price; } }
 
