@@ -154,13 +154,14 @@ namespace CyreLor
         {
             string id = item.Extract<string>("id");
             IReference data = null;
-            // ItemsDict is not refreshed after the add, so a second update with the same new id
-            // creates another item.
+            // ItemsDict is refreshed after the add, so a second update with the same new id
+            // updates that item.
             if (!ItemsDict.TryGetValue(id, out data))
             {
                 IReference newReference = CreateItem(item);
                 List<IReference> list = Items;
                 list.Add(newReference);
+                ItemsDict[id] = newReference;
                 Save(list);
             }
             else
