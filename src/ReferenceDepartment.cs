@@ -71,7 +71,7 @@ namespace CyreLor {
             if(settings == null) {
                 settings = new Settings();
             }
-            settings.Deserealize(dictionary.Extract<Dictionary<string, object>>("settings"));
+            dictionary["settings"] = settings.Serialize();
             return dictionary;
         }
 
