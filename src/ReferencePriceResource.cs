@@ -233,6 +233,27 @@ namespace CyreLor
         {
         }
 
+        public override Dictionary<string, object> Serialize ()
+        {
+            Dictionary<string, object> dictionary = base.Serialize ();
+
+            dictionary ["weight"] = this.weight;
+            dictionary ["text"] = this.text;
+
+            return dictionary;
+        }
+
+        public override void Deserealize (Dictionary<string, object> dictionary)
+        {
+            base.Deserealize (dictionary);
+
+            if (dictionary.ContainsKey ("weight"))
+            {
+                this.weight = dictionary.Extract<long> ("weight");
+            }
+            this.text = dictionary.Extract<string> ("text");
+        }
+
         public long Weight
         {
             get
