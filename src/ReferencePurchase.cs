@@ -148,11 +148,11 @@ namespace CyreLor
         public void Final (IPayer payer)
         {
             this.Rewards.Pay (payer);
-            if( ! rewardSlot.Id.IsNullOrEmpty())
+            if( rewardSlot != null && ! rewardSlot.Id.IsNullOrEmpty())
             {
                 this.rewardSlot.Pay(payer);
             }
-            if( ! rewardSpawn.Id.IsNullOrEmpty ())
+            if( rewardSpawn != null && ! rewardSpawn.Id.IsNullOrEmpty ())
             {
                 this.rewardSpawn.Pay (payer);
             }
@@ -164,11 +164,11 @@ namespace CyreLor
         /// </summary>
         public void Return(IPayer payer)
         {
-            if( ! rewardSlot.Id.IsNullOrEmpty())
+            if( rewardSlot != null && ! rewardSlot.Id.IsNullOrEmpty())
             {
                 this.rewardSlot.Return(payer);
             }
-            if( ! rewardSpawn.Id.IsNullOrEmpty ())
+            if( rewardSpawn != null && ! rewardSpawn.Id.IsNullOrEmpty ())
             {
                 this.rewardSpawn.Return (payer);
             }
