@@ -97,9 +97,8 @@ namespace CyreLor
 		/// Проверить результаты и если достигли - завершить
 		/// </summary>
 		public virtual void Check() {
-			// Completes only a started quest whose current goal is reached, so higher amounts
-			// count as better here.
-			if (Data.State == QuestState.Started && CurrentGrade != null && CurrentGrade.Amount <= Data.Amount) {
+			// Completes only a started quest whose current goal is reached, honouring lowerBetter.
+			if (Data.State == QuestState.Started && CurrentGrade != null && (lowerBetter ? Data.Amount <= CurrentGrade.Amount : CurrentGrade.Amount <= Data.Amount)) {
 				Complete ();
 			}
 		}
@@ -123,7 +122,7 @@ namespace CyreLor
 		public virtual void GetReward(IPayer payer) {
 			// Pays the current grade reward only when its goal is met; with nextGradeOnComlete the
 			// grade has already moved on.
-			if (CurrentGrade != null && CurrentGrade.Amount <= Data.Amount) {
+			if (CurrentGrade != null && (lowerBetter ? Data.Amount <= CurrentGrade.Amount : CurrentGrade.Amount <= Data.Amount)) {
 				CurrentGrade.Reward.Pay (payer, null);
 			}
 		}
@@ -177,6 +176,7 @@ namespace CyreLor
 			dictionary["questType"] = QuestType;
 			// The key is spelled nextGradeOnComplete, unlike the field name; both methods use it.
 			dictionary ["nextGradeOnComplete"] = nextGradeOnComlete;
+			dictionary ["lowerBetter"] = lowerBetter;
 			return dictionary;
 		}
 		/// <summary>
@@ -185,7 +185,10 @@ namespace CyreLor
 		public override void Deserealize (Dictionary<string , object> dictionary)
 		{
 			base.Deserealize (dictionary);
-			// lowerBetter is neither read nor written here, so it keeps its default after loading.
+			// lowerBetter is read only when present, otherwise it keeps its current value.
+			if (dictionary.ContainsKey ("lowerBetter")) {
+				lowerBetter = dictionary.Extract<bool> ("lowerBetter");
+			}
 			nextGradeOnComlete = dictionary.Extract<bool> ("nextGradeOnComplete");
 			section = (QuestSection)dictionary.Extract<long> ("section");
 
