@@ -21,6 +21,10 @@ namespace CyreLor
 
 		private bool changed;
 
+		private int changeCount;
+
+		private int sentChangeCount;
+
 		[SerializeField]
 		private string id = string.Empty;
 
@@ -56,6 +60,7 @@ namespace CyreLor
 		private void SetChanged()
 		{
 			changed = true;
+			changeCount++;
 		}
 
 		public void Send()
@@ -69,10 +74,11 @@ namespace CyreLor
 			// The whole collection is serialized to JSON and written as the value of this one key.
 			data[id] = JsonHelper.ToJSON(collection.Serialize());
 			var request = new UpdateUserDataRequest { Data = data };
-			PlayFabClientAPI.UpdateUserData(request, OnUpdateUserDataSuccess, OnUpdateUserDataFailure);
-			// The flag is cleared when the request goes out, and a failed request does not set it
-			// again.
+			sentChangeCount = changeCount;
+			// The flag is cleared when the request goes out, and a failed request sets it
+			// again (its answer may come within this call).
 			changed = false;
+			PlayFabClientAPI.UpdateUserData(request, OnUpdateUserDataSuccess, OnUpdateUserDataFailure);
 		}
 
 		private void OnGetUserDataFailure(PlayFabError error)
@@ -87,13 +93,17 @@ namespace CyreLor
 			{
 				Debug.Log("OnUpdateUserDataSuccess!");
 			}
-			changed = false;
+			if (changeCount == sentChangeCount)
+			{
+				changed = false;
+			}
 		}
 
 		private void OnUpdateUserDataFailure(PlayFabError error)
 		{
 			Debug.LogError("Here's some debug information:");
 			Debug.LogError(error.GenerateErrorReport());
+			changed = true;
 		}
 
 		/// <summary>
