@@ -74,7 +74,7 @@ namespace CyreLor
                     items = new List<ReferenceUnitCrowd>();
                 }
 
-                return items.Convert<ReferenceUnitCrowd>();
+                return items.ConvertAll<IReference>(item => item);
             }
         }
 
