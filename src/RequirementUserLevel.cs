@@ -30,9 +30,9 @@ namespace CyreLor
 		/// Проверить на соответствие условиям
 		/// </summary>
 		public override bool Check(IPayer payer) { 
-			// True while the rank level is still below level, which is the inverse of the base
-			// Check in Requirement. Example: level 5 and rank 3 gives true.
-			return ExtensionsBase.Instance<IRankSystem>(StaticType.RankSystem).Current.Level < level;
+			// True once the rank level reaches level, as in the base
+			// Check in Requirement. Example: level 5 and rank 3 gives false.
+			return ExtensionsBase.Instance<IRankSystem>(StaticType.RankSystem).Current.Level >= level;
 		}
 
 		/// <summary>
