@@ -224,7 +224,7 @@ namespace CyreLor
 				particles.transform.SetParent(transform);
 				particles.Play();
 			}
-			Transform tr = particles == null ? Instantiate(id).transform : particles.transform;
+			Transform tr = particles == null ? Instantiate(id)?.transform : particles.transform;
 
 			if (tr == null) return null;
 

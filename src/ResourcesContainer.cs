@@ -73,9 +73,10 @@ namespace CyreLor
 			if (obj == null)
 			{
 				Debug.LogErrorFormat("Loading error: '{0}'", path + shell.Path);
+				return null;
 			}
 
-			// With a null obj the cast and Instantiate still run after the logged error.
+			// A null obj returns null after the logged error, before the cast and Instantiate.
 			GameObject go = (GameObject)Object.Instantiate(obj, position, rotation);
 			go.transform.SetParent(container);
 			return go;
