@@ -85,6 +85,10 @@ namespace CyreLor
 							continue;
 						}
 					}
+					else
+					{
+						continue;
+					}
 
 					// A 2-radius sphere centred 2.2 up is tested on all layers; any collider
 					// there, floor included, skips the cell.
@@ -98,8 +102,8 @@ namespace CyreLor
 					var spawn = go.GetOrAdd<Spawn>();
 					spawn.Team = -1;
 
-					// If the downward ray hit nothing, hit holds its default value, so the spawn
-					// is placed near the origin, not at p.
+					// Cells where the downward ray hit nothing were skipped above, so hit.point
+					// is the ground under p.
 					spawn.gameObject.transform.position = hit.point + Vector3.up * 0.1f;
 					spawn.gameObject.transform.SetParent(spawnsRoot);
 				}
