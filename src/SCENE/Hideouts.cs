@@ -155,8 +155,8 @@ namespace CyreLor.SCENE
         /// </summary>
         public GameObject Instantiate(IHideoutSpawner spawner)
         {
-            // Group 0 is never checked against CanSpawn, unlike higher groups.
-            if(spawner.Group > 0 && !groups[spawner.Group].CanSpawn)
+            // Spawners without a group (-1) are never checked against CanSpawn.
+            if(spawner.Group >= 0 && !groups[spawner.Group].CanSpawn)
             {
                 return null;
             }
