@@ -8,17 +8,22 @@ namespace CyreLor
     public class JSONSaves : Saves
     {
         /// <summary>
-        /// Path.PathSeparator is the list separator (';' or ':'), not the directory separator, so
-        /// the folder and file names are joined with that character.
+        /// Path.DirectorySeparatorChar joins the folder and file names into the Saves folder path.
         /// </summary>
-        protected string path = Application.persistentDataPath + Path.PathSeparator + "Saves" + Path.PathSeparator;
+        protected string path = Application.persistentDataPath + Path.DirectorySeparatorChar + "Saves" + Path.DirectorySeparatorChar;
         protected string fileName = "Parameters.dat";
 
         protected string FullPath => path + fileName;
 
+        [System.Serializable]
+        private class ParametersWrapper
+        {
+            [SerializeReference] public List<SaveParameter> items;
+        }
+
         public override void Save()
         {
-            string json = JsonUtility.ToJson(parameters);
+            string json = JsonUtility.ToJson(new ParametersWrapper { items = new List<SaveParameter>(parameters) });
 
             if (!Directory.Exists(path))
                 Directory.CreateDirectory(path);
@@ -30,7 +35,7 @@ namespace CyreLor
         {
             // Throws if the file is missing, so Save must have run before Load.
             string json = File.ReadAllText(FullPath);
-            parameters = JsonUtility.FromJson<List<SaveParameter>>(json);
+            parameters = JsonUtility.FromJson<ParametersWrapper>(json).items;
         }
     }
 
