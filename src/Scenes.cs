@@ -258,7 +258,7 @@ namespace CyreLor
         protected virtual IMapEntity GetMapEntity(string path)
         {
             IMapEntity world = null;
-            if (!MapsDictionary.TryGetValue(path, out world))
+            if (!MapsDictionary.TryGetValue(path.ToLower(), out world))
             {
                 Debug.LogErrorFormat(this, "Scene by name '{0}' is not found!", path);
                 return null;
