@@ -139,13 +139,20 @@ namespace CyreLor
             }
         }
         /// <summary>
-        /// Two-slot cache for the first two distinct names read. Slots are filled once and never
-        /// evicted.
+        /// Two-slot cache for the first two distinct names read. Slots are cleared when stored
+        /// values are replaced or removed.
         /// </summary>
         private Clamper lastFirstValue;
         private Clamper lastSecondValue;
         private SettingName lastFirstName = SettingName.None;
         private SettingName lastSecondName = SettingName.None;
+        private void ClearCache()
+        {
+            lastFirstName = SettingName.None;
+            lastSecondName = SettingName.None;
+            lastFirstValue = null;
+            lastSecondValue = null;
+        }
         public Clamper this[SettingName name]
         {
             get
@@ -178,17 +185,17 @@ namespace CyreLor
             }
             set
             {
-                if(lastFirstName == name)
-                {
-                    lastFirstValue = value;
-                }
-                if (lastSecondName == name)
-                {
-                    lastSecondValue = value;
-                }
                 // An existing entry has its values copied in. A new name is stored with this
                 // instance.
                 Set(name, value);
+                if(lastFirstName == name)
+                {
+                    lastFirstValue = Dictionary[name].Value;
+                }
+                if (lastSecondName == name)
+                {
+                    lastSecondValue = Dictionary[name].Value;
+                }
             }
         }
         public void InitPeriodicImpacts(SettingsContainer container)
@@ -268,6 +275,7 @@ namespace CyreLor
                 // Scales every stored value in place.
                 one.List[i].Value *= value;
             }
+            one.ClearCache();
             return one;
         }
         public static Settings operator /(Settings one, float value)
@@ -276,6 +284,7 @@ namespace CyreLor
             {
                 one.List[i].Value /= value;
             }
+            one.ClearCache();
             return one;
         }
         public static Settings operator -(Settings one, Settings two)
@@ -296,6 +305,7 @@ namespace CyreLor
             {
                 List[i].Value *= koef;
             }
+            ClearCache();
         }
         public void Multyply(Settings sets)
         {
@@ -381,6 +391,7 @@ namespace CyreLor
                 // Removed from both the lookup and the list.
                 Dictionary.Remove(name);
                 List.Remove(setting);
+                ClearCache();
             }
         }
         /// <summary>
