@@ -213,7 +213,7 @@ namespace CyreLor
         {
             get
             {
-                return "[Entity Shop by name: " + name + "]";
+                return description;
             }
 
             set
