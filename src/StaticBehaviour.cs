@@ -72,7 +72,18 @@ namespace CyreLor
             // in the same pass.
             for (int i = 0; i < Subscribers.Count; i++)
             {
-                Subscribers[i].Reaction(message, parameters);
+                ISubscriber current = Subscribers[i];
+                current.Reaction(message, parameters);
+
+                int index = Subscribers.IndexOf(current);
+                if (index >= 0 && index <= i)
+                {
+                    i = index;
+                }
+                else
+                {
+                    i--;
+                }
             }
         }
 
@@ -109,7 +120,11 @@ namespace CyreLor
 
         public void DeleteInstance()
         {
-            StaticContainer.Set(this.StaticType, null);
+            // This clears the slot only while this instance still holds it.
+            if (ReferenceEquals(StaticContainer.Get(this.StaticType), this))
+            {
+                StaticContainer.Set(this.StaticType, null);
+            }
         }
 
         protected virtual void Awake()
