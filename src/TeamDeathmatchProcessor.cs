@@ -20,7 +20,8 @@ namespace CyreLor {
         public override void OnPlayerDeath(INetPlayer player, INetPlayer performer) {
             base.OnPlayerDeath(player, performer);
             // The performer's team is credited even for a team kill. A null performer returns
-            // early in the base, then throws here.
+            // early in the base and scores nothing here.
+            if (performer == null) return;
             IncrementScore(performer.TeamID);
         }
 
