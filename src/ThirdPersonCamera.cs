@@ -137,6 +137,10 @@ namespace CyreLor
         private void OnDestroy()
         {
             DeleteInstance();
+            if (StaticType.CameraSwitcher.Exists())
+            {
+                UnRegisterInSwitcher();
+            }
             // Mirrors the two subscriptions made in Start.
             StaticType.Input.RemoveSubscriber(this);
             StaticType.UnitsContainer.RemoveSubscriber(this);
