@@ -113,6 +113,11 @@ namespace CyreLor
                 anglesRotation.x = ExtensionMethods.AngleSigned(hit.normal, transform.up, -transform.right) * deltaTime * 3;
                 anglesRotation.z = ExtensionMethods.AngleSigned(hit.normal, transform.up, -transform.forward) * deltaTime * 3;
             }
+            else
+            {
+                anglesRotation.x = 0;
+                anglesRotation.z = 0;
+            }
         }
         #endregion
     }
