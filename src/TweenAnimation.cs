@@ -34,9 +34,11 @@ namespace CyreLor
                     {
                         cycles = 1;
                     }
-                    // Only Scale selects the scale coroutine; every other accepted parameter is
-                    // driven through TweenPositionCoroutine.
-                    var stateMachine = (parameter == TweenParameter.Scale) ? TweenScaleCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback) : TweenPositionCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback);
+                    // Scale selects the scale coroutine, EulerAngles the rotation coroutine, and
+                    // Position is driven through TweenPositionCoroutine.
+                    var stateMachine = (parameter == TweenParameter.Scale) ? TweenScaleCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback)
+                        : (parameter == TweenParameter.EulerAngles) ? TweenEulerCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback)
+                        : TweenPositionCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback);
 
                     // Only the outer coroutine is stored. Return-trip coroutines started inside it
                     // are not tracked here.
@@ -146,6 +148,56 @@ namespace CyreLor
             }
         }
         
+        private IEnumerator TweenEulerCoroutine(Transform transform, Vector3 startValue, Vector3 target, float timer, float delay, TweenMode mode, int cycles, Action<Transform> onEnd, Action onEndCallback)
+        {
+            while (cycles != 0)
+            {
+                var del = delay;
+                while (del > 0)
+                {
+                    del -= Time.deltaTime;
+                    yield return null;
+                }
+
+                float time = 0;
+                Vector3 delta = target - startValue;
+                while (time < timer)
+                {
+                    time = Mathf.Min(time + Time.deltaTime, timer);
+                    if (transform == null)
+                    {
+                        yield break;
+                    }
+                    transform.localEulerAngles = startValue + delta * (time / timer);
+                    yield return null;
+                }
+
+                if (transform == null)
+                {
+                    yield break;
+                }
+                transform.localEulerAngles = target;
+                yield return null;
+                if (mode == TweenMode.Cycle)
+                {
+                    yield return StartCoroutine(TweenEulerCoroutine(transform, target,
+                        startValue, timer, 0, TweenMode.OneWay, 1, null, null));
+                }
+
+                cycles--;
+
+                if (onEndCallback != null)
+                {
+                    onEndCallback();
+                }
+            }
+
+            if (onEnd != null)
+            {
+                onEnd(transform);
+            }
+        }
+
         private IEnumerator TweenPositionCoroutine(Transform transform, Vector3 startValue, Vector3 target, float timer, float delay, TweenMode mode, int cycles, Action<Transform> onEnd, Action onEndCallback)
         {
             while (cycles != 0)
