@@ -62,10 +62,9 @@ namespace CyreLor.UI
         weaponIcon.sprite = weapon;
         weaponIcon.gameObject.SetActive(true);
       }
-      else
+      else if (weaponIcon != null)
       {
-        // Reached when either weapon or weaponIcon is null, so weaponIcon must still be assigned
-        // here.
+        // Reached when weapon is null and weaponIcon is assigned.
         weaponIcon.gameObject.SetActive(false);
       }
 
