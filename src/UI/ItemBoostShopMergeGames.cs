@@ -84,7 +84,7 @@ namespace CyreLor.UI
             // current price.
             priceInfo = bonusData.Price;
 
-            if (unitName != null)
+            if (unitName != null && priceInfo != null)
             {
                 unitName.text = priceInfo.TextLeft.Translate();
             }
