@@ -125,7 +125,7 @@ namespace CyreLor.UI
             else
             {
                 // Angle from up toward the offscreen target, so the arrow faces the player.
-                eulerAngles.z = Vector2.SignedAngle(angle, pos - center);
+                eulerAngles.z = Vector2.SignedAngle(angle, center - pos);
             }
             rotator.localEulerAngles = eulerAngles;
 
