@@ -312,7 +312,7 @@ namespace CyreLor.UI
             Event(Message.SelectItem, new object[] { MessageType.Request, itemType, slotID, allowEmptyElements, currentEntity });
             isActiveSelection = true;
             selectionBorder.gameObject.SetActive(isActiveSelection);
-            Debug.Log($"[WindowSelectItem] Clicked slot {slot} with item {currentEntity.Name}");
+            Debug.Log($"[WindowSelectItem] Clicked slot {slot} with item {currentEntity?.Name}");
         }
         #endregion
 
