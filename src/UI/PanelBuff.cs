@@ -28,6 +28,11 @@ namespace CyreLor.UI
                 this.UpdateInfo();
             }
         }
+
+        private void OnDestroy()
+        {
+            if(this.summary != null) this.summary.OnChanged -= this.UpdateInfo;
+        }
         #endregion
 
         private void UpdateInfo()
