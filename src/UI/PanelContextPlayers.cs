@@ -24,8 +24,10 @@ namespace CyreLor.UI
                     var player = parameters.Get<PlayerCrowd>(0);
                     if(player != default)
                     {
-                        // If a team connects again, its row is replaced in the dictionary but the
-                        // old row object is not destroyed.
+                        // If a team connects again, its old row object is destroyed and replaced.
+                        IUIItem previous;
+                        if (items.TryGetValue(player.Team, out previous))
+                            previous.DestroySelf();
                         items[player.Team] = ExtensionMethods.Create(UIItemType.ItemContextPlayer, root, player);
                     }
                     break;
