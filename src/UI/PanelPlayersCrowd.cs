@@ -104,8 +104,11 @@ namespace CyreLor.UI
                         if (ownMemberItem == default)
                             ownMemberItem = ExtensionMethods.Create<ItemTopPlayer>(UIItemType.ItemBattleTopRating, ownNonTopMemberPlacer, players[i], i + 1);
                         else
+                        {
                             if (ownMemberItem.gameObject.activeSelf == false)
-                            ownMemberItem.gameObject.SetActive(true);
+                                ownMemberItem.gameObject.SetActive(true);
+                            ownMemberItem.UpdateData(players[i]);
+                        }
                     }
                     else
                     {
