@@ -63,6 +63,11 @@ namespace CyreLor.UI
                         // A length of zero or less keeps the panel open until closed by hand.
                         if (length <= 0)
                         {
+                            if (this.showCoroutine != null)
+                            {
+                                StopCoroutine(this.showCoroutine);
+                                this.showCoroutine = null;
+                            }
                             this.selfRect.gameObject.SetActive(true);
                         }
                         else
