@@ -32,6 +32,14 @@ namespace CyreLor.UI
         {
             this.Initial();
         }
+
+        private void OnDestroy()
+        {
+            if(this.dataSlots != null)
+            {
+                this.dataSlots.OnChangedCollection -= this.UpdateSpawns;
+            }
+        }
        #endregion
         private void Initial()
         {
