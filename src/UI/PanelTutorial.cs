@@ -66,6 +66,7 @@ namespace CyreLor.UI
         private void OnDestroy()
         {
             ExtensionsBase.RemoveSubscriber(StaticType.UI, this);
+            if(this.dataTutorial != null) this.dataTutorial.OnChangedItem -= this.OnUpdateTutorial;
             this.hand.transform.StopAllTweens();
         }
 
