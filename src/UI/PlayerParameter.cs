@@ -60,7 +60,8 @@ namespace CyreLor.UI
 
                 case Message.ToBattle:
                     {
-                        SetWeaponNames(WeaponSlot.Primary);
+                        if (this.setting == SettingName.Cage)
+                            SetWeaponNames(WeaponSlot.Primary);
                     }
                     break;
 
