@@ -42,10 +42,11 @@ namespace CyreLor.UI
             if (slider != null) slider.onValueChanged.AddListener(OnChange);
             
 
-            // Needs toggle when targetImage is set, because toggle.isOn is read unguarded.
+            // The initial sprite follows the toggle, else the slider, else the stored value.
             if (targetImage != null)
             {
-                if (toggle.isOn && onOptionSprite != null)
+                bool isOn = toggle != null ? toggle.isOn : slider != null ? slider.value == 1f : data != null && data.Value;
+                if (isOn && onOptionSprite != null)
                 {
                     targetImage.sprite = onOptionSprite;
                 }
@@ -55,9 +56,10 @@ namespace CyreLor.UI
 
         private void OnButtonClick()
         {
-            // The button flips both controls; their change handlers then do the saving.
+            // The button flips one control; its change handler then syncs the other and does the saving.
             if (slider != null) slider.value = slider.value==0 ? 1:0;
-            if (toggle != null) toggle.isOn = !toggle.isOn;
+            else if (toggle != null) toggle.isOn = !toggle.isOn;
+            else OnChange(!data.Value);
         }
 
         /// <summary>
