@@ -17,6 +17,8 @@ namespace CyreLor.UI
         [SerializeField]
         private CanvasGroup group;
 
+        private Coroutine showRoutine;
+
         #region Mono
         protected override void Start()
         {
@@ -36,7 +38,9 @@ namespace CyreLor.UI
                     {
                         action.text = parameters.Get<string>(0).Translate();
                         points.text = string.Format("+{0}", parameters.Get<int>(0));
-                        StartCoroutine(ShowRoutine(1f));
+                        if (showRoutine != null)
+                            StopCoroutine(showRoutine);
+                        showRoutine = StartCoroutine(ShowRoutine(1f));
                         break;
                     }
             }
