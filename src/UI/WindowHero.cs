@@ -35,7 +35,8 @@ namespace CyreLor.UI
 		{
 			Debug.Log("Parameters: " + parameters.Length);
 			List<IUnitEntity> list = new List<IUnitEntity>(Resources.LoadAll<Unit>("Entities/Units"));
-			if (this.@dynamic && list != null)
+			// The items are made once; a later show keeps them, and the toggles wired to them.
+			if (this.@dynamic && list != null && this.root.childCount == 0)
 			{
 				this.InstantiateAll(list);
 			}
