@@ -87,7 +87,7 @@ namespace CyreLor
 					{
 						Transform bone = null;
 						string n1 = dataUnit.Reference.Skin.bones[i].name;
-						string n2 = renderer.bones[i].name;
+						string n2 = i < renderer.bones.Length ? renderer.bones[i].name : null;
 
 
 						if (!bonesByName.TryGetValue(n1, out bone))
@@ -290,7 +290,7 @@ namespace CyreLor
 				eventData["kills"] = dataKillsSessionCount.Value;
 				eventData["big_start"] = ReferenceType.Longs.GetData<DataLong>("longs.peoples.bonus").Value > 0; 
 				eventData["skin_name"] = ReferenceType.Units.GetDatas<DataUnitsCrowd>().Current.ReferenceId; 
-				eventData["skin_name"] = Reward.GetAmount(Payer); 
+				eventData["reward"] = Reward.GetAmount(Payer); 
 
                 this.Analitycs.SendEvent("player_run_finish", eventData);
 			}
