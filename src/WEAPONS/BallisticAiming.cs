@@ -31,7 +31,7 @@ namespace CyreLor.WEAPONS
 			// Launch speed that reaches maxDistance at 45 degrees: maxDistance 40 gives speed
 			// about 19.8.
 			float speed = Mathf.Sqrt(g * maxDistance);
-			float length = Mathf.Abs(speed * Mathf.Sin(2 * minAngle) / g); 
+			float length = Mathf.Abs(speed * speed * Mathf.Sin(2 * minAngle) / g); 
 		
 			// Targets nearer than the range at minAngle are aimed at that range.
 			if (L < length)
