@@ -18,7 +18,7 @@ namespace CyreLor.WEAPONS
             // The arc is computed from the current point to the aiming point; the sent shell
             // follows the last computed arc.
             trajectory = BallisticAiming.GetBallisticTarget(Point.position, Point.forward, Point.position, 
-                AimingPoint, Vector3.Distance(Point.position, AimingPoint), 70f, -20f, 12, trajectory);
+                AimingPoint, Vector3.Distance(Point.position, AimingPoint), 70f * Mathf.Deg2Rad, -20f * Mathf.Deg2Rad, 12, trajectory);
 
             Event(Message.WeaponPrepared, trajectory);
         }
