@@ -58,6 +58,7 @@ namespace CyreLor.WEAPONS
 
 		private int team;
 		private Vector3 point = Vector3.zero;
+		private bool exploded;
 
 		
 		
@@ -79,7 +80,8 @@ namespace CyreLor.WEAPONS
 		private void FixedUpdate()
 		{
 			// Init must set shell before the first physics step.
-			shell.FixedUpdate();
+			if (shell != null)
+				shell.FixedUpdate();
 		}
 		private void OnTriggerEnter(Collider collider)
 		{
@@ -100,6 +102,9 @@ namespace CyreLor.WEAPONS
 		/// </summary>
 		private void Explosion(int perofrmerId, Collider collider)
 		{
+			if (exploded)
+				return;
+			exploded = true;
 			StaticType.Effects.Instance<IEffects>().Play(vfxId, transform.position, transform.rotation);
 			StaticType.ExplosionSystem.Instance<IExplosionSystem>().Explosion(PerformerId, vfxId, this.Team, transform.position, collider, settings);
 			DestroyShell();
