@@ -30,13 +30,16 @@ namespace CyreLor.WEAPONS
             StaticType.Coroutines.Instance<ICoroutines>().StopStaticCoroutine(this);
             if (turretHologram != null) turretHologram.gameObject.SetActive(false);
 
-            turretWeapon = Object.Instantiate(Resources.Load<Transform>("Units/TurretWeapon")).
-                GetComponent<Transform>();
-            // A hologram exists only if the aim ray has hit something since Prepare; until then
-            // this throws.
-            turretWeapon.position = turretHologram.position;
-            turretWeapon.rotation = turretHologram.rotation;
-            turretWeapon.GetComponent<UnitInitializer>().Init();
+            // A hologram exists only if the aim ray has hit something; until then
+            // no turret is spawned.
+            if (turretHologram != null)
+            {
+                turretWeapon = Object.Instantiate(Resources.Load<Transform>("Units/TurretWeapon")).
+                    GetComponent<Transform>();
+                turretWeapon.position = turretHologram.position;
+                turretWeapon.rotation = turretHologram.rotation;
+                turretWeapon.GetComponent<UnitInitializer>().Init();
+            }
 
             base.Perform();
         }
@@ -46,12 +49,10 @@ namespace CyreLor.WEAPONS
         /// </summary>
         private IEnumerator TargettingCoroutine()
         {
-            // The ray is taken once at start, so the hologram follows the hit along a fixed ray,
-            // not later aiming.
-            Ray ray = new Ray(Point.position, Point.forward);
-
+            // The ray is taken every frame, so the hologram follows the current aim.
             while (true)
             {
+                Ray ray = new Ray(Point.position, Point.forward);
                 RaycastHit hit;
 
                 if (Physics.Raycast(ray, out hit, settings[SettingName.Scope].current, mask))
