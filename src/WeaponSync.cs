@@ -33,6 +33,8 @@ namespace CyreLor
 
         private List<ISubscriber> subscribers;
         private int currentWeapon = -1;
+        private IEffectSettings effectSettings;
+        private ISoundSettings soundSettings;
 
         #endregion
 
@@ -97,11 +99,15 @@ namespace CyreLor
             // Stored only after every check passes, so a failed lookup lets the same id be tried
             // again.
             currentWeapon = id;
+            RemoveSubscriber(effectSettings);
+            RemoveSubscriber(soundSettings);
             Event(Message.ModelInstantiated, weaponPoint.InstantiateModel(weapon));
             // Effect and sound settings are looked up after the model is built, because they live
             // on the new model's children.
-            AddSubscriber (weaponPoint.GetComponentInChildren<IEffectSettings>());
-            AddSubscriber(weaponPoint.GetComponentInChildren<ISoundSettings>());
+            effectSettings = weaponPoint.GetComponentInChildren<IEffectSettings>();
+            soundSettings = weaponPoint.GetComponentInChildren<ISoundSettings>();
+            AddSubscriber (effectSettings);
+            AddSubscriber(soundSettings);
         }
     }
 }
