@@ -278,10 +278,10 @@ namespace CyreLor
                         if (objGotText1 != null)
                             objGotText1.SetActive(current.Level >= interval.firstStepRank.Level);
                     }
-                    else
+                    else if (txtFirstStepLevel != null)
                     {
-                        // txtFirstStepLevel is dereferenced here even when the null check above
-                        // failed; the same holds for the second and third labels.
+                        // The label's parent is hidden only when the label is assigned; the same
+                        // holds for the second and third labels.
                         txtFirstStepLevel.gameObject.transform.parent.gameObject.SetActive(false);
                     }
 
@@ -292,7 +292,7 @@ namespace CyreLor
                         if (objGotText2 != null)
                             objGotText2.SetActive(current.Level >= interval.secondStepRank.Level);
                     }
-                    else
+                    else if (txtSecondStepLevel != null)
                     {
                         txtSecondStepLevel.gameObject.transform.parent.gameObject.SetActive(false);
                     }
@@ -304,7 +304,7 @@ namespace CyreLor
                         if (objGotText3 != null)
                             objGotText3.SetActive(current.Level >= interval.thirdStepRank.Level);
                     }
-                    else
+                    else if (txtThirdStepLevel != null)
                     {
                         txtThirdStepLevel.gameObject.transform.parent.gameObject.SetActive(false);
                     }
