@@ -282,6 +282,8 @@ namespace CyreLor
             if (dataPermanentBonuses != null)
             {
                 dataPermanentBonuses.OnChangedCollection -= OnOthersChanged;
+                dataPermanentBonuses.OnChangedCollection -= OnBonusDataChanged;
+                dataPermanentBonuses.OnChangedCollection -= UpdateOthers;
             }
 
 
@@ -553,6 +555,8 @@ namespace CyreLor
             if (dataPermanentBonuses != null)
             {
                 dataPermanentBonuses.OnChangedCollection -= OnOthersChanged;
+                dataPermanentBonuses.OnChangedCollection -= OnBonusDataChanged;
+                dataPermanentBonuses.OnChangedCollection -= UpdateOthers;
             }
         }
     }
