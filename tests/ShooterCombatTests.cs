@@ -278,6 +278,14 @@ namespace Tests
             Assert.InRange(Animator(player).GetFloat("Death"), 0, 4);
             player.Transform.GetComponent<AnimatorSystemBase>().Reaction(Message.Respawn);
             Assert.Equal(-1, Animator(player).GetFloat("Death"));
+            // Switched to the Animset Pro logic in play, the soldier's animator takes its parameters; a hit raises IsHit1 for 0.2 s.
+            player.Transform.GetComponent<AnimatorSystemBase>().LogicType = AnimatorLogicType.RifleAnimsetPro;
+            Play.Do("wait 0.1");
+            Assert.Equal(2f, Animator(player).GetFloat("InputMagnitude"));
+            player.Transform.GetComponent<AnimatorHandler>().Reaction(Message.Hit);
+            Assert.True(Animator(player).GetBool("IsHit1"));
+            Play.Do("wait 0.3");
+            Assert.False(Animator(player).GetBool("IsHit1"));
         }
 
         [Fact]
