@@ -405,6 +405,11 @@ namespace Tests
             Assert.InRange(player.Transform.position.y, 0, 0.2f);
             Assert.InRange(player.Transform.position.x, 9, 13);
             Assert.False(player.SettingsContainer.GetSetting(SettingName.HP).Minimum);
+            // Held so that it cannot rise, the soldier's next jump ends instead of pushing up for ever.
+            player.Transform.GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezePositionY;
+            Play.Do("key Jump");
+            Play.Do("wait 0.5");
+            Assert.Equal(-1, Animator(player).GetInteger("AirState"));
         }
 
         [Fact]
