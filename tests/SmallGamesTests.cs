@@ -272,6 +272,9 @@ namespace Tests
             Host.Wait(1.5f);
             Assert.Equal(10, curtain.transform.position.y);
             curtain.Reaction(Message.Timer, 2f, 3);
+            // The next second's tick finds it falling already and drops it no further.
+            Host.Wait(1);
+            curtain.Reaction(Message.Timer, 1f, 3);
             Host.Wait(4);
             Assert.InRange(curtain.transform.position.y, -0.2f, 0.01f);
             curtain.Reaction(Message.GamePhase, (int)GamePhase.WaitingForStart);
