@@ -1070,6 +1070,12 @@ namespace Tests
             Host.Frame();
             Assert.Equal(new[] { -40f, -40f, -30f, -30f }, Host.Find("Battle/Spawns").GetComponentsInChildren<Spawn>().Select(spawn => spawn.transform.position.x));
             Assert.Equal(0.1f, respawn.GetPoint(-1).position.y, 3);
+            // Cells past the ground's edge get no spawn.
+            start.transform.position = new Vector3(-40, 0, 45);
+            end.transform.position = new Vector3(-40, 0, 65);
+            respawn.Init();
+            Host.Frame();
+            Assert.Equal(new[] { 45f }, Host.Find("Battle/Spawns").GetComponentsInChildren<Spawn>().Select(spawn => spawn.transform.position.z));
         }
 
         [Fact]
