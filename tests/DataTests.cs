@@ -461,6 +461,10 @@ namespace Tests
             Assert.Equal(100, ranks.Count);
             Assert.Equal(("ranks.003", 3L, 1740d), (ranks[2].Id, ranks[2].Level, ranks[2].Cost));
             Assert.Equal(("ranks.0012", 2523d), (ranks[11].Id, ranks[3].Cost));
+            // CROWD defines three ranks: the third is kept and the generated ones follow it.
+            Loaded("crowd");
+            ranks = ReferenceType.Ranks.GetRefs<ReferenceRanks>().Items.ConvertAll(r => (ReferenceRank)r);
+            Assert.Equal((100, "UI/Icons/Ranks/rank_3", "ranks.004", 4L), (ranks.Count, ranks[2].Icon, ranks[3].Id, ranks[3].Level));
         }
 
         [Fact]
@@ -484,6 +488,9 @@ namespace Tests
             Resource("resources.experience").Increment(1000);
             Assert.Equal(new[] { Message.RankUp }, heard.Heard);
             Assert.Equal(4, ranks.Current.Level);
+            // Past the last rank's cost the player holds the last rank.
+            Resource("resources.experience").Increment(3e9);
+            Assert.Equal(100, ranks.Current.Level);
         }
 
         [Fact]
