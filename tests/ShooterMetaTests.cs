@@ -663,6 +663,8 @@ namespace Tests
             Raise(NetEvent.PlayerDead, bob.Sync.ViewID, ann.Sync.ViewID);
             Raise(NetEvent.PlayerDead, cid.Sync.ViewID, bob.Sync.ViewID);
             Raise(NetEvent.PlayerDead, ann.Sync.ViewID, cid.Sync.ViewID);
+            // A death with no performer (view id -1) scores nothing.
+            Raise(NetEvent.PlayerDead, bob.Sync.ViewID, -1);
             Assert.Equal(("1", "2"), (Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Blue").text, Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Red").text));
             rules.OnDestroy();
             GameObject squad = new GameObject("Squad");
@@ -870,6 +872,12 @@ namespace Tests
             Assert.Equal(1f, toast.alpha);
             Play.Do("wait 3.6");
             Assert.InRange(toast.alpha, 0f, 0.05f);
+            // A second achievement during the first one's hold is not faded out by the first.
+            Send(Message.BattleAchieveRequest, "iHit", 5);
+            Play.Do("wait 3");
+            Send(Message.BattleAchieveRequest, "iKill", 50);
+            Play.Do("wait 2");
+            Assert.Equal(("+50", 1f), (Text("WindowBattleAchievements(Clone)/Points"), toast.alpha));
             Send(Message.BattleInformation, "Hold the hill");
             Assert.Equal(("Hold the hill", true), (Text("WindowBattleInformation(Clone)/Label"), Active("WindowBattleInformation(Clone)/Label")));
             Send(Message.BattleInformation, new object[] { null });
