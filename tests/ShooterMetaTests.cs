@@ -1021,6 +1021,14 @@ namespace Tests
             Play.Do("wait 10.1");
             Dictionary<string, string> saved = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(file));
             Assert.Contains("7000", saved["resources"]);
+            // A save that fails (the file can't be written) goes out again at the next tick.
+            System.IO.File.Delete(file);
+            System.IO.Directory.CreateDirectory(file);
+            ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, "resources.credits").Set(8000);
+            Play.Do("wait 10");
+            System.IO.Directory.Delete(file);
+            Play.Do("wait 10");
+            Assert.Contains("8000", System.IO.File.ReadAllText(file));
         }
 
         [Fact]
