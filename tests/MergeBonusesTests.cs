@@ -74,6 +74,8 @@ namespace Tests
             Res("resources.gold").Set(1100);
             Assert.True(bonus.Buy(Payer));
             Assert.Equal((1L, 100.0, 0.5f, 1.5f, 1), (bonus.Grade, Res("resources.gold").Value, bonus.GetBonus(SettingName.Earning), summary.Bonus, changes));
+            // Grade 1 is the top one: nothing more to buy.
+            Assert.Equal((false, 1L, 100.0), (bonus.Buy(Payer), bonus.Grade, Res("resources.gold").Value));
         }
 
         [Fact]
