@@ -267,6 +267,13 @@ namespace Tests
             Play.Do("wait 1");
             Assert.Equal(105, Resource("resources.gold").Value);
             Assert.Equal(60, Resource("resources.gems").Value);
+            // The files service going away (the program closing) writes the change at once.
+            Resource("resources.gold").Increment(5);
+            Object.Destroy(Host.Find("Services").GetComponent<Files>());
+            Host.Frame();
+            Play.Restart("common");
+            Play.Do("wait 1");
+            Assert.Equal(110, Resource("resources.gold").Value);
         }
 
         [Fact]
