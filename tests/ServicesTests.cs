@@ -84,6 +84,11 @@ namespace Tests
             admob.ShowAds("video", views.Add);
             Assert.Equal(new[] { true, false, true }, views);
             Assert.Equal("video_ads_watch video,True,admob", analytics.Sent[4]);
+            // A video watched to the end and closed counts once; a placement never loaded answers false.
+            views.Clear();
+            StaticType.AdsFacebook.Instance<IADS>().ShowAds("rewardedVideo", views.Add);
+            admob.ShowAds("bonus", views.Add);
+            Assert.Equal(new[] { true, false }, views);
         }
 
         [Fact]
