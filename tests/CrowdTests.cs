@@ -668,6 +668,7 @@ namespace Tests
             StaticType.UI.Reaction(Message.RequestPage, Page.LevelUp, rank);
             Assert.Equal("rank_2", Host.Find("UIMain/WindowRankUp(Clone)/Rank").GetComponent<Image>().sprite.name);
             Assert.Equal("+100", Text("WindowRankUp(Clone)/Reward/Amount").text);
+            Assert.Equal("gold", Host.Find("UIMain/WindowRankUp(Clone)/Reward").GetComponent<Image>().sprite?.name);
             Me.transform.position = new Vector3(-70, 0, 70);
             Play.Do("wait 0.2");
             PlayerCrowd killed = Others.First(p => p.Count == 1 && !p.IsDead);
