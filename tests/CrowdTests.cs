@@ -923,6 +923,10 @@ namespace Tests
             Assert.Equal("gold", Host.Find("UIMain/WindowsCongratulationReward(Clone)/Icon").GetComponent<Image>().sprite.name);
             Play.Do("wait 3.1");
             Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+            Open(Page.Congratulation, reward, Page.Base);
+            Play.Do("click UIMain/WindowsCongratulationReward(Clone)/Ok");
+            Play.Do("wait 0.1");
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
         }
     
         [Fact]
