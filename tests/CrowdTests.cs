@@ -816,6 +816,11 @@ namespace Tests
             }
             Assert.True(Active("WindowBattle(Clone)/Top/Own/ItemTopPlayer(Clone)"));
             Assert.Equal("#4", Text("WindowBattle(Clone)/Top/Own/ItemTopPlayer(Clone)/Place").text);
+            foreach (AI unit in Drop(new Vector3(80, 0, -80)))
+            {
+                Others[3].Recruiter.SetMine(unit.ColliderInfo, false);
+            }
+            Assert.Equal("#5", Text("WindowBattle(Clone)/Top/Own/ItemTopPlayer(Clone)/Place").text);
             Assert.DoesNotContain("Player_0", rows.Cast<Transform>().Select(r => r.Find("Nick").GetComponent<TMPro.TMP_Text>().text));
         }
 
