@@ -433,6 +433,10 @@ namespace Tests
             Start();
             SignIn();
             Assert.Equal(new[] { "iSoldier", "iSniper" }, Host.Find("UIMain/WindowHero(Clone)/Units").GetComponentsInChildren<ItemUnit>().Select(unit => unit.transform.Find("Title").GetComponent<Text>().text));
+            Click("PanelMain(Clone)/Equipment");
+            Send(Message.SetPage, Page.Base);
+            Play.Do("wait 0.1");
+            Assert.Equal(2, Host.Find("UIMain/WindowHero(Clone)/Units").GetComponentsInChildren<ItemUnit>().Length);
             Click("WindowHero(Clone)/Units/ItemUnit(Clone)#1");
             Assert.Equal((true, "Unlock for 250 points", "iSniper"), (Active("WindowLock(Clone)"), Text("WindowLock(Clone)/Label"), Text("WindowUnitInfo(Clone)/Title")));
             Click("PanelMain(Clone)/Equipment");
