@@ -56,9 +56,9 @@ namespace CyreLor.CROWD
         }
 
         /// <summary>
-        /// Only adds the listener, so buying starts from the next click on the button.
+        /// Runs OnTweenBuy, so buying starts from the click that ran this.
         /// </summary>
-        void OnTweenBuyButton() { buyOfferButton.onClick.AddListener(OnTweenBuy); }
+        void OnTweenBuyButton() { OnTweenBuy(); }
         void OnTweenBuy() { buyOfferButton.transform.TweenScale(OnBuyClick); }
         void OnBuyClick()
         {
