@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace CyreLor
@@ -33,12 +34,9 @@ namespace CyreLor
 
     public void Grenade(int state) { }
 
-    /// <summary>
-    /// The weapon argument is ignored; the class is always set to 1.
-    /// </summary>
     public void SetWeapon(int weapon)
     {
-      this.animator.SetInteger("WeaponClass", 1);
+      this.animator.SetInteger("WeaponClass", weapon);
     }
 
     public void Crouch(bool value)
@@ -58,6 +56,13 @@ namespace CyreLor
 
     public void Hit()
     {
+      this.animatorSystemBase.StartCoroutine(this.HitRoutine());
+    }
+
+    private IEnumerator HitRoutine()
+    {
+      this.animator.SetBool("IsHit1", true);
+      yield return new WaitForSeconds(0.2f);
       this.animator.SetBool("IsHit1", false);
     }
 

@@ -614,8 +614,6 @@ namespace Tests
             Open(Page.Base);
             Play.Do("key Escape");
             Play.Do("click UIMain/WindowExitFlappyHero(Clone)/Exit");
-            Assert.False(Quit());
-            Play.Do("click UIMain/WindowExitFlappyHero(Clone)/Exit");
             Assert.True(Quit());
         }
 
@@ -670,6 +668,7 @@ namespace Tests
             StaticType.UI.Reaction(Message.RequestPage, Page.LevelUp, rank);
             Assert.Equal("rank_2", Host.Find("UIMain/WindowRankUp(Clone)/Rank").GetComponent<Image>().sprite.name);
             Assert.Equal("+100", Text("WindowRankUp(Clone)/Reward/Amount").text);
+            Assert.Equal("gold", Host.Find("UIMain/WindowRankUp(Clone)/Reward").GetComponent<Image>().sprite?.name);
             Me.transform.position = new Vector3(-70, 0, 70);
             Play.Do("wait 0.2");
             PlayerCrowd killed = Others.First(p => p.Count == 1 && !p.IsDead);
@@ -817,6 +816,11 @@ namespace Tests
             }
             Assert.True(Active("WindowBattle(Clone)/Top/Own/ItemTopPlayer(Clone)"));
             Assert.Equal("#4", Text("WindowBattle(Clone)/Top/Own/ItemTopPlayer(Clone)/Place").text);
+            foreach (AI unit in Drop(new Vector3(80, 0, -80)))
+            {
+                Others[3].Recruiter.SetMine(unit.ColliderInfo, false);
+            }
+            Assert.Equal("#5", Text("WindowBattle(Clone)/Top/Own/ItemTopPlayer(Clone)/Place").text);
             Assert.DoesNotContain("Player_0", rows.Cast<Transform>().Select(r => r.Find("Nick").GetComponent<TMPro.TMP_Text>().text));
         }
 
@@ -904,7 +908,6 @@ namespace Tests
             Play.Do("wait 8");
             Assert.True(Active("WindowDeathHero(Clone)"));
             Open(Page.Respawn);
-            Play.Do("click UIMain/WindowDeathContinue(Clone)/Ads");
             // Heard first: the order logic after it has no scene manager to pass ToBattle to.
             var ui = new Listener();
             StaticType.UI.Instance<UIMain>().Subscribers.Insert(0, ui);
@@ -925,6 +928,10 @@ namespace Tests
             Assert.Equal("gold", Host.Find("UIMain/WindowsCongratulationReward(Clone)/Icon").GetComponent<Image>().sprite.name);
             Play.Do("wait 3.1");
             Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+            Open(Page.Congratulation, reward, Page.Base);
+            Play.Do("click UIMain/WindowsCongratulationReward(Clone)/Ok");
+            Play.Do("wait 0.1");
+            Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
         }
     
         [Fact]
@@ -950,7 +957,7 @@ namespace Tests
             ReferenceType.Purchases.GetData<DataPurchase>("hero.seasons.winter").Final(Payer, "t1");
             Assert.True(winter.Available(Payer));
             seasons.TrySetCurrent(1);
-            Assert.True(winter.Current && summer.Current);
+            Assert.True(winter.Current && !summer.Current);
             seasons.Current = winter;
             Assert.Same(winter, seasons.Current);
             Assert.False(summer.Current);

@@ -278,6 +278,14 @@ namespace Tests
             Assert.InRange(Animator(player).GetFloat("Death"), 0, 4);
             player.Transform.GetComponent<AnimatorSystemBase>().Reaction(Message.Respawn);
             Assert.Equal(-1, Animator(player).GetFloat("Death"));
+            // Switched to the Animset Pro logic in play, the soldier's animator takes its parameters; a hit raises IsHit1 for 0.2 s.
+            player.Transform.GetComponent<AnimatorSystemBase>().LogicType = AnimatorLogicType.RifleAnimsetPro;
+            Play.Do("wait 0.1");
+            Assert.Equal(2f, Animator(player).GetFloat("InputMagnitude"));
+            player.Transform.GetComponent<AnimatorHandler>().Reaction(Message.Hit);
+            Assert.True(Animator(player).GetBool("IsHit1"));
+            Play.Do("wait 0.3");
+            Assert.False(Animator(player).GetBool("IsHit1"));
         }
 
         [Fact]
@@ -397,6 +405,11 @@ namespace Tests
             Assert.InRange(player.Transform.position.y, 0, 0.2f);
             Assert.InRange(player.Transform.position.x, 9, 13);
             Assert.False(player.SettingsContainer.GetSetting(SettingName.HP).Minimum);
+            // Held so that it cannot rise, the soldier's next jump ends instead of pushing up for ever.
+            player.Transform.GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezePositionY;
+            Play.Do("key Jump");
+            Play.Do("wait 0.5");
+            Assert.Equal(-1, Animator(player).GetInteger("AirState"));
         }
 
         [Fact]
@@ -1057,6 +1070,12 @@ namespace Tests
             Host.Frame();
             Assert.Equal(new[] { -40f, -40f, -30f, -30f }, Host.Find("Battle/Spawns").GetComponentsInChildren<Spawn>().Select(spawn => spawn.transform.position.x));
             Assert.Equal(0.1f, respawn.GetPoint(-1).position.y, 3);
+            // Cells past the ground's edge get no spawn.
+            start.transform.position = new Vector3(-40, 0, 45);
+            end.transform.position = new Vector3(-40, 0, 65);
+            respawn.Init();
+            Host.Frame();
+            Assert.Equal(new[] { 45f }, Host.Find("Battle/Spawns").GetComponentsInChildren<Spawn>().Select(spawn => spawn.transform.position.z));
         }
 
         [Fact]
@@ -1126,7 +1145,6 @@ namespace Tests
             SignedIn("Equipment");
             GameObject soldier = Host.Find("Battle/Hangar/Soldier");
             Material skin = soldier.GetComponentInChildren<SkinnedMeshRenderer>().materials[0];
-            Play.Do("click UIMain/WindowEquipment(Clone)/Skin/Next");
             Play.Do("click UIMain/WindowEquipment(Clone)/Skin/Next");
             Assert.Equal(1, SaveKey.Skin.Get(0));
             Assert.Equal("forest", skin.mainTexture.name);

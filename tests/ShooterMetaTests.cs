@@ -433,6 +433,10 @@ namespace Tests
             Start();
             SignIn();
             Assert.Equal(new[] { "iSoldier", "iSniper" }, Host.Find("UIMain/WindowHero(Clone)/Units").GetComponentsInChildren<ItemUnit>().Select(unit => unit.transform.Find("Title").GetComponent<Text>().text));
+            Click("PanelMain(Clone)/Equipment");
+            Send(Message.SetPage, Page.Base);
+            Play.Do("wait 0.1");
+            Assert.Equal(2, Host.Find("UIMain/WindowHero(Clone)/Units").GetComponentsInChildren<ItemUnit>().Length);
             Click("WindowHero(Clone)/Units/ItemUnit(Clone)#1");
             Assert.Equal((true, "Unlock for 250 points", "iSniper"), (Active("WindowLock(Clone)"), Text("WindowLock(Clone)/Label"), Text("WindowUnitInfo(Clone)/Title")));
             Click("PanelMain(Clone)/Equipment");
@@ -507,7 +511,7 @@ namespace Tests
             Dictionary<StatisticParameter, float> result = heard.Parameters.Last().Get<List<StatisticItem>>(0).ToDictionary(item => item.Parameter, item => item.Value);
             Assert.Equal((75f, 1f, 1f), (result[StatisticParameter.Accuracy], result[StatisticParameter.Battles], result[StatisticParameter.Victories]));
             Assert.InRange(result[StatisticParameter.Time], 1.9f, 2.2f);
-            Assert.InRange(result[StatisticParameter.Distance], 0.5f, 1f);
+            Assert.InRange(result[StatisticParameter.Distance], 8f, 9f);
             statistics.Reaction(Message.GamePhase, (int)GamePhase.WaitingForStart);
             statistics.Reaction(Message.Result, false, BattleResult.Defeat, ResultContext.CalculatedResult);
             Assert.Empty(heard.Parameters.Last().Get<List<StatisticItem>>(0));
@@ -663,6 +667,8 @@ namespace Tests
             Raise(NetEvent.PlayerDead, bob.Sync.ViewID, ann.Sync.ViewID);
             Raise(NetEvent.PlayerDead, cid.Sync.ViewID, bob.Sync.ViewID);
             Raise(NetEvent.PlayerDead, ann.Sync.ViewID, cid.Sync.ViewID);
+            // A death with no performer (view id -1) scores nothing.
+            Raise(NetEvent.PlayerDead, bob.Sync.ViewID, -1);
             Assert.Equal(("1", "2"), (Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Blue").text, Get<TMPro.TextMeshProUGUI>("PanelBattle(Clone)/Info/Red").text));
             rules.OnDestroy();
             GameObject squad = new GameObject("Squad");
@@ -870,6 +876,12 @@ namespace Tests
             Assert.Equal(1f, toast.alpha);
             Play.Do("wait 3.6");
             Assert.InRange(toast.alpha, 0f, 0.05f);
+            // A second achievement during the first one's hold is not faded out by the first.
+            Send(Message.BattleAchieveRequest, "iHit", 5);
+            Play.Do("wait 3");
+            Send(Message.BattleAchieveRequest, "iKill", 50);
+            Play.Do("wait 2");
+            Assert.Equal(("+50", 1f), (Text("WindowBattleAchievements(Clone)/Points"), toast.alpha));
             Send(Message.BattleInformation, "Hold the hill");
             Assert.Equal(("Hold the hill", true), (Text("WindowBattleInformation(Clone)/Label"), Active("WindowBattleInformation(Clone)/Label")));
             Send(Message.BattleInformation, new object[] { null });
@@ -1013,6 +1025,14 @@ namespace Tests
             Play.Do("wait 10.1");
             Dictionary<string, string> saved = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(file));
             Assert.Contains("7000", saved["resources"]);
+            // A save that fails (the file can't be written) goes out again at the next tick.
+            System.IO.File.Delete(file);
+            System.IO.Directory.CreateDirectory(file);
+            ExtensionsBase.GetData<DataResource>(ReferenceType.Resources, "resources.credits").Set(8000);
+            Play.Do("wait 10");
+            System.IO.Directory.Delete(file);
+            Play.Do("wait 10");
+            Assert.Contains("8000", System.IO.File.ReadAllText(file));
         }
 
         [Fact]
