@@ -26,8 +26,7 @@ namespace CyreLor
                     switch (type)
                     {
                         case AnimationType.Crouch:
-                            // Reads argument 0 again, the same slot as the animation type, rather
-                            // than a separate flag.
+                            // Index 0 counts only bool arguments: the flag sent after the type.
                             bool crouch = parameters.Get<bool>(0);
                             if (crouch)
                             {

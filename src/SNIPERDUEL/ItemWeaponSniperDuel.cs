@@ -49,7 +49,7 @@ namespace CyreLor.SNIPERDUEL
                     // SetUse.
                     toggle.isOn = dataWeapon.Used;
                     toggle.onValueChanged.AddListener(OnToogle);
-                    // Reads index 0 as a ToggleGroup; the group is passed in at index 1.
+                    // Index 0 counts only ToggleGroup arguments: the group passed in after the data.
                     toggle.group = parameters.Get<ToggleGroup>(0);
                 }
                 UpdateInfo();
