@@ -16,12 +16,12 @@ namespace CyreLor
 
         private List<ISubscriber> subscribers = new List<ISubscriber>();
 
-        private float distanceSqr;
+        private float distance;
 
         /// <summary>
         /// Sum of step lengths: two steps of 3 give 6.
         /// </summary>
-        private float Distance => distanceSqr;
+        private float Distance => distance;
 
         /// <summary>
         /// Hides Component.transform with a field set in Start.
@@ -72,7 +72,7 @@ namespace CyreLor
             Vector3 delta = position - lastPosition;
             lastPosition = position;
 
-            distanceSqr += delta.magnitude;
+            distance += delta.magnitude;
         }
 
         private IEnumerator Send(float t)
