@@ -34,11 +34,11 @@ namespace CyreLor
                     {
                         cycles = 1;
                     }
-                    // Scale selects the scale coroutine, EulerAngles the rotation coroutine, and
-                    // Position is driven through TweenPositionCoroutine.
+                    // Scale selects the scale coroutine; Position and EulerAngles share
+                    // TweenVectorCoroutine, which writes the local position or the local angles.
                     var stateMachine = (parameter == TweenParameter.Scale) ? TweenScaleCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback)
-                        : (parameter == TweenParameter.EulerAngles) ? TweenEulerCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback)
-                        : TweenPositionCoroutine(transform, start, target, time, delay, mode, cycles, OnEnd, onEndCallback);
+                        : (parameter == TweenParameter.EulerAngles) ? TweenVectorCoroutine(transform, value => transform.localEulerAngles = value, start, target, time, delay, mode, cycles, OnEnd, onEndCallback)
+                        : TweenVectorCoroutine(transform, value => transform.localPosition = value, start, target, time, delay, mode, cycles, OnEnd, onEndCallback);
 
                     // Only the outer coroutine is stored. Return-trip coroutines started inside it
                     // are not tracked here.
@@ -148,57 +148,7 @@ namespace CyreLor
             }
         }
         
-        private IEnumerator TweenEulerCoroutine(Transform transform, Vector3 startValue, Vector3 target, float timer, float delay, TweenMode mode, int cycles, Action<Transform> onEnd, Action onEndCallback)
-        {
-            while (cycles != 0)
-            {
-                var del = delay;
-                while (del > 0)
-                {
-                    del -= Time.deltaTime;
-                    yield return null;
-                }
-
-                float time = 0;
-                Vector3 delta = target - startValue;
-                while (time < timer)
-                {
-                    time = Mathf.Min(time + Time.deltaTime, timer);
-                    if (transform == null)
-                    {
-                        yield break;
-                    }
-                    transform.localEulerAngles = startValue + delta * (time / timer);
-                    yield return null;
-                }
-
-                if (transform == null)
-                {
-                    yield break;
-                }
-                transform.localEulerAngles = target;
-                yield return null;
-                if (mode == TweenMode.Cycle)
-                {
-                    yield return StartCoroutine(TweenEulerCoroutine(transform, target,
-                        startValue, timer, 0, TweenMode.OneWay, 1, null, null));
-                }
-
-                cycles--;
-
-                if (onEndCallback != null)
-                {
-                    onEndCallback();
-                }
-            }
-
-            if (onEnd != null)
-            {
-                onEnd(transform);
-            }
-        }
-
-        private IEnumerator TweenPositionCoroutine(Transform transform, Vector3 startValue, Vector3 target, float timer, float delay, TweenMode mode, int cycles, Action<Transform> onEnd, Action onEndCallback)
+        private IEnumerator TweenVectorCoroutine(Transform transform, Action<Vector3> apply, Vector3 startValue, Vector3 target, float timer, float delay, TweenMode mode, int cycles, Action<Transform> onEnd, Action onEndCallback)
         {
             while (cycles != 0)
             {
@@ -231,16 +181,16 @@ namespace CyreLor
                         Debug.LogError(name + " is NULL");
                     }
 
-                    transform.localPosition = value;
+                    apply(value);
                     yield return null;
 
                 }
 
-                transform.localPosition = target;
+                apply(target);
                 yield return null;
                 if (mode == TweenMode.Cycle)
                 {
-                    yield return StartCoroutine(TweenPositionCoroutine(transform, transform.localPosition,
+                    yield return StartCoroutine(TweenVectorCoroutine(transform, apply, target,
                         startValue, timer, 0, TweenMode.OneWay, 1, null, null));
                 }
 
