@@ -110,6 +110,30 @@ namespace CyreLor
             staticType.Instance().RemoveSubscriber(subscriber);
         }
 
+        /// <summary>
+        /// Sends to each subscriber in turn. Count is read on every pass, so a subscriber added
+        /// during a Reaction is also called in the same pass; one that removes itself does not
+        /// make the next one miss the message.
+        /// </summary>
+        public static void Event(this List<ISubscriber> subscribers, Message message, object[] parameters)
+        {
+            for (int i = 0; i < subscribers.Count; i++)
+            {
+                ISubscriber current = subscribers[i];
+                current.Reaction(message, parameters);
+
+                int index = subscribers.IndexOf(current);
+                if (index >= 0 && index <= i)
+                {
+                    i = index;
+                }
+                else
+                {
+                    i--;
+                }
+            }
+        }
+
         public static bool Exists(this StaticType staticType)
         {
             IStatic t = StaticContainer.Get(staticType);

@@ -68,23 +68,7 @@ namespace CyreLor
 
         public void Event(Message message, params object[] parameters)
         {
-            // Count is read on every pass, so a subscriber added during a Reaction is also called
-            // in the same pass.
-            for (int i = 0; i < Subscribers.Count; i++)
-            {
-                ISubscriber current = Subscribers[i];
-                current.Reaction(message, parameters);
-
-                int index = Subscribers.IndexOf(current);
-                if (index >= 0 && index <= i)
-                {
-                    i = index;
-                }
-                else
-                {
-                    i--;
-                }
-            }
+            Subscribers.Event(message, parameters);
         }
 
         public virtual void Reaction(Message message, params object[] parameters)
