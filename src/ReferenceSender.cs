@@ -21,10 +21,6 @@ namespace CyreLor
 
 		private bool changed;
 
-		private int changeCount;
-
-		private int sentChangeCount;
-
 		[SerializeField]
 		private string id = string.Empty;
 
@@ -60,7 +56,6 @@ namespace CyreLor
 		private void SetChanged()
 		{
 			changed = true;
-			changeCount++;
 		}
 
 		public void Send()
@@ -74,9 +69,9 @@ namespace CyreLor
 			// The whole collection is serialized to JSON and written as the value of this one key.
 			data[id] = JsonHelper.ToJSON(collection.Serialize());
 			var request = new UpdateUserDataRequest { Data = data };
-			sentChangeCount = changeCount;
-			// The flag is cleared when the request goes out, and a failed request sets it
-			// again (its answer may come within this call).
+			// The flag is cleared when the request goes out, so a change made while it is in
+			// flight keeps it set, and a failed request sets it again (its answer may come
+			// within this call).
 			changed = false;
 			PlayFabClientAPI.UpdateUserData(request, OnUpdateUserDataSuccess, OnUpdateUserDataFailure);
 		}
@@ -92,10 +87,6 @@ namespace CyreLor
 			if(Debug.isDebugBuild)
 			{
 				Debug.Log("OnUpdateUserDataSuccess!");
-			}
-			if (changeCount == sentChangeCount)
-			{
-				changed = false;
 			}
 		}
 
