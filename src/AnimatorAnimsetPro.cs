@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 namespace CyreLor
@@ -56,14 +55,7 @@ namespace CyreLor
 
     public void Hit()
     {
-      this.animatorSystemBase.StartCoroutine(this.HitRoutine());
-    }
-
-    private IEnumerator HitRoutine()
-    {
-      this.animator.SetBool("IsHit1", true);
-      yield return new WaitForSeconds(0.2f);
-      this.animator.SetBool("IsHit1", false);
+      this.animatorSystemBase.StartCoroutine(this.animatorSystemBase.SetAnimatorBoolOnTime("IsHit1", 0.2f));
     }
 
     public void Aim(Vector3 point)

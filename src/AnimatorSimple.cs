@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 namespace CyreLor
@@ -62,7 +61,7 @@ namespace CyreLor
     {
       // Runs the coroutine on the owning MonoBehaviour, since this plain class cannot start
       // coroutines itself.
-      this.animatorSystemBase.StartCoroutine(this.SetAnimatorBoolOnTime("Hit", 0.2f));
+      this.animatorSystemBase.StartCoroutine(this.animatorSystemBase.SetAnimatorBoolOnTime("Hit", 0.2f));
     }
 
     public void Aim(Vector3 point)
@@ -87,13 +86,6 @@ namespace CyreLor
       }
     }
     #endregion
-
-    private IEnumerator SetAnimatorBoolOnTime(string value, float timer)
-    {
-      this.animator.SetBool(value, true);
-      yield return new WaitForSeconds(timer);
-      this.animator.SetBool(value, false);
-    }
 
     public void Jump(int jumpState)
     {

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace CyreLor
@@ -307,6 +308,17 @@ namespace CyreLor
         void Hit()
         {
             animatorLogic.Hit();
+        }
+
+        /// <summary>
+        /// Sets the animator bool for timer seconds. Logic classes run it with this component's
+        /// StartCoroutine, since a plain class cannot start coroutines itself.
+        /// </summary>
+        public IEnumerator SetAnimatorBoolOnTime(string value, float timer)
+        {
+            Animator.SetBool(value, true);
+            yield return new WaitForSeconds(timer);
+            Animator.SetBool(value, false);
         }
         
         void Crouch(bool value) {
