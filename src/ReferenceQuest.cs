@@ -94,11 +94,19 @@ namespace CyreLor
 			}
 		}
 		/// <summary>
+		/// The current grade's goal is reached, honouring lowerBetter.
+		/// </summary>
+		private bool GoalReached {
+			get {
+				return CurrentGrade != null && (lowerBetter ? Data.Amount <= CurrentGrade.Amount : CurrentGrade.Amount <= Data.Amount);
+			}
+		}
+		/// <summary>
 		/// Проверить результаты и если достигли - завершить
 		/// </summary>
 		public virtual void Check() {
-			// Completes only a started quest whose current goal is reached, honouring lowerBetter.
-			if (Data.State == QuestState.Started && CurrentGrade != null && (lowerBetter ? Data.Amount <= CurrentGrade.Amount : CurrentGrade.Amount <= Data.Amount)) {
+			// Completes only a started quest whose current goal is reached.
+			if (Data.State == QuestState.Started && GoalReached) {
 				Complete ();
 			}
 		}
@@ -122,7 +130,7 @@ namespace CyreLor
 		public virtual void GetReward(IPayer payer) {
 			// Pays the current grade reward only when its goal is met; with nextGradeOnComlete the
 			// grade has already moved on.
-			if (CurrentGrade != null && (lowerBetter ? Data.Amount <= CurrentGrade.Amount : CurrentGrade.Amount <= Data.Amount)) {
+			if (GoalReached) {
 				CurrentGrade.Reward.Pay (payer, null);
 			}
 		}
