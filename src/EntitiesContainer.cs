@@ -166,7 +166,7 @@ namespace CyreLor
                     if (parameters.Get<IWeaponEntity>(0) != null) return;
 
                     // Makes sure an entry keyed -1 exists. Its value is whatever GetWeaponByID(-1)
-                    // returns, which may be null if no weapon has ID -1.
+                    // returns; a null one is reported as not found.
                     if (!WeaponsDictionary.ContainsKey(-1))
                     {
                         WeaponsDictionary.Add(-1, GetWeaponByID(-1));
@@ -207,7 +207,7 @@ namespace CyreLor
         {
             IWeaponEntity entity = null;
 
-            if(!WeaponsDictionary.TryGetValue(id, out entity))
+            if(!WeaponsDictionary.TryGetValue(id, out entity) || entity == null)
             {
                 ColoredDebug.Log(name + " weapon with id " + id +" not found!", this, RichColor.Darkblue);
                 return;

@@ -54,8 +54,8 @@ namespace CyreLor
 		}
 
 		/// <summary>
-		/// With ads, the reward is paid only after the ad price succeeds, and only when a callback
-		/// is given. Without ads it is paid at once and false is returned.
+		/// With ads, the reward is paid only after the ad price succeeds, and the callback, when
+		/// given, hears the result. Without ads it is paid at once and false is returned.
 		/// </summary>
 		public bool Get(IPayer payer, bool ads, Action<bool> callback)
 		{
@@ -66,9 +66,9 @@ namespace CyreLor
 					if(callback != null)
 					{
 						callback(result);
-
-						OnPayComplete(payer, result, 1);
 					}
+
+					OnPayComplete(payer, result, 1);
 				});
 			}
 

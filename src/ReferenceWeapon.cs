@@ -95,15 +95,25 @@ namespace CyreLor
         public override void Deserealize (Dictionary<string, object> dictionary)
         {
             base.Deserealize (dictionary);
+            defaultState = dictionary.Extract<bool> ("defaultState");
+            weaponClass = (WeaponClass)dictionary.Extract<long> ("weaponClass");
+            weaponSlot = (WeaponSlot)dictionary.Extract<long> ("weaponSlot");
+            price = new ReferencePriceResource (dictionary.Extract<Dictionary<string, object>> ("price"));
+            settings = new Settings (dictionary.Extract<Dictionary<string, object>> ("settings"));
         }
 
         /// <summary>
-        /// Adds no weapon fields, so class, slot, price and settings keep their existing values
-        /// through a dictionary round trip.
+        /// Class, slot, price, default state and settings go with the reference's own fields, so a
+        /// weapon made from the dictionary matches the one it came from.
         /// </summary>
         public override Dictionary<string, object> Serialize ()
         {
             Dictionary<string, object> dictionary = base.Serialize ();
+            dictionary["defaultState"] = defaultState;
+            dictionary["weaponClass"] = (long)weaponClass;
+            dictionary["weaponSlot"] = (long)weaponSlot;
+            dictionary["price"] = price.Serialize ();
+            dictionary["settings"] = settings.Serialize ();
 
             return dictionary;
         }
@@ -129,6 +139,11 @@ namespace CyreLor
         public override IReference CreateItem (Dictionary<string, object> dictionary)
         {
             return new ReferenceWeapon (dictionary);
+        }
+
+        public override void Save (List<IReference> list)
+        {
+            this.items = list.Convert<ReferenceWeapon> ();
         }
 
     }

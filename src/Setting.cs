@@ -58,6 +58,9 @@ namespace CyreLor
         public override Dictionary<string, object> Serialize()
         {
             Dictionary<string, object> _dict = base.Serialize();
+            // The id is the one Deserealize gives, so a collection keeps each setting apart even
+            // when it was filled without ids.
+            _dict["id"] = "settings." + settingName;
             _dict["settingName"] = (long)settingName;
             // value must be non-null when serializing.
             _dict["value"] = value.Serialize();

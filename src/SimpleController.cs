@@ -79,9 +79,9 @@ namespace CyreLor
                     return;
                 }
                 currentState = value;
-                // Subscribers are notified before Speed is recomputed.
-                Event(Message.SpeedChanged, CurrentState, Speed);
+                // Speed is recomputed first, so subscribers hear the new state's speed.
                 Speed = GetSpeed();
+                Event(Message.SpeedChanged, CurrentState, Speed);
             }
         }
         public int Team { get; set; }

@@ -95,10 +95,10 @@ namespace CyreLor
         public virtual void Respawn()
         {
             Debug.LogWarningFormat(this, "{0} Respawn!",this.name);
-            // Calls Reset on every component before reactivating, so they start fresh; listeners
-            // are told after that.
-            SendMessage("Reset");
+            // Reactivates first, as an inactive object gets no messages, then calls Reset on
+            // every component so they start fresh; listeners are told after that.
             gameObject.SetActive(true);
+            SendMessage("Reset");
             Event(Message.Respawn, true);
         }
     }

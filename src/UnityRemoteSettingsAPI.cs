@@ -67,9 +67,9 @@ namespace CyreLor
 					continue;
 				}
 
-				// Values are read as int. A key missing from the remote config yields GetInt's
-				// default of 0.
-				int value = RemoteSettings.GetInt(key);
+				// Values are read as int. A key missing from the remote config yields the local
+				// value, so it is kept.
+				int value = RemoteSettings.GetInt(key, (int)data.Value);
 				data.Set(value);
 
 				if(debug)

@@ -295,6 +295,10 @@ namespace Tests
             Assert.Equal(3f, neutral.AttackDistance);
             Assert.Equal(LayerMask.NameToLayer("Neutral"), neutral.GameObject.layer);
             Assert.Contains("; Team: -1; ", neutral.GameObject.name);
+            // A leader that walked a way to its end still steers along a path when it follows.
+            gang.MoveToPoint(bot.transform.position, 1000);
+            gang.Follow(bot.transform.position + new Vector3(10, 0, 0));
+            Assert.True(Prefabs.Get<Vector3>(gang, "direction").x > 0);
         }
 
         [Fact]
@@ -310,6 +314,9 @@ namespace Tests
             Me.Recruiter.SetMine(dropped.ColliderInfo, false);
             Assert.Equal(neutrals + 9, Teams[-1]);
             Assert.Equal(mine + 1, Teams[0]);
+            // More than 40 units from its place in the crowd, a member is set neutral again.
+            Assert.True(dropped.Follow(dropped.PController.position + new Vector3(60, 0, 0)));
+            Assert.Null(dropped.Owner);
             StaticType.UI.Reaction(Message.GamePhase, GamePhase.Result);
             Assert.All(Bots, b => Assert.False(b.Enabled || b.PController.Enabled));
             StaticType.UI.Reaction(Message.RequestPage, Page.Base);
@@ -494,11 +501,13 @@ namespace Tests
             Assert.True(result);
             Assert.Equal(gold + 200, Resource("resources.gold").Value);
             reward.Get(Payer, true, null);
+            Play.Do("wait 0.5");
+            Assert.Equal(gold + 300, Resource("resources.gold").Value);
             FakeAds.FailNext = true;
             reward.Get(Payer, true, r => result = r);
             Play.Do("wait 0.5");
             Assert.False(result);
-            Assert.Equal(gold + 200, Resource("resources.gold").Value);
+            Assert.Equal(gold + 300, Resource("resources.gold").Value);
         }
 
         [Fact]
@@ -878,7 +887,14 @@ namespace Tests
             Play.Do("wait 1.1");
             Assert.True(Active("WindowsCongratulationReward(Clone)"));
             Assert.Equal("caption_you_got ", Text("WindowsCongratulationReward(Clone)/Caption").text);
+            // With one unbought hero left for two rewards, the wheel offers that hero and opens.
+            HeroUnit("units.knight").Bought = HeroUnit("units.ninja").Bought = true;
+            HeroUnit("units.ironman").Bought = false;
+            Open(Page.Roulette, Page.Result);
+            Assert.Equal("units.ironman", rewards[0].ResourceId);
         }
+
+        private static DataUnitHero HeroUnit(string id) => ReferenceType.Units.GetData<DataUnitHero>(id);
 
         [Fact]
         public void Chest()
@@ -928,7 +944,9 @@ namespace Tests
             Assert.Equal("gold", Host.Find("UIMain/WindowsCongratulationReward(Clone)/Icon").GetComponent<Image>().sprite.name);
             Play.Do("wait 3.1");
             Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+            reward.TextLeft = "label_coins";
             Open(Page.Congratulation, reward, Page.Base);
+            Assert.Equal("caption_you_got label_coins", Text("WindowsCongratulationReward(Clone)/Caption").text);
             Play.Do("click UIMain/WindowsCongratulationReward(Clone)/Ok");
             Play.Do("wait 0.1");
             Assert.Equal(Page.Base, StaticType.UI.Instance<IUI>().CurrentPage);
@@ -977,6 +995,10 @@ namespace Tests
             Play.Do("wait 0.5");
             Assert.Contains(Message.RentSkin, ui.Heard);
             Assert.Equal(Page.Settings, StaticType.UI.Instance<IUI>().CurrentPage);
+            // Fewer than three unbought heroes: each is offered once.
+            HeroUnit("units.knight").Bought = HeroUnit("units.ninja").Bought = true;
+            Open(Page.SkinOffer, Page.Settings);
+            Assert.Equal(new[] { "ironman" }, offers.Cast<Transform>().Select(o => o.Find("Icon").GetComponent<Image>().sprite.name));
         }
     }
 }

@@ -382,6 +382,9 @@ namespace Tests
             Assert.True(k > 3.9f, "k " + k);
             Play.Do("click " + path);
             Assert.True(UnityEngine.Prefabs.Get<float>(runner, "k") < k);
+            // Past the cooldown, a call with no pointer held is refused and the decay goes on.
+            Play.Do("wait 1");
+            runner.OnAccelerate();
             Play.Do("wait 5");
             Assert.Equal(1f, UnityEngine.Prefabs.Get<float>(runner, "k"));
         }

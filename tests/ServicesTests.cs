@@ -112,7 +112,7 @@ namespace Tests
             DataLong daily = ExtensionsBase.GetData<DataLong>(ReferenceType.Longs, "longs.daily");
             daily.Set(5);
             remote.Reaction(Message.ProfileLoaded);
-            Assert.Equal(0, daily.Value);
+            Assert.Equal(5, daily.Value);
         }
 
         [Fact]

@@ -388,9 +388,13 @@ namespace Tests
             Play.Do("axis Mouse_X 1");
             Play.Do("wait 1.8");
             Play.Do("axis Mouse_X 0");
+            float sprintSpeed = -1;
+            player.Transform.GetComponent<SimpleController>().AddSubscriber(new Listener((message, parameters) => { if (message == Message.SpeedChanged && parameters.Get<SpeedState>(0) == SpeedState.Sprint) sprintSpeed = parameters.Get<float>(0); }));
             Play.Do("hold Sprint");
             Play.Do("axis Vertical 1");
             Play.Do("wait 1");
+            // The sprint is announced with its own speed, the Speed setting's Max.
+            Assert.Equal(player.SettingsContainer.GetSetting(SettingName.Speed).Max, sprintSpeed);
             Play.Do("key Jump");
             var airStates = new System.Collections.Generic.List<int> { 0 };
             float top = 0;

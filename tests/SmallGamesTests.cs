@@ -117,6 +117,13 @@ namespace Tests
             Play.Do("click UIMain/WindowMain(Clone)/Weapons");
             Assert.Equal(2, Host.Find("UIMain/WindowWeapons(Clone)/Weapons").transform.childCount);
             Assert.Contains("Toggle(on)", Play.Do("show UIMain/WindowWeapons(Clone)/Weapons/ItemWeaponShop(Clone)"));
+            // A weapon made from another's dictionary keeps its damage, price and slot.
+            ReferenceWeapons references = ExtensionsBase.GetRefs<ReferenceWeapons>(ReferenceType.Weapons);
+            Dictionary<string, object> copy = rifle.Serialize();
+            copy["id"] = "weapons.copy";
+            references.Update(copy);
+            ReferenceWeapon made = (ReferenceWeapon)references.Items.Last();
+            Assert.Equal(("weapons.copy", 20f, 500.0, WeaponSlot.Primary), (made.Id, made.Settings[SettingName.Damage].current, made.Price.GetAmount(null), made.Slot));
         }
 
         [Fact]

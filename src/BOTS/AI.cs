@@ -45,6 +45,8 @@ namespace CyreLor.BOTS
         private Collider collider;
         private Clamper pathTimer = new Clamper(2f, 4f);
         private Vector3[] way = new Vector3[3];
+        // Follow's own buffer: MoveToPoint replaces way with a new path, or null at its end.
+        private Vector3[] followWay = new Vector3[3];
         protected Transform transform;
         private IAIDispacther aIDispacther;
         private PlayerCrowd player;
@@ -98,6 +100,7 @@ namespace CyreLor.BOTS
                     transform.position = position;
                 }
                 Neutral = owner == null;
+                ownerIsNotNull = owner != null;
                 // A neutral bot moves at a quarter of the minimum speed, e.g. min 4 gives 1.
                 speed.current = Neutral ? speed.min / 4 : speed.min;
 
@@ -463,16 +466,16 @@ namespace CyreLor.BOTS
             {
                 // A main bot steers toward the second way point, the first after its own position;
                 // with fewer than two points it goes straight.
-                var count = navigation.GetWayNonAlloc(position, point, this, way);
-                if (way == null || count < 2)
+                var count = navigation.GetWayNonAlloc(position, point, this, followWay);
+                if (followWay == null || count < 2)
                 {
                     direction.x = dir.x;
                     direction.z = dir.z;
                 }
                 else
                 {
-                    direction.x = way[1].x - position.x;
-                    direction.z = way[1].z - position.z;
+                    direction.x = followWay[1].x - position.x;
+                    direction.z = followWay[1].z - position.z;
                 }
             }
 

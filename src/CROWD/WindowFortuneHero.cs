@@ -175,13 +175,13 @@ namespace CyreLor.CROWD
         {
             List<IReference> items = ExtensionsBase.GetData<DataRoulette>(ReferenceType.Roulettes, "roulettes.main").Reference.Rewards.Items;
 
-            int items_count = items.Count;
+            int items_count = Mathf.Min(items.Count, allUnits.Items.FindAll(u => !((DataUnitHero)u).Bought).Count);
 
             List<DataUnitHero> chosen_units = new List<DataUnitHero>();
 
             DataUnitHero hero = null;
-            // Never ends when fewer unbought heroes exist than reward slots, because duplicates
-            // and bought heroes are skipped without a limit.
+            // Picks one distinct unbought hero per reward slot, or every unbought hero when there
+            // are fewer of them than slots.
             while (chosen_units.Count < items_count)
             {
                 hero = allUnits.Random;

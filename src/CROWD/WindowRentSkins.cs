@@ -65,9 +65,9 @@ namespace CyreLor.CROWD
 
             this.dataUnitHeroes = new List<DataUnitHero>();
             DataUnitHero hero = null;
-            // Never ends if fewer than three unbought heroes exist, because bought and repeat
-            // picks are skipped without a limit.
-            while (this.dataUnitHeroes.Count < 3)
+            // Picks three distinct unbought heroes, or every unbought hero when fewer are left.
+            int count = Mathf.Min(3, this.allUnits.Items.FindAll(u => !((DataUnitHero)u).Bought).Count);
+            while (this.dataUnitHeroes.Count < count)
             {
                 hero = this.allUnits.Random;
                 if (hero.Bought || this.dataUnitHeroes.Contains(hero))

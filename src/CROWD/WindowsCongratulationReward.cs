@@ -92,13 +92,17 @@ namespace CyreLor.CROWD
 
                 if (rewardCaptionText != null)
                 {
-                    // The caption is only written when TextLeft is empty; otherwise the text set
-                    // on the label stays as it is.
+                    // The caption names the reward by TextLeft; an empty one is reported and
+                    // TextRight stands in.
                     if (reward.TextLeft.IsNullOrEmpty())
                     {
                         Debug.LogError("reward with id " + reward.Id + " has empty lefttext. It require to show congratulation captionn!");
 
                         rewardCaptionText.text = "caption_you_got".Translate() + " " + reward.TextRight.Translate();
+                    }
+                    else
+                    {
+                        rewardCaptionText.text = "caption_you_got".Translate() + " " + reward.TextLeft.Translate();
                     }
                 }
 

@@ -114,10 +114,6 @@ namespace CyreLor.UI
                 return;
             }
             time = Time.time;
-            if (slowCoroutine != null)
-            {
-                StopCoroutine(slowCoroutine);
-            }
             if (Application.isEditor)
             {
                 if (!Input.GetMouseButton(0))
@@ -131,6 +127,11 @@ namespace CyreLor.UI
                 {
                     return;
                 }
+            }
+            // A refused tap leaves a running decay going, so the boost still falls back to 1.
+            if (slowCoroutine != null)
+            {
+                StopCoroutine(slowCoroutine);
             }
             if (soundAccelerate != -1)
             {

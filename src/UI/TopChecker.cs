@@ -19,9 +19,8 @@ namespace CyreLor.UI
             if (dataTop != null)
             {
                 dataTop.OnChangedItem += OnChangedTop;
+                OnChangedTop();
             }
-
-            OnChangedTop();
         }
 
         protected override void OnDestroy()

@@ -43,9 +43,9 @@ namespace CyreLor.UI
 
         public void OnInputChanged()
         {
-            // Reads the displayed text component rather than the field's text, so the value
-            // follows what is rendered; text that does not parse as a number throws here.
-            fullReward.Amount = Convert.ToDouble(inputFieldAmount.textComponent.text);
+            // Reads the field's own text, as the rendered label may end in an invisible
+            // character; text that does not parse as a number throws here.
+            fullReward.Amount = Convert.ToDouble(inputFieldAmount.text);
             UpdateInfo();
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity Analytics' RemoteSettings (namespace UnityEngine): no remote config, so every key reads as 0.
+// Stand-in for Unity Analytics' RemoteSettings (namespace UnityEngine): no remote config, so every key reads as its default.
 using System;
 
 namespace UnityEngine
@@ -7,9 +7,9 @@ namespace UnityEngine
     {
         public static event Action Updated;
 
-        public static int GetInt(string key)
+        public static int GetInt(string key, int defaultValue = 0)
         {
-            return 0;
+            return defaultValue;
         }
     }
 }
