@@ -56,6 +56,10 @@ namespace CyreLor
         }
 
         public DataUnitHero Random => (DataUnitHero)Items.RandomElement();
+        /// <summary>
+        /// How many heroes are not bought yet; pickers of distinct unbought heroes stop there.
+        /// </summary>
+        public int UnboughtCount => Items.FindAll(u => !((DataUnitHero)u).Bought).Count;
         protected override ReferenceType ReferenceType => ReferenceType.Units;
         protected override Data Create(Dictionary<string, object> dictionary)
         {

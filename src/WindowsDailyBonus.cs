@@ -70,7 +70,7 @@ namespace CyreLor
 			}
 
 			List<IReference> items = dataRoulette.Reference.Rewards.Items;
-			int count = Mathf.Min(items.Count, dataUnitsHero.Items.FindAll(u => !((DataUnitHero)u).Bought).Count);
+			int count = Mathf.Min(items.Count, dataUnitsHero.UnboughtCount);
 
 			List<DataUnitHero> usedReferences = new List<DataUnitHero>();
 

@@ -467,7 +467,7 @@ namespace CyreLor.BOTS
                 // A main bot steers toward the second way point, the first after its own position;
                 // with fewer than two points it goes straight.
                 var count = navigation.GetWayNonAlloc(position, point, this, followWay);
-                if (followWay == null || count < 2)
+                if (count < 2)
                 {
                     direction.x = dir.x;
                     direction.z = dir.z;

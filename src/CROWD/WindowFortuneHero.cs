@@ -175,7 +175,7 @@ namespace CyreLor.CROWD
         {
             List<IReference> items = ExtensionsBase.GetData<DataRoulette>(ReferenceType.Roulettes, "roulettes.main").Reference.Rewards.Items;
 
-            int items_count = Mathf.Min(items.Count, allUnits.Items.FindAll(u => !((DataUnitHero)u).Bought).Count);
+            int items_count = Mathf.Min(items.Count, allUnits.UnboughtCount);
 
             List<DataUnitHero> chosen_units = new List<DataUnitHero>();
 

@@ -66,7 +66,7 @@ namespace CyreLor.CROWD
             this.dataUnitHeroes = new List<DataUnitHero>();
             DataUnitHero hero = null;
             // Picks three distinct unbought heroes, or every unbought hero when fewer are left.
-            int count = Mathf.Min(3, this.allUnits.Items.FindAll(u => !((DataUnitHero)u).Bought).Count);
+            int count = Mathf.Min(3, this.allUnits.UnboughtCount);
             while (this.dataUnitHeroes.Count < count)
             {
                 hero = this.allUnits.Random;
